@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Fades out both the current and next background, and stays not finished until the fade time has
+/// passed.
+/// </summary>
+public class ClearBG : ICommand, IPreCommand
+{
+    private bool isEnd = true;
+
+
+    public string Tag
+    {
+        get
+        {
+            return "clearbg";
+        }
+    }
+
+
+
+    public bool IsEnd
+    {
+        get
+        {
+            return isEnd;
+        }
+    }
+
+    public void PreCommand( Dictionary<string, string> command )
+    {
+       
+    }
+
+    public void Command( Dictionary<string, string> command )
+    {
+        isEnd = false;
+
+        string time = CommandController.GetCommand( "time", command, "0" );
+        float fTime = System.Convert.ToSingle( time );
+
+        var chkBg = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NowBG;
+        var chkBgNo = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NextBG;
+
+        // A zero or negative time hides both at once and finishes in the same call.
+        if ( fTime > 0 ) {
+            chkBg.CrossFadeAlpha( 0 , fTime, true );
+            chkBgNo.CrossFadeAlpha( 0 , fTime, true );
+            Core.Base.CachedMonoSingleton<ScenarioManager>.instance.StartCoroutine(YieldFunction.WaitYieldFunction(fTime, new System.Action(() => { isEnd = true; })));
+        } else {
+            
+            chkBg.CrossFadeAlpha( 0, 0, false );
+            chkBgNo.CrossFadeAlpha( 0, 0, false );
+
+            isEnd = true;
+        }
+    }
+
+
+}

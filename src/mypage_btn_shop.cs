@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Core.Base;
+
+public class mypage_btn_shop : MonoBehaviour {
+
+	void Start () {
+		this.GetComponent<Button> ().onClick.AddListener (() => {
+
+			// Taps during a scene change are ignored.
+			if(CachedMonoSingleton<SceneManager>.instance.IsChange) { return; }
+
+			CachedMonoSingleton<AppManager>.instance.menu_btn_shop_story_ticket();
+
+		});
+	}
+}
