@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public class AppUI
 {
+	public AppUI()
+	{
+	}
+
 	private RectTransform _app;
 	/// <summary>
 	/// Appリソース

@@ -1,0 +1,22 @@
+// Stand-in for the first scene (level 0) that Unity would load: the AppManager object with its
+// camera and UI layers. Scenes are not written; the host builds what this one holds.
+using UnityEngine;
+
+namespace Player
+{
+	public static class FirstScene
+	{
+		public static void Build(int level)
+		{
+			GameObject app = Engine.SceneObject("AppManager");
+			Engine.SceneObject("Main Camera", app.transform).AddComponent<Camera>();
+			GameObject ui = Engine.SceneObject("UI", app.transform);
+			Engine.SceneObject("App", ui.transform);
+			Engine.SceneObject("System", ui.transform);
+			Engine.SceneObject("Scene", ui.transform);
+			GameObject core = Engine.SceneObject("Core", ui.transform);
+			Engine.SceneObject("DebugButton", core.transform).SetActive(false);
+			Engine.SceneObject("FPS", core.transform).SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,155 @@
+// Stand-in for the host (Unity's player): it makes the objects that Unity would load with the first
+// scene, runs frames on the virtual clock and carries out the typed commands of DESIGN.md
+// (wait, tap, type, dump, scene, quit). Tests drive the game through the same class.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+	public sealed class Host
+	{
+		public readonly string Server;
+		public readonly string DataDir;
+		/// <summary>Sets Utiles.debug, which shows the game's own debug tools.</summary>
+		public bool DebugMode;
+
+		public Host(string server, string dataDir)
+		{
+			Server = server;
+			DataDir = Path.GetFullPath(dataDir);
+		}
+
+		/// <summary>Starts the program as the device would: fresh engine state, the data folder, the first scene.</summary>
+		public void Boot()
+		{
+			Engine.Reset();
+			Engine.Log = Console.Error;
+			Application.SetDataFolders(DataDir, Path.Combine(DataDir, "cache"));
+			using (SHA1 sha = SHA1.Create())
+				SystemInfo.deviceUniqueIdentifier = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(DataDir))).Replace("-", "").ToLowerInvariant();
+			PrefabTable.Register();
+			Engine.LevelLoader = FirstScene.Build;
+			FirstScene.Build(0);
+			Engine.RunFrame();
+		}
+
+		/// <summary>Runs frames for that many virtual seconds.</summary>
+		public void Wait(float seconds)
+		{
+			int frames = Math.Max(1, (int)Math.Ceiling(seconds / Engine.Step - 1e-4));
+			for (int i = 0; i < frames; i++) Engine.RunFrame();
+		}
+
+		public string Execute(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) return "";
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			string arg = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
+			{
+				case "wait":
+					Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+					return "";
+				case "tap":
+					return Tap(arg) ? "" : "tap: nothing to tap at " + arg + "\n";
+				case "type":
+					{
+						int split = arg.IndexOf(' ');
+						string path = split < 0 ? arg : arg.Substring(0, split);
+						return Type(path, split < 0 ? "" : arg.Substring(split + 1)) ? "" : "type: no input field at " + path + "\n";
+					}
+				case "dump":
+					return Dump();
+				case "scene":
+					return SceneName() + "\n";
+				default:
+					return "unknown command: " + parts[0] + "\n";
+			}
+		}
+
+		/// <summary>The active object at a hierarchy path; a path without a leading "/" may match the end of a longer one. The last match (drawn on top) wins.</summary>
+		public GameObject Find(string path)
+		{
+			bool anchored = path.StartsWith("/");
+			string[] want = path.Trim('/').Split('/');
+			GameObject found = null;
+			foreach (GameObject root in Engine.Roots)
+				Walk(root.transform, new List<string>(), (t, names) =>
+				{
+					if (names.Count < want.Length || (anchored && names.Count != want.Length)) return;
+					for (int i = 0; i < want.Length; i++)
+						if (names[names.Count - want.Length + i] != want[i]) return;
+					found = t.gameObject;
+				});
+			return found;
+		}
+
+		static void Walk(Transform t, List<string> names, Action<Transform, List<string>> visit)
+		{
+			if (!t.gameObject.activeSelf) return;
+			names.Add(t.name);
+			visit(t, names);
+			foreach (Transform child in t) Walk(child, names, visit);
+			names.RemoveAt(names.Count - 1);
+		}
+
+		public bool Tap(string path)
+		{
+			GameObject go = Find(path);
+			bool tapped = PointerInput.Tap(go);
+			Engine.RunFrame();
+			return tapped;
+		}
+
+		public bool Type(string path, string text)
+		{
+			GameObject go = Find(path);
+			InputField field = go != null ? go.GetComponent<InputField>() : null;
+			if (field == null) return false;
+			field.Type(text);
+			Engine.RunFrame();
+			return true;
+		}
+
+		/// <summary>The screen: the active hierarchy with each Text's text, each Image's sprite and each Button.</summary>
+		public string Dump()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject root in Engine.Roots) DumpNode(root.transform, 0, sb);
+			return sb.ToString();
+		}
+
+		static void DumpNode(Transform t, int depth, StringBuilder sb)
+		{
+			if (!t.gameObject.activeSelf) return;
+			sb.Append(' ', depth * 2).Append(t.name);
+			foreach (Component c in t.gameObject.GetComponents<Component>())
+			{
+				if (c is Text text) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+				else if (c is Image img && img.sprite != null) sb.Append(" <").Append(img.sprite.name).Append('>');
+				else if (c is Button b) sb.Append(b.interactable ? " [button]" : " [button disabled]");
+				else if (c is Toggle tg) sb.Append(tg.isOn ? " [toggle on]" : " [toggle off]");
+				else if (c is InputField f) sb.Append(" [input \"").Append(f.text).Append("\"]");
+				else if (c is Slider s) sb.Append(" [slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']');
+			}
+			sb.Append('\n');
+			foreach (Transform child in t) DumpNode(child, depth + 1, sb);
+		}
+
+		/// <summary>The scene on top of the scene layer.</summary>
+		public string SceneName()
+		{
+			GameObject layer = Find("/AppManager/UI/Scene");
+			if (layer == null || layer.transform.childCount == 0) return "(none)";
+			return layer.transform.GetChild(layer.transform.childCount - 1).name;
+		}
+	}
+}

@@ -1,0 +1,132 @@
+// Stand-in for Unity's event types (UnityEngine.Events), its pointer event system
+// (UnityEngine.EventSystems: the handler interfaces, and PointerInput through which the host taps
+// and drags), UnityEngine.SceneManagement and UnityEngine.SocialPlatforms.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+	[Serializable]
+	public abstract class UnityEventBase { }
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> calls = new List<UnityAction>();
+		public void AddListener(UnityAction call) { calls.Add(call); }
+		public void RemoveListener(UnityAction call) { calls.Remove(call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public int GetPersistentEventCount() { return 0; }
+		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		protected virtual void Awake() { }
+		protected virtual void OnEnable() { }
+		protected virtual void Start() { }
+		protected virtual void OnDisable() { }
+		protected virtual void OnDestroy() { }
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+	}
+
+	public class BaseEventData { }
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left, Right, Middle }
+		public Vector2 position;
+		public Vector2 delta;
+		public Vector2 pressPosition;
+		public int pointerId;
+		public InputButton button;
+		public Camera pressEventCamera;
+		public GameObject pointerPress;
+		public bool dragging;
+	}
+
+	public interface IEventSystemHandler { }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	/// <summary>The host's pointer: events go to the nearest handler up the hierarchy, as Unity's event system sends them.</summary>
+	public static class PointerInput
+	{
+		static T Handler<T>(GameObject go) where T : class
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.components.ToArray())
+					if (c is T h && !(c is Behaviour b && !b.isActiveAndEnabled)) return h;
+			return null;
+		}
+
+		static PointerEventData Data(GameObject go)
+		{
+			Vector3 p = go.transform.position;
+			return new PointerEventData { position = new Vector2(p.x, p.y), pressPosition = new Vector2(p.x, p.y), pointerPress = go };
+		}
+
+		/// <summary>Pointer down, up and click on an active object; false when nothing there takes a tap.</summary>
+		public static bool Tap(GameObject go)
+		{
+			if (go == null || !go.activeInHierarchy) return false;
+			PointerEventData data = Data(go);
+			IPointerDownHandler down = Handler<IPointerDownHandler>(go);
+			IPointerUpHandler up = Handler<IPointerUpHandler>(go);
+			IPointerClickHandler click = Handler<IPointerClickHandler>(go);
+			down?.OnPointerDown(data);
+			up?.OnPointerUp(data);
+			click?.OnPointerClick(data);
+			return down != null || up != null || click != null;
+		}
+
+		/// <summary>Begin drag, one drag by (dx, dy) and end drag on an active object.</summary>
+		public static bool Drag(GameObject go, float dx, float dy)
+		{
+			if (go == null || !go.activeInHierarchy) return false;
+			PointerEventData data = Data(go);
+			data.dragging = true;
+			Handler<IBeginDragHandler>(go)?.OnBeginDrag(data);
+			data.delta = new Vector2(dx, dy);
+			data.position += data.delta;
+			IDragHandler drag = Handler<IDragHandler>(go);
+			drag?.OnDrag(data);
+			Handler<IEndDragHandler>(go)?.OnEndDrag(data);
+			return drag != null;
+		}
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public static class SceneManager
+	{
+		public static void LoadScene(int sceneBuildIndex) { Application.LoadLevel(sceneBuildIndex); }
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public enum TimeScope { Today, Week, AllTime }
+}

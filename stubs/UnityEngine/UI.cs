@@ -1,0 +1,305 @@
+// Stand-in for Unity's UI package (UnityEngine.UI): the components keep their values, Button and
+// Toggle run their events when the host taps them, and CrossFadeAlpha moves alpha over time.
+// Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		class Fade { public Graphic g; public float from, to, duration, elapsed; public bool unscaled; }
+		static readonly List<Fade> fades = new List<Fade>();
+
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+		public Material material;
+
+		public RectTransform rectTransform { get { return (RectTransform)transform; } }
+		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
+
+		/// <summary>Moves the renderer's alpha to alpha over duration seconds (at once when duration is 0).</summary>
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+		{
+			fades.RemoveAll(f => f.g == this);
+			if (duration <= 0f) { canvasRenderer.alpha = alpha; return; }
+			fades.Add(new Fade { g = this, from = canvasRenderer.alpha, to = alpha, duration = duration, unscaled = ignoreTimeScale });
+		}
+		public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
+		public void SetNativeSize() { }
+		public void SetAllDirty() { }
+
+		internal static void TickFades()
+		{
+			foreach (Fade f in fades.ToArray())
+			{
+				if (!f.g) { fades.Remove(f); continue; }
+				f.elapsed += f.unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
+				float t = Mathf.Clamp01(f.elapsed / f.duration);
+				f.g.canvasRenderer.alpha = f.from + (f.to - f.from) * t;
+				if (t >= 1f) fades.Remove(f);
+			}
+		}
+		internal static void ResetFades() { fades.Clear(); }
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+		public bool maskable = true;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		public Sprite sprite;
+		public Sprite overrideSprite;
+		public Type type;
+		public FillMethod fillMethod;
+		public float fillAmount = 1f;
+		public bool preserveAspect;
+		public new void SetNativeSize()
+		{
+			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+		}
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture;
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+		public Font font;
+		public FontStyle fontStyle;
+		public TextAnchor alignment;
+		public float lineSpacing = 1f;
+		public bool supportRichText = true;
+		public bool resizeTextForBestFit;
+		public float preferredWidth { get { return text.Length * fontSize; } }
+		public float preferredHeight { get { return (text.Split('\n').Length) * fontSize * lineSpacing; } }
+	}
+
+	public class Outline : MonoBehaviour { public Color effectColor = Color.black; }
+	public class Shadow : MonoBehaviour { public Color effectColor = Color.black; }
+	public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
+	public class RectMask2D : UIBehaviour { }
+
+	public class Selectable : UIBehaviour
+	{
+		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+		public bool interactable = true;
+		public Transition transition = Transition.ColorTint;
+		public Graphic targetGraphic;
+		public Image image
+		{
+			get { return targetGraphic as Image ?? GetComponent<Image>(); }
+			set { targetGraphic = value; }
+		}
+		public bool IsInteractable() { return interactable && enabled; }
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		public void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable()) onClick.Invoke();
+		}
+	}
+
+	public class Toggle : Selectable, IPointerClickHandler
+	{
+		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		public ToggleGroup group;
+		bool on;
+		public bool isOn
+		{
+			get { return on; }
+			set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+		}
+		public void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable()) isOn = !isOn;
+		}
+	}
+
+	public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
+
+	public class InputField : Selectable
+	{
+		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+		public enum InputType { Standard, AutoCorrect, Password }
+		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+		[Serializable] public class SubmitEvent : UnityEvent<string> { }
+		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
+		public SubmitEvent onEndEdit = new SubmitEvent();
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		public ContentType contentType;
+		public InputType inputType;
+		public LineType lineType;
+		public int characterLimit;
+		public Text textComponent;
+		public Graphic placeholder;
+		string value = "";
+		public string text
+		{
+			get { return value; }
+			set
+			{
+				string v = value ?? "";
+				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+				if (this.value == v) return;
+				this.value = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+		/// <summary>What the host does when the player types: the text is set, then editing ends.</summary>
+		public void Type(string typed)
+		{
+			text = typed;
+			onEndEdit.Invoke(text);
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+		[Serializable] public class SliderEvent : UnityEvent<float> { }
+		public SliderEvent onValueChanged = new SliderEvent();
+		public float minValue;
+		public float maxValue = 1f;
+		public bool wholeNumbers;
+		public Direction direction;
+		float current;
+		public float value
+		{
+			get { return current; }
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				if (wholeNumbers) v = Mathf.Round(v);
+				if (current == v) return;
+				current = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+		public float normalizedValue
+		{
+			get { return maxValue == minValue ? 0f : (value - minValue) / (maxValue - minValue); }
+			set { this.value = minValue + (maxValue - minValue) * value; }
+		}
+	}
+
+	public class Scrollbar : Selectable
+	{
+		[Serializable] public class ScrollEvent : UnityEvent<float> { }
+		public ScrollEvent onValueChanged = new ScrollEvent();
+		public float size = 0.2f;
+		float current;
+		public float value
+		{
+			get { return current; }
+			set { float v = Mathf.Clamp01(value); if (current == v) return; current = v; onValueChanged.Invoke(v); }
+		}
+	}
+
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+	{
+		public enum MovementType { Unrestricted, Elastic, Clamped }
+		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+		public RectTransform content;
+		public RectTransform viewport;
+		public bool horizontal = true;
+		public bool vertical = true;
+		public MovementType movementType = MovementType.Elastic;
+		public bool inertia = true;
+		public Vector2 velocity;
+		public Scrollbar horizontalScrollbar;
+		public Scrollbar verticalScrollbar;
+		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+		public Vector2 normalizedPosition;
+		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
+		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
+		public virtual void OnBeginDrag(PointerEventData eventData) { }
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (content == null) return;
+			Vector2 d = new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+			content.anchoredPosition += d;
+			onValueChanged.Invoke(content.anchoredPosition);
+		}
+		public virtual void OnEndDrag(PointerEventData eventData) { velocity = Vector2.zero; }
+		public void StopMovement() { velocity = Vector2.zero; }
+	}
+
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public RectOffset() { }
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+		public int horizontal { get { return left + right; } }
+		public int vertical { get { return top + bottom; } }
+	}
+
+	public abstract class LayoutGroup : UIBehaviour
+	{
+		public RectOffset padding = new RectOffset();
+		public TextAnchor childAlignment;
+	}
+
+	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	{
+		public float spacing;
+		public bool childForceExpandWidth = true;
+		public bool childForceExpandHeight = true;
+		public bool childControlWidth;
+		public bool childControlHeight;
+	}
+
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+	public class GridLayoutGroup : LayoutGroup
+	{
+		public Vector2 cellSize = new Vector2(100, 100);
+		public Vector2 spacing;
+	}
+
+	public class LayoutElement : UIBehaviour
+	{
+		public bool ignoreLayout;
+		public float minWidth = -1, minHeight = -1;
+		public float preferredWidth = -1, preferredHeight = -1;
+		public float flexibleWidth = -1, flexibleHeight = -1;
+	}
+
+	public class ContentSizeFitter : UIBehaviour
+	{
+		public enum FitMode { Unconstrained, MinSize, PreferredSize }
+		public FitMode horizontalFit;
+		public FitMode verticalFit;
+	}
+
+	public class CanvasScaler : UIBehaviour
+	{
+		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public ScaleMode uiScaleMode;
+		public Vector2 referenceResolution = new Vector2(640, 1136);
+		public float matchWidthOrHeight;
+	}
+
+	public class GraphicRaycaster : UIBehaviour { }
+}
+
+namespace UnityEngine
+{
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+}
