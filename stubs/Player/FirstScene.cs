@@ -1,5 +1,6 @@
 // Stand-in for the first scene (level 0) that Unity would load: the AppManager object with its
 // camera and UI layers. Scenes are not written; the host builds what this one holds.
+using Core;
 using UnityEngine;
 
 namespace Player
@@ -8,6 +9,7 @@ namespace Player
 	{
 		public static void Build(int level)
 		{
+			Engine.SceneObject("StartCore").AddComponent<StartCore>();
 			GameObject app = Engine.SceneObject("AppManager");
 			Engine.SceneObject("Main Camera", app.transform).AddComponent<Camera>();
 			GameObject ui = Engine.SceneObject("UI", app.transform);
