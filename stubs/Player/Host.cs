@@ -129,7 +129,7 @@ namespace Player
 
 		static void DumpNode(Transform t, int depth, StringBuilder sb)
 		{
-			if (!t.gameObject.activeSelf) return;
+			if (!t.gameObject.activeSelf || (t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0) return;
 			sb.Append(' ', depth * 2).Append(t.name);
 			foreach (Component c in t.gameObject.GetComponents<Component>())
 			{

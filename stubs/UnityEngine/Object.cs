@@ -12,6 +12,7 @@ namespace UnityEngine
 		[NonSerialized] internal string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
+		public HideFlags hideFlags { get; set; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
