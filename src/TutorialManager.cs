@@ -21,6 +21,23 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
 	};
 
 	/// <summary>
+	/// チュートリアルで PROLOGUE_CLEAR_FLAG に書かれる値（終えた段階）
+	/// </summary>
+	public enum TutorialType {
+		TUTORIALTYPE_PROLOGUE = 1,
+		TUTORIALTYPE_RESOURCE_DOWNLOAD = 2,
+		TUTORIALTYPE_CHARACTER_SELECT = 3,
+		TUTORIALTYPE_FINISH_TUTORIAL = 4
+	};
+
+	/// <summary>
+	/// NowState と比べる段階の区切り：MAX より前ならチュートリアル中
+	/// </summary>
+	public static class eState {
+		public const eTutorialState MAX = eTutorialState.End;
+	}
+
+	/// <summary>
 	/// Takes an int so a stored step can be passed straight in; a value outside the enum matches no
 	/// case and does nothing.
 	/// </summary>
