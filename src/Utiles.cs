@@ -1,6 +1,5 @@
 using Core;
 using ConnectData;
-using RestAPI;
 using LitJson;
 
 using System.Collections.Generic;
