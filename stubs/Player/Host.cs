@@ -139,6 +139,7 @@ namespace Player
 				else if (c is Toggle tg) sb.Append(tg.isOn ? " [toggle on]" : " [toggle off]");
 				else if (c is InputField f) sb.Append(" [input \"").Append(f.text).Append("\"]");
 				else if (c is Slider s) sb.Append(" [slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']');
+				else if (c is AudioSource a && a.isPlaying && a.clip != null) sb.Append(" [playing ").Append(a.clip.name).Append(']');
 			}
 			sb.Append('\n');
 			foreach (Transform child in t) DumpNode(child, depth + 1, sb);
