@@ -1,0 +1,260 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Core.Base;
+
+/// <summary>
+/// シナリオ再生（04_Story のルートにある）
+/// 台本のメッセージ行はテキストボックスに出してタップで次へ、コマンド行はタグのコマンドを実行して
+/// IsEnd になるまで待つ。「@label name=…」の行は jump の飛び先
+/// </summary>
+public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
+{
+	/// <summary>
+	/// ゲーム側のオブジェクト
+	/// </summary>
+	public class GameObjects
+	{
+		// キャラクターの親（子の名前がリソース名）
+		public Transform Chara;
+	}
+
+	/// <summary>
+	/// 背景
+	/// </summary>
+	public class BGObjects
+	{
+		public Image NowBG;
+		public Image NextBG;
+	}
+
+	/// <summary>
+	/// UI 側のオブジェクト
+	/// </summary>
+	public class UIObjects
+	{
+		public Transform canvas;
+		public BGObjects bg;
+		// 表示中の画像の親（子の名前が画像名）
+		public Transform obj;
+		// 名前とメッセージ（親がメッセージウィンドウ）
+		public Transform textbox;
+		// システムボタンのパネル
+		public Transform Other;
+	}
+
+	/// <summary>
+	/// 飛び先の行のタグ
+	/// </summary>
+	public const string LABEL_TAG = "label";
+
+	public GameObjects Game { get; private set; }
+	public UIObjects UI { get; private set; }
+
+	/// <summary>
+	/// 再生中の BGM 名
+	/// </summary>
+	public string NOW_BGM_NAME = string.Empty;
+
+	private CommandController m_commandController = new CommandController();
+
+	// 台本（コメントを除いた行）
+	private List<string> m_lines = new List<string>();
+	// 飛び先の名前と行
+	private Dictionary<string, int> m_labels = new Dictionary<string, int>();
+	private List<ScenarioLogData> m_log = new List<ScenarioLogData>();
+
+	private string m_scenarioName = string.Empty;
+	// 次に読む行（処理中は処理している行の行番号）
+	private int m_line;
+	private bool m_isPlay;
+	private bool m_isWaitTap;
+	private ICommand m_waitCommand;
+
+	private Text m_nameText;
+	private Text m_messageText;
+
+	protected override void OnInitialize()
+	{
+		Transform canvas = transform.Find( "UI/Canvas" );
+		Game = new GameObjects { Chara = transform.Find( "Game/Chara" ) };
+		UI = new UIObjects
+		{
+			canvas = canvas,
+			bg = new BGObjects
+			{
+				NowBG = canvas.Find( "BG/NowBG" ).GetComponent<Image>(),
+				NextBG = canvas.Find( "BG/NextBG" ).GetComponent<Image>(),
+			},
+			obj = canvas.Find( "Obj" ),
+			textbox = canvas.Find( "Window/TextBox" ),
+			Other = canvas.Find( "Other" ),
+		};
+		m_nameText = UI.textbox.Find( "Name" ).GetComponent<Text>();
+		m_messageText = UI.textbox.Find( "Message" ).GetComponent<Text>();
+
+		// 画面のタップで次へ
+		canvas.Find( "Touch" ).GetComponent<Button>().onClick.AddListener( OnTouch );
+
+		m_commandController.AddCommand( new JumpScenario() );
+	}
+
+	/// <summary>
+	/// 台本を再生する
+	/// 再生前に飛び先を集め、各コマンド行の PreCommand を呼ぶ
+	/// </summary>
+	public void Play( string script )
+	{
+		m_lines.Clear();
+		m_labels.Clear();
+		m_log.Clear();
+		foreach ( string line in script.Split( '\n' ) )
+		{
+			m_lines.Add( CommandController.CutComment( line ) );
+		}
+
+		for ( m_line = 1; m_line <= m_lines.Count; m_line++ )
+		{
+			string line = m_lines[ m_line - 1 ];
+			if ( !CommandController.IsCommand( line ) )
+			{
+				continue;
+			}
+			var command = m_commandController.CommandAnalytics( line );
+			string tag = CommandController.GetCommand( CommandController.TAG_KEY, command, string.Empty );
+			if ( tag == LABEL_TAG )
+			{
+				string name = CommandController.GetCommand( "name", command, string.Empty );
+				ScriptErrorCheck( !string.IsNullOrEmpty( name ), "[label] nameが指定されていません。", ( Condition ) => { if ( Condition ) m_labels[ name ] = m_line; } );
+				continue;
+			}
+			ICommand cmd = m_commandController.FindCommand( tag );
+			ScriptErrorCheck( cmd != null, "[" + tag + "] そのコマンドはありません。", ( Condition ) => { } );
+			if ( cmd is IPreCommand )
+			{
+				( (IPreCommand)cmd ).PreCommand( command );
+			}
+		}
+
+		m_line = 0;
+		m_isWaitTap = false;
+		m_waitCommand = null;
+		m_isPlay = true;
+	}
+
+	void Update()
+	{
+		if ( !m_isPlay )
+		{
+			return;
+		}
+		// 実行中のコマンドが終わるまで待つ
+		if ( m_waitCommand != null )
+		{
+			if ( !m_waitCommand.IsEnd )
+			{
+				return;
+			}
+			m_waitCommand = null;
+		}
+		if ( m_isWaitTap )
+		{
+			return;
+		}
+		Step();
+	}
+
+	/// <summary>
+	/// メッセージ行か終わらないコマンドまで進める
+	/// </summary>
+	private void Step()
+	{
+		while ( m_line < m_lines.Count )
+		{
+			string line = m_lines[ m_line++ ];
+			if ( line.Length == 0 )
+			{
+				continue;
+			}
+			if ( !CommandController.IsCommand( line ) )
+			{
+				ShowMessage( line );
+				m_isWaitTap = true;
+				return;
+			}
+
+			var command = m_commandController.CommandAnalytics( line );
+			ICommand cmd = m_commandController.FindCommand( CommandController.GetCommand( CommandController.TAG_KEY, command, string.Empty ) );
+			// 飛び先の行と未定義のコマンド（再生前に報告済み）は読み飛ばす
+			if ( cmd == null )
+			{
+				continue;
+			}
+			cmd.Command( command );
+			if ( !cmd.IsEnd )
+			{
+				m_waitCommand = cmd;
+				return;
+			}
+		}
+
+		m_isPlay = false;
+	}
+
+	/// <summary>
+	/// 「[名前]メッセージ」の名前は名前欄に、メッセージはテキストボックスとログに
+	/// </summary>
+	private void ShowMessage( string line )
+	{
+		string name = string.Empty;
+		string message = line;
+		int close = line.IndexOf( ']' );
+		if ( line[ 0 ] == '[' && close > 0 )
+		{
+			name = line.Substring( 1, close - 1 ).Trim();
+			message = line.Substring( close + 1 ).Trim();
+		}
+		m_nameText.text = name;
+		m_messageText.text = message;
+		m_log.Add( new ScenarioLogData( name, message ) );
+	}
+
+	private void OnTouch()
+	{
+		m_isWaitTap = false;
+	}
+
+	/// <summary>
+	/// 台本の「@label name=…」の次の行へ飛ぶ
+	/// </summary>
+	public void JumpToTag( string tag )
+	{
+		int line;
+		bool found = m_labels.TryGetValue( tag, out line );
+		ScriptErrorCheck( found, "[jump] 飛び先がありません。" + tag, ( Condition ) => { if ( Condition ) m_line = line; } );
+	}
+
+	/// <summary>
+	/// 台本の誤りの確認
+	/// 条件が false なら行番号つきでエラーを出す。結果は callback に渡す
+	/// </summary>
+	public void ScriptErrorCheck( bool condition, string message, System.Action<bool> callback )
+	{
+		if ( !condition )
+		{
+			Debug.LogError( string.Format( "[Scenario] {0} {1}行目: {2}", m_scenarioName, m_line, message ) );
+		}
+		if ( callback != null )
+		{
+			callback( condition );
+		}
+	}
+
+	/// <summary>
+	/// ここまでに読んだメッセージ
+	/// </summary>
+	public List<ScenarioLogData> GetScenarioLog()
+	{
+		return m_log;
+	}
+}
