@@ -35,9 +35,20 @@ namespace Player
 			using (SHA1 sha = SHA1.Create())
 				SystemInfo.deviceUniqueIdentifier = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(DataDir))).Replace("-", "").ToLowerInvariant();
 			PrefabTable.Register();
+			UseServer();
 			Engine.LevelLoader = FirstScene.Build;
 			FirstScene.Build(0);
 			Engine.RunFrame();
+		}
+
+		/// <summary>Points the game's LOCAL environment at --server (API and, under /resource, the bundles) and selects it.</summary>
+		void UseServer()
+		{
+			if (Server == null) return;
+			Utiles.EnvInfo local = Utiles.findEnvByType(Utiles.EnvType.LOCAL);
+			local.url = Server.TrimEnd('/');
+			Utiles.findImgEnv(Utiles.EnvType.LOCAL).url = local.url + "/resource";
+			Utiles.env_id = local.index;
 		}
 
 		/// <summary>Runs frames for that many virtual seconds.</summary>
