@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using Player;
+
+/// <summary>
+/// A game for one test: a fresh data folder, the server stand-in started in-process on a free loopback
+/// port, and a Player host booted against it.
+/// </summary>
+public sealed class TestGame : IDisposable
+{
+	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+	public readonly GameServer.Server Server;
+	public readonly Host Host;
+
+	public TestGame(bool debug = false)
+	{
+		Server = GameServer.Server.Start(Path.Combine(Folder, "server"));
+		Host = new Host(Server.Url, Path.Combine(Folder, "device")) { DebugMode = debug };
+		Host.Boot();
+	}
+
+	/// <summary>Runs frames until the condition holds, at most the given virtual seconds; false if it never did.</summary>
+	public bool WaitFor(Func<bool> condition, float seconds = 30)
+	{
+		for (float t = 0; t < seconds; t += 0.1f)
+		{
+			if (condition()) return true;
+			Host.Wait(0.1f);
+		}
+		return condition();
+	}
+
+	public void Dispose()
+	{
+		Server.Dispose();
+		try { Directory.Delete(Folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+	}
+}
