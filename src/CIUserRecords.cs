@@ -71,7 +71,7 @@ public class CIUserPresent
 	public int id;
 	public int type;			// IconResourceType / DataCommon.ITEM_TYPE
 	public int value;
-	public int status;			// 0:未受取 1:受取済
+	public int status;			// 1:未受取 0:受取済
 	public string title;
 	public string contents;
 	public string create_time;

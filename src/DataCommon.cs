@@ -32,6 +32,23 @@ public static class DataCommon
 	public const int STORY_VITALITY_MAX = 5;
 
 	/// <summary>
+	/// 未受け取りのプレゼントの数（CHash の NEW_PRESENT_COUNT）
+	/// download ならサーバーから取り直してから返す（通信できなければ前回の数）
+	/// </summary>
+	public static void GetPresentCount(bool download, Action<int> result)
+	{
+		if (!download)
+		{
+			result(Utiles.getNewPresentCount());
+			return;
+		}
+		new CPresent().getNewPresentList(DataStorage.instance, (success) =>
+		{
+			result(Utiles.getNewPresentCount());
+		});
+	}
+
+	/// <summary>
 	/// 今の日時
 	/// </summary>
 	public static DateTime GetNowDateTime()
