@@ -21,4 +21,16 @@ public class CShop
 			result(NetworkManager.IsSuccess(res) ? NetworkManager.ToRecords<CIMstStore>(res["list"]) : null);
 		});
 	}
+
+	/// <summary>
+	/// ストアで支払いの済んだ注文を送り、商品を付与してもらう（同じ注文は一度しか付与されない）
+	/// </summary>
+	public void buyAppStoreItem(MonoBehaviour owner, int storeId, string productId, string orderId, Action<bool> result, NetworkTemplate popup = null)
+	{
+		JsonData param = new JsonData();
+		param["store_id"] = storeId;
+		param["product_id"] = productId;
+		param["order_id"] = orderId;
+		NetworkManager.Instance.Post(owner, "buyAppStoreItem", param, popup, result);
+	}
 }

@@ -327,6 +327,20 @@ namespace GameServer
 						}
 						return Result(OK, "list", received);
 					}
+				case "buyAppStoreItem":
+					{
+						// a store order the client has been paid for: its pack, once per order id
+						JsonNode store = Row("m_store", Int(req, "store_id"));
+						string order = Str(req, "order_id");
+						if (store == null || string.IsNullOrEmpty(order) || Str(store, "product_id") != Str(req, "product_id")) return Result(INVALID);
+						if (!u.store_orders.Contains(order))
+						{
+							u.store_orders.Add(order);
+							u.paid_ticket += Int(store, "paid_value");
+							u.free_ticket += Int(store, "free_value");
+						}
+						return Result(OK);
+					}
 				// debug tools
 				case "addJewel":
 					if (Int(req, "value") <= 0) return Result(INVALID);

@@ -73,6 +73,8 @@ namespace GameServer
 		public List<int> clothing = new List<int>();
 		public List<string> serial_codes = new List<string>();
 		public List<string> story_resources = new List<string>();
+		/// <summary>Store orders already granted (buyAppStoreItem).</summary>
+		public List<string> store_orders = new List<string>();
 	}
 
 	public sealed class Option
