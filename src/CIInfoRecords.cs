@@ -26,6 +26,7 @@ public class CIRegistSerialCode
 
 public class CISaveStoryResultInfo
 {
+	public int episode_id;		// 次に読むエピソード（0 ならなし）
 	public int side_tutorial_flag;
 }
 
