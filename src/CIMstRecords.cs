@@ -148,6 +148,7 @@ public class CIMstStore
 	public string name;
 	public string product_id;
 	public int platform;
+	public int type;
 	public int price;
 	public int paid_value;
 	public int free_value;

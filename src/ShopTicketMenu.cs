@@ -2,22 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using Core.Tutorial;
-using P31RestKit;
-using Core.UI;
 using System;
 using Core.Base;
 using Core.Scene;
-using Core.UserData;
-using Core.System;
-using Model.Manager;
-using Cute;
 using Core;
 using Core.Atlas;
 using Core.Sound;
-using Model.MasterData;
 using Core.Extension;
-using Model.UserData;
 
 /// <summary>
 /// Shop screen for story-ticket packs; a purchase runs a birth-month check, then a guardian-consent
