@@ -97,6 +97,8 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isMobilePlatform { get { return true; } }
 		public static string version = "1.0.1";
+		/// <summary>The URL (deep link) that launched the app; empty when it was started normally.</summary>
+		public static string absoluteURL = "";
 		public static int targetFrameRate = 30;
 		public static bool runInBackground;
 
