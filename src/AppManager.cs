@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Core.Base;
-using SceneList = Core.SceneList;
 using Core.Scene;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,11 +8,9 @@ using System;
 using LitJson;
 using Mathe;
 using Core.Extension;
-using Core.Game.Atlas;
 using Core.Atlas;
 using Core.Sound;
 using Core;
-using Core.Single;
 using UniRx;
 
 /// <summary>

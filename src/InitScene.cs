@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Core.Base;
-using Core.Tutorial;
 using Core.Sound;
 
 public class InitScene : SceneBase {

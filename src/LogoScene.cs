@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Core.Base;
 using Core.Sound;
-using SceneList;
 using Core.Scene;
 using Mathe;
 

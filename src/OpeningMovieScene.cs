@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Guild;
 using Core.Base;
-using Core.Network;
 using Core.Scene;
-using Core.Flow;
 
 /// <summary>
 /// オープニングムービーシーンの管理クラス

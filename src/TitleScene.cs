@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using Core.Base;
 using Core.Sound;
-using SceneList;
 using Core.Scene;
 
 public class TitleScene : SceneBase {

@@ -1,6 +1,8 @@
 // Stand-in for the first scene (level 0) that Unity would load: the AppManager object with its
-// camera and UI layers. Scenes are not written; the host builds what this one holds.
+// camera and UI layers, and the scene system (SceneManager on the scene layer, whose Start loads
+// 00_Logo). Scenes are not written; the host builds what this one holds.
 using Core;
+using Core.Scene;
 using UnityEngine;
 
 namespace Player
@@ -15,10 +17,14 @@ namespace Player
 			GameObject ui = Engine.SceneObject("UI", app.transform);
 			Engine.SceneObject("App", ui.transform);
 			Engine.SceneObject("System", ui.transform);
-			Engine.SceneObject("Scene", ui.transform);
+			GameObject scene = Engine.SceneObject("Scene", ui.transform);
 			GameObject core = Engine.SceneObject("Core", ui.transform);
 			Engine.SceneObject("DebugButton", core.transform).SetActive(false);
 			Engine.SceneObject("FPS", core.transform).SetActive(false);
+			Engine.SceneObject("SceneAccessoryManager", core.transform).AddComponent<SceneAccessoryManager>();
+			Engine.SceneObject("ChangeSceneManager").AddComponent<ChangeSceneManager>();
+			// Its SceneBlack placeholder is the scene layer's child "SceneBlack".
+			scene.AddComponent<SceneManager>();
 		}
 	}
 }

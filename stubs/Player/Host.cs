@@ -145,12 +145,12 @@ namespace Player
 			foreach (Transform child in t) DumpNode(child, depth + 1, sb);
 		}
 
-		/// <summary>The scene on top of the scene layer.</summary>
+		/// <summary>The current scene's name, as SceneManager knows it.</summary>
 		public string SceneName()
 		{
-			GameObject layer = Find("/AppManager/UI/Scene");
-			if (layer == null || layer.transform.childCount == 0) return "(none)";
-			return layer.transform.GetChild(layer.transform.childCount - 1).name;
+			SceneManager manager = UnityEngine.Object.FindObjectOfType<SceneManager>();
+			SceneBase scene = manager != null ? manager.getNowScene() : null;
+			return scene != null ? scene.mSceneName : "(none)";
 		}
 	}
 }
