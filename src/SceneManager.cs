@@ -151,6 +151,12 @@ public class SceneManager : CachedMonoSingleton<SceneManager>
 		}
 		m_ChangeSceneParam.Clear();
 
+		// 直前のシーン（eScene の名前: "_StoryResult" など）
+		if (m_Stack.Count > 0)
+		{
+			CHash.Add(chash_key.PREV_SCENE, m_Stack[m_Stack.Count - 1].id.ToString());
+		}
+
 		SceneBase next = null;
 		bool resume = false;
 		int index = m_Stack.FindIndex((a) => a.id == scene);

@@ -8,7 +8,6 @@ using LitJson;
 using Core.Base;
 using Core.Extension;
 using Core.Atlas;
-using Core.Color;
 using Core.Sound;
 using Core.WWW;
 using Core.Scene;

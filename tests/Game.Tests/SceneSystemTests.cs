@@ -73,6 +73,7 @@ public class SceneSystemTests
 		Assert.Equal("Removeing", RecordingScene.Log[RecordingScene.Log.Count - 1]);
 		Assert.Equal("09_Gacha_Top\n", host.Execute("scene"));
 		Assert.Equal(7, Manager.LastEventId);
+		Assert.Equal("_Test", CHash.Get<string>(chash_key.PREV_SCENE));
 		Assert.DoesNotContain("99_Test", host.Dump());
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
