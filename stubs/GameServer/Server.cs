@@ -69,7 +69,7 @@ namespace GameServer
 					string body;
 					using (StreamReader reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
 					JsonObject request = string.IsNullOrWhiteSpace(body) ? new JsonObject() : JsonNode.Parse(body).AsObject();
-					Reply(ctx, 200, "application/json", Encoding.UTF8.GetBytes(Api.Call(path.Substring(path.IndexOf('/', 1) + 1), request).ToJsonString()));
+					Reply(ctx, 200, "application/json", Encoding.UTF8.GetBytes(Api.Call(path.Substring(path.IndexOf('/', 1) + 1), request).ToJsonString(State.options)));
 				}
 				else Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
 			}

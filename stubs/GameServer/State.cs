@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace GameServer
@@ -14,7 +15,8 @@ namespace GameServer
 		public Dictionary<string, string> pending_keys = new Dictionary<string, string>();
 		public List<User> users = new List<User>();
 
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+		/// <summary>Readable JSON: Japanese text is written as it is.</summary>
+		public static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		public static State Load(string file)
 		{
