@@ -1,6 +1,12 @@
 // Stand-in for the scenes' and prefabs' contents: the one place that says what a prefab holds (its
 // root component, and the length of a serialized array where a job indexes it), and the sprite names
 // of the sliced sheets that the atlas tables list.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Core.Atlas;
+using Core.SpriteCore;
 using UnityEngine;
 
 namespace Player
@@ -13,6 +19,58 @@ namespace Player
 			Engine.PrefabCounts.Clear();
 			Engine.ArrayLengths.Clear();
 			Engine.PlaceholderNames.Clear();
+			RegisterResourcePrefabs();
+			Engine.SheetNames = SheetNames;
+		}
+
+		/// <summary>The prefabs that the game loads from Resources by path: UI parts, common UI pieces, MyPage tutorial steps.</summary>
+		static void RegisterResourcePrefabs()
+		{
+			// A UI part without a class of its own carries the parts' base class.
+			foreach (string path in UIPartsList.UIPartsPaths)
+				Engine.Prefabs[path] = GameType(path.Substring("UIParts/".Length)) ?? GameType("UIPartsBase");
+			Engine.Prefabs["UIParts/UseItemSimple"] = GameType("UseItemUI");
+			foreach (string name in new[] { "FlashButton", "FlashButtonGloss", "FlashButtonKira" })
+				Engine.Prefabs["Prefab/CommonUI/" + name] = GameType("FlashButton");
+			Engine.Prefabs["Prefab/MyPageTutorial/Tutorial1"] = GameType("MyPageTutorialObject");
+			Engine.PrefabCounts["Prefab/MyPageTutorial/Tutorial1"] = 5;
+			Engine.Prefabs["Prefab/MyPageTutorial/Tutorial2"] = GameType("MyPageTutorialObject");
+			Engine.PrefabCounts["Prefab/MyPageTutorial/Tutorial2"] = 12;
+		}
+
+		/// <summary>A component class of the game by name; null while it is not built in.</summary>
+		static Type GameType(string name)
+		{
+			Type t = typeof(UIPartsList).Assembly.GetType(name);
+			return t != null && !t.IsAbstract ? t : null;
+		}
+
+		/// <summary>The sprite names of a sliced sheet, from AtlasTable's and SpriteTable's own name arrays, each name once.</summary>
+		static string[] SheetNames(string path)
+		{
+			List<string> names = new List<string>();
+			int atlas = Array.IndexOf(AtlasTable.AtlasPathTable, path);
+			if (atlas >= 0)
+			{
+				// eAtlasTable._Common_Bg names the array _Common.AtlasTableBg.
+				string member = ((AtlasTable.eAtlasTable)atlas).ToString();
+				foreach (Type sheets in typeof(AtlasTable).GetNestedTypes())
+					if (member.StartsWith(sheets.Name + "_"))
+					{
+						FieldInfo f = sheets.GetField("AtlasTable" + member.Substring(sheets.Name.Length + 1));
+						if (f != null) names.AddRange((string[])f.GetValue(null));
+					}
+			}
+			int sheet = Array.IndexOf(SpriteTable.ATLAS_PATH, path);
+			if (sheet >= 0)
+			{
+				// Sheet i holds the SPRITE_INDEX[i] eSprite values that follow those of the sheets before it.
+				int first = 0;
+				for (int i = 0; i < sheet; i++) first += SpriteTable.SPRITE_INDEX[i];
+				for (int v = first; v < first + SpriteTable.SPRITE_INDEX[sheet]; v++)
+					names.Add(((SpriteTable.eSprite)v).ToString());
+			}
+			return names.Distinct().ToArray();
 		}
 	}
 }
