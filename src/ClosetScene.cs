@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Core.ABSys;
 
 /// <summary>
 /// Scene descriptor for the closet; it does not transition automatically and its hooks do nothing.

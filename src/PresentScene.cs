@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Core.ABSys;
 
 /// <summary>
 /// Scene descriptor for the present box; all lifecycle hooks are no-ops that yield once.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Core.ABSys;
 
 /// <summary>
 /// Character-select scene descriptor; it does not auto-transition and also overrides

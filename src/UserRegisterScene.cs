@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Core.ABSys;
 
 /// <summary>
 /// Registration scene descriptor; it keeps SceneBase defaults for automatic transition and

@@ -1,0 +1,164 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Core;
+using Core.Base;
+using Core.Sound;
+
+/// <summary>
+/// StartCore.main.dataPath にあるアセットバンドルを読み込み、読み込んだバンドルを保持する
+/// </summary>
+public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
+{
+	// 読み込み済みのバンドル（パス → バンドル）
+	private Dictionary<string, AssetBundle> cache = new Dictionary<string, AssetBundle>();
+	private int loadingCount;
+
+	/// <summary>
+	/// 読み込み中（読み込んだ後の処理が終わるまで）のバンドルがあるか
+	/// </summary>
+	public bool IsLoadingAssetBundle
+	{
+		get { return loadingCount > 0; }
+	}
+
+	/// <summary>
+	/// アセットバンドルの置き場所（末尾は /）
+	/// </summary>
+	public static string GetRootPath()
+	{
+		return StartCore.main.dataPath;
+	}
+
+	/// <summary>
+	/// バンドルを読み込み、action にそのバンドルを渡してその処理の終わりまで待つ
+	/// </summary>
+	public void AsyncLoadAssetBundle(string path, Func<AssetBundle, IEnumerator> action)
+	{
+		StartCoroutine(Load(path, action));
+	}
+
+	private IEnumerator Load(string path, Func<AssetBundle, IEnumerator> action)
+	{
+		loadingCount++;
+		AssetBundle ab;
+		if (!cache.TryGetValue(path, out ab) || ab == null)
+		{
+			ab = AssetBundle.LoadFromFile(path);
+			if (ab != null)
+			{
+				cache[path] = ab;
+			}
+		}
+		if (ab == null)
+		{
+			Debug.LogError("LoadAssetBundle: no bundle " + path);
+		}
+		else
+		{
+			yield return StartCoroutine(action(ab));
+		}
+		loadingCount--;
+	}
+
+	/// <summary>
+	/// BGM のバンドル（name.unity3d の name という曲）を読み込む
+	/// </summary>
+	public void LoadBGMInfo(string name, Action<BgmInfo> action)
+	{
+		AsyncLoadAssetBundle(GetRootPath() + name + ".unity3d",
+			(ab) => { return LoadAsset<AudioClip>(ab, name, (clip) => action(new BgmInfo(name, clip))); });
+	}
+
+	/// <summary>
+	/// 画像のバンドル（name.unity3d の name という画像）を読み込む
+	/// </summary>
+	public void LoadSprite(string name, Action<Sprite> action)
+	{
+		AsyncLoadAssetBundle(GetRootPath() + name + ".unity3d",
+			(ab) => { return LoadAsset<Sprite>(ab, name, action); });
+	}
+
+	private IEnumerator LoadAsset<T>(AssetBundle ab, string name, Action<T> action) where T : UnityEngine.Object
+	{
+		AssetBundleRequest abr = ab.LoadAsync(name, typeof(T));
+		yield return abr;
+		T asset = abr.asset as T;
+		if (asset == null)
+		{
+			Debug.LogError("LoadAssetBundle: no " + typeof(T).Name + " " + name);
+		}
+		if (action != null)
+		{
+			action(asset);
+		}
+	}
+
+	/// <summary>
+	/// 読み込んだバンドルをすべて解放する
+	/// </summary>
+	/// <param name="unloadAllLoadedObjects">バンドルから読んだアセットも破棄するか</param>
+	public void ClearCache(bool unloadAllLoadedObjects)
+	{
+		foreach (AssetBundle ab in cache.Values)
+		{
+			if (ab != null)
+			{
+				ab.Unload(unloadAllLoadedObjects);
+			}
+		}
+		cache.Clear();
+	}
+
+	/// <summary>
+	/// 読み込み中のものを待ってから、バンドルとそのアセットをすべて解放する
+	/// </summary>
+	public IEnumerator ClearAllCacheAsCoroutine()
+	{
+		while (IsLoadingAssetBundle)
+		{
+			yield return null;
+		}
+		ClearCache(true);
+		yield return Resources.UnloadUnusedAssets();
+	}
+
+	public void ClearAllCache(Action endAction)
+	{
+		StartCoroutine(ClearAllCacheThen(endAction));
+	}
+
+	private IEnumerator ClearAllCacheThen(Action endAction)
+	{
+		yield return StartCoroutine(ClearAllCacheAsCoroutine());
+		if (endAction != null)
+		{
+			endAction();
+		}
+	}
+
+	public void UnloadAssetBundle(AssetBundle ab, bool unloadAllLoadedObjects)
+	{
+		foreach (KeyValuePair<string, AssetBundle> pair in new List<KeyValuePair<string, AssetBundle>>(cache))
+		{
+			if (pair.Value == ab)
+			{
+				cache.Remove(pair.Key);
+			}
+		}
+		ab.Unload(unloadAllLoadedObjects);
+	}
+
+	/// <summary>
+	/// name.unity3d を読み込んでいれば解放する
+	/// </summary>
+	public void UnloadAssetBundle(string name, bool unloadAllLoadedObjects)
+	{
+		AssetBundle ab;
+		if (cache.TryGetValue(GetRootPath() + name + ".unity3d", out ab) && ab != null)
+		{
+			UnloadAssetBundle(ab, unloadAllLoadedObjects);
+		}
+	}
+}
