@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using Player;
+using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// A game for one test: a fresh data folder, the server stand-in started in-process on a free loopback
@@ -28,6 +30,26 @@ public sealed class TestGame : IDisposable
 			Host.Wait(0.1f);
 		}
 		return condition();
+	}
+
+	sealed class Owner : MonoBehaviour { }
+
+	/// <summary>Runs an API call and frames until its callback answers; the call runs on a fresh object.</summary>
+	public T Answer<T>(Action<MonoBehaviour, Action<T>> call)
+	{
+		bool done = false;
+		T value = default(T);
+		call(new GameObject("owner").AddComponent<Owner>(), v => { value = v; done = true; });
+		Assert.True(WaitFor(() => done), "no answer");
+		return value;
+	}
+
+	/// <summary>Registers a user through CUser, as the title does on first start.</summary>
+	public void Register()
+	{
+		CUser user = new CUser();
+		string key = Answer<string>((owner, cb) => user.getUserRegistKey(owner, cb));
+		Assert.True(Answer<bool>((owner, cb) => user.userRegist(owner, key, cb)));
 	}
 
 	public void Dispose()
