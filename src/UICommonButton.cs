@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Core.Base;
 using Core.Atlas;
+using Core.Sound;
 
 /// <summary>
 /// 共通ボタン。ルートの Button と、子 "Text" のボタン名を持つ
@@ -28,6 +29,8 @@ public class UICommonButton : CachedMonoBehaviour
 	private Button m_Button;
 	private Text m_Text;
 	private Image m_Image;
+	private bool m_HasSE;
+	private SEID m_SE;
 
 	private Button button
 	{
@@ -112,13 +115,26 @@ public class UICommonButton : CachedMonoBehaviour
 	}
 
 	/// <summary>
-	/// 押した時の処理を設定する（前の処理は外す）
+	/// 押した時に鳴らす効果音
+	/// </summary>
+	public void SetSE(SEID se)
+	{
+		m_SE = se;
+		m_HasSE = true;
+	}
+
+	/// <summary>
+	/// 押した時の処理を設定する（前の処理は外す）。効果音があれば先に鳴らす
 	/// </summary>
 	public void SetOnClickLisner(System.Action action)
 	{
 		button.onClick.RemoveAllListeners();
 		button.onClick.AddListener(() =>
 		{
+			if (m_HasSE)
+			{
+				MonoSingleton<SoundManager>.instance.sePlay(m_SE);
+			}
 			action();
 		});
 	}
