@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Core.Pulldown;
 
 public class MyPageTutorialObject : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Core.Base;
 using Core.Scene;
-using DeckScene;
 
 /// <summary>
 /// The bottom bar, which shows a looping scrolling message.

@@ -1,7 +1,6 @@
 using System;
 using Core.Base;
 using Core.Scene;
-using DeckScene;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Core.Base;
 using Core.Scene;
-using DeckScene;
 using System.Collections.Generic;
 
 /// <summary>
