@@ -97,6 +97,7 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		canvas.Find( "Touch" ).GetComponent<Button>().onClick.AddListener( OnTouch );
 
 		m_commandController.AddCommand( new JumpScenario() );
+		m_commandController.AddCommand( new BgmStop() );
 	}
 
 	/// <summary>
