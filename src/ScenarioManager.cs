@@ -96,8 +96,13 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		// 画面のタップで次へ
 		canvas.Find( "Touch" ).GetComponent<Button>().onClick.AddListener( OnTouch );
 
+		m_commandController.AddCommand( new AddScene() );
+		m_commandController.AddCommand( new JumpScene() );
 		m_commandController.AddCommand( new JumpScenario() );
+		m_commandController.AddCommand( new ChangeFace() );
 		m_commandController.AddCommand( new BgmStop() );
+		m_commandController.AddCommand( new ClearBG() );
+		m_commandController.AddCommand( new DelImg() );
 	}
 
 	/// <summary>
@@ -199,7 +204,9 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 			}
 		}
 
+		// 最後まで読んだら結果へ（アルバム・プロローグの終わりも StoryResult が扱う）
 		m_isPlay = false;
+		CachedMonoSingleton<SceneManager>.instance.ChangeScene( Utiles.ScriptCheck ? SceneList.eScene._ScriptCheck : SceneList.eScene._StoryResult, Core.Scene.ChangeSceneManager.eChangeType.Fade, SceneManager.ChangeType.ALLDestory, true );
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Core.Sound;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -25,46 +26,92 @@ public class ScenarioTests
 
 	static System.Action<string> s_logged;
 
-	static ScenarioManager Start( string script, List<string> errors )
+	/// <summary>
+	/// 起動したゲームに ScenarioManager を置いて台本を再生する。スクリプトエラーは errors に
+	/// </summary>
+	static Host Play( string script, List<string> errors, System.Action<ScenarioManager> setup = null )
 	{
-		Engine.Reset();
+		var host = new Host( null, Path.Combine( Path.GetTempPath(), "game-tests", Path.GetRandomFileName() ) );
+		host.Boot();
 		Engine.Logged -= s_logged;
-		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line ); };
+		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line.Substring( line.IndexOf( ' ', "[Error] [Scenario] ".Length ) + 1 ) ); };
 		Engine.Logged += s_logged;
 		var manager = Engine.SceneObject( "Story" ).AddComponent<ScenarioManager>();
+		if ( setup != null ) setup( manager );
 		manager.Play( script );
 		Engine.RunFrame();
-		return manager;
+		return host;
 	}
 
 	[Fact]
 	public void TapsStepThroughTheLinesAndJumpSkipsToTheLabel()
 	{
 		var errors = new List<string>();
-		var host = new Host( null, Path.GetTempPath() );
-		var manager = Start( "[ミナ]おはよう\n@jump name=next\n飛ばされる\n@label name=next // ここへ\n二行目\n", errors );
+		var host = Play( "[ミナ]おはよう\n@jump name=next\n飛ばされる\n@label name=next // ここへ\n二行目\n", errors );
 		Assert.Contains( "Name \"ミナ\"", host.Dump() );
 		Assert.Contains( "Message \"おはよう\"", host.Dump() );
 		host.Execute( "tap Touch" );
 		Assert.Contains( "Name \"\"", host.Dump() );
 		Assert.Contains( "Message \"二行目\"", host.Dump() );
-		var log = manager.GetScenarioLog();
+		var log = ScenarioManager.instance.GetScenarioLog();
 		Assert.Equal( new[] { "ミナ", "" }, log.ConvertAll( x => x.name ) );
 		Assert.Equal( new[] { "おはよう", "二行目" }, log.ConvertAll( x => x.message ) );
 		Assert.Empty( errors );
 	}
 
 	[Fact]
-	public void ScriptErrorsAreReportedWithTheirLineAndPlayGoesOn()
+	public void MissingKeysAndTagsAreReportedWithTheirLineAndPlayGoesOn()
 	{
 		var errors = new List<string>();
-		var host = new Host( null, Path.GetTempPath() );
-		Start( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n最後", errors );
-		Assert.Equal( 4, errors.Count );
-		Assert.Contains( "1行目: [nosuch]", errors[ 0 ] );
-		Assert.Contains( "4行目: [label] name", errors[ 1 ] );
-		Assert.Contains( "2行目: [jump] name", errors[ 2 ] );
-		Assert.Contains( "3行目: [jump] 飛び先がありません。nowhere", errors[ 3 ] );
+		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n最後", errors );
+		Assert.Equal( new[]
+		{
+			"1行目: [nosuch] そのコマンドはありません。",
+			"4行目: [label] nameが指定されていません。",
+			"2行目: [jump] nameが指定されていません。",
+			"3行目: [jump] 飛び先がありません。nowhere",
+			"5行目: [JumpScene] nameが指定されていません。",
+			"6行目: [JumpScene] nameが指定されていません。",
+			"7行目: [del] nameが指定されていません。",
+		}, errors );
 		Assert.Contains( "Message \"最後\"", host.Dump() );
+		Assert.False( SceneManager.instance.IsChange );
+	}
+
+	[Fact]
+	public void FadingCommandsHoldTheScriptUntilTheirTimeHasPassed()
+	{
+		var errors = new List<string>();
+		Transform face = null;
+		var host = Play( "@bgmstop fade=0.2\n@clearbg time=0.5\n@del name=lamp time=0.5\n@changeface resource=chara_0001 face=0102\n終わり", errors, ( manager ) =>
+		{
+			Core.Base.MonoSingleton<SoundManager>.instance.bgmPlay( BGMID.MENU );
+			manager.NOW_BGM_NAME = "bgm_menu";
+			var chara = new GameObject( "chara_0001" );
+			chara.transform.SetParent( manager.Game.Chara, false );
+			chara.AddComponent<SpriteRenderer>();
+			chara.AddComponent<SpriteContainer>().Sprites = new[] { Sprite.Blank( "face_0101" ), Sprite.Blank( "face_0102" ) };
+			face = new GameObject( "face" ).transform;
+			face.SetParent( chara.transform, false );
+			face.gameObject.AddComponent<SpriteRenderer>();
+			chara.AddComponent<Character>();
+		} );
+		var ui = ScenarioManager.instance.UI;
+		var lamp = ui.obj.Find( "lamp" ).GetComponent<UnityEngine.UI.Image>();
+		Assert.Equal( string.Empty, ScenarioManager.instance.NOW_BGM_NAME );
+		host.Wait( 0.25f );
+		Assert.InRange( ui.bg.NowBG.canvasRenderer.GetAlpha(), 0.3f, 0.7f );
+		Assert.InRange( ui.bg.NextBG.canvasRenderer.GetAlpha(), 0.3f, 0.7f );
+		Assert.Equal( 1f, lamp.canvasRenderer.GetAlpha() );
+		host.Wait( 0.5f );
+		Assert.Equal( 0f, ui.bg.NowBG.canvasRenderer.GetAlpha() );
+		Assert.True( lamp.canvasRenderer.GetAlpha() < 1f );
+		Assert.DoesNotContain( "終わり", host.Dump() );
+		host.Wait( 0.5f );
+		Assert.True( lamp == null );
+		Assert.Equal( "face_0102", face.GetComponent<SpriteRenderer>().sprite.name );
+		Assert.Contains( "Message \"終わり\"", host.Dump() );
+		Assert.DoesNotContain( "[playing", host.Dump() );
+		Assert.Empty( errors );
 	}
 }
