@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Core.Atlas.AtlasTable;
 
 public class AllGetPopUp : PopupContentBase
 {

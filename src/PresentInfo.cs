@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Core.Scene;
-using Core.IO;
-using Core.Utility;
-using Button = Core.UI.Button;
 
 /// <summary>
 /// Popup body for a present or message entry; the layout switches between an icon variant and a

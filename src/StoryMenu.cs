@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Core.Scene.SceneChange;
-using Core.Multiple.Scene;
 using Core.Base;
 using Core.Atlas;
 using System;

@@ -1,4 +1,3 @@
-using Star;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -30,8 +30,8 @@ public class TextMessageData
         public int textsize { get; set; }
         public string color { get; set; }
         public Action action { get; set; }
-        public double width { get; set; }
-        public double height { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
         public int gachaid { get; set; }
         public int eventid { get; set; }
     }

@@ -8,16 +8,8 @@ using LitJson;
 using Core.Base;
 using Core.Extension;
 using Core.Atlas;
-using Core.Color;
 using Core.Sound;
-using Core.WWW;
 using Core.Scene;
-using Core.Button;
-using BraneField1.Battle;
-using BraneField1.Magia;
-using Data;
-using Extension;
-using DG.Tweening;
 
 public class UIPopupWindow : CachedMonoBehaviour
 {

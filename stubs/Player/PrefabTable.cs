@@ -38,6 +38,11 @@ namespace Player
 			}
 			Engine.ArrayLengths["LoadingBG.Backgrounds"] = Enum.GetValues(typeof(LoadingBG.Type)).Length;
 			RegisterResourcePrefabs();
+			// Prefabs that the game finds by their instance's name ("CommonWindow(Clone)", "ContentRoot/UseResulPopup(Clone)", ...).
+			Engine.PlaceholderNames["UIPrefab.PopupWindow"] = "CommonWindow";
+			Engine.PlaceholderNames["AppManager._result_popup"] = "UseResulPopup";
+			Engine.PlaceholderNames["ShopTicketMenu.UiDialPrefab"] = "UIDial";
+			Engine.PlaceholderNames["Support.HelpPopupPrefab"] = "PopupHelp";
 			Engine.SheetNames = SheetNames;
 		}
 
