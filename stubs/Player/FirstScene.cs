@@ -13,7 +13,7 @@ namespace Player
 		{
 			Engine.SceneObject("StartCore").AddComponent<StartCore>();
 			GameObject app = Engine.SceneObject("AppManager");
-			Engine.SceneObject("Main Camera", app.transform).AddComponent<Camera>();
+			Engine.SceneObject("Main Camera", app.transform).AddComponent<ScalableCamera>();
 			GameObject ui = Engine.SceneObject("UI", app.transform);
 			Engine.SceneObject("App", ui.transform);
 			Engine.SceneObject("System", ui.transform);
@@ -25,6 +25,9 @@ namespace Player
 			Engine.SceneObject("ChangeSceneManager").AddComponent<ChangeSceneManager>();
 			// Its SceneBlack placeholder is the scene layer's child "SceneBlack".
 			scene.AddComponent<SceneManager>();
+			// AppManager.cs joins the build when every class it uses has landed; from then on its object carries it.
+			System.Type appManager = typeof(SceneBase).Assembly.GetType("AppManager");
+			if (appManager != null) app.AddComponent(appManager);
 		}
 	}
 }
