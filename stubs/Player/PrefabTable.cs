@@ -31,6 +31,7 @@ namespace Player
 			Engine.PrefabCounts.Clear();
 			Engine.ArrayLengths.Clear();
 			Engine.PlaceholderNames.Clear();
+			Engine.SceneChildren.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
 			{
 				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);

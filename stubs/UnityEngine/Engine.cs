@@ -31,6 +31,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		/// <summary>"Type.field" -> the name of the object a placeholder field gets (its prefab's name).</summary>
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
+		/// <summary>"Type.field" of a project component that is a live part of the object holding it (a scene's own child), not a prefab.</summary>
+		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>

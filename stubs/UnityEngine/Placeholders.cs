@@ -96,7 +96,7 @@ namespace UnityEngine
 				if (!Engine.PlaceholderNames.TryGetValue(key, out name)) name = f.Name;
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (Object.IsNull(value as Object)) f.SetValue(target, Make(ft, name, owner));
+					if (Object.IsNull(value as Object)) f.SetValue(target, Make(ft, name, owner, Engine.SceneChildren.Contains(key)));
 				}
 				else if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
 				{
@@ -112,7 +112,7 @@ namespace UnityEngine
 					for (int i = 0; i < length; i++)
 					{
 						object item = null;
-						if (typeof(Object).IsAssignableFrom(elem)) item = Make(elem, name + i, owner);
+						if (typeof(Object).IsAssignableFrom(elem)) item = Make(elem, name + i, owner, false);
 						else if (IsPlainClass(elem)) { item = Activator.CreateInstance(elem, true); FillFields(item, elem, owner, elem.Name, depth + 1); }
 						else if (elem.IsValueType) item = Activator.CreateInstance(elem);
 						if (ft.IsArray) made[i] = item; else made.Add(item);
@@ -127,14 +127,18 @@ namespace UnityEngine
 			}
 		}
 
-		static object Make(Type ft, string name, Transform owner)
+		static object Make(Type ft, string name, Transform owner, bool sceneChild)
 		{
 			if (ft == typeof(GameObject)) return NewChild(owner, name).gameObject;
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
+				// The prefab table may name the prefab's own root component, a kind of the field's type.
+				Type root;
+				if (Engine.Prefabs.TryGetValue(name, out root) && root != null && ft.IsAssignableFrom(root)) ft = root;
 				if (ft.IsAbstract || ft.IsInterface || building.Contains(ft)) return null;
-				// A project component held by a field stands for a prefab: it sleeps until it is instantiated.
-				Transform child = NewChild(owner, name, !IsEngineType(ft));
+				// A project component held by a field stands for a prefab: it sleeps until it is instantiated,
+				// unless the prefab table names it a part of the object that holds it.
+				Transform child = NewChild(owner, name, !IsEngineType(ft) && !sceneChild);
 				if (typeof(Transform).IsAssignableFrom(ft)) return child;
 				return child.gameObject.AddComponent(ft);
 			}
