@@ -997,8 +997,8 @@ public class UIPopupWindow : CachedMonoBehaviour
     //ImageサイズはLayoutElementで定義する
     LayoutElement layoutElement = uiImage.GetComponent<LayoutElement>();
     // Both min sizes are set because the image size is defined only by its LayoutElement.
-    layoutElement.minWidth = (float)data.width;
-    layoutElement.minHeight = (float)data.height;        //両方の設定が必要です
+    layoutElement.minWidth = data.width;
+    layoutElement.minHeight = data.height;        //両方の設定が必要です
 
     //スプライトの読み込み
     LoadAssetBundle.instance.LoadSprite(data.value, (spr) =>
@@ -1058,8 +1058,8 @@ public class UIPopupWindow : CachedMonoBehaviour
   {
     //ボタン
     var uiButton = Instantiate(UIManager.instance.contentPrefab.UIButton) as UICommonButton;
-    uiButton.SetWidth( (float)data.width );
-    uiButton.SetHeight( (float)data.height );
+    uiButton.SetWidth( data.width );
+    uiButton.SetHeight( data.height );
 
     uiButton.SetButtonText( new CUser().TextReplace(data.value) );
 
