@@ -103,6 +103,8 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		m_commandController.AddCommand( new BgmStop() );
 		m_commandController.AddCommand( new ClearBG() );
 		m_commandController.AddCommand( new DelImg() );
+		m_commandController.AddCommand( new MessageWindow() );
+		m_commandController.AddCommand( new SystemButton() );
 	}
 
 	/// <summary>

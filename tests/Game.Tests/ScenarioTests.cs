@@ -79,6 +79,31 @@ public class ScenarioTests
 	}
 
 	[Fact]
+	public void WindowAndSystemButtonsSlideInAndOut()
+	{
+		var errors = new List<string>();
+		var host = Play( "@window active=false time=0.2\n@systembutton other=false option=false\n隠れた\n@window active=true time=0.2\n@systembutton other=true option=true time=0.2\n出た", errors,
+			( manager ) => ( (RectTransform)manager.UI.textbox.parent ).sizeDelta = new Vector2( 640, 180 ) );
+		var ui = ScenarioManager.instance.UI;
+		var window = (RectTransform)ui.textbox.parent;
+		var option = (RectTransform)ui.canvas.Find( "option" );
+		host.Wait( 0.5f );
+		Assert.Equal( new Vector2( 0, -180 ), window.anchoredPosition );
+		Assert.Equal( new Vector2( 0, 300 ), ( (RectTransform)ui.Other ).anchoredPosition );
+		Assert.Equal( new Vector2( -53.5f, 42 ), option.anchoredPosition );
+		Assert.Contains( "Message \"隠れた\"", host.Dump() );
+		host.Execute( "tap Touch" );
+		host.Wait( 0.1f );
+		Assert.DoesNotContain( "出た", host.Dump() );
+		host.Wait( 0.5f );
+		Assert.Equal( Vector2.zero, window.anchoredPosition );
+		Assert.Equal( Vector2.zero, ( (RectTransform)ui.Other ).anchoredPosition );
+		Assert.Equal( new Vector2( -53.5f, -42 ), option.anchoredPosition );
+		Assert.Contains( "Message \"出た\"", host.Dump() );
+		Assert.Empty( errors );
+	}
+
+	[Fact]
 	public void FadingCommandsHoldTheScriptUntilTheirTimeHasPassed()
 	{
 		var errors = new List<string>();
