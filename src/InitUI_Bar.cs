@@ -1,4 +1,5 @@
 using UnityEngine;
+using Core.Base;
 
 public class InitUI_Bar : MonoBehaviour {
     const float Max = -400f;
