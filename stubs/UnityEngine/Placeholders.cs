@@ -129,11 +129,18 @@ namespace UnityEngine
 
 		static object Make(Type ft, string name, Transform owner, bool sceneChild)
 		{
-			if (ft == typeof(GameObject)) return NewChild(owner, name).gameObject;
+			Type root;
+			if (ft == typeof(GameObject))
+			{
+				// A GameObject field's prefab whose root component the table names sleeps like a project component's.
+				if (!Engine.Prefabs.TryGetValue(name, out root) || root == null || building.Contains(root)) return NewChild(owner, name).gameObject;
+				GameObject prefab = NewChild(owner, name, !IsEngineType(root) && !sceneChild).gameObject;
+				prefab.AddComponent(root);
+				return prefab;
+			}
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
 				// The prefab table may name the prefab's own root component, a kind of the field's type.
-				Type root;
 				if (Engine.Prefabs.TryGetValue(name, out root) && root != null && ft.IsAssignableFrom(root)) ft = root;
 				if (ft.IsAbstract || ft.IsInterface || building.Contains(ft)) return null;
 				// A project component held by a field stands for a prefab: it sleeps until it is instantiated,
