@@ -44,6 +44,8 @@ namespace Player
 			Engine.PlaceholderNames["AppManager._result_popup"] = "UseResulPopup";
 			Engine.PlaceholderNames["ShopTicketMenu.UiDialPrefab"] = "UIDial";
 			Engine.PlaceholderNames["Support.HelpPopupPrefab"] = "PopupHelp";
+			// The review popup's close button, which ReviewManager indexes.
+			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			Engine.SheetNames = SheetNames;
 		}
 
@@ -54,6 +56,8 @@ namespace Player
 			foreach (string path in UIPartsList.UIPartsPaths)
 				Engine.Prefabs[path] = GameType(path.Substring("UIParts/".Length)) ?? GameType("UIPartsBase");
 			Engine.Prefabs["UIParts/UseItemSimple"] = GameType("UseItemUI");
+			// The popup window's pulldown part (UIPopupWindow.UIScroolObjectParts.UIPullDown).
+			Engine.Prefabs["UIPullDown"] = GameType("PullDown");
 			foreach (string name in new[] { "FlashButton", "FlashButtonGloss", "FlashButtonKira" })
 				Engine.Prefabs["Prefab/CommonUI/" + name] = GameType("FlashButton");
 			Engine.Prefabs["Prefab/MyPageTutorial/Tutorial1"] = GameType("MyPageTutorialObject");
