@@ -23,7 +23,7 @@ public class AddScene : ICommand, IPreCommand
 	{
 		string name = CommandController.GetCommand( "name", command, string.Empty );
 		string effect = CommandController.GetCommand( "effect", command, ((int)Core.Scene.ChangeSceneManager.eChangeType.DEFAULT).ToString() );
-		Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( !string.IsNullOrEmpty( name ), "[JumpScene] nameが指定されていません。", ( Condition ) =>
+		Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( !string.IsNullOrEmpty( name ), "[AddScene] nameが指定されていません。", ( Condition ) =>
 		{
 			if ( Condition )
 			{

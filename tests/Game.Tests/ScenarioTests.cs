@@ -70,7 +70,7 @@ public class ScenarioTests
 			"4行目: [label] nameが指定されていません。",
 			"2行目: [jump] nameが指定されていません。",
 			"3行目: [jump] 飛び先がありません。nowhere",
-			"5行目: [JumpScene] nameが指定されていません。",
+			"5行目: [AddScene] nameが指定されていません。",
 			"6行目: [JumpScene] nameが指定されていません。",
 			"7行目: [del] nameが指定されていません。",
 		}, errors );
