@@ -112,29 +112,40 @@ public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
 	}
 
 	/// <summary>
-	/// 読み込み中のものを待ってから、バンドルとそのアセットをすべて解放する
+	/// 読み込み中のものを待ってから、バンドルとそのアセット、ダウンロードのキャッシュをすべて消す
 	/// </summary>
 	public IEnumerator ClearAllCacheAsCoroutine()
+	{
+		return ClearAll(null, null);
+	}
+
+	/// <summary>
+	/// ClearAllCacheAsCoroutine と同じ。終われば endAction、キャッシュを消せなければ errorAction を呼ぶ
+	/// </summary>
+	public void ClearAllCache(Action endAction, Action errorAction)
+	{
+		StartCoroutine(ClearAll(endAction, errorAction));
+	}
+
+	private IEnumerator ClearAll(Action endAction, Action errorAction)
 	{
 		while (IsLoadingAssetBundle)
 		{
 			yield return null;
 		}
 		ClearCache(true);
+		bool cleaned = Caching.CleanCache();
 		yield return Resources.UnloadUnusedAssets();
-	}
-
-	public void ClearAllCache(Action endAction)
-	{
-		StartCoroutine(ClearAllCacheThen(endAction));
-	}
-
-	private IEnumerator ClearAllCacheThen(Action endAction)
-	{
-		yield return StartCoroutine(ClearAllCacheAsCoroutine());
-		if (endAction != null)
+		if (cleaned)
 		{
-			endAction();
+			if (endAction != null)
+			{
+				endAction();
+			}
+		}
+		else if (errorAction != null)
+		{
+			errorAction();
 		}
 	}
 
