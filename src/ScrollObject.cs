@@ -29,6 +29,7 @@ public class ScrollObject : PopupContentBase
 		{
 			VerticalLayoutGroup layout = content.GetComponent<VerticalLayoutGroup>();
 			float height = layout.padding.vertical;
+			int count = 0;
 			for (int i = 0; i < content.childCount; i++)
 			{
 				RectTransform child = content.GetChild(i) as RectTransform;
@@ -38,12 +39,9 @@ public class ScrollObject : PopupContentBase
 				}
 				LayoutElement element = child.GetComponent<LayoutElement>();
 				height += (element != null && element.minHeight > 0f) ? element.minHeight : child.sizeDelta.y;
-				if (i > 0)
-				{
-					height += layout.spacing;
-				}
+				count++;
 			}
-			return height;
+			return count > 1 ? height + layout.spacing * (count - 1) : height;
 		}
 	}
 
