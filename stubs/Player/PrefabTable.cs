@@ -44,6 +44,10 @@ namespace Player
 			Engine.PlaceholderNames["AppManager._result_popup"] = "UseResulPopup";
 			Engine.PlaceholderNames["ShopTicketMenu.UiDialPrefab"] = "UIDial";
 			Engine.PlaceholderNames["Support.HelpPopupPrefab"] = "PopupHelp";
+			// The story-ticket shop's list is part of its scene; its popup contents are a Dial and the ticket result.
+			Engine.SceneChildren.Add("ShopStoryTicketScene.ShopTicketMenu");
+			Engine.Prefabs["UIDial"] = GameType("Dial");
+			Engine.Prefabs["BuyResultJewel"] = GameType("ShopJewelTicketUI");
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			Engine.SheetNames = SheetNames;
