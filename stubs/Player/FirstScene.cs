@@ -1,6 +1,7 @@
 // Stand-in for the first scene (level 0) that Unity would load: the AppManager object with its
 // camera and UI layers, and the scene system (SceneManager on the scene layer, whose Start loads
-// 00_Logo). Scenes are not written; the host builds what this one holds.
+// 00_Logo), and the UI managers (UIManager's prefabs, UIPartsManager). Scenes are not written; the host
+// builds what this one holds.
 using Core;
 using Core.Scene;
 using UnityEngine;
@@ -23,6 +24,11 @@ namespace Player
 			Engine.SceneObject("FPS", core.transform).SetActive(false);
 			Engine.SceneObject("SceneAccessoryManager", core.transform).AddComponent<SceneAccessoryManager>();
 			Engine.SceneObject("ChangeSceneManager").AddComponent<ChangeSceneManager>();
+			// The UI's prefabs (popup window, mask, buttons, popup contents): prefab assets are not on the screen.
+			GameObject uiManager = Engine.SceneObject("UIManager");
+			uiManager.AddComponent<UIManager>();
+			uiManager.SetActive(false);
+			Engine.SceneObject("UIPartsManager").AddComponent<UIPartsManager>();
 			// Its SceneBlack placeholder is the scene layer's child "SceneBlack".
 			scene.AddComponent<SceneManager>();
 			// AppManager.cs joins the build when every class it uses has landed; from then on its object carries it.

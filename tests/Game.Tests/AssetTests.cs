@@ -21,6 +21,7 @@ public class AssetTests
 	{
 		using (TestGame game = new TestGame())
 		{
+			game.Host.Wait(1f);	// the logo scene stops the music as the game starts
 			SoundManager sound = SoundManager.instance;
 			sound.bgmSetMasterVolume(0.5f);
 			sound.seSetMasterVolume(0.7f);

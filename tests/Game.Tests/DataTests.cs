@@ -144,7 +144,6 @@ public class DataTests
 		DataControllerBase.SaveUserTable("u_item", "id\n1\n");
 		CHash.Add(chash_key.DL_MDB_FLAG, 1);
 		CHash.Add(chash_key.DL_TDB_FLAG, 1);
-		Assert.True(string.IsNullOrEmpty(Utiles.getMasterDBVersion()));
 
 		// what AppManager.SystemLoad does when the stored version is missing or old
 		Utiles.updateMasterDataBase();

@@ -33,6 +33,7 @@ public class ScenarioTests
 	{
 		var host = new Host( null, Path.Combine( Path.GetTempPath(), "game-tests", Path.GetRandomFileName() ) );
 		host.Boot();
+		host.Wait( 1f );	// the first scene's change to 00_Logo ends
 		Engine.Logged -= s_logged;
 		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line.Substring( line.IndexOf( ' ', "[Error] [Scenario] ".Length ) + 1 ) ); };
 		Engine.Logged += s_logged;

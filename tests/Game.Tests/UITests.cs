@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -93,5 +94,106 @@ public class UITests
 		Assert.Equal(new[] { 3, 4 }, setup.Updated.ToArray());
 		Assert.Equal(4, content.transform.childCount - 1);
 		Assert.Equal(new Vector2(400f, 0f), content.transform.Find("4").GetComponent<RectTransform>().anchoredPosition);
+	}
+}
+
+/// <summary>Popups and UI parts through the booted game.</summary>
+public class PopupTests
+{
+	static int Count(string dump, string text) { return Regex.Matches(dump, Regex.Escape(text)).Count; }
+
+	[Fact]
+	public void SerialCodePopupCancelClosesItAndOkWithoutACodeShowsTheError()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Host.Wait(1f);
+			AppManager.instance.menu_btn_serial();
+			game.Host.Wait(1f);
+			string dump = game.Host.Dump();
+			Assert.Contains("Title\n          Text \"シリアルコード\"", dump);
+			Assert.Contains("キャンセル [button]", dump);
+			Assert.Contains("OK [button]", dump);
+
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/キャンセル"));
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			Assert.Equal(0, Count(dump, "CommonWindow(Clone)"));
+			Assert.Equal(0, Count(dump, "UIMask(Clone)"));
+
+			AppManager.instance.menu_btn_serial();
+			game.Host.Wait(1f);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			Assert.Equal(1, Count(dump, "CommonWindow(Clone)"));
+			Assert.Contains("Text \"シリアルコード入力エラー\"", dump);
+			Assert.DoesNotContain("キャンセル", dump);
+		}
+	}
+
+	[Fact]
+	public void AButtonWhoseActionReturnsFalseLeavesThePopupOpen()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Host.Wait(1f);
+			int pushed = 0;
+			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "確認", "もう一度押してください", null, () => ++pushed > 1);
+			game.Host.Wait(1f);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"もう一度押してください\"", game.Host.Dump());
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(1f);
+			Assert.Equal(2, pushed);
+			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
+		}
+	}
+
+	[Fact]
+	public void OptionOkSavesTheVolumesAndButtonsThenPlayAtTheNewLevel()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Host.Wait(1f);
+			AppManager.instance.menu_btn_option();
+			game.Host.Wait(1f);
+			Object.FindObjectOfType<GrobalOptionWindow>().SeSlider.value = 0.5f;
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(1f);
+			float saved = -1f;
+			new CUser().GetUserOption(AppManager.instance, option => saved = option.se_volume);
+			Assert.Equal(0.5f, saved);
+
+			AudioSource.Played.Clear();
+			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "確認", "音量");
+			game.Host.Wait(1f);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			Assert.Contains("SE: se_button_ok1 @0.35", AudioSource.Played);
+		}
+	}
+
+	[Fact]
+	public void HeaderMenuButtonLoadsTheGlobalMenuPartOnceAndItsCloseButtonDestroysIt()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Host.Wait(1f);
+			UIPartsManager parts = UIPartsManager.instance;
+			MonoBehaviour header = parts.LoadUIParts(UIPartsList.eUIParts.UIHeader);
+			Assert.Same(header, parts.LoadUIParts(UIPartsList.eUIParts.UIHeader));
+			game.Host.Wait(0.5f);
+			game.Host.Execute("tap UIHeader(Clone)/TopMenu");
+			game.Host.Execute("tap UIHeader(Clone)/TopMenu");
+			string dump = game.Host.Dump();
+			Assert.Equal(1, Count(dump, "UIGrobalMenu(Clone)"));
+			Assert.True(parts.IsLoadUIParts(UIPartsList.eUIParts.UIGrobalMenu));
+
+			game.Host.Execute("tap UIGrobalMenu(Clone)/CloseBtn");
+			Assert.False(parts.IsLoadUIParts(UIPartsList.eUIParts.UIGrobalMenu));
+			Assert.Equal(0, Count(game.Host.Dump(), "UIGrobalMenu(Clone)"));
+			Assert.True(parts.IsLoadUIParts(UIPartsList.eUIParts.UIHeader));
+		}
 	}
 }
