@@ -50,6 +50,14 @@ namespace Player
 			Engine.Prefabs["BuyResultJewel"] = GameType("ShopJewelTicketUI");
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
+			// The status popup's per-character art (character ids 1-3), chapter icons (six chapters) and ending icons (happy, normal).
+			Engine.ArrayLengths["StatusPopup._chara_icon_spr"] = 3;
+			Engine.ArrayLengths["StatusEndingManager.ed_info"] = 3;
+			Engine.ArrayLengths["StatusRouteManager._route_spr"] = 3;
+			Engine.ArrayLengths["StatusRouteManager._route_icon"] = 6;
+			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
+			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
+			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
 			Engine.SheetNames = SheetNames;
 		}
 
