@@ -48,6 +48,8 @@ namespace Player
 			Engine.SceneChildren.Add("ShopStoryTicketScene.ShopTicketMenu");
 			Engine.Prefabs["UIDial"] = GameType("Dial");
 			Engine.Prefabs["BuyResultJewel"] = GameType("ShopJewelTicketUI");
+			// The title's blinking "touch" text is part of its scene.
+			Engine.SceneChildren.Add("TitleScene.touchAnim");
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			// The status popup's per-character art (character ids 1-3), chapter icons (six chapters) and ending icons (happy, normal).
