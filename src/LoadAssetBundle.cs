@@ -1,13 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Core;
 using Core.Base;
 using Core.Sound;
 
 /// <summary>
-/// StartCore.main.dataPath にあるアセットバンドルを読み込み、読み込んだバンドルを保持する
+/// StartCore.main.dataPath にあるアセットバンドル（なければサーバーから取得）を読み込み、読み込んだバンドルを保持する
 /// </summary>
 public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
 {
@@ -45,6 +46,11 @@ public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
 		AssetBundle ab;
 		if (!cache.TryGetValue(path, out ab) || ab == null)
 		{
+			// 端末になければサーバーから取得する
+			if (!File.Exists(path) && path.StartsWith(GetRootPath()))
+			{
+				yield return StartCoroutine(MonoSingleton<ResourceManager>.instance.CoroutineRequestSrvResource(path.Substring(GetRootPath().Length)));
+			}
 			ab = AssetBundle.LoadFromFile(path);
 			if (ab != null)
 			{

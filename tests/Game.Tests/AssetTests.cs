@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Core;
@@ -88,6 +89,58 @@ public class AssetTests
 			game.Host.Wait(1f);
 			Assert.False(done);
 			Assert.False(File.Exists(data + "bgm_009.unity3d"));
+		}
+	}
+
+	[Fact]
+	public void CheckAllResourceDownloadsServedBundlesAndUnzipsTheZip()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Register();
+			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadResourceMaster(owner, (ok, message) => cb(ok))));
+			string data = StartCore.main.dataPath;
+			ResourceManager resources = ResourceManager.instance;
+			List<string> progress = new List<string>();
+			bool done = false;
+			resources.CheckAllResource(StartCore.main, true, () => done = true, (now, max, prog) => progress.Add(now + "/" + max + " " + prog));
+			Assert.True(game.WaitFor(() => done));
+			// both type-2 rows of m_resource: the bundle loaded at start and the zip fetched later
+			Assert.Contains("2/2 1", progress);
+			Assert.True(AssetBundle.LoadFromFile(data + "bgm_009.unity3d").Contains("bgm_009"));
+			Assert.True(File.Exists(data + "resource_01.zip"));
+
+			resources.unZip();
+			Assert.Equal("resource_01\n", File.ReadAllText(data + "resource_01.txt"));
+			Assert.False(File.Exists(data + "resource_01.zip"));
+
+			// what is there already is not fetched again, and a zip once unpacked is not either
+			resources.zipGetFlg = true;
+			progress.Clear();
+			done = false;
+			resources.CheckAllResource(StartCore.main, true, () => done = true, (now, max, prog) => progress.Add(now + "/" + max + " " + prog));
+			Assert.True(game.WaitFor(() => done));
+			Assert.Empty(progress);
+		}
+	}
+
+	[Fact]
+	public void LoadScenarioGivesTheServedScriptsText()
+	{
+		using (TestGame game = new TestGame())
+		{
+			string text = null;
+			AssetBundleManager.instance.LoadScenario("261000011", (t) => text = t);
+			Assert.True(game.WaitFor(() => text != null));
+			Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed", "resource", "android_261000011", "261000011.txt")), text);
+			Assert.True(game.WaitFor(() => !LoadAssetBundle.instance.IsLoadingAssetBundle));
+
+			// a bundle the server does not have gives nothing, and the loader is free again
+			text = null;
+			AssetBundleManager.instance.LoadScenario("999999999", (t) => text = t);
+			game.Host.Wait(1f);
+			Assert.Null(text);
+			Assert.False(LoadAssetBundle.instance.IsLoadingAssetBundle);
 		}
 	}
 }
