@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,6 +57,11 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 	/// </summary>
 	public string NOW_BGM_NAME = string.Empty;
 
+	/// <summary>
+	/// ストーリーメニュー（オプションボタンで開く）
+	/// </summary>
+	public StoryMenu storyMenuPop;
+
 	private CommandController m_commandController = new CommandController();
 
 	// 台本（コメントを除いた行）
@@ -95,6 +101,8 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 
 		// 画面のタップで次へ
 		canvas.Find( "Touch" ).GetComponent<Button>().onClick.AddListener( OnTouch );
+		// オプションボタンでストーリーメニュー
+		canvas.Find( "option" ).GetComponent<Button>().onClick.AddListener( OpenStoryMenu );
 
 		m_commandController.AddCommand( new AddScene() );
 		m_commandController.AddCommand( new JumpScene() );
@@ -105,6 +113,34 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		m_commandController.AddCommand( new DelImg() );
 		m_commandController.AddCommand( new MessageWindow() );
 		m_commandController.AddCommand( new SystemButton() );
+	}
+
+	/// <summary>
+	/// EpisodeManager が保存データに書いたエピソードの台本を読み込み、loaded に渡す
+	/// （バンドルから。スクリプトチェックではサーバーの台本を直接）
+	/// </summary>
+	public IEnumerator LoadScenario( System.Action<string> loaded )
+	{
+		var saveData = new ScenarioSaveData();
+		saveData.Load( -1 );
+		m_scenarioName = saveData.ScenarioName;
+		// 字幕背景の濃さ
+		UI.textbox.parent.GetComponent<Image>().canvasRenderer.SetAlpha( saveData.BgAlpha );
+
+		string script = null;
+		if ( Utiles.ScriptCheck )
+		{
+			NetworkManager.Instance.GetScenario( ( text ) => script = text, RestAPI.GetScenarioUrl( Utiles.ConvertToAssetBundleName( m_scenarioName ) ) );
+		}
+		else
+		{
+			CachedMonoSingleton<AssetBundleManager>.instance.LoadScenario( m_scenarioName, ( text ) => script = text );
+		}
+		while ( script == null )
+		{
+			yield return null;
+		}
+		loaded( script );
 	}
 
 	/// <summary>
@@ -258,6 +294,14 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		{
 			callback( condition );
 		}
+	}
+
+	/// <summary>
+	/// ストーリーメニューを開く
+	/// </summary>
+	public void OpenStoryMenu()
+	{
+		UIPopupWindow.Open( CommonText.STORY_MENU_TEXT, storyMenuPop );
 	}
 
 	/// <summary>

@@ -17,7 +17,7 @@ namespace Player
 		static readonly string[,] Scenes =
 		{
 			{ "Scene/00_Logo", "LogoScene" }, { "Scene/01_Title", "TitleScene" }, { "Scene/02_MyPage", "MyPageScene" },
-			{ "Scene/03_Room", "RoomScene" }, { "Scene/04_StoryResult", "StoryResult" }, { "Scene/06_Album", "AlbumScene" },
+			{ "Scene/03_Room", "RoomScene" }, { "Scene/04_Story", "StoryScene" }, { "Scene/04_StoryResult", "StoryResult" }, { "Scene/06_Album", "AlbumScene" },
 			{ "Scene/07_Item", "ItemScene" }, { "Scene/08_ShopStoryTicket", "ShopStoryTicketScene" },
 			{ "Scene/09_Gacha_Top", "GachaTopScene" }, { "Scene/10_MiniGame_Top", "MiniGameTopScene" },
 			{ "Scene/13_Init", "InitScene" }, { "Scene/14_Present", "PresentScene" }, { "Scene/15_closet", "ClosetScene" },
