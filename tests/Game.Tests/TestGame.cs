@@ -14,10 +14,12 @@ public sealed class TestGame : IDisposable
 	public readonly GameServer.Server Server;
 	public readonly Host Host;
 
-	public TestGame(bool debug = false)
+	/// <param name="options">Sets the Player's other options (check modes, integration test) before the boot.</param>
+	public TestGame(bool debug = false, Action<Host> options = null)
 	{
 		Server = GameServer.Server.Start(Path.Combine(Folder, "server"));
 		Host = new Host(Server.Url, Path.Combine(Folder, "device")) { DebugMode = debug };
+		options?.Invoke(Host);
 		Host.Boot();
 	}
 
