@@ -20,7 +20,14 @@ namespace Player
 			Engine.SceneObject("System", ui.transform);
 			GameObject scene = Engine.SceneObject("Scene", ui.transform);
 			GameObject core = Engine.SceneObject("Core", ui.transform);
-			Engine.SceneObject("DebugButton", core.transform).SetActive(false);
+			// The debug button (its panel prefab comes from the prefab table) on the UI canvas; AppManager shows it in debug builds.
+			ui.AddComponent<Canvas>();
+			GameObject debugButton = Engine.SceneObject("DebugButton", core.transform);
+			debugButton.SetActive(false);
+			debugButton.AddComponent<UnityEngine.UI.Button>();
+			debugButton.AddComponent<DebugButton>();
+			// A debug build's first scene also holds the game speed slider.
+			if (Utiles.debug) app.AddComponent<DebugSpeed>();
 			Engine.SceneObject("FPS", core.transform).SetActive(false);
 			Engine.SceneObject("SceneAccessoryManager", core.transform).AddComponent<SceneAccessoryManager>();
 			Engine.SceneObject("ChangeSceneManager").AddComponent<ChangeSceneManager>();

@@ -19,6 +19,10 @@ namespace Player
 		public readonly string DataDir;
 		/// <summary>Sets Utiles.debug, which shows the game's own debug tools.</summary>
 		public bool DebugMode;
+		/// <summary>Sets Utiles.ScriptCheck or Utiles.StillCheck, the script and still check modes that the logo routes to.</summary>
+		public bool ScriptCheck, StillCheck;
+		/// <summary>An integration test component and its test type ("CCommonTest:DownloadAllMaster"), placed in the first scene.</summary>
+		public string IntegrationTest;
 
 		public Host(string server, string dataDir)
 		{
@@ -36,9 +40,24 @@ namespace Player
 				SystemInfo.deviceUniqueIdentifier = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(DataDir))).Replace("-", "").ToLowerInvariant();
 			PrefabTable.Register();
 			UseServer();
+			Utiles.debug = DebugMode;
+			Utiles.ScriptCheck = ScriptCheck;
+			Utiles.StillCheck = StillCheck;
 			Engine.LevelLoader = FirstScene.Build;
 			FirstScene.Build(0);
+			if (IntegrationTest != null) PlaceTest(IntegrationTest);
 			Engine.RunFrame();
+		}
+
+		/// <summary>Places an integration test component with its test type, as a test scene would hold it; it reports through IntegrationTest.</summary>
+		static void PlaceTest(string spec)
+		{
+			string[] parts = spec.Split(':');
+			Type type = typeof(SceneBase).Assembly.GetType(parts[0]);
+			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) throw new ArgumentException("no test component " + parts[0]);
+			Component test = Engine.SceneObject(parts[0]).AddComponent(type);
+			System.Reflection.FieldInfo testType = type.GetField("testType");
+			if (parts.Length > 1) testType.SetValue(test, Enum.Parse(testType.FieldType, parts[1]));
 		}
 
 		/// <summary>Points the game's LOCAL environment at --server (API and, under /resource, the bundles) and selects it.</summary>
@@ -77,6 +96,22 @@ namespace Player
 						string path = split < 0 ? arg : arg.Substring(0, split);
 						return Type(path, split < 0 ? "" : arg.Substring(split + 1)) ? "" : "type: no input field at " + path + "\n";
 					}
+				case "drag":
+					{
+						// drag PATH DX DY: begin drag, one move by (DX, DY) and end drag.
+						string[] d = arg.Split(' ');
+						bool dragged = d.Length == 3 && PointerInput.Drag(Find(d[0]), float.Parse(d[1], CultureInfo.InvariantCulture), float.Parse(d[2], CultureInfo.InvariantCulture));
+						Engine.RunFrame();
+						return dragged ? "" : "drag: nothing to drag at " + arg + "\n";
+					}
+				case "slider":
+					{
+						// slider X Y VALUE: the IMGUI slider drawn at (X, Y) takes VALUE at the next OnGUI pass.
+						string[] d = arg.Split(' ');
+						GUI.SetSlider(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture), float.Parse(d[2], CultureInfo.InvariantCulture));
+						Engine.RunFrame();
+						return "";
+					}
 				case "dump":
 					return Dump();
 				case "scene":
@@ -86,30 +121,40 @@ namespace Player
 			}
 		}
 
-		/// <summary>The active object at a hierarchy path; a path without a leading "/" may match the end of a longer one. The last match (drawn on top) wins.</summary>
+		/// <summary>The active object at a hierarchy path; a path without a leading "/" may match the end of a longer one. The last match (drawn on top) wins.
+		/// A step written "TEXT" in double quotes matches an object whose own Text reads TEXT (buttons cloned from one template share a name).</summary>
 		public GameObject Find(string path)
 		{
 			bool anchored = path.StartsWith("/");
 			string[] want = path.Trim('/').Split('/');
 			GameObject found = null;
 			foreach (GameObject root in Engine.Roots)
-				Walk(root.transform, new List<string>(), (t, names) =>
+				Walk(root.transform, new List<Transform>(), (t, steps) =>
 				{
-					if (names.Count < want.Length || (anchored && names.Count != want.Length)) return;
+					if (steps.Count < want.Length || (anchored && steps.Count != want.Length)) return;
 					for (int i = 0; i < want.Length; i++)
-						if (names[names.Count - want.Length + i] != want[i]) return;
+						if (!Matches(steps[steps.Count - want.Length + i], want[i])) return;
 					found = t.gameObject;
 				});
 			return found;
 		}
 
-		static void Walk(Transform t, List<string> names, Action<Transform, List<string>> visit)
+		static bool Matches(Transform t, string step)
+		{
+			if (step.Length < 2 || step[0] != '"' || step[step.Length - 1] != '"') return t.name == step;
+			// GetComponents, not GetComponent, which would add a Text to a placeholder.
+			foreach (Component c in t.gameObject.GetComponents<Component>())
+				if (c is Text text && text.text == step.Substring(1, step.Length - 2)) return true;
+			return false;
+		}
+
+		static void Walk(Transform t, List<Transform> steps, Action<Transform, List<Transform>> visit)
 		{
 			if (!t.gameObject.activeSelf) return;
-			names.Add(t.name);
-			visit(t, names);
-			foreach (Transform child in t) Walk(child, names, visit);
-			names.RemoveAt(names.Count - 1);
+			steps.Add(t);
+			visit(t, steps);
+			foreach (Transform child in t) Walk(child, steps, visit);
+			steps.RemoveAt(steps.Count - 1);
 		}
 
 		public bool Tap(string path)
@@ -135,6 +180,7 @@ namespace Player
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (GameObject root in Engine.Roots) DumpNode(root.transform, 0, sb);
+			foreach (string control in GUI.Controls) sb.Append("GUI ").Append(control).Append('\n');
 			return sb.ToString();
 		}
 

@@ -60,6 +60,9 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
+			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs.
+			Engine.Prefabs["PanelPrefab"] = GameType("DebugPanel");
+			Engine.PlaceholderNames["DebugPanel.element"] = "Scroll/Content";
 			Engine.SheetNames = SheetNames;
 		}
 

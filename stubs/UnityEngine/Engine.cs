@@ -247,6 +247,7 @@ namespace UnityEngine
 			UI.Graphic.TickFades();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.started && mb.enabledValue && Live(mb)) Send(mb, "LateUpdate");
+			GUI.Controls.Clear();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.started && mb.enabledValue && Live(mb)) Send(mb, "OnGUI");
 			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray())

@@ -23,6 +23,9 @@ namespace UnityEngine
 
 		internal static Transform NewChild(Transform parent, string name, bool template = false)
 		{
+			// A name that the prefab table gives as a path ("Scroll/Content") sits under placeholder children of those names.
+			for (int slash; (slash = name.IndexOf('/')) > 0; name = name.Substring(slash + 1))
+				parent = parent.Find(name.Substring(0, slash)) ?? NewChild(parent, name.Substring(0, slash));
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
 			go.template = template;

@@ -178,7 +178,6 @@ namespace UnityEngine
 		}
 		static void Note(string control)
 		{
-			if (Controls.Count > 32) Controls.RemoveAt(0);
 			Controls.Add(control);
 		}
 	}
