@@ -176,7 +176,7 @@ namespace UnityEngine
 			GameObject clone = CloneTree(source, map, pairs);
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, p.Key.GetType(), map, true);
 			clone.objectName = source.name + "(Clone)";
-			if (source.template) clone.activeSelfValue = true;
+			if (source.template) { clone.activeSelfValue = true; clone.template = false; }
 			if (parent != null) clone.transform.SetParent(parent, false);
 			else
 			{
@@ -191,6 +191,8 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.placeholder = src.placeholder;
+			// a prefab held by a field of the tree stays a prefab in the copy
+			g.template = src.template;
 			g.activeSelfValue = src.activeSelfValue;
 			g.layer = src.layer;
 			g.tag = src.tag;
