@@ -33,6 +33,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 		/// <summary>"Type.field" of a project component that is a live part of the object holding it (a scene's own child), not a prefab.</summary>
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
+		/// <summary>Buttons that a scene or prefab holds, wired in the editor: { component type, child path, method of that component[, its argument] }.</summary>
+		public static readonly List<string[]> Buttons = new List<string[]>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>

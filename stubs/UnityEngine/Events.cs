@@ -10,8 +10,38 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+	/// <summary>A call that a scene or prefab sets up in the editor: a method of a component, by name, with its argument.</summary>
+	internal sealed class PersistentCall
+	{
+		public Object Target;
+		public string Method;
+		public string Argument;
+
+		public void Invoke()
+		{
+			if (Object.IsNull(Target)) return;
+			for (Type t = Target.GetType(); t != null; t = t.BaseType)
+				foreach (System.Reflection.MethodInfo m in t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					System.Reflection.ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != Method || ps.Length != (Argument == null ? 0 : 1)) continue;
+					object[] args = Argument == null ? null : new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, Argument) : Convert.ChangeType(Argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+					try { m.Invoke(Target, args); }
+					catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+					return;
+				}
+			throw new MissingMethodException(Target.GetType().Name, Method);
+		}
+	}
+
 	[Serializable]
-	public abstract class UnityEventBase { }
+	public abstract class UnityEventBase
+	{
+		/// <summary>The editor-set calls; they survive Instantiate, pointed at the clone's objects.</summary>
+		[NonSerialized] internal readonly List<PersistentCall> persistent = new List<PersistentCall>();
+		public int GetPersistentEventCount() { return persistent.Count; }
+		protected void InvokePersistent() { foreach (PersistentCall p in persistent.ToArray()) p.Invoke(); }
+	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase
@@ -20,8 +50,7 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+		public void Invoke() { InvokePersistent(); foreach (UnityAction c in calls.ToArray()) c(); }
 	}
 
 	[Serializable]

@@ -79,8 +79,22 @@ namespace UnityEngine
 			Type t = c.GetType();
 			if (IsEngineType(t) || building.Contains(t)) return;
 			building.Push(t);
-			try { FillFields(c, t, c.transform, t.Name, 0); }
+			try { FillFields(c, t, c.transform, t.Name, 0); AddButtons(c, t); }
 			finally { building.Pop(); }
+		}
+
+		/// <summary>The buttons that the prefab table says the component's scene or prefab holds, each calling a method of it.</summary>
+		static void AddButtons(Component c, Type t)
+		{
+			foreach (string[] b in Engine.Buttons)
+			{
+				if (b[0] != t.Name) continue;
+				Transform at = c.transform;
+				foreach (string name in b[1].Split('/'))
+					at = at.Find(name) ?? NewChild(at, name);
+				UI.Button button = at.GetComponent<UI.Button>() ?? at.gameObject.AddComponent<UI.Button>();
+				button.onClick.persistent.Add(new Events.PersistentCall { Target = c, Method = b[2], Argument = b.Length > 3 ? b[3] : null });
+			}
 		}
 
 		static void FillFields(object target, Type type, Transform owner, string owningType, int depth)
@@ -174,6 +188,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, p.Key.GetType(), map, true);
 			clone.objectName = source.name + "(Clone)";
 			if (source.template) clone.activeSelfValue = true;
+			clone.template = false;
 			if (parent != null) clone.transform.SetParent(parent, false);
 			else
 			{
@@ -188,6 +203,8 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.placeholder = src.placeholder;
+			// A prefab placeholder inside a cloned scene still sleeps until it is instantiated itself.
+			g.template = src.template;
 			g.activeSelfValue = src.activeSelfValue;
 			g.layer = src.layer;
 			g.tag = src.tag;
@@ -233,7 +250,13 @@ namespace UnityEngine
 			if (v is Object o) return map.TryGetValue(o, out mapped) ? mapped : o;
 			Type t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true);
+			if (v is Events.UnityEventBase e)
+			{
+				Events.UnityEventBase copy = (Events.UnityEventBase)Activator.CreateInstance(t, true);
+				foreach (Events.PersistentCall p in e.persistent)
+					copy.persistent.Add(new Events.PersistentCall { Target = (Object)Copy(p.Target, map), Method = p.Method, Argument = p.Argument });
+				return copy;
+			}
 			if (v is Array a)
 			{
 				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
