@@ -32,11 +32,15 @@ namespace Player
 			Engine.ArrayLengths.Clear();
 			Engine.PlaceholderNames.Clear();
 			Engine.SceneChildren.Clear();
+			Engine.Buttons.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
 			{
 				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
 				if (scene != null) Engine.Prefabs[Scenes[i, 0]] = scene;
 			}
+			// The logo scene's logos, and the news popup's message and check-box texts.
+			Engine.ArrayLengths["LogoScene.LogoSprites"] = 2;
+			Engine.ArrayLengths["NewsWindow._text"] = 2;
 			Engine.ArrayLengths["LoadingBG.Backgrounds"] = Enum.GetValues(typeof(LoadingBG.Type)).Length;
 			RegisterResourcePrefabs();
 			// Prefabs that the game finds by their instance's name ("CommonWindow(Clone)", "ContentRoot/UseResulPopup(Clone)", ...).
@@ -48,8 +52,9 @@ namespace Player
 			Engine.SceneChildren.Add("ShopStoryTicketScene.ShopTicketMenu");
 			Engine.Prefabs["UIDial"] = GameType("Dial");
 			Engine.Prefabs["BuyResultJewel"] = GameType("ShopJewelTicketUI");
-			// The title's blinking "touch" text is part of its scene.
+			// The title's blinking "touch" text is part of its scene; a tap anywhere on it starts the game.
 			Engine.SceneChildren.Add("TitleScene.touchAnim");
+			Engine.Buttons.Add(new[] { "TitleScene", "Next", "Next" });
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			// The status popup's per-character art (character ids 1-3), chapter icons (six chapters) and ending icons (happy, normal).
