@@ -52,6 +52,36 @@ public sealed class TestGame : IDisposable
 		Assert.True(Answer<bool>((owner, cb) => user.userRegist(owner, key, cb)));
 	}
 
+	/// <summary>Runs until the title shows, closing the launch notices on the way.</summary>
+	public void ToTitle()
+	{
+		Assert.True(WaitFor(() =>
+		{
+			if (Host.SceneName() == "01_Title") return true;
+			if (Host.Find("CommonWindow(Clone)/Button/Button/OK") != null) Host.Tap("CommonWindow(Clone)/Button/Button/OK");
+			return false;
+		}, 60), "no title");
+	}
+
+	/// <summary>
+	/// A registered player who has done the tutorial (heroine 花子 山田, partner character 1) brought to 02_MyPage
+	/// through the title and 13_Init, as a returning player's launch goes.
+	/// </summary>
+	public void ToMyPage()
+	{
+		ToTitle();
+		Register();
+		Assert.True(Answer<bool>((owner, cb) => new CUser().setUserName(owner, "山田", "花子", cb)));
+		Assert.True(Answer<bool>((owner, cb) => new CCharacter().setMainCharacter(owner, 1, cb)));
+		Assert.True(Answer<bool>((owner, cb) => new CUser().setTutorialClear(owner, cb)));
+		Assert.True(Answer<bool>((owner, cb) => new CCommon().DownloadResourceMaster(owner, (ok, message) => cb(ok))));
+		CHash.Add(chash_key.USER_REGIST_FLAG, 1);
+		CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.TutorialType.TUTORIALTYPE_FINISH_TUTORIAL);
+		CHash.Add(chash_key.TUTORIAL_POPUP_FLAG, 1);
+		Assert.True(Host.Tap("01_Title/Next"));
+		Assert.True(WaitFor(() => Host.SceneName() == "02_MyPage", 60), "no MyPage: " + Host.SceneName());
+	}
+
 	public void Dispose()
 	{
 		Server.Dispose();
