@@ -38,7 +38,17 @@ public class StoryResultPopup : PopupContentBase {
 	public void Set(bool ChapterClear,bool SELECT, eChoiceType choice, Sprite charaSprite,int oldLove, int aftLove, int maxLove,
 	                     int oldFab, int aftFab, int oldTick, int aftTick, int CharacterId , string firstMessage = "", 
 	                string lastMessage = "", string sideStoryText = "", string sideStoryValue = "") {
-							 
+		// チャプタークリア、選択肢の結果、ラブ度とストーリーチケットの前後
+		Content.FindChild("ChapterClear").gameObject.SetActive(ChapterClear);
+		Content.FindChild("Choice").gameObject.SetActive(SELECT);
+		SetText("Choice/Text", choice == eChoiceType.Good ? "Good" : "Normal");
+		SetText("Love/Text", string.Format("{0}→{1}", oldLove, aftLove));
+		SetText("Love/Max", maxLove.ToString());
+		SetText("Ticket/Text", string.Format("{0}→{1}", oldTick, aftTick));
+	}
+
+	private void SetText(string childName, string text) {
+		Content.FindChild(childName).GetComponent<Text>().text = text;
 	}
 	
 	public void EventSet(bool ChapterFlg = false){

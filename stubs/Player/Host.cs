@@ -122,7 +122,8 @@ namespace Player
 		}
 
 		/// <summary>The active object at a hierarchy path; a path without a leading "/" may match the end of a longer one. The last match (drawn on top) wins.
-		/// A step written "TEXT" in double quotes matches an object whose own Text reads TEXT (buttons cloned from one template share a name).</summary>
+		/// A step written "TEXT" in double quotes matches an object whose own Text reads TEXT (buttons cloned from one template share a name),
+		/// one written &lt;SPRITE&gt; an object whose Image shows that sprite (a button with no caption).</summary>
 		public GameObject Find(string path)
 		{
 			bool anchored = path.StartsWith("/");
@@ -141,10 +142,12 @@ namespace Player
 
 		static bool Matches(Transform t, string step)
 		{
-			if (step.Length < 2 || step[0] != '"' || step[step.Length - 1] != '"') return t.name == step;
+			bool sprite = step.Length >= 2 && step[0] == '<' && step[step.Length - 1] == '>';
+			if (!sprite && (step.Length < 2 || step[0] != '"' || step[step.Length - 1] != '"')) return t.name == step;
 			// GetComponents, not GetComponent, which would add a Text to a placeholder.
 			foreach (Component c in t.gameObject.GetComponents<Component>())
-				if (c is Text text && text.text == step.Substring(1, step.Length - 2)) return true;
+				if (sprite ? c is Image img && img.sprite != null && img.sprite.name == step.Substring(1, step.Length - 2)
+					: c is Text text && text.text == step.Substring(1, step.Length - 2)) return true;
 			return false;
 		}
 

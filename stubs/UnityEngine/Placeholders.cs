@@ -15,10 +15,14 @@ namespace UnityEngine
 
 		internal static bool IsEngineType(Type t) { return t.Assembly == typeof(GameObject).Assembly; }
 
-		/// <summary>Rule 3: a placeholder object that lacks an engine component gets it when asked.</summary>
+		/// <summary>Rule 3: a placeholder object that lacks an engine component gets it when asked, as does the
+		/// project's own kind of an engine control (a DialRect is a ScrollRect).</summary>
 		internal static bool MayAdd(Type t)
 		{
-			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && IsEngineType(t);
+			if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface) return false;
+			Type b = t;
+			while (!IsEngineType(b)) b = b.BaseType;
+			return b == t || (!b.IsAbstract && b != typeof(MonoBehaviour));
 		}
 
 		internal static Transform NewChild(Transform parent, string name, bool template = false)

@@ -1,20 +1,15 @@
-using System.Linq;
-using Player;
 using Xunit;
 
 public class StoryTests
 {
 	/// <summary>
-	/// A registered player with the master data, character 1 as main character and the tutorial over.
+	/// A returning player on MyPage (partner character 1, tutorial over), the screen settled.
 	/// </summary>
-	static TestGame Player()
+	static TestGame OnMyPage()
 	{
 		var game = new TestGame();
-		game.WaitFor(() => SceneManager.instance.getNowScene() != null && !SceneManager.instance.IsChange);
-		game.Register();
-		Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadAllMaster(owner, null, (ok, message) => cb(ok))));
-		Assert.True(game.Answer<bool>((owner, cb) => new CCharacter().setMainCharacter(owner, 1, cb)));
-		CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.End);
+		game.ToMyPage();
+		Assert.True(game.WaitFor(() => !SceneManager.instance.IsChange));
 		return game;
 	}
 
@@ -23,53 +18,108 @@ public class StoryTests
 		return game.Host.SceneName();
 	}
 
-	[Fact]
-	public void AnEpisodeIsReadTapByTapToItsResult()
+	/// <summary>MyPage's story button (ButtonStory calls AppManager.menu_btn_story).</summary>
+	static void StoryButton(TestGame game)
 	{
-		using (var game = Player())
+		AppManager.instance.menu_btn_story();
+	}
+
+	/// <summary>Waits for 04_Story to show its first line.</summary>
+	static void StoryShows(TestGame game, string firstLine)
+	{
+		Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + Scene(game));
+	}
+
+	/// <summary>Taps through the story until 04_StoryResult.</summary>
+	static void ReadToResult(TestGame game)
+	{
+		for (int i = 0; i < 15 && Scene(game) != "04_StoryResult"; i++)
 		{
-			EpisodeManager.instance.CheckStartScenario();
-			Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"夕方の図書室")));
-			var save = new ScenarioSaveData();
-			save.Load(-1);
-			Assert.Equal("110000011", save.ScenarioName);
-			for (int i = 0; i < 12 && Scene(game) != "04_StoryResult"; i++)
-			{
-				game.Host.Execute("tap Touch");
-				game.Host.Wait(1.5f);
-			}
-			Assert.True(game.WaitFor(() => Scene(game) == "04_StoryResult"));
-			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("第1章 第1話クリア")));
+			game.Host.Execute("tap Touch");
+			game.Host.Wait(1.5f);
+		}
+		Assert.True(game.WaitFor(() => Scene(game) == "04_StoryResult"));
+	}
+
+	static GameServer.User User(TestGame game)
+	{
+		return game.Server.Api.GetUser(Utiles.getUserID());
+	}
+
+	static string SavedScenario()
+	{
+		var save = new ScenarioSaveData();
+		save.Load(-1);
+		return save.ScenarioName;
+	}
+
+	[Fact]
+	public void AnEpisodeIsReadFromMyPageToItsResultAndTheNextOneFollows()
+	{
+		using (var game = OnMyPage())
+		{
+			// the first story of MyPage's tutorial
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.SCENARIO);
+			StoryButton(game);
+			StoryShows(game, "夕方の図書室には");
+			Assert.Equal("110000011", SavedScenario());
+			Assert.Equal(4, User(game).story_vitality);
+			game.Host.Execute("tap Touch");
+			Assert.Contains("Name \"蒼\"", game.Host.Dump());
+			Assert.Contains("Message \"まだ残ってたのか。もうすぐ閉館だぞ。\"", game.Host.Dump());
+			ReadToResult(game);
+
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第1話クリア\"")));
+			string popup = game.Host.Dump();
+			Assert.Contains("Ticket\n                Text \"4→4\"", popup);
+			Assert.Equal(1, User(game).characters.Find(c => c.id == 1).story_progress);
+			Assert.Equal((int)TutorialManager.eTutorialState.End, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
+			Assert.Equal(string.Empty, SavedScenario());
+
+			// the next story, then back to MyPage
+			game.Host.Execute("tap <common_next_btn>");
+			StoryShows(game, "翌朝、校門の前で");
+			Assert.Equal("110000021", SavedScenario());
+			ReadToResult(game);
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第2話クリア\"")));
+			Assert.Equal(2, User(game).characters.Find(c => c.id == 1).story_progress);
+			Assert.Equal(3, User(game).story_vitality);
+			game.Host.Execute("tap <common_mypage_btn>");
+			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
 		}
 	}
 
 	[Fact]
-	public void TheStoryMenuListsTheLinesReadAndLeavesForMyPage()
+	public void WithoutStoryVitalityTheShopIsOfferedOrTicketsAreUsedThroughTheDial()
 	{
-		using (var game = Player())
+		using (var game = OnMyPage())
 		{
-			EpisodeManager.instance.CheckStartScenario();
-			Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"夕方の図書室")));
-			game.Host.Execute("tap Touch");
-			game.Host.Wait(1f);
-			game.Host.Execute("tap option");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
-			game.Host.Execute("tap Log");
-			game.Host.Wait(1f);
-			string log = game.Host.Dump();
-			Assert.Contains("Text \"ログ\"", log);
-			int first = log.IndexOf("Message \"夕方の図書室には");
-			int second = log.IndexOf("Message \"まだ残ってたのか");
-			Assert.True(first > 0 && second > first && log.IndexOf("LogHRPrefab(Clone)", first) < second);
-			Assert.Equal(2, log.Split("LogPrefab(Clone)").Length - 1);
+			var user = User(game);
+			user.story_vitality = 0;
+			user.story_vitality_update = System.DateTimeOffset.Now.ToUnixTimeSeconds();
+			user.free_ticket = 0;
+			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().downloadUserProfile(owner, cb)));
+			StoryButton(game);
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("ストーリーチケットがありません。\\nショップへ行きますか？")));
+			game.Host.Execute("tap はい");
+			Assert.True(game.WaitFor(() => Scene(game) == "08_ShopStoryTicket" && !SceneManager.instance.IsChange));
 
-			// OK brings the menu back, whose MyPage button leaves the story
-			game.Host.Execute("tap OK");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
-			game.Host.Execute("tap MyPage");
-			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+			// with three tickets owned, two are used through the dial
+			user.free_ticket = 3;
+			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().downloadUserProfile(owner, cb)));
+			StoryButton(game);
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("ストーリーチケットを\\n使用しますか？")));
+			Assert.Equal("", game.Host.Execute("drag Dial/Dial -100 0"));
+			game.Host.Execute("tap 使用する");
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"アイテム使用結果\"")));
+			string result = game.Host.Dump();
+			Assert.Contains("Name \"所持数\"\n                Value \"3→1\"", result);
+			Assert.Contains("Value \"0→2\"", result);
+			Assert.Equal(1, user.free_ticket);
+			Assert.Equal(2, user.story_vitality);
+			game.Host.Execute("tap ストーリーを読む");
+			StoryShows(game, "夕方の図書室には");
+			Assert.Equal(1, user.story_vitality);
 		}
 	}
 }

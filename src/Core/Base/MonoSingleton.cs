@@ -18,8 +18,12 @@ namespace Core.Base
 					s_Instance = Object.FindObjectOfType<T>();
 					if (s_Instance == null)
 					{
-						// Awake が s_Instance を設定して OnInitialize を呼ぶ
-						new GameObject(typeof(T).Name).AddComponent<T>();
+						// Awake が s_Instance を設定して OnInitialize を呼ぶ（Awake を隠したクラスはここで設定）
+						T created = new GameObject(typeof(T).Name).AddComponent<T>();
+						if (s_Instance == null)
+						{
+							s_Instance = created;
+						}
 					}
 				}
 				return s_Instance;
