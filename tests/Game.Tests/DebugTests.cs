@@ -65,4 +65,32 @@ public class DebugTests
 			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
 		}
 	}
+
+	/// <summary>Boots with an integration test component placed and waits for its one outcome.</summary>
+	static bool Outcome(TestGame game, string test)
+	{
+		int before = IntegrationTest.Results.Count;
+		Assert.True(game.WaitFor(() => IntegrationTest.Results.Count > before, 30), "no outcome from " + test);
+		Assert.Equal(test.Split(':')[0], IntegrationTest.Results[before].Key);
+		return IntegrationTest.Results[before].Value;
+	}
+
+	[Fact]
+	public void CCommonTestPassesItsMasterDownloadAndFailsUserDataForAnUnregisteredDevice()
+	{
+		using (TestGame game = new TestGame(false, h => h.IntegrationTest = "CCommonTest:DownloadAllMaster"))
+			Assert.True(Outcome(game, "CCommonTest:DownloadAllMaster"));
+		using (TestGame game = new TestGame(false, h => h.IntegrationTest = "CCommonTest:DownloadAllUserData"))
+			Assert.False(Outcome(game, "CCommonTest:DownloadAllUserData"));
+	}
+
+	[Fact]
+	public void CUserTestRegistersTheDeviceOnTheServer()
+	{
+		using (TestGame game = new TestGame(false, h => h.IntegrationTest = "CUserTest:UserRegist"))
+		{
+			Assert.True(Outcome(game, "CUserTest:UserRegist"));
+			Assert.NotNull(game.Server.Api.GetUser(Utiles.getUserID()));
+		}
+	}
 }
