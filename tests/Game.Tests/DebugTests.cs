@@ -93,4 +93,44 @@ public class DebugTests
 			Assert.NotNull(game.Server.Api.GetUser(Utiles.getUserID()));
 		}
 	}
+
+	[Fact]
+	public void SceneTestListsEverySceneAndOpensTheChosenOne()
+	{
+		using (TestGame game = OpenPanel())
+		{
+			game.Host.Execute("tap \"シーンテスト\"");
+			game.Host.Wait(1);
+			string dump = game.Host.Dump();
+			foreach (string path in SceneList.ScenePathTable)
+				Assert.Contains(path.Replace("Scene/", "") + " <common_btn_red> [button]", dump);
+
+			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			game.Host.Wait(1);
+			// The panel closes on the scene change and the button comes back.
+			Assert.Null(game.Host.Find("PanelPrefab(Clone)"));
+			Assert.NotNull(game.Host.Find("UI/Core/DebugButton"));
+		}
+	}
+
+	[Fact]
+	public void DebugSpeedSliderSetsTheTimeScale()
+	{
+		using (TestGame game = new TestGame(true))
+		{
+			game.Host.Wait(1);
+			Assert.Contains("GUI Slider 25,25 1\n", game.Host.Dump());
+			game.Host.Execute("slider 25 25 0.5");
+			Assert.Equal(0.5f, Time.timeScale);
+			float before = Time.time;
+			game.Host.Wait(1);
+			Assert.Equal(before + 0.5f, Time.time, 2);
+			// The slider's range ends at 2.
+			game.Host.Execute("slider 25 25 5");
+			Assert.Equal(2f, Time.timeScale);
+			game.Host.Wait(0.1f);
+			Assert.Contains("GUI Label 25,0 2\n", game.Host.Dump());
+		}
+	}
 }
