@@ -133,4 +133,52 @@ public class DebugTests
 			Assert.Contains("GUI Label 25,0 2\n", game.Host.Dump());
 		}
 	}
+
+	/// <summary>Runs one step of the debug resource repair menu through its confirm and "完了しました。" popups.</summary>
+	static void Repair(TestGame game, string step)
+	{
+		game.Host.Execute("tap DebugButton");
+		game.Host.Execute("tap \"リソース修復\"");
+		game.Host.Wait(1);
+		Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/" + step));
+		game.Host.Wait(1);
+		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+		game.Host.Wait(2);
+		Assert.Contains("Text \"完了しました。\"", game.Host.Dump());
+		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+		game.Host.Wait(2);
+	}
+
+	[Fact]
+	public void ResourceRepairMenuResetsFlagsAndRestartsOnlyInGame()
+	{
+		using (TestGame game = new TestGame(true))
+		{
+			Assert.True(game.WaitFor(() => game.Host.Find("UI/Core/DebugButton") != null, 10));
+			CHash.Add(chash_key.DL_MDB_FLAG, 1);
+			CHash.Add(chash_key.DL_TDB_FLAG, 1);
+			Utiles.setResourceRevisionNo(5);
+			string bundle = System.IO.Path.Combine(Core.StartCore.main.dataPath, "100.unity3d");
+			System.IO.File.WriteAllText(bundle, "");
+			GameObject app = game.Host.Find("/AppManager");
+
+			// M系修復 on the logo: the master download flag and revision go back; no restart there.
+			Repair(game, "M系修復");
+			Assert.Equal(0, CHash.Get<int>(chash_key.DL_MDB_FLAG));
+			Assert.Equal(1, CHash.Get<int>(chash_key.DL_TDB_FLAG));
+			Assert.Equal("1", Utiles.getResourceRevisionNo());
+			Assert.Same(app, game.Host.Find("/AppManager"));
+
+			// 再ダウンロード in a game scene: the bundles are deleted and the application restarts.
+			AppManager.instance.SceneTest();
+			game.Host.Wait(1);
+			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			Repair(game, "再ダウンロード");
+			Assert.False(System.IO.File.Exists(bundle));
+			Assert.Equal(0, CHash.Get<int>(chash_key.DL_TDB_FLAG));
+			Assert.NotSame(app, game.Host.Find("/AppManager"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
+		}
+	}
 }
