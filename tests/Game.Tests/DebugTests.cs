@@ -174,6 +174,7 @@ public class DebugTests
 			game.Host.Wait(1);
 			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			game.Host.Wait(1);
 			Repair(game, "再ダウンロード");
 			Assert.False(System.IO.File.Exists(bundle));
 			Assert.Equal(0, CHash.Get<int>(chash_key.DL_TDB_FLAG));
