@@ -32,6 +32,9 @@ namespace Player
 			Engine.ArrayLengths.Clear();
 			Engine.PlaceholderNames.Clear();
 			Engine.SceneChildren.Clear();
+			Engine.PrefabParts.Clear();
+			Engine.PrefabValues.Clear();
+			Engine.PrefabCalls.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
 			{
 				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
@@ -61,6 +64,59 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
 			Engine.SheetNames = SheetNames;
+			RegisterMyPage();
+		}
+
+		/// <summary>02_MyPage's own objects: the header, the normal page's buttons, banner and background, the ending page's still
+		/// and texts; and the MyPage tutorial steps (speaker, the buttons they copy, the tap that advances them).</summary>
+		static void RegisterMyPage()
+		{
+			string[,] parts =
+			{
+				{ "MyPageManager", "MyPageManager" }, { "UI/Canvas/UIHeader", "UIHeader" },
+				{ "GameMain/NormalPage/BackGround/Nomal", "SpriteSizeToCam" },
+				{ "UI/Canvas/NormalPage/PresentButton", "PresentBoxCount" }, { "UI/Canvas/NormalPage/PresentButton", "mypage_btn_present" },
+				{ "UI/Canvas/NormalPage/mypage_btn_story/buttun", "Button" }, { "UI/Canvas/NormalPage/mypage_btn_story", "ButtonStory" },
+				{ "UI/Canvas/NormalPage/Banner", "MyPageBanner" },
+				{ "UI/Canvas/NormalPage/mypage_btn_item", "mypage_btn_item" }, { "UI/Canvas/NormalPage/mypage_btn_select", "mypage_btn_select" },
+				{ "UI/Canvas/NormalPage/mypage_btn_shop", "mypage_btn_shop" }, { "UI/Canvas/NormalPage/mypage_btn_grobal", "mypage_btn_grobal" },
+				{ "UI/Canvas/NormalPage/mypage_btn_info", "mypage_btn_info" }, { "UI/Canvas/NormalPage/mypage_btn_status", "mypage_btn_status" },
+				{ "UI/Canvas/EndPage/StillView/StillLayer", "StillCanvas" }, { "UI/Canvas/EndPage/EndPageManager", "MyPageEndManager" },
+				{ "UI/Canvas/EndPage/mypage_btn_select", "mypage_btn_select" }, { "UI/Canvas/EndPage/mypage_btn_grobal", "mypage_btn_grobal" },
+			};
+			for (int i = 0; i < parts.GetLength(0); i++)
+				Part("Scene/02_MyPage", parts[i, 0], parts[i, 1]);
+			// One name plate per character (ids 1-3).
+			Engine.ArrayLengths["mypage_btn_info.CharaNames"] = 3;
+
+			// Tutorial steps: a step with a line shows its speaker (character id at index 2 of the still id); each step's
+			// full-screen button taps it on. Tutorial 1 ends on a copy of the story button, tutorial 2 opens the status popup
+			// from a copy of the status button and goes on when it is closed.
+			string[] tutorials = { "Prefab/MyPageTutorial/Tutorial1", "Prefab/MyPageTutorial/Tutorial2" };
+			int[][] talking = { new[] { 0, 2, 3 }, new[] { 0, 2, 3, 4, 7, 9, 10, 11 } };
+			for (int t = 0; t < 2; t++)
+			{
+				for (int i = 0; i < Engine.PrefabCounts[tutorials[t]]; i++)
+				{
+					string step = tutorials[t] + "/" + i;
+					Engine.PrefabValues[step + ":_character_still_id"] = Array.IndexOf(talking[t], i) >= 0 ? "ch" + (t + 1) + "_tutorial" : "";
+					Engine.PrefabValues[step + ":_character_face_id"] = "0101";
+					Engine.PrefabCalls[step + ":"] = "Tap";
+				}
+			}
+			Engine.Prefabs[tutorials[0] + "/4"] = GameType("MyPageTutorial1_End");
+			Part(tutorials[0] + "/4", "UIObject/ButtonObject/mypage_btn_story/buttun", "Button");
+			Part(tutorials[0] + "/4", "UIObject/ButtonObject/mypage_btn_story", "ButtonStory");
+			Engine.PrefabCalls[tutorials[0] + "/4:UIObject/ButtonObject/mypage_btn_story/buttun"] = "Tap";
+			Part(tutorials[1] + "/5", "UIObject/ButtonObject/mypage_btn_status", "mypage_btn_status");
+			Engine.PrefabCalls[tutorials[1] + "/5:UIObject/ButtonObject/mypage_btn_status"] = "Tap";
+			Engine.Prefabs[tutorials[1] + "/6"] = GameType("MyPageTutorialStatusVer");
+		}
+
+		static void Part(string prefab, string path, string component)
+		{
+			Type type = component == "Button" ? typeof(UnityEngine.UI.Button) : GameType(component);
+			Engine.PrefabParts.Add(new KeyValuePair<string, Type>(prefab + ":" + path, type));
 		}
 
 		/// <summary>The prefabs that the game loads from Resources by path: UI parts, common UI pieces, MyPage tutorial steps.</summary>

@@ -88,8 +88,28 @@ namespace UnityEngine
 			Type root;
 			if (!Engine.Prefabs.TryGetValue(path, out root)) return null;
 			go = Placeholders.NewAsset(Path.GetFileName(path), root);
+			Dress(go, path);
 			prefabAssets[path] = go;
 			return go;
+		}
+
+		/// <summary>What the table says a prefab holds beyond its root component: components on children, the root's
+		/// string fields, and buttons whose onClick the editor wired to a method of the root component.</summary>
+		static void Dress(GameObject go, string key)
+		{
+			foreach (KeyValuePair<string, Type> part in Engine.PrefabParts)
+				if (part.Key.StartsWith(key + ":")) go.transform.Find(part.Key.Substring(key.Length + 1)).gameObject.AddComponent(part.Value);
+			Component root = go.GetComponent<MonoBehaviour>();
+			if (root == null) return;
+			foreach (KeyValuePair<string, string> value in Engine.PrefabValues)
+				if (value.Key.StartsWith(key + ":")) root.GetType().GetField(value.Key.Substring(key.Length + 1)).SetValue(root, value.Value);
+			foreach (KeyValuePair<string, string> call in Engine.PrefabCalls)
+				if (call.Key.StartsWith(key + ":"))
+				{
+					string child = call.Key.Substring(key.Length + 1);
+					GameObject target = child.Length == 0 ? go : go.transform.Find(child).gameObject;
+					target.GetComponent<UI.Button>().onClick.AddPersistentListener(root, call.Value);
+				}
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll<Object>(path); }
@@ -102,12 +122,18 @@ namespace UnityEngine
 			int count;
 			if (list.Count == 0 && Engine.PrefabCounts.TryGetValue(path, out count))
 			{
-				Type root = Engine.Prefabs[path];
 				for (int i = 0; i < count; i++)
 				{
+					// An item's own entry in the table (path/i) may name another root component than the folder's.
 					string key = path + "/" + i;
+					Type root;
+					if (!Engine.Prefabs.TryGetValue(key, out root)) root = Engine.Prefabs[path];
 					GameObject go;
-					if (!prefabAssets.TryGetValue(key, out go) || !go) prefabAssets[key] = go = Placeholders.NewAsset(Path.GetFileName(path) + "_" + i, root);
+					if (!prefabAssets.TryGetValue(key, out go) || !go)
+					{
+						prefabAssets[key] = go = Placeholders.NewAsset(Path.GetFileName(path) + "_" + i, root);
+						Dress(go, key);
+					}
 					object item = typeof(T) == typeof(GameObject) ? (object)go : go.GetComponent(typeof(T));
 					if (item != null) list.Add((T)item);
 				}
@@ -126,7 +152,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A bundle is a zip: .txt/.bytes/.json/.csv entries are text assets, .prefab entries objects
-	/// (lines "component=Type" and "layer=N"), other entries blank art named after the entry.</summary>
+	/// (lines "component=Type", "layer=N" and "field=sprite,sprite"), other entries blank art named after the entry.</summary>
 	public sealed class AssetBundle : Object
 	{
 		readonly Dictionary<string, byte[]> entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
@@ -212,16 +238,25 @@ namespace UnityEngine
 			{
 				Type root = null;
 				int layer = 0;
+				List<string[]> sprites = new List<string[]>();
 				foreach (string line in text.Split('\n'))
 				{
 					string[] kv = line.Trim().Split(new[] { '=' }, 2);
 					if (kv.Length < 2) continue;
 					if (kv[0] == "component") root = Placeholders.FindType(kv[1]);
-					if (kv[0] == "layer") int.TryParse(kv[1], out layer);
+					else if (kv[0] == "layer") int.TryParse(kv[1], out layer);
+					else sprites.Add(kv);
 				}
 				if (root == null) Engine.Prefabs.TryGetValue(name, out root);
 				GameObject go = Placeholders.NewAsset(Path.GetFileNameWithoutExtension(key), root);
 				go.layer = layer;
+				// "field=a,b" fills the root component's sprite array with blank sprites of those names (a character's faces).
+				foreach (string[] kv in sprites)
+				{
+					System.Reflection.FieldInfo f = root == null ? null : root.GetField(kv[0]);
+					if (f == null || f.FieldType != typeof(Sprite[])) continue;
+					f.SetValue(go.GetComponent(root), Array.ConvertAll(kv[1].Split(','), n => Sprite.Blank(n.Trim())));
+				}
 				return go;
 			}
 			if (ext == ".wav" || ext == ".ogg" || ext == ".mp3") return AudioClip.Blank(name);

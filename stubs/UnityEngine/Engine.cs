@@ -33,6 +33,12 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 		/// <summary>"Type.field" of a project component that is a live part of the object holding it (a scene's own child), not a prefab.</summary>
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
+		/// <summary>"prefab path:child path" -> a component that the prefab holds on that child (a scene's own objects), in order.</summary>
+		public static readonly List<KeyValuePair<string, Type>> PrefabParts = new List<KeyValuePair<string, Type>>();
+		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component.</summary>
+		public static readonly Dictionary<string, string> PrefabValues = new Dictionary<string, string>();
+		/// <summary>"prefab path:child path" -> the method of the prefab's root component that the child's Button calls (wired in the editor).</summary>
+		public static readonly Dictionary<string, string> PrefabCalls = new Dictionary<string, string>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>

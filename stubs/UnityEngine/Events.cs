@@ -17,11 +17,19 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
+		/// <summary>Calls wired in the editor (target and method name); a clone keeps them, pointed into the clone.</summary>
+		internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+		public int GetPersistentEventCount() { return persistent.Count; }
+		public void AddPersistentListener(Object target, string method) { persistent.Add(new KeyValuePair<Object, string>(target, method)); }
+		public void Invoke()
+		{
+			foreach (KeyValuePair<Object, string> p in persistent.ToArray())
+				if (!Object.IsNull(p.Key)) p.Key.GetType().GetMethod(p.Value, Type.EmptyTypes).Invoke(p.Key, null);
+			foreach (UnityAction c in calls.ToArray()) c();
+		}
 	}
 
 	[Serializable]

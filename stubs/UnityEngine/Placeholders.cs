@@ -233,7 +233,14 @@ namespace UnityEngine
 			if (v is Object o) return map.TryGetValue(o, out mapped) ? mapped : o;
 			Type t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true);
+			if (v is Events.UnityEventBase)
+			{
+				object copy = Activator.CreateInstance(t, true);
+				if (v is Events.UnityEvent e)
+					foreach (KeyValuePair<Object, string> p in e.persistent)
+						((Events.UnityEvent)copy).persistent.Add(new KeyValuePair<Object, string>((Object)Copy(p.Key, map), p.Value));
+				return copy;
+			}
 			if (v is Array a)
 			{
 				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
