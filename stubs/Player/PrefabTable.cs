@@ -17,7 +17,7 @@ namespace Player
 		static readonly string[,] Scenes =
 		{
 			{ "Scene/00_Logo", "LogoScene" }, { "Scene/01_Title", "TitleScene" }, { "Scene/02_MyPage", "MyPageScene" },
-			{ "Scene/03_Room", "RoomScene" }, { "Scene/04_StoryResult", "StoryResult" }, { "Scene/06_Album", "AlbumScene" },
+			{ "Scene/03_Room", "RoomScene" }, { "Scene/04_Story", "StoryScene" }, { "Scene/04_StoryResult", "StoryResult" }, { "Scene/06_Album", "AlbumScene" },
 			{ "Scene/07_Item", "ItemScene" }, { "Scene/08_ShopStoryTicket", "ShopStoryTicketScene" },
 			{ "Scene/09_Gacha_Top", "GachaTopScene" }, { "Scene/10_MiniGame_Top", "MiniGameTopScene" },
 			{ "Scene/13_Init", "InitScene" }, { "Scene/14_Present", "PresentScene" }, { "Scene/15_closet", "ClosetScene" },
@@ -63,6 +63,9 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
+			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs.
+			Engine.Prefabs["PanelPrefab"] = GameType("DebugPanel");
+			Engine.PlaceholderNames["DebugPanel.element"] = "Scroll/Content";
 			Engine.SheetNames = SheetNames;
 			RegisterMyPage();
 		}
