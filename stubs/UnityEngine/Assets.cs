@@ -108,7 +108,7 @@ namespace UnityEngine
 				{
 					string child = call.Key.Substring(key.Length + 1);
 					GameObject target = child.Length == 0 ? go : go.transform.Find(child).gameObject;
-					target.GetComponent<UI.Button>().onClick.AddPersistentListener(root, call.Value);
+					target.GetComponent<UI.Button>().onClick.persistent.Add(new Events.PersistentCall { Target = root, Method = call.Value });
 				}
 		}
 

@@ -39,6 +39,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> PrefabValues = new Dictionary<string, string>();
 		/// <summary>"prefab path:child path" -> the method of the prefab's root component that the child's Button calls (wired in the editor).</summary>
 		public static readonly Dictionary<string, string> PrefabCalls = new Dictionary<string, string>();
+		/// <summary>Buttons that a scene or prefab holds, wired in the editor: { component type, child path, method of that component[, its argument] }.</summary>
+		public static readonly List<string[]> Buttons = new List<string[]>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>
