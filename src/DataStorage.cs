@@ -62,6 +62,7 @@ public class DataStorage : CachedMonoSingleton<DataStorage>
 	}
 
 	/// <summary>
+	/// マスタ（DL_MDB_FLAG が 1 でなければ）とユーザーデータ（DL_TDB_FLAG が 1 でなければ）を落とし、
 	/// マスタテーブルを1フレームに1つずつ読み込み直す
 	/// </summary>
 	public void Init()
@@ -78,6 +79,26 @@ public class DataStorage : CachedMonoSingleton<DataStorage>
 
 	private IEnumerator InitRoutine()
 	{
+		CCommon common = new CCommon();
+		bool waiting;
+		if (!CHash.isExistKey(chash_key.DL_MDB_FLAG) || CHash.Get<int>(chash_key.DL_MDB_FLAG) != 1)
+		{
+			waiting = true;
+			common.DownloadResourceMaster(this, (success, message) => { waiting = false; });
+			while (waiting)
+			{
+				yield return null;
+			}
+		}
+		if (!CHash.isExistKey(chash_key.DL_TDB_FLAG) || CHash.Get<int>(chash_key.DL_TDB_FLAG) != 1)
+		{
+			waiting = true;
+			common.DownloadAllUserData(this, (success, message) => { waiting = false; });
+			while (waiting)
+			{
+				yield return null;
+			}
+		}
 		KeyValuePair<string, Type>[] list = DataControllerBase.MasterTables;
 		for (int i = 0; i < list.Length; i++)
 		{

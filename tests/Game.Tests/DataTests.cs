@@ -96,6 +96,9 @@ public class DataTests
 	{
 		Host host = Boot();
 		DataControllerBase.SaveMasterTable("m_item", "id,name\n1,鍵\n");
+		// master and user data already downloaded: Init only loads
+		CHash.Add(chash_key.DL_MDB_FLAG, 1);
+		CHash.Add(chash_key.DL_TDB_FLAG, 1);
 		DataStorage storage = DataStorage.instance;
 		storage.Init();
 		Assert.False(storage.IsInit);
