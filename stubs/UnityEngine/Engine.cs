@@ -33,6 +33,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 		/// <summary>"Type.field" of a project component that is a live part of the object holding it (a scene's own child), not a prefab.</summary>
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
+		/// <summary>Children that a scene or prefab holds with a component of their own: { component type at the root, child path, the child's component type }.</summary>
+		public static readonly List<string[]> Parts = new List<string[]>();
 		/// <summary>Buttons that a scene or prefab holds, wired in the editor: { component type, child path, method of that component[, its argument] }.</summary>
 		public static readonly List<string[]> Buttons = new List<string[]>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>

@@ -82,8 +82,15 @@ namespace UnityEngine
 			Type t = c.GetType();
 			if (IsEngineType(t) || building.Contains(t)) return;
 			building.Push(t);
-			try { FillFields(c, t, c.transform, t.Name, 0); AddButtons(c, t); }
+			try { FillFields(c, t, c.transform, t.Name, 0); AddParts(c, t); AddButtons(c, t); }
 			finally { building.Pop(); }
+		}
+
+		/// <summary>The children that the prefab table says the component's scene or prefab holds, each carrying a component of its own.</summary>
+		static void AddParts(Component c, Type t)
+		{
+			foreach (string[] p in Engine.Parts)
+				if (p[0] == t.Name) NewChild(c.transform, p[1]).gameObject.AddComponent(FindType(p[2]));
 		}
 
 		/// <summary>The buttons that the prefab table says the component's scene or prefab holds, each calling a method of it.</summary>
