@@ -23,6 +23,8 @@ namespace Player
 			{ "Scene/13_Init", "InitScene" }, { "Scene/14_Present", "PresentScene" }, { "Scene/15_closet", "ClosetScene" },
 			{ "Scene/17_SwitchChara", "SwitchCharaScene" }, { "Scene/19_OpeningMovie", "OpeningMovieScene" },
 			{ "Scene/20_SelectChara", "SelectCharaScene" }, { "Scene/93_APITest", "APITestScene" },
+			{ "Scene/04_StoryClear", "StoryClearScene" }, { "Scene/96_SoundTest", "SoundTestScene" }, { "Scene/97_StillTest", "StillTestScene" },
+			{ "Scene/98_ScriptCheck", "ScriptCheckScene" }, { "Scene/99_Test", "TestScene" },
 		};
 
 		public static void Register()
@@ -33,6 +35,7 @@ namespace Player
 			Engine.PlaceholderNames.Clear();
 			Engine.SceneChildren.Clear();
 			Engine.Buttons.Clear();
+			Engine.Parts.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
 			{
 				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
@@ -55,6 +58,14 @@ namespace Player
 			// The title's blinking "touch" text is part of its scene; a tap anywhere on it starts the game.
 			Engine.SceneChildren.Add("TitleScene.touchAnim");
 			Engine.Buttons.Add(new[] { "TitleScene", "Next", "Next" });
+			// The character select: its carousel with the swipe area, the two profile plates that cross-fade, the decide and arrow buttons.
+			Engine.Parts.Add(new[] { "SelectCharaScene", "CharacterSelectManager", "CharacterSelectManager" });
+			Engine.SceneChildren.Add("CharacterSelectManager._checker");
+			Engine.ArrayLengths["CharacterSelectManager._CharacterProfile"] = 2;
+			Engine.PlaceholderNames["CharacterSelectManager._CharacterProfile"] = "_profile_obj/Plate";
+			Engine.Buttons.Add(new[] { "CharacterSelectManager", "_decide_button", "DecideAction" });
+			Engine.Buttons.Add(new[] { "CharacterSelectManager", "Right", "SelectRight" });
+			Engine.Buttons.Add(new[] { "CharacterSelectManager", "Left", "SelectLeft" });
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			// The status popup's per-character art (character ids 1-3), chapter icons (six chapters) and ending icons (happy, normal).
