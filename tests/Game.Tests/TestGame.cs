@@ -15,11 +15,19 @@ public sealed class TestGame : IDisposable
 	public readonly Host Host;
 
 	/// <param name="options">Sets the Player's other options (check modes, integration test) before the boot.</param>
-	public TestGame(bool debug = false, Action<Host> options = null)
+	/// <param name="seed">The server's seed folder, when a test gives its own master data.</param>
+	public TestGame(bool debug = false, Action<Host> options = null, string seed = null)
 	{
-		Server = GameServer.Server.Start(Path.Combine(Folder, "server"));
+		Server = GameServer.Server.Start(Path.Combine(Folder, "server"), 0, seed);
 		Host = new Host(Server.Url, Path.Combine(Folder, "device")) { DebugMode = debug };
 		options?.Invoke(Host);
+		Host.Boot();
+	}
+
+	/// <summary>The Player started again on the same data folder, as a player's next launch.</summary>
+	public void Restart()
+	{
+		SqlDBInstance.Finalize();
 		Host.Boot();
 	}
 
