@@ -32,6 +32,7 @@ namespace Player
 			Engine.ArrayLengths.Clear();
 			Engine.PlaceholderNames.Clear();
 			Engine.SceneChildren.Clear();
+			Engine.PrefabParts.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
 			{
 				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
@@ -60,7 +61,23 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
+			RegisterMenuParts();
 			Engine.SheetNames = SheetNames;
+		}
+
+		/// <summary>The menu scenes' own objects and the prefabs of their lists and popups.</summary>
+		static void RegisterMenuParts()
+		{
+			// 07_Item: the list (ItemListManager on "ScrollBase", its rows under "Content") and the back button;
+			// a row's use button; the use popup ("UseTicketWindow") with its dial where item_btn_select reads it.
+			Parts("07_Item", "ScrollBase=ItemListManager", "ScrollBase/Viewport/Content", "Btn_Back>ItemListManager.Button_Click");
+			Parts("ItemListPrefab", "Btn_Use=item_btn_select>item_btn_select.OnclickButton");
+			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
+			Engine.SceneChildren.Add("ItemListManager.DummyBase");
+			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";
+			Engine.PlaceholderNames["UseTicketPopup._dial"] = "Content/Dial/Dial";
+			Engine.SceneChildren.Add("UseTicketPopup._dial");
+			Engine.PlaceholderNames["UseTicketPopup.Dial"] = "Content/Dial";
 		}
 
 		/// <summary>The prefabs that the game loads from Resources by path: UI parts, common UI pieces, MyPage tutorial steps.</summary>
@@ -78,6 +95,19 @@ namespace Player
 			Engine.PrefabCounts["Prefab/MyPageTutorial/Tutorial1"] = 5;
 			Engine.Prefabs["Prefab/MyPageTutorial/Tutorial2"] = GameType("MyPageTutorialObject");
 			Engine.PrefabCounts["Prefab/MyPageTutorial/Tutorial2"] = 12;
+		}
+
+		/// <summary>A prefab's inner parts, each "path", "path=Component", "path>Target.Method" (its Button's
+		/// onClick hook) or "path=Component>Target.Method".</summary>
+		static void Parts(string prefab, params string[] parts)
+		{
+			Engine.PrefabParts[prefab] = parts.Select(p =>
+			{
+				string[] click = p.Split('>');
+				string[] path = click[0].Split('=');
+				string[] hook = click.Length > 1 ? click[1].Split('.') : null;
+				return new PrefabPart { Path = path[0], Component = path.Length > 1 ? GameType(path[1]) : null, Target = hook != null ? GameType(hook[0]) : null, Method = hook != null ? hook[1] : null };
+			}).ToArray();
 		}
 
 		/// <summary>A component class of the game by name; null while it is not built in.</summary>

@@ -9,6 +9,16 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+	/// <summary>A child of a prefab at a path below its root: the component it carries (or none), and the
+	/// method that its Button's onClick calls on the nearest component of Target (an inspector hook).</summary>
+	public sealed class PrefabPart
+	{
+		public string Path;
+		public Type Component;
+		public Type Target;
+		public string Method;
+	}
+
 	public static class Engine
 	{
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -29,10 +39,12 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> PrefabCounts = new Dictionary<string, int>();
 		/// <summary>"Type.field" -> length of a serialized array that a placeholder gets.</summary>
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
-		/// <summary>"Type.field" -> the name of the object a placeholder field gets (its prefab's name).</summary>
+		/// <summary>"Type.field" -> the name of the object a placeholder field gets (its prefab's name; a path puts it deeper below its owner).</summary>
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 		/// <summary>"Type.field" of a project component that is a live part of the object holding it (a scene's own child), not a prefab.</summary>
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
+		/// <summary>Prefab (its name: a resource's file name, or the name a placeholder field gets) -> its inner parts, which scripts reach by path or name.</summary>
+		public static readonly Dictionary<string, PrefabPart[]> PrefabParts = new Dictionary<string, PrefabPart[]>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>

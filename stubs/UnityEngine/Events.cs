@@ -11,7 +11,29 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	[Serializable]
-	public abstract class UnityEventBase { }
+	public abstract class UnityEventBase
+	{
+		/// <summary>Persistent calls (set in the inspector): a target object and the name of its method, called with the event's argument if it takes one.</summary>
+		internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+		public int GetPersistentEventCount() { return persistent.Count; }
+
+		protected void InvokePersistent(object[] args)
+		{
+			foreach (KeyValuePair<Object, string> call in persistent.ToArray())
+			{
+				if (Object.IsNull(call.Key)) continue;
+				foreach (System.Reflection.MethodInfo m in call.Key.GetType().GetMethods())
+				{
+					System.Reflection.ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != call.Value || ps.Length < args.Length) continue;
+					object[] values = new object[ps.Length];
+					for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? args[i] : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
+					m.Invoke(call.Key, values);
+					break;
+				}
+			}
+		}
+	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase
@@ -20,8 +42,11 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
-		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+		public void Invoke()
+		{
+			InvokePersistent(new object[0]);
+			foreach (UnityAction c in calls.ToArray()) c();
+		}
 	}
 
 	[Serializable]
@@ -31,7 +56,11 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
+		public void Invoke(T0 arg0)
+		{
+			InvokePersistent(new object[] { arg0 });
+			foreach (UnityAction<T0> c in calls.ToArray()) c(arg0);
+		}
 	}
 }
 

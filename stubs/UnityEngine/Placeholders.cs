@@ -23,11 +23,21 @@ namespace UnityEngine
 
 		internal static Transform NewChild(Transform parent, string name, bool template = false)
 		{
+			// A name that is a path puts the child deeper in its owner's tree.
+			int slash = name.LastIndexOf('/');
+			if (slash > 0 && parent != null)
+			{
+				parent = parent.Find(name.Substring(0, slash));
+				name = name.Substring(slash + 1);
+				foreach (Transform c in parent.children)
+					if (c.name == name) return c;
+			}
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
 			go.template = template;
 			go.activeSelfValue = !template;
-			go.transform.SetParent(parent, false);
+			// A prefab is an asset of its own, outside the tree that holds it: destroying or cloning that tree leaves it be.
+			if (!template) go.transform.SetParent(parent, false);
 			return go.transform;
 		}
 
@@ -36,7 +46,31 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
 			if (root != null) go.AddComponent(root);
+			AddParts(go, name);
 			return go;
+		}
+
+		/// <summary>The inner parts that the host's table gives a prefab: children by path with their component,
+		/// then each Button's onClick hook, a persistent call to the nearest component of its target type.</summary>
+		internal static void AddParts(GameObject root, string key)
+		{
+			PrefabPart[] parts;
+			if (!Engine.PrefabParts.TryGetValue(key, out parts)) return;
+			foreach (PrefabPart p in parts)
+			{
+				Transform t = root.transform.Find(p.Path);
+				if (p.Component != null && t.go.GetComponent(p.Component) == null) t.go.AddComponent(p.Component);
+			}
+			foreach (PrefabPart p in parts)
+			{
+				if (p.Target == null) continue;
+				Transform t = root.transform.Find(p.Path);
+				Component target = null;
+				for (Transform a = t; a != null && target == null; a = a.parentTransform) target = a.go.GetComponentNoAdd(p.Target);
+				foreach (Component c in root.GetComponentsInChildren<Component>(true))
+					if (target == null && p.Target.IsInstanceOfType(c)) target = c;
+				t.go.GetComponent<UI.Button>().onClick.persistent.Add(new KeyValuePair<Object, string>(target, p.Method));
+			}
 		}
 
 		internal static Type FindType(string name)
@@ -133,9 +167,16 @@ namespace UnityEngine
 			if (ft == typeof(GameObject))
 			{
 				// A GameObject field's prefab whose root component the table names sleeps like a project component's.
-				if (!Engine.Prefabs.TryGetValue(name, out root) || root == null || building.Contains(root)) return NewChild(owner, name).gameObject;
+				if (!Engine.Prefabs.TryGetValue(name, out root) || root == null || building.Contains(root))
+				{
+					// A prefab with inner parts sleeps too.
+					GameObject plain = NewChild(owner, name, Engine.PrefabParts.ContainsKey(name) && !sceneChild).gameObject;
+					AddParts(plain, name);
+					return plain;
+				}
 				GameObject prefab = NewChild(owner, name, !IsEngineType(root) && !sceneChild).gameObject;
 				prefab.AddComponent(root);
+				AddParts(prefab, name);
 				return prefab;
 			}
 			if (typeof(Component).IsAssignableFrom(ft))
@@ -147,7 +188,9 @@ namespace UnityEngine
 				// unless the prefab table names it a part of the object that holds it.
 				Transform child = NewChild(owner, name, !IsEngineType(ft) && !sceneChild);
 				if (typeof(Transform).IsAssignableFrom(ft)) return child;
-				return child.gameObject.AddComponent(ft);
+				Component made = child.gameObject.AddComponent(ft);
+				AddParts(child.gameObject, name);
+				return made;
 			}
 			if (ft == typeof(TextAsset)) return new TextAsset("") { objectName = name };
 			if (ft == typeof(Material)) return new Material { objectName = name };
@@ -188,6 +231,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.placeholder = src.placeholder;
+			g.template = src.template;
 			g.activeSelfValue = src.activeSelfValue;
 			g.layer = src.layer;
 			g.tag = src.tag;
@@ -233,7 +277,13 @@ namespace UnityEngine
 			if (v is Object o) return map.TryGetValue(o, out mapped) ? mapped : o;
 			Type t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true);
+			if (v is Events.UnityEventBase e)
+			{
+				// Runtime listeners stay behind; persistent calls (inspector hooks) point into the clone.
+				Events.UnityEventBase copy = (Events.UnityEventBase)Activator.CreateInstance(t, true);
+				foreach (KeyValuePair<Object, string> call in e.persistent) copy.persistent.Add(new KeyValuePair<Object, string>((Object)Copy(call.Key, map), call.Value));
+				return copy;
+			}
 			if (v is Array a)
 			{
 				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
