@@ -17,7 +17,7 @@ namespace Player
 		static readonly string[,] Scenes =
 		{
 			{ "Scene/00_Logo", "LogoScene" }, { "Scene/01_Title", "TitleScene" }, { "Scene/02_MyPage", "MyPageScene" },
-			{ "Scene/03_Room", "RoomScene" }, { "Scene/04_StoryResult", "StoryResult" }, { "Scene/06_Album", "AlbumScene" },
+			{ "Scene/03_Room", "RoomScene" }, { "Scene/04_Story", "StoryScene" }, { "Scene/04_StoryResult", "StoryResult" }, { "Scene/06_Album", "AlbumScene" },
 			{ "Scene/07_Item", "ItemScene" }, { "Scene/08_ShopStoryTicket", "ShopStoryTicketScene" },
 			{ "Scene/09_Gacha_Top", "GachaTopScene" }, { "Scene/10_MiniGame_Top", "MiniGameTopScene" },
 			{ "Scene/13_Init", "InitScene" }, { "Scene/14_Present", "PresentScene" }, { "Scene/15_closet", "ClosetScene" },
@@ -33,11 +33,15 @@ namespace Player
 			Engine.PlaceholderNames.Clear();
 			Engine.SceneChildren.Clear();
 			Engine.PrefabParts.Clear();
+			Engine.Buttons.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
 			{
 				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
 				if (scene != null) Engine.Prefabs[Scenes[i, 0]] = scene;
 			}
+			// The logo scene's logos, and the news popup's message and check-box texts.
+			Engine.ArrayLengths["LogoScene.LogoSprites"] = 2;
+			Engine.ArrayLengths["NewsWindow._text"] = 2;
 			Engine.ArrayLengths["LoadingBG.Backgrounds"] = Enum.GetValues(typeof(LoadingBG.Type)).Length;
 			RegisterResourcePrefabs();
 			// Prefabs that the game finds by their instance's name ("CommonWindow(Clone)", "ContentRoot/UseResulPopup(Clone)", ...).
@@ -49,8 +53,9 @@ namespace Player
 			Engine.SceneChildren.Add("ShopStoryTicketScene.ShopTicketMenu");
 			Engine.Prefabs["UIDial"] = GameType("Dial");
 			Engine.Prefabs["BuyResultJewel"] = GameType("ShopJewelTicketUI");
-			// The title's blinking "touch" text is part of its scene.
+			// The title's blinking "touch" text is part of its scene; a tap anywhere on it starts the game.
 			Engine.SceneChildren.Add("TitleScene.touchAnim");
+			Engine.Buttons.Add(new[] { "TitleScene", "Next", "Next" });
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			// The status popup's per-character art (character ids 1-3), chapter icons (six chapters) and ending icons (happy, normal).
@@ -62,6 +67,9 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
 			RegisterMenuParts();
+			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs.
+			Engine.Prefabs["PanelPrefab"] = GameType("DebugPanel");
+			Engine.PlaceholderNames["DebugPanel.element"] = "Scroll/Content";
 			Engine.SheetNames = SheetNames;
 		}
 

@@ -45,6 +45,8 @@ namespace UnityEngine
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
 		/// <summary>Prefab (its name: a resource's file name, or the name a placeholder field gets) -> its inner parts, which scripts reach by path or name.</summary>
 		public static readonly Dictionary<string, PrefabPart[]> PrefabParts = new Dictionary<string, PrefabPart[]>();
+		/// <summary>Buttons that a scene or prefab holds, wired in the editor: { component type, child path, method of that component[, its argument] }.</summary>
+		public static readonly List<string[]> Buttons = new List<string[]>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>
@@ -259,6 +261,7 @@ namespace UnityEngine
 			UI.Graphic.TickFades();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.started && mb.enabledValue && Live(mb)) Send(mb, "LateUpdate");
+			GUI.Controls.Clear();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.started && mb.enabledValue && Live(mb)) Send(mb, "OnGUI");
 			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray())

@@ -10,29 +10,37 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+	/// <summary>A call that a scene or prefab sets up in the editor: a method of a component, by name, with its argument.</summary>
+	internal sealed class PersistentCall
+	{
+		public Object Target;
+		public string Method;
+		public string Argument;
+
+		public void Invoke()
+		{
+			if (Object.IsNull(Target)) return;
+			for (Type t = Target.GetType(); t != null; t = t.BaseType)
+				foreach (System.Reflection.MethodInfo m in t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					System.Reflection.ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != Method || ps.Length != (Argument == null ? 0 : 1)) continue;
+					object[] args = Argument == null ? null : new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, Argument) : Convert.ChangeType(Argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+					try { m.Invoke(Target, args); }
+					catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+					return;
+				}
+			throw new MissingMethodException(Target.GetType().Name, Method);
+		}
+	}
+
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		/// <summary>Persistent calls (set in the inspector): a target object and the name of its method, called with the event's argument if it takes one.</summary>
-		internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+		/// <summary>The editor-set calls; they survive Instantiate, pointed at the clone's objects.</summary>
+		[NonSerialized] internal readonly List<PersistentCall> persistent = new List<PersistentCall>();
 		public int GetPersistentEventCount() { return persistent.Count; }
-
-		protected void InvokePersistent(object[] args)
-		{
-			foreach (KeyValuePair<Object, string> call in persistent.ToArray())
-			{
-				if (Object.IsNull(call.Key)) continue;
-				foreach (System.Reflection.MethodInfo m in call.Key.GetType().GetMethods())
-				{
-					System.Reflection.ParameterInfo[] ps = m.GetParameters();
-					if (m.Name != call.Value || ps.Length < args.Length) continue;
-					object[] values = new object[ps.Length];
-					for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? args[i] : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
-					m.Invoke(call.Key, values);
-					break;
-				}
-			}
-		}
+		protected void InvokePersistent() { foreach (PersistentCall p in persistent.ToArray()) p.Invoke(); }
 	}
 
 	[Serializable]
@@ -42,11 +50,7 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke()
-		{
-			InvokePersistent(new object[0]);
-			foreach (UnityAction c in calls.ToArray()) c();
-		}
+		public void Invoke() { InvokePersistent(); foreach (UnityAction c in calls.ToArray()) c(); }
 	}
 
 	[Serializable]
@@ -56,11 +60,7 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke(T0 arg0)
-		{
-			InvokePersistent(new object[] { arg0 });
-			foreach (UnityAction<T0> c in calls.ToArray()) c(arg0);
-		}
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
 	}
 }
 

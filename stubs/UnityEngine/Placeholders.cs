@@ -23,15 +23,13 @@ namespace UnityEngine
 
 		internal static Transform NewChild(Transform parent, string name, bool template = false)
 		{
-			// A name that is a path puts the child deeper in its owner's tree.
-			int slash = name.LastIndexOf('/');
-			if (slash > 0 && parent != null)
-			{
-				parent = parent.Find(name.Substring(0, slash));
-				name = name.Substring(slash + 1);
+			// A name that the prefab table gives as a path ("Scroll/Content") sits under placeholder children of those names.
+			bool path = name.IndexOf('/') > 0;
+			for (int slash; (slash = name.IndexOf('/')) > 0; name = name.Substring(slash + 1))
+				parent = parent.Find(name.Substring(0, slash)) ?? NewChild(parent, name.Substring(0, slash));
+			if (path)
 				foreach (Transform c in parent.children)
 					if (c.name == name) return c;
-			}
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
 			go.template = template;
@@ -69,7 +67,7 @@ namespace UnityEngine
 				for (Transform a = t; a != null && target == null; a = a.parentTransform) target = a.go.GetComponentNoAdd(p.Target);
 				foreach (Component c in root.GetComponentsInChildren<Component>(true))
 					if (target == null && p.Target.IsInstanceOfType(c)) target = c;
-				t.go.GetComponent<UI.Button>().onClick.persistent.Add(new KeyValuePair<Object, string>(target, p.Method));
+				t.go.GetComponent<UI.Button>().onClick.persistent.Add(new Events.PersistentCall { Target = target, Method = p.Method });
 			}
 		}
 
@@ -113,8 +111,22 @@ namespace UnityEngine
 			Type t = c.GetType();
 			if (IsEngineType(t) || building.Contains(t)) return;
 			building.Push(t);
-			try { FillFields(c, t, c.transform, t.Name, 0); }
+			try { FillFields(c, t, c.transform, t.Name, 0); AddButtons(c, t); }
 			finally { building.Pop(); }
+		}
+
+		/// <summary>The buttons that the prefab table says the component's scene or prefab holds, each calling a method of it.</summary>
+		static void AddButtons(Component c, Type t)
+		{
+			foreach (string[] b in Engine.Buttons)
+			{
+				if (b[0] != t.Name) continue;
+				Transform at = c.transform;
+				foreach (string name in b[1].Split('/'))
+					at = at.Find(name) ?? NewChild(at, name);
+				UI.Button button = at.GetComponent<UI.Button>() ?? at.gameObject.AddComponent<UI.Button>();
+				button.onClick.persistent.Add(new Events.PersistentCall { Target = c, Method = b[2], Argument = b.Length > 3 ? b[3] : null });
+			}
 		}
 
 		static void FillFields(object target, Type type, Transform owner, string owningType, int depth)
@@ -217,6 +229,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, p.Key.GetType(), map, true);
 			clone.objectName = source.name + "(Clone)";
 			if (source.template) clone.activeSelfValue = true;
+			clone.template = false;
 			if (parent != null) clone.transform.SetParent(parent, false);
 			else
 			{
@@ -231,6 +244,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.placeholder = src.placeholder;
+			// A prefab placeholder inside a cloned scene still sleeps until it is instantiated itself.
 			g.template = src.template;
 			g.activeSelfValue = src.activeSelfValue;
 			g.layer = src.layer;
@@ -279,9 +293,9 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
 			if (v is Events.UnityEventBase e)
 			{
-				// Runtime listeners stay behind; persistent calls (inspector hooks) point into the clone.
 				Events.UnityEventBase copy = (Events.UnityEventBase)Activator.CreateInstance(t, true);
-				foreach (KeyValuePair<Object, string> call in e.persistent) copy.persistent.Add(new KeyValuePair<Object, string>((Object)Copy(call.Key, map), call.Value));
+				foreach (Events.PersistentCall p in e.persistent)
+					copy.persistent.Add(new Events.PersistentCall { Target = (Object)Copy(p.Target, map), Method = p.Method, Argument = p.Argument });
 				return copy;
 			}
 			if (v is Array a)
