@@ -9,16 +9,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	/// <summary>A child of a prefab at a path below its root: the component it carries (or none), and the
-	/// method that its Button's onClick calls on the nearest component of Target (an inspector hook).</summary>
-	public sealed class PrefabPart
-	{
-		public string Path;
-		public Type Component;
-		public Type Target;
-		public string Method;
-	}
-
 	public static class Engine
 	{
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -39,12 +29,16 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> PrefabCounts = new Dictionary<string, int>();
 		/// <summary>"Type.field" -> length of a serialized array that a placeholder gets.</summary>
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
-		/// <summary>"Type.field" -> the name of the object a placeholder field gets (its prefab's name; a path puts it deeper below its owner).</summary>
+		/// <summary>"Type.field" -> the name of the object a placeholder field gets (its prefab's name).</summary>
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 		/// <summary>"Type.field" of a project component that is a live part of the object holding it (a scene's own child), not a prefab.</summary>
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
-		/// <summary>Prefab (its name: a resource's file name, or the name a placeholder field gets) -> its inner parts, which scripts reach by path or name.</summary>
-		public static readonly Dictionary<string, PrefabPart[]> PrefabParts = new Dictionary<string, PrefabPart[]>();
+		/// <summary>"prefab path:child path" -> a component that the prefab holds on that child (a scene's own objects), in order.</summary>
+		public static readonly List<KeyValuePair<string, Type>> PrefabParts = new List<KeyValuePair<string, Type>>();
+		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component.</summary>
+		public static readonly Dictionary<string, string> PrefabValues = new Dictionary<string, string>();
+		/// <summary>"prefab path:child path" -> the method of the prefab's root component that the child's Button calls (wired in the editor).</summary>
+		public static readonly Dictionary<string, string> PrefabCalls = new Dictionary<string, string>();
 		/// <summary>Buttons that a scene or prefab holds, wired in the editor: { component type, child path, method of that component[, its argument] }.</summary>
 		public static readonly List<string[]> Buttons = new List<string[]>();
 		/// <summary>Sprite names of a sliced sheet, by resource path (Resources.LoadAll).</summary>

@@ -44,31 +44,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
 			if (root != null) go.AddComponent(root);
-			AddParts(go, name);
 			return go;
-		}
-
-		/// <summary>The inner parts that the host's table gives a prefab: children by path with their component,
-		/// then each Button's onClick hook, a persistent call to the nearest component of its target type.</summary>
-		internal static void AddParts(GameObject root, string key)
-		{
-			PrefabPart[] parts;
-			if (!Engine.PrefabParts.TryGetValue(key, out parts)) return;
-			foreach (PrefabPart p in parts)
-			{
-				Transform t = root.transform.Find(p.Path);
-				if (p.Component != null && t.go.GetComponent(p.Component) == null) t.go.AddComponent(p.Component);
-			}
-			foreach (PrefabPart p in parts)
-			{
-				if (p.Target == null) continue;
-				Transform t = root.transform.Find(p.Path);
-				Component target = null;
-				for (Transform a = t; a != null && target == null; a = a.parentTransform) target = a.go.GetComponentNoAdd(p.Target);
-				foreach (Component c in root.GetComponentsInChildren<Component>(true))
-					if (target == null && p.Target.IsInstanceOfType(c)) target = c;
-				t.go.GetComponent<UI.Button>().onClick.persistent.Add(new Events.PersistentCall { Target = target, Method = p.Method });
-			}
 		}
 
 		internal static Type FindType(string name)
@@ -122,8 +98,9 @@ namespace UnityEngine
 			{
 				if (b[0] != t.Name) continue;
 				Transform at = c.transform;
-				foreach (string name in b[1].Split('/'))
-					at = at.Find(name) ?? NewChild(at, name);
+				if (b[1].Length > 0)
+					foreach (string name in b[1].Split('/'))
+						at = at.Find(name) ?? NewChild(at, name);
 				UI.Button button = at.GetComponent<UI.Button>() ?? at.gameObject.AddComponent<UI.Button>();
 				button.onClick.persistent.Add(new Events.PersistentCall { Target = c, Method = b[2], Argument = b.Length > 3 ? b[3] : null });
 			}
@@ -182,13 +159,13 @@ namespace UnityEngine
 				if (!Engine.Prefabs.TryGetValue(name, out root) || root == null || building.Contains(root))
 				{
 					// A prefab with inner parts sleeps too.
-					GameObject plain = NewChild(owner, name, Engine.PrefabParts.ContainsKey(name) && !sceneChild).gameObject;
-					AddParts(plain, name);
+					GameObject plain = NewChild(owner, name, Resources.HasParts(name) && !sceneChild).gameObject;
+					Resources.Dress(plain, name);
 					return plain;
 				}
 				GameObject prefab = NewChild(owner, name, !IsEngineType(root) && !sceneChild).gameObject;
 				prefab.AddComponent(root);
-				AddParts(prefab, name);
+				Resources.Dress(prefab, name);
 				return prefab;
 			}
 			if (typeof(Component).IsAssignableFrom(ft))
@@ -201,7 +178,7 @@ namespace UnityEngine
 				Transform child = NewChild(owner, name, !IsEngineType(ft) && !sceneChild);
 				if (typeof(Transform).IsAssignableFrom(ft)) return child;
 				Component made = child.gameObject.AddComponent(ft);
-				AddParts(child.gameObject, name);
+				Resources.Dress(child.gameObject, name);
 				return made;
 			}
 			if (ft == typeof(TextAsset)) return new TextAsset("") { objectName = name };

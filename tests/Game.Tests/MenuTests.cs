@@ -59,7 +59,7 @@ public class MenuTests
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる"));
 			game.Host.Wait(1f);
 			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
-			Assert.Equal("", game.Host.Execute("tap 07_Item/Btn_Back"));
+			Assert.Equal("", game.Host.Execute("tap ScrollBase/Btn_Back"));
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
 		}
 	}
