@@ -65,4 +65,121 @@ public class DebugTests
 			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
 		}
 	}
+
+	/// <summary>Boots with an integration test component placed and waits for its one outcome.</summary>
+	static bool Outcome(TestGame game, string test)
+	{
+		int before = IntegrationTest.Results.Count;
+		Assert.True(game.WaitFor(() => IntegrationTest.Results.Count > before, 30), "no outcome from " + test);
+		Assert.Equal(test.Split(':')[0], IntegrationTest.Results[before].Key);
+		return IntegrationTest.Results[before].Value;
+	}
+
+	[Fact]
+	public void CCommonTestPassesItsMasterDownloadAndFailsUserDataForAnUnregisteredDevice()
+	{
+		using (TestGame game = new TestGame(false, h => h.IntegrationTest = "CCommonTest:DownloadAllMaster"))
+			Assert.True(Outcome(game, "CCommonTest:DownloadAllMaster"));
+		using (TestGame game = new TestGame(false, h => h.IntegrationTest = "CCommonTest:DownloadAllUserData"))
+			Assert.False(Outcome(game, "CCommonTest:DownloadAllUserData"));
+	}
+
+	[Fact]
+	public void CUserTestRegistersTheDeviceOnTheServer()
+	{
+		using (TestGame game = new TestGame(false, h => h.IntegrationTest = "CUserTest:UserRegist"))
+		{
+			Assert.True(Outcome(game, "CUserTest:UserRegist"));
+			Assert.NotNull(game.Server.Api.GetUser(Utiles.getUserID()));
+		}
+	}
+
+	[Fact]
+	public void SceneTestListsEverySceneAndOpensTheChosenOne()
+	{
+		using (TestGame game = OpenPanel())
+		{
+			game.Host.Execute("tap \"シーンテスト\"");
+			game.Host.Wait(1);
+			string dump = game.Host.Dump();
+			foreach (string path in SceneList.ScenePathTable)
+				Assert.Contains(path.Replace("Scene/", "") + " <common_btn_red> [button]", dump);
+
+			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			game.Host.Wait(1);
+			// The panel closes on the scene change and the button comes back.
+			Assert.Null(game.Host.Find("PanelPrefab(Clone)"));
+			Assert.NotNull(game.Host.Find("UI/Core/DebugButton"));
+		}
+	}
+
+	[Fact]
+	public void DebugSpeedSliderSetsTheTimeScale()
+	{
+		using (TestGame game = new TestGame(true))
+		{
+			game.Host.Wait(1);
+			Assert.Contains("GUI Slider 25,25 1\n", game.Host.Dump());
+			game.Host.Execute("slider 25 25 0.5");
+			Assert.Equal(0.5f, Time.timeScale);
+			float before = Time.time;
+			game.Host.Wait(1);
+			Assert.Equal(before + 0.5f, Time.time, 2);
+			// The slider's range ends at 2.
+			game.Host.Execute("slider 25 25 5");
+			Assert.Equal(2f, Time.timeScale);
+			game.Host.Wait(0.1f);
+			Assert.Contains("GUI Label 25,0 2\n", game.Host.Dump());
+		}
+	}
+
+	/// <summary>Runs one step of the debug resource repair menu through its confirm and "完了しました。" popups.</summary>
+	static void Repair(TestGame game, string step)
+	{
+		game.Host.Execute("tap DebugButton");
+		game.Host.Execute("tap \"リソース修復\"");
+		game.Host.Wait(1);
+		Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/" + step));
+		game.Host.Wait(1);
+		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+		game.Host.Wait(2);
+		Assert.Contains("Text \"完了しました。\"", game.Host.Dump());
+		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+		game.Host.Wait(2);
+	}
+
+	[Fact]
+	public void ResourceRepairMenuResetsFlagsAndRestartsOnlyInGame()
+	{
+		using (TestGame game = new TestGame(true))
+		{
+			Assert.True(game.WaitFor(() => game.Host.Find("UI/Core/DebugButton") != null, 10));
+			CHash.Add(chash_key.DL_MDB_FLAG, 1);
+			CHash.Add(chash_key.DL_TDB_FLAG, 1);
+			Utiles.setResourceRevisionNo(5);
+			string bundle = System.IO.Path.Combine(Core.StartCore.main.dataPath, "100.unity3d");
+			System.IO.File.WriteAllText(bundle, "");
+			GameObject app = game.Host.Find("/AppManager");
+
+			// M系修復 on the logo: the master download flag and revision go back; no restart there.
+			Repair(game, "M系修復");
+			Assert.Equal(0, CHash.Get<int>(chash_key.DL_MDB_FLAG));
+			Assert.Equal(1, CHash.Get<int>(chash_key.DL_TDB_FLAG));
+			Assert.Equal("1", Utiles.getResourceRevisionNo());
+			Assert.Same(app, game.Host.Find("/AppManager"));
+
+			// 再ダウンロード in a game scene: the bundles are deleted and the application restarts.
+			AppManager.instance.SceneTest();
+			game.Host.Wait(1);
+			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			game.Host.Wait(1);
+			Repair(game, "再ダウンロード");
+			Assert.False(System.IO.File.Exists(bundle));
+			Assert.Equal(0, CHash.Get<int>(chash_key.DL_TDB_FLAG));
+			Assert.NotSame(app, game.Host.Find("/AppManager"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
+		}
+	}
 }
