@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
+using com.adjust.sdk;
 using Xunit;
 
 /// <summary>The first launch to MyPage and a returning player's launch (issue 11).</summary>
@@ -17,6 +18,7 @@ public class LaunchTests
 	[Fact]
 	public void FirstLaunchGoesFromTheNoticeThroughTheTutorialToMyPage()
 	{
+		lock (Adjust.Tracked) Adjust.Tracked.Clear();
 		using (TestGame game = new TestGame())
 		{
 			// 00_Logo: the logos, then the server's notice in the news popup
@@ -77,6 +79,38 @@ public class LaunchTests
 			Assert.Equal(last, user.last_name);
 			Assert.Equal(first, user.first_name);
 			Assert.Equal((int)TutorialManager.eTutorialState.SCENARIO, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
+			Assert.True(game.WaitFor(() => game.Host.Find("Tutorial1_0(Clone)") != null), "no MyPage tutorial");
+
+			// the funnel events, appli_start to tutorial_end, once each and in order
+			List<string> tokens;
+			lock (Adjust.Tracked) tokens = Adjust.Tracked.ConvertAll(e => e.eventToken);
+			Assert.Equal(new[] { "y9093y", "ihg4ni", "edsym9", "ey1srw", "6s3ta6", "x6gb70", "3fmkvl", "73v87t", "m752cz", "kf3t4i", "2oizxp", "txrhrc" }, tokens);
+		}
+	}
+
+	[Fact]
+	public void SystemStartWritesDefaultOptionsUntilRegisteredThenAppliesTheStoredVolumes()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			Assert.Equal(1f, CHash.Get<float>(chash_key.OPTION_SE_VOLUME));
+			CHash.Add(chash_key.OPTION_BGM_VOLUME, 0.5f);
+
+			// not registered yet: still a first launch, the defaults are written again
+			game.Restart();
+			game.ToTitle();
+			Assert.Equal(1f, CHash.Get<float>(chash_key.OPTION_BGM_VOLUME));
+
+			// registered: the stored volumes stay and the sound follows them
+			CHash.Add(chash_key.USER_REGIST_FLAG, 1);
+			CHash.Add(chash_key.OPTION_BGM_VOLUME, 0.5f);
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("[playing bgm_009]")));
+			game.Host.Wait(2);
+			Assert.Equal(0.5f, CHash.Get<float>(chash_key.OPTION_BGM_VOLUME));
+			Assert.Equal(0.5f, game.Host.Find("SoundManager/BGM").GetComponent<UnityEngine.AudioSource>().volume, 3);
 		}
 	}
 
