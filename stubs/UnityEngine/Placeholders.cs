@@ -24,13 +24,18 @@ namespace UnityEngine
 		internal static Transform NewChild(Transform parent, string name, bool template = false)
 		{
 			// A name that the prefab table gives as a path ("Scroll/Content") sits under placeholder children of those names.
+			bool path = name.IndexOf('/') > 0;
 			for (int slash; (slash = name.IndexOf('/')) > 0; name = name.Substring(slash + 1))
 				parent = parent.Find(name.Substring(0, slash)) ?? NewChild(parent, name.Substring(0, slash));
+			if (path)
+				foreach (Transform c in parent.children)
+					if (c.name == name) return c;
 			GameObject go = new GameObject(name, false);
 			go.placeholder = true;
 			go.template = template;
 			go.activeSelfValue = !template;
-			go.transform.SetParent(parent, false);
+			// A prefab is an asset of its own, outside the tree that holds it: destroying or cloning that tree leaves it be.
+			if (!template) go.transform.SetParent(parent, false);
 			return go.transform;
 		}
 
@@ -93,8 +98,9 @@ namespace UnityEngine
 			{
 				if (b[0] != t.Name) continue;
 				Transform at = c.transform;
-				foreach (string name in b[1].Split('/'))
-					at = at.Find(name) ?? NewChild(at, name);
+				if (b[1].Length > 0)
+					foreach (string name in b[1].Split('/'))
+						at = at.Find(name) ?? NewChild(at, name);
 				UI.Button button = at.GetComponent<UI.Button>() ?? at.gameObject.AddComponent<UI.Button>();
 				button.onClick.persistent.Add(new Events.PersistentCall { Target = c, Method = b[2], Argument = b.Length > 3 ? b[3] : null });
 			}
@@ -150,9 +156,16 @@ namespace UnityEngine
 			if (ft == typeof(GameObject))
 			{
 				// A GameObject field's prefab whose root component the table names sleeps like a project component's.
-				if (!Engine.Prefabs.TryGetValue(name, out root) || root == null || building.Contains(root)) return NewChild(owner, name).gameObject;
+				if (!Engine.Prefabs.TryGetValue(name, out root) || root == null || building.Contains(root))
+				{
+					// A prefab with inner parts sleeps too.
+					GameObject plain = NewChild(owner, name, Resources.HasParts(name) && !sceneChild).gameObject;
+					Resources.Dress(plain, name);
+					return plain;
+				}
 				GameObject prefab = NewChild(owner, name, !IsEngineType(root) && !sceneChild).gameObject;
 				prefab.AddComponent(root);
+				Resources.Dress(prefab, name);
 				return prefab;
 			}
 			if (typeof(Component).IsAssignableFrom(ft))
@@ -164,7 +177,9 @@ namespace UnityEngine
 				// unless the prefab table names it a part of the object that holds it.
 				Transform child = NewChild(owner, name, !IsEngineType(ft) && !sceneChild);
 				if (typeof(Transform).IsAssignableFrom(ft)) return child;
-				return child.gameObject.AddComponent(ft);
+				Component made = child.gameObject.AddComponent(ft);
+				Resources.Dress(child.gameObject, name);
+				return made;
 			}
 			if (ft == typeof(TextAsset)) return new TextAsset("") { objectName = name };
 			if (ft == typeof(Material)) return new Material { objectName = name };
