@@ -182,4 +182,138 @@ public class DebugTests
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
 		}
 	}
+
+	/// <summary>A returning player at 02_MyPage in a debug build, with the debug panel open.</summary>
+	static TestGame PanelAtMyPage()
+	{
+		TestGame game = new TestGame(true);
+		game.ToMyPage();
+		game.Host.Wait(2);
+		Assert.Equal("", game.Host.Execute("tap DebugButton"));
+		return game;
+	}
+
+	/// <summary>Taps a panel entry whose popup takes a number, types it and confirms.</summary>
+	static void EnterNumber(TestGame game, string entry, string number)
+	{
+		Assert.Equal("", game.Host.Execute("tap \"" + entry + "\""));
+		game.Host.Wait(1);
+		Assert.Equal("", game.Host.Execute("type UIInput(Clone)/InputField " + number));
+		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+		game.Host.Wait(2);
+	}
+
+	static void CloseOk(TestGame game, string message)
+	{
+		Assert.Contains("Text \"" + message + "\"", game.Host.Dump());
+		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+		game.Host.Wait(1);
+	}
+
+	[Fact]
+	public void PanelGrantsLoveTicketsAndPresentsOnTheServer()
+	{
+		using (TestGame game = PanelAtMyPage())
+		{
+			GameServer.User user() { return game.Server.Api.GetUser(Utiles.getUserID()); }
+			int favorability = user().characters.Find(c => c.id == 1).favorability;
+			game.Host.Execute("tap \"ラブ度上昇\"");
+			game.Host.Wait(2);
+			CloseOk(game, "かなり親密になりました。");
+			Assert.True(user().characters.Find(c => c.id == 1).favorability > favorability);
+
+			int paid = user().paid_ticket, free = user().free_ticket;
+			EnterNumber(game, "チケット付与（有料）", "5");
+			CloseOk(game, "付与しました！");
+			EnterNumber(game, "チケット付与（配布）", "2");
+			CloseOk(game, "付与しました！");
+			Assert.Equal(paid + 5, user().paid_ticket);
+			Assert.Equal(free + 2, user().free_ticket);
+
+			// アイテム付与: type "アイテム", the first item, value 3 from the pulldowns.
+			game.Host.Execute("tap \"アイテム付与\"");
+			game.Host.Wait(1);
+			game.Host.Execute("tap \"ボイス\"");
+			Assert.Equal("", game.Host.Execute("tap List/\"アイテム\""));
+			game.Host.Wait(1);
+			game.Host.Execute("tap UIPullDown(Clone)/\"1\"");
+			Assert.Equal("", game.Host.Execute("tap List/\"3\""));
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(2);
+			CloseOk(game, "付与しました！");
+			GameServer.Present present = user().presents[user().presents.Count - 1];
+			Assert.Equal((int)OBJECT_TYPE.ITEM, present.type);
+			Assert.Equal(3, present.value);
+
+			// アイテム受取 receives every pending present.
+			game.Host.Execute("tap \"アイテム受取\"");
+			game.Host.Wait(2);
+			CloseOk(game, "付与しました！");
+			Assert.Equal(3, user().items[present.id]);
+		}
+	}
+
+	[Fact]
+	public void PanelStoryProgressLoginDayAndCharacterReset()
+	{
+		using (TestGame game = PanelAtMyPage())
+		{
+			GameServer.Character chara() { return game.Server.Api.GetUser(Utiles.getUserID()).characters.Find(c => c.id == 1); }
+			EnterNumber(game, "ストーリ進行度設定", "2");
+			CloseOk(game, "2に設定しました！");
+			Assert.Equal(2, chara().story_progress);
+			// MyPage reloads; the panel stays, the scene's name being the same.
+			game.Host.Wait(5);
+			Assert.Equal("02_MyPage", game.Host.SceneName());
+			EnterNumber(game, "ログイン日時設定", "7");
+			CloseOk(game, "設定しました！");
+			Assert.Equal(7, game.Server.Api.GetUser(Utiles.getUserID()).total_login_day);
+
+			game.Host.Execute("tap \"現在のキャラクターリセット\"");
+			game.Host.Wait(1);
+			Assert.Contains("のキャラクターをリセットしますか？", game.Host.Dump());
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(2);
+			Assert.Equal(0, chara().story_progress);
+		}
+	}
+
+	[Fact]
+	public void PanelClearsLocalStateAndDeletesTheUser()
+	{
+		using (TestGame game = PanelAtMyPage())
+		{
+			game.Host.Execute("tap \"ログ共有\"");
+			Assert.StartsWith("mailto:?subject=DebugLog&body=", Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
+
+			CHash.Add(chash_key.PURCHASE_DATA, "[]");
+			game.Host.Execute("tap \"購入情報削除\"");
+			game.Host.Wait(1);
+			CloseOk(game, "購入情報を削除しました。");
+			Assert.False(CHash.isExistKey(chash_key.PURCHASE_DATA));
+
+			CHash.Add(chash_key.REVIEW_VERSION, "1.0.0");
+			CHash.Add(chash_key.USER_REVIEW_INTERVAL, 3);
+			game.Host.Execute("tap \"レビュー情報削除\"");
+			Assert.False(CHash.isExistKey(chash_key.REVIEW_VERSION));
+			Assert.False(CHash.isExistKey(chash_key.USER_REVIEW_INTERVAL));
+
+			CHash.Add(chash_key.MYPAGE_TUTORIAL_1, 1);
+			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
+			game.Host.Execute("tap \"マイペチュートリアル2リセット\"");
+			game.Host.Wait(1);
+			CloseOk(game, "リセットしました");
+			Assert.True(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_1));
+			Assert.False(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_2));
+
+			// ユーザー削除: every key goes, then the application restarts into the logo.
+			game.Host.Execute("tap \"ユーザー削除\"");
+			game.Host.Wait(1);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(1);
+			CloseOk(game, "削除完了");
+			Assert.False(CHash.isExistKey(chash_key.USER_REGIST_FLAG));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
+		}
+	}
 }
