@@ -78,6 +78,7 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
+			RegisterMenuParts();
 			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs.
 			Engine.Prefabs["PanelPrefab"] = GameType("DebugPanel");
 			Engine.PlaceholderNames["DebugPanel.element"] = "Scroll/Content";
@@ -133,8 +134,26 @@ namespace Player
 
 		static void Part(string prefab, string path, string component)
 		{
-			Type type = component == "Button" ? typeof(UnityEngine.UI.Button) : GameType(component);
+			Type type = GameType(component) ?? typeof(UnityEngine.UI.Button).Assembly.GetType("UnityEngine.UI." + component);
 			Engine.PrefabParts.Add(new KeyValuePair<string, Type>(prefab + ":" + path, type));
+		}
+
+		/// <summary>The menu scenes' own objects and the prefabs of their lists and popups.</summary>
+		static void RegisterMenuParts()
+		{
+			// 07_Item: the list (ItemListManager on "ScrollBase", its rows under "Content") and the back button;
+			// a row's use button; the use popup ("UseTicketWindow") with its dial where item_btn_select reads it.
+			Part("Scene/07_Item", "ScrollBase", "ItemListManager");
+			Part("Scene/07_Item", "ScrollBase/Viewport/Content", "VerticalLayoutGroup");
+			Engine.Buttons.Add(new[] { "ItemListManager", "Btn_Back", "Button_Click" });
+			Part("ItemListPrefab", "Btn_Use", "item_btn_select");
+			Engine.Buttons.Add(new[] { "item_btn_select", "", "OnclickButton" });
+			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
+			Engine.SceneChildren.Add("ItemListManager.DummyBase");
+			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";
+			Engine.PlaceholderNames["UseTicketPopup._dial"] = "Content/Dial/Dial";
+			Engine.SceneChildren.Add("UseTicketPopup._dial");
+			Engine.PlaceholderNames["UseTicketPopup.Dial"] = "Content/Dial";
 		}
 
 		/// <summary>The prefabs that the game loads from Resources by path: UI parts, common UI pieces, MyPage tutorial steps.</summary>

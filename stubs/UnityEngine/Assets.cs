@@ -93,9 +93,16 @@ namespace UnityEngine
 			return go;
 		}
 
+		internal static bool HasParts(string key)
+		{
+			foreach (KeyValuePair<string, Type> part in Engine.PrefabParts)
+				if (part.Key.StartsWith(key + ":")) return true;
+			return false;
+		}
+
 		/// <summary>What the table says a prefab holds beyond its root component: components on children, the root's
 		/// string fields, and buttons whose onClick the editor wired to a method of the root component.</summary>
-		static void Dress(GameObject go, string key)
+		internal static void Dress(GameObject go, string key)
 		{
 			foreach (KeyValuePair<string, Type> part in Engine.PrefabParts)
 				if (part.Key.StartsWith(key + ":")) go.transform.Find(part.Key.Substring(key.Length + 1)).gameObject.AddComponent(part.Value);
