@@ -13,8 +13,10 @@ public class StoryClearScene : SceneBase
 		yield return 0;
 	}
 
+	// ルートを読み終えたのでマイページ（エンディングのページ）へ
 	public override void UpdateStart_Action()
 	{
+		SceneManager.instance.ChangeScene(SceneList.eScene._MyPage, Core.Scene.ChangeSceneManager.eChangeType.Fade, SceneManager.ChangeType.ALLDestory, true);
 	}
 
 	public override void Update_Action()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 public class StoryTests
@@ -30,15 +31,23 @@ public class StoryTests
 		Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + Scene(game));
 	}
 
-	/// <summary>Taps through the story until 04_StoryResult.</summary>
+	/// <summary>Taps through the story, then runs until the scene that it leads to has settled; the scenes passed on the way.</summary>
+	static List<string> ReadTo(TestGame game, string scene)
+	{
+		var seen = new List<string>();
+		for (int i = 0; i < 400 && (Scene(game) != scene || SceneManager.instance.IsChange); i++)
+		{
+			if (i % 15 == 0) game.Host.Execute("tap Touch");
+			game.Host.Wait(0.1f);
+			if (!seen.Contains(Scene(game)) && Scene(game) != "(none)") seen.Add(Scene(game));
+		}
+		Assert.Equal(scene, Scene(game));
+		return seen;
+	}
+
 	static void ReadToResult(TestGame game)
 	{
-		for (int i = 0; i < 15 && Scene(game) != "04_StoryResult"; i++)
-		{
-			game.Host.Execute("tap Touch");
-			game.Host.Wait(1.5f);
-		}
-		Assert.True(game.WaitFor(() => Scene(game) == "04_StoryResult"));
+		ReadTo(game, "04_StoryResult");
 	}
 
 	static GameServer.User User(TestGame game)
@@ -120,6 +129,51 @@ public class StoryTests
 			game.Host.Execute("tap ストーリーを読む");
 			StoryShows(game, "夕方の図書室には");
 			Assert.Equal(1, user.story_vitality);
+		}
+	}
+
+	[Fact]
+	public void AfterTheLastEpisodeTheEndingIsReadAndTheRouteEndsOnMyPage()
+	{
+		using (var game = OnMyPage())
+		{
+			Assert.True(game.Answer<bool>((owner, cb) => new CDebug().SetStoryProgress(owner, CommonUtils.LastStoryProgress, cb)));
+			StoryButton(game);
+			// favorability under happy_favorability: the normal end
+			StoryShows(game, "卒業式の日、蒼は少し照れたように笑った。");
+			Assert.True(EpisodeManager.instance.IsAlbumMode);
+			Assert.Equal("110009801", SavedScenario());
+			Assert.Equal(new[] { "04_Story", "04_StoryResult", "04_StoryClear", "02_MyPage" }, ReadTo(game, "02_MyPage"));
+			Assert.False(EpisodeManager.instance.IsAlbumMode);
+			Assert.Equal(1, User(game).characters.Find(c => c.id == 1).story_status);
+		}
+	}
+
+	[Fact]
+	public void ThePrologueAndAlbumEpisodesAreReplayedAndEndWhereTheyStarted()
+	{
+		using (var game = OnMyPage())
+		{
+			// the global menu's prologue: read to its end, back to MyPage, marked read in the album
+			AppManager.instance.menu_btn_prologue();
+			StoryShows(game, "春の風が、駅前の桜を揺らしていた。");
+			Assert.True(EpisodeManager.instance.IsAlbumMode);
+			Assert.Equal(new[] { "04_Story", "04_StoryResult", "02_MyPage" }, ReadTo(game, "02_MyPage"));
+			Assert.Equal(1, User(game).albums.Find(a => a.id == Utiles.PROLOGUE_ID_01).status);
+			Assert.Equal(0, User(game).characters.Find(c => c.id == 1).story_progress);
+
+			// an album episode left through the story menu's back button
+			EpisodeManager.instance.StartAlbum(110000011, SceneList.eScene._Album);
+			StoryShows(game, "夕方の図書室には");
+			game.Host.Execute("tap option");
+			game.Host.Wait(1f);
+			Assert.Equal("戻る", game.Host.Find("MyPage/Text").GetComponent<UnityEngine.UI.Text>().text);
+			game.Host.Execute("tap MyPage");
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"戻りますか？\"", game.Host.Dump());
+			game.Host.Execute("tap はい");
+			Assert.True(game.WaitFor(() => Scene(game) == "06_Album" && !SceneManager.instance.IsChange));
+			Assert.False(EpisodeManager.instance.IsAlbumMode);
 		}
 	}
 }
