@@ -142,6 +142,29 @@ public class LaunchTests
 	}
 
 	[Fact]
+	public void InitDownloadsTheMastersAndUserDataOnlyWhenTheirFlagsAreNotSet()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToMyPage();
+			DataStorage storage = DataStorage.instance;
+			DataControllerBase.SaveMasterTable("m_character", "id,last_name,first_name\n");
+			storage.Init();
+			Assert.True(game.WaitFor(() => storage.IsInit));
+			Assert.Empty(DataControllerBase.GetMasterCharacter());
+
+			// as after the M and T repairs: both are fetched again before the tables load
+			CHash.Add(chash_key.DL_MDB_FLAG, 0);
+			CHash.Add(chash_key.DL_TDB_FLAG, 0);
+			storage.Init();
+			Assert.True(game.WaitFor(() => storage.IsInit));
+			Assert.Equal(3, DataControllerBase.GetMasterCharacter().Count);
+			Assert.Equal(1, CHash.Get<int>(chash_key.DL_MDB_FLAG));
+			Assert.Equal(1, CHash.Get<int>(chash_key.DL_TDB_FLAG));
+		}
+	}
+
+	[Fact]
 	public void NoticesFollowPlatformDateAndPriorityAndATickedOneStaysHidden()
 	{
 		string seed = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
