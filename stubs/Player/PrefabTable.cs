@@ -148,6 +148,15 @@ namespace Player
 			Engine.Buttons.Add(new[] { "ItemListManager", "Btn_Back", "Button_Click" });
 			Part("ItemListPrefab", "Btn_Use", "item_btn_select");
 			Engine.Buttons.Add(new[] { "item_btn_select", "", "OnclickButton" });
+			// 14_Present: the inbox (MessageBoxManager) with its two pages (read, unread) and their tab buttons, the
+			// receive-all button; the present popup's six texts.
+			Part("Scene/14_Present", "MessageBox", "MessageBoxManager");
+			foreach (string array in new[] { "_button_spr", "_panel_spr", "_tag_text_kidoku_spr", "_tag_text_midoku_spr", "_scroll_bar", "_scroll_view", "_page_object", "_scroll_rect", "_button" })
+				Engine.ArrayLengths["MessageBoxManager." + array] = 2;
+			Engine.Buttons.Add(new[] { "MessageBoxManager", "_button0", "ReadButtonTap" });
+			Engine.Buttons.Add(new[] { "MessageBoxManager", "_button1", "NoReadButtonTap" });
+			Engine.Buttons.Add(new[] { "MessageBoxManager", "_all_get_button", "GetAllPresent" });
+			Engine.ArrayLengths["PresentInfo._pop_up_text"] = 6;
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

@@ -12,20 +12,20 @@ public class MenuTests
 {
 	static int Count(string dump, string text) { return Regex.Matches(dump, Regex.Escape(text)).Count; }
 
-	/// <summary>A registered player past the tutorial with partner 1, in the given menu scene.</summary>
-	static TestGame ToScene(SceneList.eScene scene, Action<GameServer.User> setup = null)
+	/// <summary>A returning player on MyPage (the server's state set up first and downloaded again), who taps the
+	/// MyPage button at tapPath and reaches the named scene.</summary>
+	static TestGame ToMenu(string tapPath, string scene, Action<GameServer.User> setup = null)
 	{
 		TestGame game = new TestGame();
+		game.ToMyPage();
+		if (setup != null)
+		{
+			setup(game.Server.Api.GetUser(Utiles.getUserID()));
+			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().downloadUserProfile(owner, cb)));
+		}
 		game.Host.Wait(1f);
-		game.Register();
-		Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadResourceMaster(owner, (ok, message) => cb(ok))));
-		Assert.True(game.Answer<bool>((owner, cb) => new CCharacter().setMainCharacter(owner, 1, cb)));
-		CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, 4);
-		if (setup != null) setup(game.Server.Api.GetUser(Utiles.getUserID()));
-		Assert.True(game.Answer<bool>((owner, cb) => new CCommon().downloadUserProfile(owner, cb)));
-		SceneManager.instance.ChangeScene(scene, Core.Scene.ChangeSceneManager.eChangeType.Fade);
-		string name = System.IO.Path.GetFileName(SceneList.GetScenePath(scene));
-		Assert.True(game.WaitFor(() => game.Host.SceneName() == name), "never reached " + name);
+		Assert.Equal("", game.Host.Execute("tap " + tapPath));
+		Assert.True(game.WaitFor(() => game.Host.SceneName() == scene), "never reached " + scene + ": " + game.Host.SceneName());
 		game.Host.Wait(2f);
 		return game;
 	}
@@ -33,7 +33,7 @@ public class MenuTests
 	[Fact]
 	public void ItemListShowsTheTicketRowAndUsingTicketsThroughTheDialRecoversStoryVitality()
 	{
-		using (TestGame game = ToScene(SceneList.eScene._Item, u => { u.items[1] = 2; u.story_vitality = 2; u.story_vitality_update = DateTimeOffset.Now.ToUnixTimeSeconds(); }))
+		using (TestGame game = ToMenu("NormalPage/mypage_btn_item", "07_Item", u => { u.items[1] = 2; u.story_vitality = 2; u.story_vitality_update = DateTimeOffset.Now.ToUnixTimeSeconds(); }))
 		{
 			string dump = game.Host.Dump();
 			Assert.Contains("Txt_ItemName \"ラブ度アップ\"\n                HaveNumBase\n                  HaveNum \"2\"", dump);
@@ -67,7 +67,75 @@ public class MenuTests
 	[Fact]
 	public void AnEmptyItemListSaysSo()
 	{
-		using (TestGame game = ToScene(SceneList.eScene._Item, u => u.free_ticket = 0))
+		using (TestGame game = ToMenu("NormalPage/mypage_btn_item", "07_Item", u => u.free_ticket = 0))
 			Assert.Contains("NoItemBase\n            Text \"所持している\\nアイテムはありません。\"", game.Host.Dump());
+	}
+
+	static void AddPresent(GameServer.User u, int type, int id, int value, string title)
+	{
+		u.presents.Add(new GameServer.Present { uid = u.next_present_uid++, type = type, id = id, value = value, title = title, contents = title + "です。", create_time = "2026-12-01 10:00:00", update_time = "2026-12-01 10:00:00" });
+	}
+
+	[Fact]
+	public void PresentBoxReceivesOneThenAllButTheMessageAndMovesThemToTheReadTab()
+	{
+		using (TestGame game = ToMenu("NormalPage/PresentButton", "14_Present", u =>
+		{
+			AddPresent(u, GameServer.Api.ITEM, 1, 2, "アイテムのプレゼント");
+			AddPresent(u, DataCommon.ITEM_TYPE.MESSAGE, 0, 0, "運営からのお知らせ");
+		}))
+		{
+			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
+			int tickets = user.free_ticket;
+			string dump = game.Host.Dump();
+			Assert.Contains("_item_num_text \"3/200\"", dump);
+			Assert.Contains("_name \"ログインボーナス\"", dump);
+
+			// the login bonus (the first present) alone
+			Assert.Equal("", game.Host.Execute("tap Present0/_button"));
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			// a present without an icon (not coins or pieces) is shown as a message
+			Assert.Contains("Text \"メッセージ\"", dump);
+			Assert.Contains("_pop_up_text0 \"ログインボーナス\"", dump);
+			Assert.Equal(tickets + 1, user.free_ticket);
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(2f);
+			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+
+			// all the rest: the item is received, the message stays
+			Assert.Equal("", game.Host.Execute("tap MessageBox/_all_get_button"));
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			Assert.Contains("プレゼントを受け取りました。\\n※メッセージは一括で受け取れません。", dump);
+			Assert.Equal(2, user.items[1]);
+			Assert.Equal(1, user.presents.FindAll(p => p.status == 1).Count);
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(2f);
+			Assert.Contains("_item_num_text \"1/200\"", game.Host.Dump());
+
+			Assert.Equal("", game.Host.Execute("tap MessageBox/_button0"));
+			dump = game.Host.Dump();
+			Assert.Contains("_item_num_text \"2/200\"", dump);
+		}
+	}
+
+	[Fact]
+	public void APresentThatWouldOverfillTheBoxIsNotReceived()
+	{
+		using (TestGame game = ToMenu("NormalPage/PresentButton", "14_Present", u =>
+		{
+			u.items[1] = GameServer.Api.MAX_ITEM;
+			AddPresent(u, GameServer.Api.ITEM, 1, 1, "アイテムのプレゼント");
+		}))
+		{
+			Assert.Equal("", game.Host.Execute("tap Present1/_button"));
+			game.Host.Wait(1f);
+			Assert.Contains("\\n※BOXが一杯のため、プレゼントが\\n　受け取れませんでした。", game.Host.Dump());
+			Assert.Equal(1, game.Server.Api.GetUser(Utiles.getUserID()).presents.Find(p => p.id == 1).status);
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(1f);
+			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+		}
 	}
 }
