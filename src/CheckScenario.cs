@@ -17,6 +17,8 @@ public class CheckScenario {
 
 	// シナリオリスト
 	private List<string> ChkStoryList = new List<string>();	
+	// 取ってきた台本（「@」で分けたもの）
+	private List<string> ChkStoryText = new List<string>();
 
 	public CheckScenario( MonoBehaviour gameObject , CommandController commandCtrl )
 	{
@@ -53,6 +55,7 @@ public class CheckScenario {
             // stalled scene change.
             Core.Base.MonoSingleton<Core.Scene.ChangeSceneManager>.instance.ResetLoadingTimer();
             string[] commads = txt.Split(new string[] { "@" }, System.StringSplitOptions.None);
+            ChkStoryText.AddRange(commads);
             LoadFlg = false;
 
         }, url);
@@ -65,7 +68,7 @@ public class CheckScenario {
 	//スクリプト内容を解析して、必要なアセットバンドルを確認する
 	IEnumerator ResourceKaisek( System.Action dlEnd = null ) {
 
-        var lstory = new List<string>();
+        var lstory = new List<string>(ChkStoryText);
         //全てのシナリオファイルを読み込む
         int count = 0;
         // The count is taken before loading, so the wait below ends only after every scenario

@@ -1,20 +1,49 @@
 using System.Collections;
+using System.Collections.Generic;
+using Core.Base;
 
 /// <summary>
 /// スチル確認シーン（StillCheck 起動の行き先）
+/// マスタのスチルを並べ、選んだスチルを読み込んで出す（名前やレイヤーの誤りは AssetBundleManager がエラーを出す）
 /// </summary>
 public class StillTestScene : SceneBase
 {
 	/// <summary>シーン名 </summary>
 	public override string mSceneName { get { return "97_StillTest"; } }
 
+	// 出しているスチル
+	private UnityEngine.GameObject m_still;
+
+	/// <summary>覆いの下でマスタを取る（確認モードはタイトルを通らない）</summary>
 	public override IEnumerator Wait_Action()
 	{
-		yield return 0;
+		bool loaded = false;
+		new CCommon().DownloadResourceMaster(this, (result, message) => loaded = true);
+		while (!loaded)
+		{
+			yield return 0;
+		}
 	}
 
 	public override void UpdateStart_Action()
 	{
+		List<KeyValuePair<string, System.Action>> items = new List<KeyValuePair<string, System.Action>>();
+		foreach (CIMstStill still in DataControllerBase.GetMasterStill())
+		{
+			string name = still.id.ToString();
+			items.Add(new KeyValuePair<string, System.Action>(name + " " + still.name, () =>
+			{
+				CachedMonoSingleton<AssetBundleManager>.instance.LoadStill(name, (obj) =>
+				{
+					if (m_still != null && m_still != obj)
+					{
+						Destroy(m_still);
+					}
+					m_still = obj;
+				});
+			}));
+		}
+		ScriptCheckScene.OpenCheckList("スチルチェック", items, false);
 	}
 
 	public override void Update_Action()

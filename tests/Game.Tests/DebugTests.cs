@@ -316,4 +316,48 @@ public class DebugTests
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
 		}
 	}
+
+	[Fact]
+	public void ScriptCheckPlaysAServedScriptWithItsAssetsAndComesBack()
+	{
+		using (TestGame game = new TestGame(false, h => h.ScriptCheck = true))
+		{
+			// A check device is registered: the downloaded assets are reported to the server.
+			game.Register();
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "98_ScriptCheck", 30));
+			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
+			Assert.True(game.WaitFor(() => game.Host.Find("\"110000011 第1章 第1話\"") != null, 10));
+			game.Host.Execute("tap \"110000011 第1章 第1話\"");
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "04_Story", 30));
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Message \"夕方の図書室には"), 30));
+			// CheckScenario fetched the script and downloaded the character bundle that it uses.
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Core.StartCore.main.dataPath, "chara_0001.unity3d")));
+			Assert.Contains("chara_0001.unity3d", game.Server.Api.GetUser(Utiles.getUserID()).story_resources);
+
+			// The story menu's 戻る leads back to the script list.
+			game.Host.Execute("tap 04_Story/UI/Canvas/option");
+			game.Host.Wait(2);
+			Assert.Contains("MyPage [button]\n              Text \"戻る\"", game.Host.Dump());
+			game.Host.Execute("tap storyMenuPop(Clone)/MyPage");
+			game.Host.Wait(1);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/はい");
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "98_ScriptCheck", 30));
+		}
+	}
+
+	[Fact]
+	public void StillCheckShowsTheChosenStill()
+	{
+		using (TestGame game = new TestGame(false, h => h.StillCheck = true))
+		{
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "97_StillTest", 30));
+			Assert.True(game.WaitFor(() => game.Host.Find("\"2610003 桐生蒼 ハッピーエンド\"") != null, 10));
+			game.Host.Execute("tap \"2610003 桐生蒼 ハッピーエンド\"");
+			Assert.True(game.WaitFor(() => game.Host.Find("/AssetBundleManager/2610003") != null, 10));
+			// A still that the server does not have shows nothing; the first stays.
+			game.Host.Execute("tap \"2610101 桐生蒼 第1章\"");
+			game.Host.Wait(2);
+			Assert.NotNull(game.Host.Find("/AssetBundleManager/2610003"));
+		}
+	}
 }
