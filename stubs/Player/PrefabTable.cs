@@ -94,6 +94,13 @@ namespace Player
 			};
 			for (int i = 0; i < parts.GetLength(0); i++)
 				Part("Scene/02_MyPage", parts[i, 0], parts[i, 1]);
+			// The global menu that the menu shortcut opens.
+			Engine.Prefabs["_grobal_menu"] = GameType("UIGrobalMenu");
+			foreach (string menu in new[] { "_grobal_menu", "UIParts/UIGrobalMenu" })
+				Part(menu, "OverBtn/menu_btn_message", "PresentBoxCount");
+			// The status popup's close button, which tutorial 2 finds by name.
+			Engine.ArrayLengths["StatusPopup._close_button"] = 1;
+			Engine.PlaceholderNames["StatusPopup._close_button[0]"] = "CloseButton";
 			// One name plate per character (ids 1-3).
 			Engine.ArrayLengths["mypage_btn_info.CharaNames"] = 3;
 

@@ -95,7 +95,7 @@ namespace UnityEngine
 
 		/// <summary>What the table says a prefab holds beyond its root component: components on children, the root's
 		/// string fields, and buttons whose onClick the editor wired to a method of the root component.</summary>
-		static void Dress(GameObject go, string key)
+		internal static void Dress(GameObject go, string key)
 		{
 			foreach (KeyValuePair<string, Type> part in Engine.PrefabParts)
 				if (part.Key.StartsWith(key + ":")) go.transform.Find(part.Key.Substring(key.Length + 1)).gameObject.AddComponent(part.Value);
@@ -152,7 +152,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A bundle is a zip: .txt/.bytes/.json/.csv entries are text assets, .prefab entries objects
-	/// (lines "component=Type", "layer=N" and "field=sprite,sprite"), other entries blank art named after the entry.</summary>
+	/// (lines "component=Type", "layer=N", "field=sprite,sprite" and "field=text entry"), other entries blank art named after the entry.</summary>
 	public sealed class AssetBundle : Object
 	{
 		readonly Dictionary<string, byte[]> entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
@@ -250,12 +250,13 @@ namespace UnityEngine
 				if (root == null) Engine.Prefabs.TryGetValue(name, out root);
 				GameObject go = Placeholders.NewAsset(Path.GetFileNameWithoutExtension(key), root);
 				go.layer = layer;
-				// "field=a,b" fills the root component's sprite array with blank sprites of those names (a character's faces).
+				// "field=a,b" fills the root component's sprite array with blank sprites of those names (a character's faces);
+				// "field=name" points its text asset field at this bundle's entry of that name.
 				foreach (string[] kv in sprites)
 				{
 					System.Reflection.FieldInfo f = root == null ? null : root.GetField(kv[0]);
-					if (f == null || f.FieldType != typeof(Sprite[])) continue;
-					f.SetValue(go.GetComponent(root), Array.ConvertAll(kv[1].Split(','), n => Sprite.Blank(n.Trim())));
+					if (f != null && f.FieldType == typeof(Sprite[])) f.SetValue(go.GetComponent(root), Array.ConvertAll(kv[1].Split(','), n => Sprite.Blank(n.Trim())));
+					if (f != null && f.FieldType == typeof(TextAsset)) f.SetValue(go.GetComponent(root), Load(kv[1], typeof(TextAsset)));
 				}
 				return go;
 			}

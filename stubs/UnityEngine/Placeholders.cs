@@ -129,7 +129,10 @@ namespace UnityEngine
 					for (int i = 0; i < length; i++)
 					{
 						object item = null;
-						if (typeof(Object).IsAssignableFrom(elem)) item = Make(elem, name + i, owner, false);
+						// An item may have a name of its own ("Type.field[i]"); else the field's name and its index.
+						string itemName;
+						if (!Engine.PlaceholderNames.TryGetValue(key + "[" + i + "]", out itemName)) itemName = name + i;
+						if (typeof(Object).IsAssignableFrom(elem)) item = Make(elem, itemName, owner, false);
 						else if (IsPlainClass(elem)) { item = Activator.CreateInstance(elem, true); FillFields(item, elem, owner, elem.Name, depth + 1); }
 						else if (elem.IsValueType) item = Activator.CreateInstance(elem);
 						if (ft.IsArray) made[i] = item; else made.Add(item);
@@ -164,7 +167,9 @@ namespace UnityEngine
 				// unless the prefab table names it a part of the object that holds it.
 				Transform child = NewChild(owner, name, !IsEngineType(ft) && !sceneChild);
 				if (typeof(Transform).IsAssignableFrom(ft)) return child;
-				return child.gameObject.AddComponent(ft);
+				Component made = child.gameObject.AddComponent(ft);
+				Resources.Dress(child.gameObject, name);
+				return made;
 			}
 			if (ft == typeof(TextAsset)) return new TextAsset("") { objectName = name };
 			if (ft == typeof(Material)) return new Material { objectName = name };

@@ -158,6 +158,9 @@ namespace UnityEngine.UI
 				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 				if (this.value == v) return;
 				this.value = v;
+				// The label shows the text; a field of a scene or prefab that is not here has Unity's default child "Text".
+				Text label = textComponent != null ? textComponent : (gameObject.isPlaceholder ? transform.Find("Text").GetComponent<Text>() : null);
+				if (label != null) label.text = v;
 				onValueChanged.Invoke(v);
 			}
 		}
@@ -169,7 +172,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Slider : Selectable
+	public class Slider : Selectable, IDragHandler
 	{
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
@@ -195,6 +198,15 @@ namespace UnityEngine.UI
 		{
 			get { return maxValue == minValue ? 0f : (value - minValue) / (maxValue - minValue); }
 			set { this.value = minValue + (maxValue - minValue) * value; }
+		}
+		/// <summary>The handle follows the pointer: a drag along the slider's length moves the value by that share of it.</summary>
+		public void OnDrag(PointerEventData eventData)
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			Vector2 size = ((RectTransform)transform).sizeDelta;
+			float share = direction == Direction.LeftToRight || direction == Direction.RightToLeft ? eventData.delta.x / size.x : eventData.delta.y / size.y;
+			if (direction == Direction.RightToLeft || direction == Direction.TopToBottom) share = -share;
+			normalizedValue += share;
 		}
 	}
 
