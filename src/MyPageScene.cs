@@ -808,9 +808,9 @@ public class MyPageScene : SceneBase
                         stillCanvas.SetStill(obj);
 
 
-                        // Passes a 0-based chara id. endtype is 1 for happy and 0 for normal, and
+                        // Passes a 0-based chara id. endtype is 0 for happy and 1 for normal, as
                         // MyPageEndManager treats any value above zero as the normal ending.
-                        UICanvas.FindChild("EndPage/EndPageManager").GetComponent<MyPageEndManager>().SetUI(res.id - 1, number - 1);
+                        UICanvas.FindChild("EndPage/EndPageManager").GetComponent<MyPageEndManager>().SetUI(res.id - 1, (int)eEndType.happy - number);
 
                         if (endAction != null)
                         {

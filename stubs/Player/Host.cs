@@ -122,7 +122,8 @@ namespace Player
 		}
 
 		/// <summary>The active object at a hierarchy path; a path without a leading "/" may match the end of a longer one. The last match (drawn on top) wins.
-		/// A step written "TEXT" in double quotes matches an object whose own Text reads TEXT (buttons cloned from one template share a name).</summary>
+		/// A step written "TEXT" in double quotes matches an object whose own Text reads TEXT (buttons cloned from one template share a name),
+		/// one written &lt;SPRITE&gt; an object whose own Image shows that sprite.</summary>
 		public GameObject Find(string path)
 		{
 			bool anchored = path.StartsWith("/");
@@ -141,6 +142,13 @@ namespace Player
 
 		static bool Matches(Transform t, string step)
 		{
+			// A step written <SPRITE> matches an object whose own Image shows that sprite, as the dump writes it.
+			if (step.Length > 2 && step[0] == '<' && step[step.Length - 1] == '>')
+			{
+				foreach (Component c in t.gameObject.GetComponents<Component>())
+					if (c is Image image && image.sprite != null && image.sprite.name == step.Substring(1, step.Length - 2)) return true;
+				return false;
+			}
 			if (step.Length < 2 || step[0] != '"' || step[step.Length - 1] != '"') return t.name == step;
 			// GetComponents, not GetComponent, which would add a Text to a placeholder.
 			foreach (Component c in t.gameObject.GetComponents<Component>())

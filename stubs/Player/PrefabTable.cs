@@ -104,10 +104,17 @@ namespace Player
 			};
 			for (int i = 0; i < parts.GetLength(0); i++)
 				Part("Scene/02_MyPage", parts[i, 0], parts[i, 1]);
+			// The ending page's art, one per character.
+			foreach (string art in new[] { "_congratulations_spr", "_he_spr", "_ne_spr" })
+				Engine.ArrayLengths["MyPageEndManager." + art] = 3;
 			// The global menu that the menu shortcut opens.
 			Engine.Prefabs["_grobal_menu"] = GameType("UIGrobalMenu");
 			foreach (string menu in new[] { "_grobal_menu", "UIParts/UIGrobalMenu" })
 				Part(menu, "OverBtn/menu_btn_message", "PresentBoxCount");
+			// The serial code popup's input field.
+			Part("SerialCordSetBasePrefab", "SerialCordBase", "InputField");
+			// The option window's graphic quality slider.
+			Part("GrobalOptionWindow", "GraphicQuality", "OptionGraphicQuality");
 			// The status popup's close button, which tutorial 2 finds by name.
 			Engine.ArrayLengths["StatusPopup._close_button"] = 1;
 			Engine.PlaceholderNames["StatusPopup._close_button[0]"] = "CloseButton";
@@ -140,7 +147,7 @@ namespace Player
 
 		static void Part(string prefab, string path, string component)
 		{
-			Type type = component == "Button" ? typeof(UnityEngine.UI.Button) : GameType(component);
+			Type type = typeof(UnityEngine.UI.Button).Assembly.GetType("UnityEngine.UI." + component) ?? GameType(component);
 			Engine.PrefabParts.Add(new KeyValuePair<string, Type>(prefab + ":" + path, type));
 		}
 

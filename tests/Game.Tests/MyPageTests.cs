@@ -8,23 +8,23 @@ using Xunit;
 /// <summary>MyPage, its header and the global menu, driven through the Player's boot.</summary>
 public class MyPageTests
 {
-	/// <summary>A registered player with partner 1 and the tutorial done, brought to 02_MyPage through 13_Init (until TestGame.ToMyPage lands);
-	/// MyPage tutorial 1 is marked seen unless asked for.</summary>
-	static void ToMyPage(TestGame game, bool tutorial = false)
+	/// <summary>A returning player on 02_MyPage (TestGame.ToMyPage), MyPage tutorial 1 marked seen unless asked for; a setup
+	/// (server calls, CHash) is followed by fresh user data and a second entry into MyPage.</summary>
+	static void ToMyPage(TestGame game, bool tutorial = false, Action setup = null)
 	{
-		game.Host.Wait(1f);
-		game.Register();
-		Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadResourceMaster(owner, (ok, msg) => cb(ok))));
-		Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadAllUserData(owner, (ok, msg) => cb(ok))));
-		Assert.True(game.Answer<bool>((owner, cb) => new CCharacter().setMainCharacter(owner, 1, cb)));
-		Assert.True(game.Answer<bool>((owner, cb) => new CUser().setTutorialClear(owner, cb)));
-		CHash.Add(chash_key.USER_REGIST_FLAG, 1);
-		CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, 4);
+		game.ToMyPage();
 		if (!tutorial) CHash.Add(chash_key.MYPAGE_TUTORIAL_1, 1);
-		CachedMonoSingleton<SceneManager>.instance.ChangeScene(SceneList.eScene._Init, Core.Scene.ChangeSceneManager.eChangeType.Fade, SceneManager.ChangeType.ALLDestory);
-		Assert.True(game.WaitFor(() => game.Host.Execute("scene") == "02_MyPage\n", 60), game.Host.Execute("scene"));
+		game.Host.Wait(3f);
+		if (setup == null) return;
+		setup();
+		Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadAllUserData(owner, (ok, msg) => cb(ok))));
+		MyPageScene before = Object.FindObjectOfType<MyPageScene>();
+		CachedMonoSingleton<SceneManager>.instance.ChangeScene(SceneList.eScene._MyPage, Core.Scene.ChangeSceneManager.eChangeType.Fade, SceneManager.ChangeType.ALLDestory);
+		Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before && game.Host.SceneName() == "02_MyPage"));
 		game.Host.Wait(3f);
 	}
+
+	static void Call(TestGame game, Action<MonoBehaviour, Action<bool>> call) { Assert.True(game.Answer<bool>((o, cb) => call(o, cb))); }
 
 	static string Tap(TestGame game, string path, float wait = 1f)
 	{
@@ -146,7 +146,18 @@ public class MyPageTests
 		{
 			ToMyPage(game);
 			string dump = Menu(game, "UnderBtn/menu_btn_option");
-			Console.WriteLine(dump);
+			Assert.Contains("SeSlider [slider 1]", dump);
+			Assert.Contains("GraphicQuality\n              slider [slider 2]", dump);
+			game.Host.Execute("drag GrobalOptionWindow(Clone)/SeSlider -50 0");
+			game.Host.Execute("drag GraphicQuality/slider -100 0");
+			dump = Tap(game, "VibrationToggle");
+			Assert.Contains("SeSlider [slider 0.5]", dump);
+			Assert.Equal(0, CHash.Get<int>("OPTION_GRAPHICQUALITY"));
+			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			CIUserOption option = game.Answer<CIUserOption>((o, cb) => new CUser().GetUserOption(o, cb));
+			Assert.Equal(0.5f, option.se_volume);
+			Assert.False(option.vibration);
+			Assert.Equal(1f, option.bgm_volume);
 		}
 	}
 
@@ -165,7 +176,7 @@ public class MyPageTests
 			Menu(game, button);
 			Assert.DoesNotContain("UIGrobalMenu(Clone)", game.Host.Dump());
 			Scene(game, scene);
-			Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before));
+			if (scene == "02_MyPage") Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before));
 		}
 	}
 
@@ -198,6 +209,203 @@ public class MyPageTests
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
 			Menu(game, "OverBtn/menu_btn_cc");
 			Scene(game, "17_SwitchChara");
+		}
+	}
+
+	static void Progress(TestGame game, int progress) { Call(game, (o, cb) => new CDebug().SetStoryProgress(o, progress, cb)); }
+
+	[Fact]
+	public void StatusButtonShowsThePartnersChapterAndCloses()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () => Progress(game, 7));
+			string dump = Tap(game, "NormalPage/mypage_btn_status");
+			Assert.Contains("StatusPopup(Clone)", dump);
+			Assert.Contains("_chapter_detail \"(Chapter2 2/5 ) \"", dump);
+			dump = Tap(game, "StatusPopup(Clone)/CloseButton");
+			Assert.DoesNotContain("StatusPopup(Clone)", dump);
+		}
+	}
+
+	[Fact]
+	public void TutorialTwoAfterChapterOneOpensTheStatusPopupAndIsRecordedAtItsEnd()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () => Progress(game, 5));
+			string dump = game.Host.Dump();
+			Assert.Contains("_message \"ストーリーの読み方、分かったか？", dump);
+			Assert.Contains("ch2_tutorial(Clone)", dump);
+			for (int i = 0; i < 5; i++) Tap(game, "Tutorial2_" + i + "(Clone)");
+			dump = Tap(game, "Tutorial2_5(Clone)/UIObject/ButtonObject/mypage_btn_status");
+			Assert.Contains("StatusPopup(Clone)", dump);
+			dump = Tap(game, "StatusPopup(Clone)/CloseButton");
+			Assert.DoesNotContain("StatusPopup(Clone)", dump);
+			for (int i = 7; i < 12; i++) dump = Tap(game, "Tutorial2_" + i + "(Clone)");
+			Assert.DoesNotContain("Tutorial2_", dump);
+			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_2));
+		}
+	}
+
+	[Fact]
+	public void AFinishedRouteShowsTheEndingPageWithItsStill()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () =>
+			{
+				Progress(game, 30);
+				Assert.Equal(110009801, game.Answer<CINextStoryInfo>((o, cb) => new CEpisode().getEndingStory(o, cb)).episode_id);
+			});
+			string dump = game.Host.Dump();
+			Assert.Contains("EndPage", dump);
+			Assert.DoesNotContain("NormalPage", dump);
+			Assert.Contains("2610002", dump);
+			Assert.Contains("_congratulations <_congratulations_spr0>", dump);
+			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr0>", dump);
+		}
+	}
+
+	[Fact]
+	public void BackFromTheStoryResultOfChapterOnesEndTheReviewPromptOpensAndItsToggleIsKeptOnClose()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () =>
+			{
+				Progress(game, 4);
+				CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
+			});
+			Assert.DoesNotContain("ReviewPopup(Clone)(Clone)", game.Host.Dump());
+			Tap(game, "NormalPage/mypage_btn_story/buttun");
+			Scene(game, "04_Story");
+			for (int i = 0; i < 6 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			Tap(game, "<common_mypage_btn>");
+			Scene(game, "02_MyPage");
+			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null));
+			game.Host.Wait(1f);
+			string dump = game.Host.Dump();
+			Assert.Contains("よろしければレビューをお願いします。", dump);
+			Assert.NotNull(CHash.Get<string>(chash_key.USER_REVIEW_INTERVAL));
+			Tap(game, "ReviewPopup(Clone)(Clone)/_toggle");
+			dump = Tap(game, "ReviewPopup(Clone)(Clone)/_close_button0");
+			Assert.DoesNotContain("ReviewPopup(Clone)(Clone)", dump);
+			Assert.Equal("1", CHash.Get<string>(chash_key.USER_REVIEW_FLAG));
+		}
+	}
+
+	[Fact]
+	public void TheDaysLoginBonusArrivesAsAPresentOnTheBadge()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			Assert.Equal(0, Utiles.getLoginBonusFlag());
+			Assert.Contains("PresentButton [button]\n                precentCount\n                text \"1\"", game.Host.Dump());
+		}
+	}
+
+	[Fact]
+	public void HeaderShowsMoneyStonesAndLoveAndItsIconOpensTheCloset()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () =>
+			{
+				Call(game, (o, cb) => new CDebug().addJewel(o, 1, 30, cb));
+				Call(game, (o, cb) => new CDebug().addJewel(o, 2, 12, cb));
+			});
+			string dump = game.Host.Dump();
+			Assert.Contains("Stone\n                Bar\n                  Text \"42\"", dump);
+			Tap(game, "UIHeader/IconBase/IconFrame");
+			Scene(game, "15_closet");
+		}
+	}
+
+	[Fact]
+	public void InfoButtonShowsThePartnersNamePlateAndOpensPlayInfo()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			string dump = game.Host.Dump();
+			Assert.Contains("mypage_btn_info [button]\n                CharaNames0\n", dump);
+			Assert.DoesNotContain("CharaNames1", dump);
+			dump = Tap(game, "NormalPage/mypage_btn_info");
+			Assert.Contains("PlayInfo(Clone)", dump);
+		}
+	}
+
+	[Fact]
+	public void StoryButtonStartsTheNextEpisode()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			Tap(game, "NormalPage/mypage_btn_story/buttun");
+			Scene(game, "04_Story");
+		}
+	}
+
+	[Fact]
+	public void MenuPrologueAsksAndReplaysThePrologue()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			string dump = Menu(game, "OverBtn/menu_btn_prologue");
+			Assert.Contains("Text \"プロローグを再生しますか？\"", dump);
+			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			Scene(game, "04_Story");
+		}
+	}
+
+	[Fact]
+	public void ASerialCodeTheServerKnowsSendsItsPresentsOnce()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			bool done = false;
+			AppManager.instance.menu_btn_serial(() => done = true);
+			game.Host.Wait(1f);
+			game.Host.Execute("type SerialCordBase WELCOME2024");
+			string dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			Assert.Contains("スタートダッシュのシリアルコードを確認しました。", dump);
+			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			Assert.True(done);
+			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).presents.FindAll(p => p.title == "スタートダッシュ").Count);
+		}
+	}
+
+	[Fact]
+	public void InviteAndSupportOpenTheirPopups()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			AppManager.instance.menu_btn_invite();
+			string dump = Tap(game, "UIHeader/TopMenu");
+			Assert.Contains("Text \"友達招待\"", dump);
+			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
+			dump = Tap(game, "UIGrobalMenu(Clone)/UnderBtn/menu_btn_support");
+			Assert.Contains("Text \"サポート\"", dump);
+		}
+	}
+
+	[Fact]
+	public void ResetCharacterClearsTheRouteOnTheServerAndRunsItsAction()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () => Progress(game, 12));
+			bool done = false;
+			AppManager.instance.ResetCharacter(1, () => done = true);
+			Assert.True(game.WaitFor(() => done));
+			Call(game, (o, cb) => new CCommon().DownloadAllUserData(o, (ok, msg) => cb(ok)));
+			Assert.Equal(0, game.Answer<CIUserCharacter>((o, cb) => new CUser().getMainCharacter(o, cb)).story_progress);
 		}
 	}
 }
