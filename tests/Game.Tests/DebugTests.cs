@@ -31,6 +31,11 @@ public class DebugTests
 			Assert.Contains("PanelPrefab(Clone)", dump);
 			Assert.Equal(23, Count(dump, "BaseButton(Clone)"));
 			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
+			// The close button closes the panel and brings the button back.
+			game.Host.Execute("tap PanelPrefab(Clone)/CloseButton");
+			game.Host.Wait(0.1f);
+			Assert.Null(game.Host.Find("PanelPrefab(Clone)"));
+			game.Host.Execute("tap DebugButton");
 
 			// 再起動: the confirm popup's OK resets the application back to the first scene.
 			game.Host.Execute("tap \"再起動\"");
