@@ -139,7 +139,10 @@ namespace UnityEngine
 					for (int i = 0; i < length; i++)
 					{
 						object item = null;
-						if (typeof(Object).IsAssignableFrom(elem)) item = Make(elem, name + i, owner, false);
+						// An item may have a name of its own ("Type.field[i]"); else the field's name and its index.
+						string itemName;
+						if (!Engine.PlaceholderNames.TryGetValue(key + "[" + i + "]", out itemName)) itemName = name + i;
+						if (typeof(Object).IsAssignableFrom(elem)) item = Make(elem, itemName, owner, false);
 						else if (IsPlainClass(elem)) { item = Activator.CreateInstance(elem, true); FillFields(item, elem, owner, elem.Name, depth + 1); }
 						else if (elem.IsValueType) item = Activator.CreateInstance(elem);
 						if (ft.IsArray) made[i] = item; else made.Add(item);
