@@ -75,6 +75,7 @@ public class CCommon
 			{
 				CHash.Add(chash_key.DL_MDB_FLAG, 1);
 				Utiles.setResourceRevisionNo((int)res["revision"]);
+				Utiles.setNewResourcesFlag(0);
 			}
 			result(true, string.Empty);
 		});

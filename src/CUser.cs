@@ -363,7 +363,7 @@ public class CUser
 	}
 
 	/// <summary>
-	/// 応答の新着の数をフラグに残す
+	/// 応答の新着の数（と新しいリソース）をフラグに残す
 	/// </summary>
 	public static void SetNewFlags(JsonData res)
 	{
@@ -373,6 +373,12 @@ public class CUser
 		if ((int)res["login_bonus"] == 1)
 		{
 			Utiles.setLoginBonusFlag(1);
+		}
+		// サーバーのリソースが新しければ、マスタを取り直すまで新着リソースあり
+		if (res.ContainsKey("revision") && (int)res["revision"] > int.Parse(Utiles.getResourceRevisionNo()))
+		{
+			Utiles.setNewResourcesFlag(1);
+			CHash.Add(chash_key.DL_MDB_FLAG, 0);
 		}
 	}
 

@@ -62,6 +62,7 @@ namespace GameServer
 					if (res == null) return Result(NOT_FOUND);
 					res["new_present_count"] = u.presents.Count(p => p.status == 1);
 					res["login_bonus"] = u.new_login ? 1 : 0;
+					res["revision"] = LastRevision();
 					res["user"] = Snapshot(u);
 				}
 				state.Save(stateFile);

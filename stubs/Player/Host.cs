@@ -112,6 +112,23 @@ namespace Player
 						Engine.RunFrame();
 						return "";
 					}
+				case "pinch":
+					{
+						// pinch SCALE: two fingers on the screen move apart (or together) until their distance is SCALE times
+						// what it was, over ten frames, then lift.
+						float scale = float.Parse(arg, CultureInfo.InvariantCulture);
+						for (int i = 0; i <= 10; i++)
+						{
+							float d = 100f * (1f + (scale - 1f) * i / 10f);
+							TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+							Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(Screen.width / 2f - d / 2f, Screen.height / 2f), phase = phase },
+								new Touch { fingerId = 1, position = new Vector2(Screen.width / 2f + d / 2f, Screen.height / 2f), phase = phase });
+							Engine.RunFrame();
+						}
+						Input.SetTouches();
+						Engine.RunFrame();
+						return "";
+					}
 				case "dump":
 					return Dump();
 				case "scene":

@@ -36,6 +36,7 @@ namespace Player
 			Engine.SceneChildren.Clear();
 			Engine.PrefabParts.Clear();
 			Engine.PrefabValues.Clear();
+			Engine.ParentRefs.Clear();
 			Engine.PrefabCalls.Clear();
 			Engine.Buttons.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
@@ -96,7 +97,9 @@ namespace Player
 				{ "GameMain/NormalPage/BackGround/Nomal", "SpriteSizeToCam" },
 				{ "UI/Canvas/NormalPage/PresentButton", "PresentBoxCount" }, { "UI/Canvas/NormalPage/PresentButton", "mypage_btn_present" },
 				{ "UI/Canvas/NormalPage/mypage_btn_story/buttun", "Button" }, { "UI/Canvas/NormalPage/mypage_btn_story", "ButtonStory" },
-				{ "UI/Canvas/NormalPage/Banner", "MyPageBanner" },
+				{ "UI/Canvas/NormalPage/Banner", "DialRect" }, { "UI/Canvas/NormalPage/Banner", "MyPageBanner" },
+				{ "UI/Canvas/NormalPage/Banner/Content", "InfiniteScroll" }, { "UI/Canvas/NormalPage/Banner/Content", "MyPageBannerUpdate" },
+				{ "UI/Canvas/NormalPage/Banner/Content/itemBase", "BannerItem" }, { "UI/Canvas/NormalPage/Banner/BannerButton", "BannerButton" },
 				{ "UI/Canvas/NormalPage/mypage_btn_item", "mypage_btn_item" }, { "UI/Canvas/NormalPage/mypage_btn_select", "mypage_btn_select" },
 				{ "UI/Canvas/NormalPage/mypage_btn_shop", "mypage_btn_shop" }, { "UI/Canvas/NormalPage/mypage_btn_grobal", "mypage_btn_grobal" },
 				{ "UI/Canvas/NormalPage/mypage_btn_info", "mypage_btn_info" }, { "UI/Canvas/NormalPage/mypage_btn_status", "mypage_btn_status" },
@@ -119,6 +122,10 @@ namespace Player
 			// The status popup's close button, which tutorial 2 finds by name.
 			Engine.ArrayLengths["StatusPopup._close_button"] = 1;
 			Engine.PlaceholderNames["StatusPopup._close_button[0]"] = "CloseButton";
+			// The banner's button turns the dial that it sits on.
+			Engine.ParentRefs.Add("BannerButton.Dial");
+			Engine.ParentRefs.Add("BannerButton.mypageBanner");
+			Engine.PrefabCalls["Scene/02_MyPage:UI/Canvas/NormalPage/Banner/BannerButton"] = "PushAction";
 			// One name plate per character (ids 1-3).
 			Engine.ArrayLengths["mypage_btn_info.CharaNames"] = 3;
 

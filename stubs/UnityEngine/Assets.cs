@@ -101,7 +101,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>What the table says a prefab holds beyond its root component: components on children, the root's
-		/// string fields, and buttons whose onClick the editor wired to a method of the root component.</summary>
+		/// string fields, and buttons whose onClick the editor wired to a method of the button's own component or the root's.</summary>
 		internal static void Dress(GameObject go, string key)
 		{
 			foreach (KeyValuePair<string, Type> part in Engine.PrefabParts)
@@ -114,8 +114,12 @@ namespace UnityEngine
 				if (call.Key.StartsWith(key + ":"))
 				{
 					string child = call.Key.Substring(key.Length + 1);
+					// The call goes to the button object's own component that has the method, else to the prefab's root component.
 					GameObject target = child.Length == 0 ? go : go.transform.Find(child).gameObject;
-					target.GetComponent<UI.Button>().onClick.persistent.Add(new Events.PersistentCall { Target = root, Method = call.Value });
+					Component callee = root;
+					foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+						if (mb.GetType().GetMethod(call.Value, Type.EmptyTypes) != null) callee = mb;
+					target.GetComponent<UI.Button>().onClick.persistent.Add(new Events.PersistentCall { Target = callee, Method = call.Value });
 				}
 		}
 

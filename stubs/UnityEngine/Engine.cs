@@ -35,9 +35,11 @@ namespace UnityEngine
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
 		/// <summary>"prefab path:child path" -> a component that the prefab holds on that child (a scene's own objects), in order.</summary>
 		public static readonly List<KeyValuePair<string, Type>> PrefabParts = new List<KeyValuePair<string, Type>>();
+		/// <summary>"Type.field" of a reference to a component that the object itself or a parent holds (set in the editor), not a prefab.</summary>
+		public static readonly HashSet<string> ParentRefs = new HashSet<string>();
 		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component.</summary>
 		public static readonly Dictionary<string, string> PrefabValues = new Dictionary<string, string>();
-		/// <summary>"prefab path:child path" -> the method of the prefab's root component that the child's Button calls (wired in the editor).</summary>
+		/// <summary>"prefab path:child path" -> the method of the child's own component, or else of the prefab's root component, that the child's Button calls (wired in the editor).</summary>
 		public static readonly Dictionary<string, string> PrefabCalls = new Dictionary<string, string>();
 		/// <summary>Buttons that a scene or prefab holds, wired in the editor: { component type, child path, method of that component[, its argument] }.</summary>
 		public static readonly List<string[]> Buttons = new List<string[]>();

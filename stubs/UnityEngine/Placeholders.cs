@@ -121,7 +121,12 @@ namespace UnityEngine
 				string key = owningType + "." + f.Name;
 				string name;
 				if (!Engine.PlaceholderNames.TryGetValue(key, out name)) name = f.Name;
-				if (typeof(Object).IsAssignableFrom(ft))
+				if (typeof(Object).IsAssignableFrom(ft) && Engine.ParentRefs.Contains(key))
+				{
+					if (Object.IsNull(value as Object))
+						for (Transform t = owner; t != null && Object.IsNull(f.GetValue(target) as Object); t = t.parent) f.SetValue(target, t.gameObject.GetComponentNoAdd(ft));
+				}
+				else if (typeof(Object).IsAssignableFrom(ft))
 				{
 					if (Object.IsNull(value as Object)) f.SetValue(target, Make(ft, name, owner, Engine.SceneChildren.Contains(key)));
 				}

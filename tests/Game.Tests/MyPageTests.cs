@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Core.Base;
 using UnityEngine;
@@ -406,6 +407,75 @@ public class MyPageTests
 			Assert.True(game.WaitFor(() => done));
 			Call(game, (o, cb) => new CCommon().DownloadAllUserData(o, (ok, msg) => cb(ok)));
 			Assert.Equal(0, game.Answer<CIUserCharacter>((o, cb) => new CUser().getMainCharacter(o, cb)).story_progress);
+		}
+	}
+
+	[Fact]
+	public void APinchZoomsThePartnerAndTheZoomIsKeptWhenMyPageComesBack()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			float before = GameObject.Find("chara_0001(Clone)").transform.localScale.x;
+			Assert.Equal(1.225f, before, 3);
+			game.Host.Execute("pinch 2");
+			float zoomed = GameObject.Find("chara_0001(Clone)").transform.localScale.x;
+			Assert.True(zoomed > before && zoomed <= 2f, zoomed.ToString());
+			Tap(game, "NormalPage/mypage_btn_item");
+			Scene(game, "07_Item");
+			float rate = float.Parse(CHash.Get<string>(chash_key.MY_PAGE_CHARA_RATE));
+			Assert.Equal((zoomed - 0.45f) / 1.55f, rate, 3);
+			AppManager.instance.menu_btn_mypage();
+			Scene(game, "02_MyPage");
+			Assert.True(game.WaitFor(() => GameObject.Find("chara_0001(Clone)") != null));
+			game.Host.Wait(1f);
+			Assert.Equal(zoomed, GameObject.Find("chara_0001(Clone)").transform.localScale.x, 3);
+		}
+	}
+
+	[Fact]
+	public void NewerResourcesOnTheServerReloadTheDataThroughInitAndComeBack()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			Assert.Equal("2", Utiles.getResourceRevisionNo());
+			Utiles.setResourceRevisionNo(1);
+			Call(game, (o, cb) => new CCommon().RefreshUserProfile(o, cb));
+			Assert.Equal(1, Utiles.getNewResourcesFlag());
+			List<string> scenes = new List<string>();
+			AppManager.instance.menu_btn_mypage();
+			Assert.True(game.WaitFor(() =>
+			{
+				string scene = game.Host.SceneName();
+				if (scenes.Count == 0 || scenes[scenes.Count - 1] != scene) scenes.Add(scene);
+				return scenes.Contains("13_Init") && scene == "02_MyPage";
+			}, 60), string.Join(",", scenes));
+			Assert.Equal(0, Utiles.getNewResourcesFlag());
+			Assert.Equal("2", Utiles.getResourceRevisionNo());
+			game.Host.Wait(3f);
+			Assert.Equal("02_MyPage", game.Host.SceneName());
+			Assert.Contains("chara_0001(Clone)", game.Host.Dump());
+		}
+	}
+
+	[Fact]
+	public void TheBannerTurnsThroughTheRunningEventsAndATapOpensWhatTheShownOneNames()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			string dump = game.Host.Dump();
+			Assert.Contains("Content\n                  0\n                    uiImage <banner_gacha01>\n                  1\n                    uiImage <banner_ticket01>\n                  2\n", dump);
+			Assert.DoesNotContain("banner_gacha00", dump);
+			DialRect dial = game.Host.Find("NormalPage/Banner").GetComponent<DialRect>();
+			int shown = dial.HorizontalId;
+			game.Host.Wait(3.1f);
+			Assert.Equal(shown + 1, dial.HorizontalId);
+			// the even ones are the gacha's
+			Assert.True(game.WaitFor(() => dial.HorizontalId % 2 == 0, 5));
+			Tap(game, "Banner/BannerButton");
+			Scene(game, "09_Gacha_Top");
 		}
 	}
 }
