@@ -157,6 +157,15 @@ namespace Player
 			Engine.Buttons.Add(new[] { "MessageBoxManager", "_button1", "NoReadButtonTap" });
 			Engine.Buttons.Add(new[] { "MessageBoxManager", "_all_get_button", "GetAllPresent" });
 			Engine.ArrayLengths["PresentInfo._pop_up_text"] = 6;
+			// The global menu's present button shows the unread count.
+			Part("UIParts/UIGrobalMenu", "OverBtn/menu_btn_message", "PresentBoxCount");
+			// 06_Album: one page a character, each with its icon outside and its ending buttons and still inside the part
+			// that hides; the still viewer's canvas is part of it.
+			Engine.SceneChildren.Add("AlbumScene.AlbumMain");
+			Engine.ArrayLengths["AlbumMainManager._page_obj"] = 3;
+			foreach (string button in new[] { "_story_text", "_he_button", "_ne_button", "_still_text", "_still_view" })
+				Engine.PlaceholderNames["PageObject." + button] = "Page/" + button;
+			Engine.SceneChildren.Add("AlbumStillView._still_canvas");
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

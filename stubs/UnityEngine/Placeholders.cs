@@ -31,7 +31,8 @@ namespace UnityEngine
 			bool path = name.IndexOf('/') > 0;
 			for (int slash; (slash = name.IndexOf('/')) > 0; name = name.Substring(slash + 1))
 				parent = parent.Find(name.Substring(0, slash)) ?? NewChild(parent, name.Substring(0, slash));
-			if (path)
+			// A child that a path or an earlier Find already made is the same object.
+			if (path || (!template && parent != null && parent.go.placeholder))
 				foreach (Transform c in parent.children)
 					if (c.name == name) return c;
 			GameObject go = new GameObject(name, false);

@@ -13,8 +13,8 @@ public class MenuTests
 	static int Count(string dump, string text) { return Regex.Matches(dump, Regex.Escape(text)).Count; }
 
 	/// <summary>A returning player on MyPage (the server's state set up first and downloaded again), who taps the
-	/// MyPage button at tapPath and reaches the named scene.</summary>
-	static TestGame ToMenu(string tapPath, string scene, Action<GameServer.User> setup = null)
+	/// given paths and reaches the named scene.</summary>
+	static TestGame ToMenu(string scene, Action<GameServer.User> setup, params string[] taps)
 	{
 		TestGame game = new TestGame();
 		game.ToMyPage();
@@ -24,7 +24,11 @@ public class MenuTests
 			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().downloadUserProfile(owner, cb)));
 		}
 		game.Host.Wait(1f);
-		Assert.Equal("", game.Host.Execute("tap " + tapPath));
+		foreach (string tap in taps)
+		{
+			Assert.Equal("", game.Host.Execute("tap " + tap));
+			game.Host.Wait(0.5f);
+		}
 		Assert.True(game.WaitFor(() => game.Host.SceneName() == scene), "never reached " + scene + ": " + game.Host.SceneName());
 		game.Host.Wait(2f);
 		return game;
@@ -33,7 +37,7 @@ public class MenuTests
 	[Fact]
 	public void ItemListShowsTheTicketRowAndUsingTicketsThroughTheDialRecoversStoryVitality()
 	{
-		using (TestGame game = ToMenu("NormalPage/mypage_btn_item", "07_Item", u => { u.items[1] = 2; u.story_vitality = 2; u.story_vitality_update = DateTimeOffset.Now.ToUnixTimeSeconds(); }))
+		using (TestGame game = ToMenu("07_Item", u => { u.items[1] = 2; u.story_vitality = 2; u.story_vitality_update = DateTimeOffset.Now.ToUnixTimeSeconds(); }, "NormalPage/mypage_btn_item"))
 		{
 			string dump = game.Host.Dump();
 			Assert.Contains("Txt_ItemName \"ラブ度アップ\"\n                HaveNumBase\n                  HaveNum \"2\"", dump);
@@ -67,7 +71,7 @@ public class MenuTests
 	[Fact]
 	public void AnEmptyItemListSaysSo()
 	{
-		using (TestGame game = ToMenu("NormalPage/mypage_btn_item", "07_Item", u => u.free_ticket = 0))
+		using (TestGame game = ToMenu("07_Item", u => u.free_ticket = 0, "NormalPage/mypage_btn_item"))
 			Assert.Contains("NoItemBase\n            Text \"所持している\\nアイテムはありません。\"", game.Host.Dump());
 	}
 
@@ -79,11 +83,11 @@ public class MenuTests
 	[Fact]
 	public void PresentBoxReceivesOneThenAllButTheMessageAndMovesThemToTheReadTab()
 	{
-		using (TestGame game = ToMenu("NormalPage/PresentButton", "14_Present", u =>
+		using (TestGame game = ToMenu("14_Present", u =>
 		{
 			AddPresent(u, GameServer.Api.ITEM, 1, 2, "アイテムのプレゼント");
 			AddPresent(u, DataCommon.ITEM_TYPE.MESSAGE, 0, 0, "運営からのお知らせ");
-		}))
+		}, "NormalPage/PresentButton"))
 		{
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
 			int tickets = user.free_ticket;
@@ -123,11 +127,11 @@ public class MenuTests
 	[Fact]
 	public void APresentThatWouldOverfillTheBoxIsNotReceived()
 	{
-		using (TestGame game = ToMenu("NormalPage/PresentButton", "14_Present", u =>
+		using (TestGame game = ToMenu("14_Present", u =>
 		{
 			u.items[1] = GameServer.Api.MAX_ITEM;
 			AddPresent(u, GameServer.Api.ITEM, 1, 1, "アイテムのプレゼント");
-		}))
+		}, "NormalPage/PresentButton"))
 		{
 			Assert.Equal("", game.Host.Execute("tap Present1/_button"));
 			game.Host.Wait(1f);
@@ -136,6 +140,44 @@ public class MenuTests
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
 			game.Host.Wait(1f);
 			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+		}
+	}
+
+	[Fact]
+	public void AlbumShowsThePartnersPageOpensTheUnlockedStillAndReplaysTheUnlockedEndingOnly()
+	{
+		using (TestGame game = ToMenu("06_Album", u =>
+		{
+			u.albums.Add(new GameServer.Album { type = GameServer.Api.ALBUM_STORY, id = 110009901 });
+			u.albums.Add(new GameServer.Album { type = GameServer.Api.ALBUM_STILL, id = 2610003 });
+		}, "UIHeader/TopMenu", "UIGrobalMenu(Clone)/OverBtn/menu_btn_album"))
+		{
+			// the partner's page is shown: its happy ending is unlocked, its normal ending locked
+			string dump = game.Host.Dump();
+			Assert.Contains("_page_obj0(Clone)\n            _icon [button]\n            Page", dump);
+			Assert.Contains("_ne_button [button] <_ne_button_off>", dump);
+			Assert.DoesNotContain("_he_button_off", dump);
+			Assert.Equal("", game.Host.Execute("tap _page_obj2(Clone)/_icon"));
+			dump = game.Host.Dump();
+			Assert.Contains("_page_obj0(Clone)\n            _icon [button] <_icon_off>\n", dump);
+			Assert.Contains("_page_obj2(Clone)\n            _icon [button] <_icon_on>\n            Page", dump);
+			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/_icon"));
+
+			// the still, full screen, and closed
+			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/Page/_still_view"));
+			game.Host.Wait(2f);
+			dump = game.Host.Dump();
+			Assert.Contains("_title \"桐生蒼 ハッピーエンド\"", dump);
+			Assert.Equal("", game.Host.Execute("tap _still_view(Clone)/_close_btn"));
+			Assert.DoesNotContain("_still_view(Clone)", game.Host.Dump());
+
+			// a locked ending does nothing; the unlocked one is replayed
+			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/Page/_ne_button"));
+			game.Host.Wait(2f);
+			Assert.Equal("06_Album", game.Host.SceneName());
+			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/Page/_he_button"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "04_Story"));
+			Assert.True(Core.Base.MonoSingleton<EpisodeManager>.instance.IsAlbumMode);
 		}
 	}
 }
