@@ -31,7 +31,8 @@ namespace UnityEngine
 			bool path = name.IndexOf('/') > 0;
 			for (int slash; (slash = name.IndexOf('/')) > 0; name = name.Substring(slash + 1))
 				parent = parent.Find(name.Substring(0, slash)) ?? NewChild(parent, name.Substring(0, slash));
-			if (path)
+			// A child that a path or an earlier Find already made is the same object.
+			if (path || (!template && parent != null && parent.go.placeholder))
 				foreach (Transform c in parent.children)
 					if (c.name == name) return c;
 			GameObject go = new GameObject(name, false);
@@ -121,7 +122,12 @@ namespace UnityEngine
 				string key = owningType + "." + f.Name;
 				string name;
 				if (!Engine.PlaceholderNames.TryGetValue(key, out name)) name = f.Name;
-				if (typeof(Object).IsAssignableFrom(ft))
+				if (typeof(Object).IsAssignableFrom(ft) && Engine.ParentRefs.Contains(key))
+				{
+					if (Object.IsNull(value as Object))
+						for (Transform t = owner; t != null && Object.IsNull(f.GetValue(target) as Object); t = t.parent) f.SetValue(target, t.gameObject.GetComponentNoAdd(ft));
+				}
+				else if (typeof(Object).IsAssignableFrom(ft))
 				{
 					if (Object.IsNull(value as Object)) f.SetValue(target, Make(ft, name, owner, Engine.SceneChildren.Contains(key)));
 				}
