@@ -302,6 +302,11 @@ public class DebugTests
 			game.Host.Execute("tap \"レビュー情報削除\"");
 			Assert.False(CHash.isExistKey(chash_key.REVIEW_VERSION));
 			Assert.False(CHash.isExistKey(chash_key.USER_REVIEW_INTERVAL));
+			// レビュー表示 opens the review prompt from its bundle, the reset having cleared its version and interval.
+			game.Host.Execute("tap \"レビュー表示\"");
+			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 10));
+			game.Host.Execute("tap ReviewPopup(Clone)(Clone)/_close_button0");
+			game.Host.Wait(1);
 
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_1, 1);
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
