@@ -116,7 +116,7 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 	}
 
 	/// <summary>
-	/// EpisodeManager が保存データに書いたエピソードの台本を読み込み、loaded に渡す
+	/// EpisodeManager が保存データに書いたエピソードの台本を、使うアセットを落としてから読み込み、loaded に渡す
 	/// （バンドルから。スクリプトチェックではサーバーの台本を直接）
 	/// </summary>
 	public IEnumerator LoadScenario( System.Action<string> loaded )
@@ -126,6 +126,14 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		m_scenarioName = saveData.ScenarioName;
 		// 字幕背景の濃さ
 		UI.textbox.parent.GetComponent<Image>().canvasRenderer.SetAlpha( saveData.BgAlpha );
+
+		// 台本の使うアセットバンドルを先に落とす
+		bool checkEnd = false;
+		new CheckScenario( this, m_commandController ).CheckAssetBundle( Utiles.ConvertToAssetBundleName( m_scenarioName ), () => checkEnd = true );
+		while ( !checkEnd )
+		{
+			yield return null;
+		}
 
 		string script = null;
 		if ( Utiles.ScriptCheck )

@@ -39,7 +39,7 @@ public class StoryTests
 		{
 			if (i % 15 == 0) game.Host.Execute("tap Touch");
 			game.Host.Wait(0.1f);
-			if (!seen.Contains(Scene(game)) && Scene(game) != "(none)") seen.Add(Scene(game));
+			if ((seen.Count == 0 || seen[seen.Count - 1] != Scene(game)) && Scene(game) != "(none)") seen.Add(Scene(game));
 		}
 		Assert.Equal(scene, Scene(game));
 		return seen;
@@ -76,7 +76,10 @@ public class StoryTests
 			game.Host.Execute("tap Touch");
 			Assert.Contains("Name \"蒼\"", game.Host.Dump());
 			Assert.Contains("Message \"まだ残ってたのか。もうすぐ閉館だぞ。\"", game.Host.Dump());
-			ReadToResult(game);
+			game.Host.Execute("tap Touch");
+			Assert.Equal("face_0102", game.Host.Find("Chara/chara_0001/face").GetComponent<UnityEngine.SpriteRenderer>().sprite.name);
+			// the script stacks a scene on the story, comes back and jumps to the result
+			Assert.Equal(new[] { "04_Story", "10_MiniGame_Top", "04_Story", "04_StoryResult" }, ReadTo(game, "04_StoryResult"));
 
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第1話クリア\"")));
 			string popup = game.Host.Dump();
