@@ -62,12 +62,12 @@ public sealed class TestGame : IDisposable
 		Assert.True(Answer<bool>((owner, cb) => user.userRegist(owner, key, cb)));
 	}
 
-	/// <summary>Runs until the title shows, closing the launch notices on the way.</summary>
+	/// <summary>Runs until the title shows and its scene change has ended, closing the launch notices on the way.</summary>
 	public void ToTitle()
 	{
 		Assert.True(WaitFor(() =>
 		{
-			if (Host.SceneName() == "01_Title") return true;
+			if (Host.SceneName() == "01_Title") return !SceneManager.instance.IsChange && !Core.Scene.ChangeSceneManager.instance.IsUse;
 			if (Host.Find("CommonWindow(Clone)/Button/Button/OK") != null) Host.Tap("CommonWindow(Clone)/Button/Button/OK");
 			return false;
 		}, 60), "no title");
