@@ -142,6 +142,24 @@ public class LaunchTests
 	}
 
 	[Fact]
+	public void ATutorialLeftAtTheCharacterSelectResumesThereOnTheNextLaunch()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			game.Register();
+			CHash.Add(chash_key.USER_REGIST_FLAG, 1);
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.CHARACTER_SELECT);
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "13_Init"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "20_SelectChara"));
+			Assert.Equal((int)TutorialManager.eTutorialState.CHARACTER_SELECT, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
+		}
+	}
+
+	[Fact]
 	public void InitDownloadsTheMastersAndUserDataOnlyWhenTheirFlagsAreNotSet()
 	{
 		using (TestGame game = new TestGame())
