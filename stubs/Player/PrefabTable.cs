@@ -180,6 +180,15 @@ namespace Player
 			foreach (string button in new[] { "_story_text", "_he_button", "_ne_button", "_still_text", "_still_view" })
 				Engine.PlaceholderNames["PageObject." + button] = "Page/" + button;
 			Engine.SceneChildren.Add("AlbumStillView._still_canvas");
+			// 08_ShopStoryTicket: a pack's button; the birth-month dial's year and month wheels (57 a step, from 1900 and January).
+			Engine.Buttons.Add(new[] { "shop_btn_buyticket", "", "Button_Click" });
+			foreach (string wheel in new[] { "Dial_Year/Dial", "Dial_Month/Dial" })
+			{
+				Part("UIDial", wheel, "DialRect");
+				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.VERTICAL_SIZE"] = "57";
+				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.horizontal"] = "False";
+				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.movementType"] = "Unrestricted";
+			}
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

@@ -109,7 +109,17 @@ namespace UnityEngine
 			Component root = go.GetComponent<MonoBehaviour>();
 			if (root == null) return;
 			foreach (KeyValuePair<string, string> value in Engine.PrefabValues)
-				if (value.Key.StartsWith(key + ":")) root.GetType().GetField(value.Key.Substring(key.Length + 1)).SetValue(root, value.Value);
+				if (value.Key.StartsWith(key + ":"))
+				{
+					// "prefab:field" is a string field of the root; "prefab:child path:Type.field" a field of that child's component.
+					string[] at = value.Key.Substring(key.Length + 1).Split(':');
+					if (at.Length == 1) { root.GetType().GetField(at[0]).SetValue(root, value.Value); continue; }
+					string[] member = at[1].Split('.');
+					Component c = Array.Find(go.transform.Find(at[0]).gameObject.GetComponents<Component>(), x => x.GetType().Name == member[0]);
+					System.Reflection.FieldInfo f = null;
+					for (Type t = c.GetType(); f == null; t = t.BaseType) f = t.GetField(member[1]);
+					f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value.Value) : Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				}
 			foreach (KeyValuePair<string, string> call in Engine.PrefabCalls)
 				if (call.Key.StartsWith(key + ":"))
 				{

@@ -35,7 +35,8 @@ namespace UnityEngine
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
 		/// <summary>"prefab path:child path" -> a component that the prefab holds on that child (a scene's own objects), in order.</summary>
 		public static readonly List<KeyValuePair<string, Type>> PrefabParts = new List<KeyValuePair<string, Type>>();
-		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component.</summary>
+		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component; "prefab path:child
+		/// path:Type.field" -> the value of a field of that child's component.</summary>
 		public static readonly Dictionary<string, string> PrefabValues = new Dictionary<string, string>();
 		/// <summary>"prefab path:child path" -> the method of the prefab's root component that the child's Button calls (wired in the editor).</summary>
 		public static readonly Dictionary<string, string> PrefabCalls = new Dictionary<string, string>();

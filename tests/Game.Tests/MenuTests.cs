@@ -14,7 +14,7 @@ public class MenuTests
 
 	/// <summary>A returning player on MyPage (the server's state set up first and downloaded again), who taps the
 	/// given paths and reaches the named scene.</summary>
-	static TestGame ToMenu(string scene, Action<GameServer.User> setup, params string[] taps)
+	internal static TestGame ToMenu(string scene, Action<GameServer.User> setup, params string[] taps)
 	{
 		TestGame game = new TestGame();
 		game.ToMyPage();

@@ -110,4 +110,103 @@ public class PurchaseTests
 			}
 		}
 	}
+
+	[Fact]
+	public void ShopRefusesAFutureBirthMonthAsksAMinorForConsentAndBuysOnlyWhenTheStorePays()
+	{
+		using (TestGame game = MenuTests.ToMenu("08_ShopStoryTicket", null, "NormalPage/mypage_btn_shop"))
+		{
+			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
+			int paid = user.paid_ticket, free = user.free_ticket;
+			string dump = game.Host.Dump();
+			Assert.Contains("_title \"ストーリーチケット10枚\"\n              _discription \"(10枚＋おまけ3枚)\"\n              _price \"¥ 1200\"", dump);
+
+			// the last pack (10 and 3); a birth month in 2100 is refused
+			Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"生年月登録\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("drag UIDial(Clone)/Dial_Year/Dial 0 " + (2100 - 1900) * 57));
+			game.Host.Wait(1f);
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			Assert.Contains("Text \"生年月登録エラー\"", dump);
+			Assert.Equal("", user.payment_birthday);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる");
+			game.Host.Wait(1f);
+
+			// born in March 2010: the consent popup, then the store answers unpaid
+			Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
+			game.Host.Wait(1f);
+			game.Host.Execute("drag UIDial(Clone)/Dial_Year/Dial 0 " + (2010 - 1900) * 57);
+			game.Host.Execute("drag UIDial(Clone)/Dial_Month/Dial 0 " + 2 * 57);
+			game.Host.Wait(1f);
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(1f);
+			Assert.Equal("201003", user.payment_birthday);
+			dump = game.Host.Dump();
+			Assert.Contains("Text \"未成年者様ご確認\"", dump);
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			Assert.Contains("Text \"購入キャンセル\"", dump);
+			Assert.Equal(paid, user.paid_ticket);
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる");
+			game.Host.Wait(1f);
+
+			// the test's own call makes the store pay: the same purchase grants 10 and 3
+			try
+			{
+				StoreBilling.AnswerPaid(true);
+				Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
+				game.Host.Wait(1f);
+				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+				game.Host.Wait(2f);
+			}
+			finally
+			{
+				StoreBilling.AnswerPaid(false);
+			}
+			Assert.Equal(paid + 10, user.paid_ticket);
+			Assert.Equal(free + 3, user.free_ticket);
+			dump = game.Host.Dump();
+			Assert.Contains("Text \"購入完了\"", dump);
+			Assert.Contains("TxtCount \"" + (paid + free) + "→" + (paid + free + 13) + "\"", dump);
+		}
+	}
+
+	[Fact]
+	public void APurchaseTheServerMissedIsSentAgainFromTheTitleOnTheNextLaunch()
+	{
+		using (TestGame game = MenuTests.ToMenu("08_ShopStoryTicket", u => u.payment_birthday = "199001", "NormalPage/mypage_btn_shop"))
+		{
+			string userId = Utiles.getUserID();
+			int paid = game.Server.Api.GetUser(userId).paid_ticket;
+			int port = new Uri(game.Server.Url).Port;
+			game.Server.Dispose();
+			GameServer.Server again = null;
+			try
+			{
+				StoreBilling.AnswerPaid(true);
+				Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
+				game.Host.Wait(3f);
+				StoreBilling.AnswerPaid(false);
+				Assert.Contains("Text \"購入エラー\"", game.Host.Dump());
+				Assert.True(CHash.isExistKey(chash_key.PURCHASE_DATA));
+
+				again = GameServer.Server.Start(System.IO.Path.Combine(game.Folder, "server"), port);
+				game.Restart();
+				game.ToTitle();
+				Assert.True(game.Host.Tap("01_Title/Next"));
+				Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage", 60), "no MyPage: " + game.Host.SceneName());
+				Assert.Equal(paid + 10, again.Api.GetUser(userId).paid_ticket);
+				Assert.False(CHash.isExistKey(chash_key.PURCHASE_DATA));
+			}
+			finally
+			{
+				StoreBilling.AnswerPaid(false);
+				if (again != null) again.Dispose();
+			}
+		}
+	}
 }
