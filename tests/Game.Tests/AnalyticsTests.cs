@@ -9,6 +9,8 @@ public class AnalyticsTests
 	public void AdjustEventsCarryPairedParametersAndPurchasesTheirRevenueEvenInToolMode()
 	{
 		AdjustManager.Init();
+		// the stand-in keeps only the last hundred events, which the suite's earlier boots may have filled
+		lock (Adjust.Tracked) Adjust.Tracked.Clear();
 		int before = Adjust.Tracked.Count;
 		AdjustManager.SendAdjustCallBackEvent(AdjustManager.eSendEvent.title_start, new List<string> { "user" }, new List<string> { "42" });
 		AdjustEvent sent = Adjust.Tracked[Adjust.Tracked.Count - 1];
@@ -38,6 +40,7 @@ public class AnalyticsTests
 	[Fact]
 	public void PartytrackEventsTakeKeyValuePairsAndAnOddListSendsNothing()
 	{
+		lock (Partytrack.Sent) Partytrack.Sent.Clear();
 		int before = Partytrack.Sent.Count;
 		PartytrackManager.SendEvent(7, new object[] { "chara", 3, "route", "A" });
 		PartytrackManager.SendEvent(8, new object[] { "chara", 3, "route" });
