@@ -9,7 +9,7 @@ public class AnalyticsTests
 	public void AdjustEventsCarryPairedParametersAndPurchasesTheirRevenueEvenInToolMode()
 	{
 		AdjustManager.Init();
-		// the stand-in keeps only its last events: start from none, whatever the tests before sent
+		// the stand-in keeps only the last hundred events, which the suite's earlier boots may have filled
 		lock (Adjust.Tracked) Adjust.Tracked.Clear();
 		int before = Adjust.Tracked.Count;
 		AdjustManager.SendAdjustCallBackEvent(AdjustManager.eSendEvent.title_start, new List<string> { "user" }, new List<string> { "42" });
