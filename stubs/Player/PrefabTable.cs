@@ -61,9 +61,10 @@ namespace Player
 			// The title's blinking "touch" text is part of its scene; a tap anywhere on it starts the game.
 			Engine.SceneChildren.Add("TitleScene.touchAnim");
 			Engine.Buttons.Add(new[] { "TitleScene", "Next", "Next" });
-			// The character select: its carousel with the swipe area, the two profile plates that cross-fade, the decide and arrow buttons.
+			// The character select: its carousel with the swipe area (which reports to it), the two profile plates that cross-fade, the decide and arrow buttons.
 			Part("Scene/20_SelectChara", "CharacterSelectManager", "CharacterSelectManager");
 			Engine.SceneChildren.Add("CharacterSelectManager._checker");
+			Engine.ParentRefs.Add("SwipeChecker._manager");
 			Engine.ArrayLengths["CharacterSelectManager._CharacterProfile"] = 2;
 			Engine.PlaceholderNames["CharacterSelectManager._CharacterProfile"] = "_profile_obj/Plate";
 			Engine.Buttons.Add(new[] { "CharacterSelectManager", "_decide_button", "DecideAction" });
