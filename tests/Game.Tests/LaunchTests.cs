@@ -213,6 +213,17 @@ public class LaunchTests
 
 				game.Restart();
 				Assert.Equal(new[] { "二つ目" }, ShownNotices(game, null));
+
+				// the server has no notices any more: the ticked ids are forgotten
+				master["master"]["m_pop_messages"] = new JsonArray();
+				File.WriteAllText(Path.Combine(seed, "master.json"), master.ToJsonString());
+				game.Server.Dispose();
+				using (GameServer.Server.Start(Path.Combine(game.Folder, "server"), new Uri(game.Server.Url).Port, seed))
+				{
+					game.Restart();
+					Assert.Empty(ShownNotices(game, null));
+					Assert.False(CHash.isExistKey(chash_key.TITLE_POPUP));
+				}
 			}
 		}
 		finally
