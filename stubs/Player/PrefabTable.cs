@@ -112,8 +112,9 @@ namespace Player
 			foreach (string art in new[] { "_congratulations_spr", "_he_spr", "_ne_spr" })
 				Engine.ArrayLengths["MyPageEndManager." + art] = 3;
 			// The global menu that the menu shortcut opens.
-			Engine.Prefabs["_grobal_menu"] = GameType("UIGrobalMenu");
-			foreach (string menu in new[] { "_grobal_menu", "UIParts/UIGrobalMenu" })
+			Engine.PlaceholderNames["mypage_btn_grobal._grobal_menu"] = "UIGrobalMenu";
+			Engine.Prefabs["UIGrobalMenu"] = GameType("UIGrobalMenu");
+			foreach (string menu in new[] { "UIGrobalMenu", "UIParts/UIGrobalMenu" })
 				Part(menu, "OverBtn/menu_btn_message", "PresentBoxCount");
 			// The serial code popup's input field.
 			Part("SerialCordSetBasePrefab", "SerialCordBase", "InputField");
@@ -126,6 +127,8 @@ namespace Player
 			Engine.ParentRefs.Add("BannerButton.Dial");
 			Engine.ParentRefs.Add("BannerButton.mypageBanner");
 			Engine.PrefabCalls["Scene/02_MyPage:UI/Canvas/NormalPage/Banner/BannerButton"] = "PushAction";
+			// A cross-promotion banner opens its app (or the store) when tapped.
+			Engine.PrefabCalls["_banner_obj:"] = "OpenApplication";
 			// One name plate per character (ids 1-3).
 			Engine.ArrayLengths["mypage_btn_info.CharaNames"] = 3;
 

@@ -168,6 +168,7 @@ public class MyPageTests
 	[InlineData("OverBtn/menu_btn_message", "14_Present")]
 	[InlineData("OverBtn/menu_btn_album", "06_Album")]
 	[InlineData("OverBtn/menu_btn_shop", "08_ShopStoryTicket")]
+	[InlineData("OverBtn/menu_btn_story", "04_Story")]
 	public void MenuEntriesOpenTheirScenes(string button, string scene)
 	{
 		using (TestGame game = new TestGame())
@@ -258,6 +259,7 @@ public class MyPageTests
 			{
 				Progress(game, 30);
 				Assert.Equal(110009801, game.Answer<CINextStoryInfo>((o, cb) => new CEpisode().getEndingStory(o, cb)).episode_id);
+				CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
 			});
 			string dump = game.Host.Dump();
 			Assert.Contains("EndPage", dump);
@@ -265,6 +267,12 @@ public class MyPageTests
 			Assert.Contains("2610002", dump);
 			Assert.Contains("_congratulations <_congratulations_spr0>", dump);
 			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr0>", dump);
+			// the page's menu shortcut opens the menu, whose story button leads back to this page
+			dump = Tap(game, "EndPage/mypage_btn_grobal");
+			Assert.Contains("UIGrobalMenu(Clone)", dump);
+			MyPageScene before = Object.FindObjectOfType<MyPageScene>();
+			Tap(game, "UIGrobalMenu(Clone)/OverBtn/menu_btn_story");
+			Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before && game.Host.SceneName() == "02_MyPage"));
 		}
 	}
 
@@ -443,8 +451,10 @@ public class MyPageTests
 			Utiles.setResourceRevisionNo(1);
 			Call(game, (o, cb) => new CCommon().RefreshUserProfile(o, cb));
 			Assert.Equal(1, Utiles.getNewResourcesFlag());
+			string dump = Tap(game, "UIHeader/TopMenu");
+			Assert.Contains("Text \"更新があります。\"", dump);
 			List<string> scenes = new List<string>();
-			AppManager.instance.menu_btn_mypage();
+			Tap(game, "CommonWindow(Clone)/Button/Button/更新する");
 			Assert.True(game.WaitFor(() =>
 			{
 				string scene = game.Host.SceneName();
@@ -476,6 +486,25 @@ public class MyPageTests
 			Assert.True(game.WaitFor(() => dial.HorizontalId % 2 == 0, 5));
 			Tap(game, "Banner/BannerButton");
 			Scene(game, "09_Gacha_Top");
+		}
+	}
+
+	[Fact]
+	public void TheStoryResultShowsTheAppBannerWhichOpensTheStoreAndGoesWhenLeaving()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			Tap(game, "NormalPage/mypage_btn_story/buttun");
+			Scene(game, "04_Story");
+			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			Assert.Contains("AppliBanner0 [button]\n          _banner_icon <banner_app01>", game.Host.Dump());
+			Tap(game, "AppliBanner0");
+			Assert.Contains("https://store.example/apps/details?id=com.example.app", Application.OpenedUrls);
+			Tap(game, "<common_mypage_btn>");
+			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner0") == null));
+			Scene(game, "02_MyPage");
 		}
 	}
 }
