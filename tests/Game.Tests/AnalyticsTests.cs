@@ -9,6 +9,8 @@ public class AnalyticsTests
 	public void AdjustEventsCarryPairedParametersAndPurchasesTheirRevenueEvenInToolMode()
 	{
 		AdjustManager.Init();
+		// The stand-in keeps the last 100 events: the games that other tests booted may have filled it.
+		lock (Adjust.Tracked) Adjust.Tracked.Clear();
 		int before = Adjust.Tracked.Count;
 		AdjustManager.SendAdjustCallBackEvent(AdjustManager.eSendEvent.title_start, new List<string> { "user" }, new List<string> { "42" });
 		AdjustEvent sent = Adjust.Tracked[Adjust.Tracked.Count - 1];
