@@ -61,9 +61,10 @@ namespace Player
 			// The title's blinking "touch" text is part of its scene; a tap anywhere on it starts the game.
 			Engine.SceneChildren.Add("TitleScene.touchAnim");
 			Engine.Buttons.Add(new[] { "TitleScene", "Next", "Next" });
-			// The character select: its carousel with the swipe area, the two profile plates that cross-fade, the decide and arrow buttons.
+			// The character select: its carousel with the swipe area (which reports to it), the two profile plates that cross-fade, the decide and arrow buttons.
 			Part("Scene/20_SelectChara", "CharacterSelectManager", "CharacterSelectManager");
 			Engine.SceneChildren.Add("CharacterSelectManager._checker");
+			Engine.ParentRefs.Add("SwipeChecker._manager");
 			Engine.ArrayLengths["CharacterSelectManager._CharacterProfile"] = 2;
 			Engine.PlaceholderNames["CharacterSelectManager._CharacterProfile"] = "_profile_obj/Plate";
 			Engine.Buttons.Add(new[] { "CharacterSelectManager", "_decide_button", "DecideAction" });
@@ -190,6 +191,15 @@ namespace Player
 			foreach (string button in new[] { "_story_text", "_he_button", "_ne_button", "_still_text", "_still_view" })
 				Engine.PlaceholderNames["PageObject." + button] = "Page/" + button;
 			Engine.SceneChildren.Add("AlbumStillView._still_canvas");
+			// 08_ShopStoryTicket: a pack's button; the birth-month dial's year and month wheels (57 a step, from 1900 and January).
+			Engine.Buttons.Add(new[] { "shop_btn_buyticket", "", "Button_Click" });
+			foreach (string wheel in new[] { "Dial_Year/Dial", "Dial_Month/Dial" })
+			{
+				Part("UIDial", wheel, "DialRect");
+				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.VERTICAL_SIZE"] = "57";
+				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.horizontal"] = "False";
+				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.movementType"] = "Unrestricted";
+			}
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

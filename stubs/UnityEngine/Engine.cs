@@ -37,7 +37,8 @@ namespace UnityEngine
 		public static readonly List<KeyValuePair<string, Type>> PrefabParts = new List<KeyValuePair<string, Type>>();
 		/// <summary>"Type.field" of a reference to a component that the object itself or a parent holds (set in the editor), not a prefab.</summary>
 		public static readonly HashSet<string> ParentRefs = new HashSet<string>();
-		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component.</summary>
+		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component; "prefab path:child
+		/// path:Type.field" -> the value of a field of that child's component.</summary>
 		public static readonly Dictionary<string, string> PrefabValues = new Dictionary<string, string>();
 		/// <summary>"prefab path:child path" -> the method of the child's own component, or else of the prefab's root component, that the child's Button calls (wired in the editor).</summary>
 		public static readonly Dictionary<string, string> PrefabCalls = new Dictionary<string, string>();

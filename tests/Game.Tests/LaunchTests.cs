@@ -142,6 +142,24 @@ public class LaunchTests
 	}
 
 	[Fact]
+	public void ATutorialLeftAtTheCharacterSelectResumesThereOnTheNextLaunch()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			game.Register();
+			CHash.Add(chash_key.USER_REGIST_FLAG, 1);
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.CHARACTER_SELECT);
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "13_Init"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "20_SelectChara"));
+			Assert.Equal((int)TutorialManager.eTutorialState.CHARACTER_SELECT, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
+		}
+	}
+
+	[Fact]
 	public void InitDownloadsTheMastersAndUserDataOnlyWhenTheirFlagsAreNotSet()
 	{
 		using (TestGame game = new TestGame())
@@ -195,6 +213,17 @@ public class LaunchTests
 
 				game.Restart();
 				Assert.Equal(new[] { "二つ目" }, ShownNotices(game, null));
+
+				// the server has no notices any more: the ticked ids are forgotten
+				master["master"]["m_pop_messages"] = new JsonArray();
+				File.WriteAllText(Path.Combine(seed, "master.json"), master.ToJsonString());
+				game.Server.Dispose();
+				using (GameServer.Server.Start(Path.Combine(game.Folder, "server"), new Uri(game.Server.Url).Port, seed))
+				{
+					game.Restart();
+					Assert.Empty(ShownNotices(game, null));
+					Assert.False(CHash.isExistKey(chash_key.TITLE_POPUP));
+				}
 			}
 		}
 		finally
