@@ -196,6 +196,8 @@ namespace Player
 				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.horizontal"] = "False";
 				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.movementType"] = "Unrestricted";
 			}
+			// 17_SwitchChara: the same carousel as 20_SelectChara.
+			Part("Scene/17_SwitchChara", "CharacterSelectManager", "CharacterSelectManager");
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

@@ -180,4 +180,31 @@ public class MenuTests
 			Assert.True(Core.Base.MonoSingleton<EpisodeManager>.instance.IsAlbumMode);
 		}
 	}
+
+	[Fact]
+	public void SwitchingPartnersTurnsTheCarouselAndResetsTheRouteTheOldPartnerBegan()
+	{
+		using (TestGame game = ToMenu("17_SwitchChara", u => { u.characters[0].story_status = 1; u.characters[0].story_progress = 3; }, "NormalPage/mypage_btn_select"))
+		{
+			// right to the third, left back to the first and on to the second; the front plate follows
+			string[] plates = { "info03", "info01", "info02" };
+			string[] taps = { "Right", "Left", "Left" };
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Equal("", game.Host.Execute("tap CharacterSelectManager/" + taps[i]));
+				game.Host.Wait(2f);
+				Assert.Matches("_profile_obj\\n( +Plate. <[^>]+>\\n)* +Plate. <character_ichara_" + plates[i] + "_plate>\\n +_decide_button", game.Host.Dump());
+			}
+
+			Assert.Equal("", game.Host.Execute("tap CharacterSelectManager/_decide_button"));
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"キャラクターを変更しますか？\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
+			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
+			Assert.Equal(2, user.main_character_id);
+			Assert.Equal(0, user.characters[0].story_status);
+			Assert.Equal(0, user.characters[0].story_progress);
+		}
+	}
 }
