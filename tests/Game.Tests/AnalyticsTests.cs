@@ -9,8 +9,10 @@ public class AnalyticsTests
 	public void AdjustEventsCarryPairedParametersAndPurchasesTheirRevenueEvenInToolMode()
 	{
 		AdjustManager.Init();
-		// the stand-in keeps only the last hundred events, which the suite's earlier boots may have filled
+		// the stand-in keeps only the last hundred events, which the suite's earlier boots may have filled; a check-mode
+		// boot before leaves its flags set
 		lock (Adjust.Tracked) Adjust.Tracked.Clear();
+		Utiles.ScriptCheck = Utiles.StillCheck = false;
 		int before = Adjust.Tracked.Count;
 		AdjustManager.SendAdjustCallBackEvent(AdjustManager.eSendEvent.title_start, new List<string> { "user" }, new List<string> { "42" });
 		AdjustEvent sent = Adjust.Tracked[Adjust.Tracked.Count - 1];
