@@ -43,6 +43,7 @@ public class AnalyticsTests
 	public void PartytrackEventsTakeKeyValuePairsAndAnOddListSendsNothing()
 	{
 		lock (Partytrack.Sent) Partytrack.Sent.Clear();
+		Utiles.ScriptCheck = Utiles.StillCheck = false;
 		int before = Partytrack.Sent.Count;
 		PartytrackManager.SendEvent(7, new object[] { "chara", 3, "route", "A" });
 		PartytrackManager.SendEvent(8, new object[] { "chara", 3, "route" });
