@@ -325,9 +325,18 @@ public class MyPageTests
 			{
 				Call(game, (o, cb) => new CDebug().addJewel(o, 1, 30, cb));
 				Call(game, (o, cb) => new CDebug().addJewel(o, 2, 12, cb));
+				// five love-ups from the serial code's presents, used on the partner
+				game.Answer<CIRegistSerialCode>((o, cb) => new CUser().registSerialCode(o, "WELCOME2024", cb));
+				List<CIUserPresent> presents = game.Answer<List<CIUserPresent>>((o, cb) => new CPresent().getPresentAllList(o, cb));
+				game.Answer<List<CIUserPresent>>((o, cb) => new CPresent().getPresent(o, presents.ConvertAll(p => p.uid), cb));
+				Call(game, (o, cb) => new CItem().useItem(o, 1, Constants.ITEM_EFECT_TYPE.UP_FAVORABILITY, 5, 1, cb));
 			});
 			string dump = game.Host.Dump();
 			Assert.Contains("Stone\n                Bar\n                  Text \"42\"", dump);
+			// 5 of the 100 that a happy ending needs fill three quarters of that share of the gauge
+			Assert.Contains("LoveGauge [slider 0.0375]", dump);
+			// every present received: no badge
+			Assert.Contains("PresentButton [button]\n                text \"0\"", dump);
 			Tap(game, "UIHeader/IconBase/IconFrame");
 			Scene(game, "15_closet");
 		}
@@ -505,6 +514,19 @@ public class MyPageTests
 			Tap(game, "<common_mypage_btn>");
 			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner0") == null));
 			Scene(game, "02_MyPage");
+		}
+	}
+
+	[Fact]
+	public void AHundredPresentsOrMoreShowAnEllipsisOnTheBadge()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game, setup: () =>
+			{
+				for (int i = 0; i < 99; i++) Call(game, (o, cb) => new CDebug().SendPresent(o, 11, 0, 1, cb));
+			});
+			Assert.Contains("PresentButton [button]\n                precentCount\n                text \"…\"", game.Host.Dump());
 		}
 	}
 }
