@@ -199,6 +199,8 @@ namespace Player
 			}
 			// 17_SwitchChara: the same carousel as 20_SelectChara.
 			Part("Scene/17_SwitchChara", "CharacterSelectManager", "CharacterSelectManager");
+			// The support hub: the one button that Support copies for each entry.
+			Part("SupportBasePrefab", "SupportButton", "Button");
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

@@ -207,4 +207,67 @@ public class MenuTests
 			Assert.Equal(0, user.characters[0].story_progress);
 		}
 	}
+
+	[Fact]
+	public void SupportBrowsesTheHelpTreeBackAndCloseAndShowsThePaymentTextWithTheTicketBalance()
+	{
+		using (TestGame game = ToMenu("02_MyPage", u => u.paid_ticket = 7, "UIHeader/TopMenu", "UIGrobalMenu(Clone)/UnderBtn/menu_btn_support"))
+		{
+			Assert.Equal("", game.Host.Execute("tap <support_help>"));
+			game.Host.Wait(1f);
+			Assert.Contains("HelpMassage \"データ引き継ぎ\"", game.Host.Dump());
+			// a topic with children, one of them, back twice, and a topic without children, closed
+			Assert.Equal("", game.Host.Execute("tap BtnHelp(Clone)/\"ストーリーについて\""));
+			game.Host.Wait(1f);
+			string dump = game.Host.Dump();
+			Assert.Contains("Text \"ストーリーについて\"", dump);
+			Assert.Contains("HelpMassage \"ストーリーチケット\"", dump);
+			Assert.Equal("", game.Host.Execute("tap BtnHelp(Clone)/\"ストーリーチケット\""));
+			game.Host.Wait(1f);
+			Assert.Contains("毎朝5時に5枚まで回復します。", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/戻る"));
+			game.Host.Wait(1f);
+			Assert.Contains("HelpMassage \"ストーリーの読み方\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/戻る"));
+			game.Host.Wait(1f);
+			Assert.Equal("", game.Host.Execute("tap BtnHelp(Clone)/\"プレゼントについて\""));
+			game.Host.Wait(1f);
+			Assert.Contains("プレゼントBOXに届いたアイテムは", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる"));
+			game.Host.Wait(1f);
+			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
+
+			AppManager.instance.menu_btn_support();
+			game.Host.Wait(1f);
+			Assert.Equal("", game.Host.Execute("tap <support_shikinkessaihou>"));
+			game.Host.Wait(1f);
+			dump = game.Host.Dump();
+			Assert.Contains("Text \"資金決済法に基づく表示\"", dump);
+			Assert.Contains("保有残高：有償 7 枚 / 無償 3 枚", dump);
+		}
+	}
+
+	[Fact]
+	public void ARichTextPopupsButtonsOpenTheSupportTextAndChangeTheScene()
+	{
+		using (TestGame game = ToMenu("02_MyPage", null))
+		{
+			TextMessageData message = LitJson.JsonMapper.ToObject<TextMessageData>(
+				"{\"spacing\":10,\"data\":[{\"type\":\"text\",\"value\":\"お知らせ\",\"textsize\":24}," +
+				"{\"type\":\"button\",\"value\":\"利用規約を見る\",\"width\":300,\"height\":80,\"action\":{\"action_type\":\"OPEN_SUPPORT_TOP\",\"value1\":\"利用規約\"}}," +
+				"{\"type\":\"button\",\"value\":\"アイテムへ\",\"width\":300,\"height\":80,\"action\":{\"action_type\":\"OPEN_SCENE\",\"value1\":\"07_Item\"}}]}");
+			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "お知らせ", message);
+			game.Host.Wait(1f);
+			Assert.Equal("", game.Host.Execute("tap \"利用規約を見る\""));
+			game.Host.Wait(1f);
+			string dump = game.Host.Dump();
+			Assert.Contains("Text \"利用規約\"", dump);
+			Assert.Equal(1, Count(dump, "CommonWindow(Clone)"));
+
+			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "お知らせ", message);
+			game.Host.Wait(1f);
+			Assert.Equal("", game.Host.Execute("tap \"アイテムへ\""));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "07_Item"));
+		}
+	}
 }
