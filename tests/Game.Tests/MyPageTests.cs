@@ -63,9 +63,11 @@ public class MyPageTests
 			for (int i = 0; i < 4; i++) dump = Tap(game, "Tutorial1_" + i + "(Clone)");
 			Assert.Contains("Tutorial1_4(Clone)", dump);
 			Assert.Equal(0, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_1));
-			dump = Tap(game, "Tutorial1_4(Clone)");
+			// the last step's copy of the story button ends the tutorial and starts the first episode
+			dump = Tap(game, "Tutorial1_4(Clone)/UIObject/ButtonObject/mypage_btn_story/buttun");
 			Assert.DoesNotContain("Tutorial1_", dump);
 			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_1));
+			Scene(game, "04_Story");
 		}
 	}
 
@@ -247,6 +249,7 @@ public class MyPageTests
 			for (int i = 7; i < 12; i++) dump = Tap(game, "Tutorial2_" + i + "(Clone)");
 			Assert.DoesNotContain("Tutorial2_", dump);
 			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_2));
+			lock (com.adjust.sdk.Adjust.Tracked) Assert.Equal("87vvft", com.adjust.sdk.Adjust.Tracked[com.adjust.sdk.Adjust.Tracked.Count - 1].eventToken);
 		}
 	}
 
@@ -527,6 +530,29 @@ public class MyPageTests
 				for (int i = 0; i < 99; i++) Call(game, (o, cb) => new CDebug().SendPresent(o, 11, 0, 1, cb));
 			});
 			Assert.Contains("PresentButton [button]\n                precentCount\n                text \"…\"", game.Host.Dump());
+		}
+	}
+
+	[Fact]
+	public void TheReviewPromptWaitsOutItsIntervalAndNeverReturnsForAReviewedVersion()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			AppManager.instance.OpenReviewPopup();
+			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 5));
+			Tap(game, "ReviewPopup(Clone)(Clone)/_close_button0");
+			// shown a moment ago: not again within the 72 hours of its text
+			AppManager.instance.OpenReviewPopup();
+			Assert.False(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 3));
+			// the interval over, but this version already reviewed
+			CHash.Add(chash_key.USER_REVIEW_INTERVAL, "2000,1,1,0,0,0");
+			CHash.Add(chash_key.REVIEW_VERSION, Mathe.Mathematics.GetVersion2int(Utiles.getAppVer()).ToString());
+			AppManager.instance.OpenReviewPopup();
+			Assert.False(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 3));
+			CHash.Del(chash_key.REVIEW_VERSION);
+			AppManager.instance.OpenReviewPopup();
+			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 5));
 		}
 	}
 }
