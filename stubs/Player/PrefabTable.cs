@@ -204,6 +204,11 @@ namespace Player
 			Part("Scene/17_SwitchChara", "CharacterSelectManager", "CharacterSelectManager");
 			// The support hub: the one button that Support copies for each entry.
 			Part("SupportBasePrefab", "SupportButton", "Button");
+			// 01_Title's other buttons: data transfer (its popup's user id and code fields), resource repair, opening movie, contact mail.
+			foreach (string button in new[] { "DataConvertShow", "ResourceCure", "PlayMove", "SendMail" })
+				Engine.Buttons.Add(new[] { "TitleScene", button, button });
+			Part("ConvertCordSet", "InputUserID", "InputField");
+			Part("ConvertCordSet", "InputConvertCord", "InputField");
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";

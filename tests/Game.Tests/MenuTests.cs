@@ -270,4 +270,98 @@ public class MenuTests
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "07_Item"));
 		}
 	}
+
+	[Fact]
+	public void ATransferWithAWrongCodeGivesNothingAndWithTheRightCodeTheDeviceBecomesThatPlayer()
+	{
+		using (TestGame game = new TestGame())
+		{
+			// the player on the old device, who has published a code
+			GameServer.Api api = game.Server.Api;
+			string key = (string)api.Call("getUserRegistKey", new System.Text.Json.Nodes.JsonObject { ["device_id"] = "old" })["regist_key"];
+			string id = (string)api.Call("userRegist", new System.Text.Json.Nodes.JsonObject { ["regist_key"] = key, ["device_id"] = "old" })["user_id"];
+			GameServer.User old = api.GetUser(id);
+			old.last_name = "佐藤";
+			old.first_name = "美咲";
+			old.main_character_id = 2;
+			old.migration_code = "ABCD2345";
+			game.ToTitle();
+
+			string[] codes = { "WRONG234", "ABCD2345" };
+			foreach (string code in codes)
+			{
+				Assert.Equal("", game.Host.Execute("tap 01_Title/DataConvertShow"));
+				game.Host.Wait(1f);
+				Assert.Equal("", game.Host.Execute("type ConvertCordSet(Clone)/InputUserID " + id));
+				Assert.Equal("", game.Host.Execute("type ConvertCordSet(Clone)/InputConvertCord " + code));
+				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+				game.Host.Wait(2f);
+				if (code == codes[0]) Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
+			}
+			Assert.Contains("CharaName \"佐藤 美咲\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(2f);
+			Assert.Contains("引き継ぎが完了しました。\\n再起動します。", game.Host.Dump());
+			Assert.Equal(id, Utiles.getUserID());
+			Assert.Equal(4, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
+			Assert.Equal(SystemInfo.deviceUniqueIdentifier, old.device_id);
+
+			// the restart, and the title leads the transferred player to MyPage
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo"));
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage", 60), "no MyPage: " + game.Host.SceneName());
+		}
+	}
+
+	[Fact]
+	public void TheTitlesResourceRepairClearsTheDownloadsAfterItsConfirmationAndRestarts()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			game.Register();
+			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadResourceMaster(owner, (ok, message) => cb(ok))));
+			Assert.Equal(1, CHash.Get<int>(chash_key.DL_MDB_FLAG));
+			Assert.Equal("", game.Host.Execute("tap 01_Title/ResourceCure"));
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"リソース修復\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			game.Host.Wait(2f);
+			Assert.Contains("\"完了しました。\"", game.Host.Dump());
+			Assert.Equal(0, CHash.Get<int>(chash_key.DL_MDB_FLAG));
+			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo"));
+		}
+	}
+
+	[Fact]
+	public void TheTitlesMovieButtonMarksTheMovieSeenAndComesBack()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			Assert.Equal("", game.Host.Execute("tap 01_Title/PlayMove"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "19_OpeningMovie"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "01_Title"));
+			Assert.Equal(1, CHash.Get<int>(chash_key.MOVIE_PLAY_FLAG));
+		}
+	}
+
+	[Fact]
+	public void TheTitlesContactButtonOpensAMailWithThePlayersId()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			game.Register();
+			Application.OpenedUrls.Clear();
+			Assert.Equal("", game.Host.Execute("tap 01_Title/SendMail"));
+			game.Host.Wait(1f);
+			string mail = Assert.Single(Application.OpenedUrls);
+			Assert.StartsWith("mailto:", mail);
+			Assert.Contains(Uri.EscapeDataString(Utiles.getUserID()), mail);
+		}
+	}
 }
