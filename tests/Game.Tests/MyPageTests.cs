@@ -517,6 +517,8 @@ public class MyPageTests
 			Tap(game, "<common_mypage_btn>");
 			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner0") == null));
 			Scene(game, "02_MyPage");
+			// the episode took one of the five tickets
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("buttun [button]\n                _count \"4\"")));
 		}
 	}
 
