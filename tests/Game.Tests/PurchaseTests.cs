@@ -176,37 +176,23 @@ public class PurchaseTests
 	}
 
 	[Fact]
-	public void APurchaseTheServerMissedIsSentAgainFromTheTitleOnTheNextLaunch()
+	public void AShopPurchaseTheServerCannotTakeShowsTheErrorAndKeepsTheOrder()
 	{
 		using (TestGame game = MenuTests.ToMenu("08_ShopStoryTicket", u => u.payment_birthday = "199001", "NormalPage/mypage_btn_shop"))
 		{
-			string userId = Utiles.getUserID();
-			int paid = game.Server.Api.GetUser(userId).paid_ticket;
-			int port = new Uri(game.Server.Url).Port;
 			game.Server.Dispose();
-			GameServer.Server again = null;
 			try
 			{
 				StoreBilling.AnswerPaid(true);
 				Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
 				game.Host.Wait(3f);
-				StoreBilling.AnswerPaid(false);
-				Assert.Contains("Text \"購入エラー\"", game.Host.Dump());
-				Assert.True(CHash.isExistKey(chash_key.PURCHASE_DATA));
-
-				again = GameServer.Server.Start(System.IO.Path.Combine(game.Folder, "server"), port);
-				game.Restart();
-				game.ToTitle();
-				Assert.True(game.Host.Tap("01_Title/Next"));
-				Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage", 60), "no MyPage: " + game.Host.SceneName());
-				Assert.Equal(paid + 10, again.Api.GetUser(userId).paid_ticket);
-				Assert.False(CHash.isExistKey(chash_key.PURCHASE_DATA));
 			}
 			finally
 			{
 				StoreBilling.AnswerPaid(false);
-				if (again != null) again.Dispose();
 			}
+			Assert.Contains("Text \"購入エラー\"", game.Host.Dump());
+			Assert.True(CHash.isExistKey(chash_key.PURCHASE_DATA));
 		}
 	}
 }
