@@ -121,7 +121,9 @@ namespace Player
 			Part("SerialCordSetBasePrefab", "SerialCordBase", "InputField");
 			// The option window's graphic quality slider.
 			Part("GrobalOptionWindow", "GraphicQuality", "OptionGraphicQuality");
-			// The status popup's close button, which tutorial 2 finds by name.
+			// The status popup's route and ending parts are its own children; its close button tutorial 2 finds by name.
+			Engine.SceneChildren.Add("StatusPopup._ending_manager");
+			Engine.SceneChildren.Add("StatusPopup._route_manager");
 			Engine.ArrayLengths["StatusPopup._close_button"] = 1;
 			Engine.PlaceholderNames["StatusPopup._close_button[0]"] = "CloseButton";
 			// The banner's button turns the dial that it sits on.

@@ -227,6 +227,9 @@ public class MyPageTests
 			string dump = Tap(game, "NormalPage/mypage_btn_status");
 			Assert.Contains("StatusPopup(Clone)", dump);
 			Assert.Contains("_chapter_detail \"(Chapter2 2/5 ) \"", dump);
+			// an icon for each chapter reached, both endings still locked
+			Assert.Contains("_route_icon0 <status_route_icon01_1>\n          _route_icon1 <status_route_icon01_2>\n          _route_icon2\n", dump);
+			Assert.Contains("_ed_icon0 <_he_ed_spr1>\n          _ed_icon1 <_ne_ed_spr1>", dump);
 			dump = Tap(game, "StatusPopup(Clone)/CloseButton");
 			Assert.DoesNotContain("StatusPopup(Clone)", dump);
 		}
