@@ -182,6 +182,9 @@ namespace Player
 			Engine.Buttons.Add(new[] { "MessageBoxManager", "_button1", "NoReadButtonTap" });
 			Engine.Buttons.Add(new[] { "MessageBoxManager", "_all_get_button", "GetAllPresent" });
 			Engine.ArrayLengths["PresentInfo._pop_up_text"] = 6;
+			// Each menu scene has the header, whose menu button opens the global menu (the way on to the other menus).
+			foreach (string scene in new[] { "06_Album", "07_Item", "08_ShopStoryTicket", "14_Present", "17_SwitchChara" })
+				Part("Scene/" + scene, "UI/Canvas/UIHeader", "UIHeader");
 			// The global menu's present button shows the unread count.
 			Part("UIParts/UIGrobalMenu", "OverBtn/menu_btn_message", "PresentBoxCount");
 			// 06_Album: one page a character, each with its icon outside and its ending buttons and still inside the part
