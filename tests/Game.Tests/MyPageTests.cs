@@ -401,6 +401,13 @@ public class MyPageTests
 			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
 			Assert.True(done);
 			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).presents.FindAll(p => p.title == "スタートダッシュ").Count);
+			// the same code again is refused without a word
+			AppManager.instance.menu_btn_serial();
+			game.Host.Wait(1f);
+			game.Host.Execute("type SerialCordBase WELCOME2024");
+			dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			Assert.DoesNotContain("CommonWindow(Clone)", dump);
+			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).presents.FindAll(p => p.title == "スタートダッシュ").Count);
 		}
 	}
 
