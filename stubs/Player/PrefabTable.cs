@@ -63,6 +63,8 @@ namespace Player
 			Engine.Buttons.Add(new[] { "TitleScene", "Next", "Next" });
 			// The character select: its carousel with the swipe area (which reports to it), the two profile plates that cross-fade, the decide and arrow buttons.
 			Part("Scene/20_SelectChara", "CharacterSelectManager", "CharacterSelectManager");
+			// 13_Init's own progress bar, which follows DataStorage's loading.
+			Part("Scene/13_Init", "UI/Canvas/InitUI_Bar", "InitUI_Bar");
 			Engine.SceneChildren.Add("CharacterSelectManager._checker");
 			Engine.ParentRefs.Add("SwipeChecker._manager");
 			Engine.ArrayLengths["CharacterSelectManager._CharacterProfile"] = 2;
