@@ -115,8 +115,9 @@ namespace Player
 			foreach (string art in new[] { "_congratulations_spr", "_he_spr", "_ne_spr" })
 				Engine.ArrayLengths["MyPageEndManager." + art] = 3;
 			// The global menu that the menu shortcut opens.
-			Engine.Prefabs["_grobal_menu"] = GameType("UIGrobalMenu");
-			foreach (string menu in new[] { "_grobal_menu", "UIParts/UIGrobalMenu" })
+			Engine.PlaceholderNames["mypage_btn_grobal._grobal_menu"] = "UIGrobalMenu";
+			Engine.Prefabs["UIGrobalMenu"] = GameType("UIGrobalMenu");
+			foreach (string menu in new[] { "UIGrobalMenu", "UIParts/UIGrobalMenu" })
 				Part(menu, "OverBtn/menu_btn_message", "PresentBoxCount");
 			// The serial code popup's input field.
 			Part("SerialCordSetBasePrefab", "SerialCordBase", "InputField");
@@ -129,6 +130,8 @@ namespace Player
 			Engine.ParentRefs.Add("BannerButton.Dial");
 			Engine.ParentRefs.Add("BannerButton.mypageBanner");
 			Engine.PrefabCalls["Scene/02_MyPage:UI/Canvas/NormalPage/Banner/BannerButton"] = "PushAction";
+			// A cross-promotion banner opens its app (or the store) when tapped.
+			Engine.PrefabCalls["_banner_obj:"] = "OpenApplication";
 			// One name plate per character (ids 1-3).
 			Engine.ArrayLengths["mypage_btn_info.CharaNames"] = 3;
 
@@ -199,6 +202,8 @@ namespace Player
 				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.horizontal"] = "False";
 				Engine.PrefabValues["UIDial:" + wheel + ":DialRect.movementType"] = "Unrestricted";
 			}
+			// 17_SwitchChara: the same carousel as 20_SelectChara.
+			Part("Scene/17_SwitchChara", "CharacterSelectManager", "CharacterSelectManager");
 			Engine.Prefabs["DummyBase"] = GameType("item_btn_use");
 			Engine.SceneChildren.Add("ItemListManager.DummyBase");
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";
