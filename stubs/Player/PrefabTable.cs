@@ -123,7 +123,9 @@ namespace Player
 			Part("SerialCordSetBasePrefab", "SerialCordBase", "InputField");
 			// The option window's graphic quality slider.
 			Part("GrobalOptionWindow", "GraphicQuality", "OptionGraphicQuality");
-			// The status popup's close button, which tutorial 2 finds by name.
+			// The status popup's route and ending parts are its own children; its close button tutorial 2 finds by name.
+			Engine.SceneChildren.Add("StatusPopup._ending_manager");
+			Engine.SceneChildren.Add("StatusPopup._route_manager");
 			Engine.ArrayLengths["StatusPopup._close_button"] = 1;
 			Engine.PlaceholderNames["StatusPopup._close_button[0]"] = "CloseButton";
 			// The banner's button turns the dial that it sits on.
@@ -184,6 +186,9 @@ namespace Player
 			Engine.Buttons.Add(new[] { "MessageBoxManager", "_button1", "NoReadButtonTap" });
 			Engine.Buttons.Add(new[] { "MessageBoxManager", "_all_get_button", "GetAllPresent" });
 			Engine.ArrayLengths["PresentInfo._pop_up_text"] = 6;
+			// Each menu scene has the header, whose menu button opens the global menu (the way on to the other menus).
+			foreach (string scene in new[] { "06_Album", "07_Item", "08_ShopStoryTicket", "14_Present", "17_SwitchChara" })
+				Part("Scene/" + scene, "UI/Canvas/UIHeader", "UIHeader");
 			// The global menu's present button shows the unread count.
 			Part("UIParts/UIGrobalMenu", "OverBtn/menu_btn_message", "PresentBoxCount");
 			// 06_Album: one page a character, each with its icon outside and its ending buttons and still inside the part
