@@ -16,7 +16,7 @@ namespace GameServer
 		public const int OK = 0, INVALID = 1, AUTH = 2, SHORTAGE = 3, NOT_FOUND = 4, USED = 5;
 		/// <summary>Present and album object types (the client's OBJECT_TYPE).</summary>
 		public const int CLOTHING = 1, FURNITURE = 2, VOICE = 3, EPISODE = 4, STILL = 5, ITEM = 6, STAR = 7,
-			JEWEL_PAID = 8, JEWEL_FREE = 9, TICKET_PAID = 10, TICKET_FREE = 11;
+			JEWEL_PAID = 8, JEWEL_FREE = 9, TICKET_PAID = 10, TICKET_FREE = 11, EXCHANGE_LOG = 12;
 		/// <summary>m_episode types the server acts on.</summary>
 		public const int EPISODE_MAIN = 1, EPISODE_HAPPY_END = 2, EPISODE_NORMAL_END = 3;
 		/// <summary>Album types (u_album.type): a read episode is a STORY, an ending also an ENDING.</summary>
@@ -579,11 +579,19 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>The client shows a present by its icon type (IconResourceType; a message only as 108), not by the object type it is given as.</summary>
+		static readonly Dictionary<int, int> PresentIconTypes = new Dictionary<int, int>
+		{
+			[CLOTHING] = 2, [FURNITURE] = 4, [VOICE] = 5, [EPISODE] = 6, [STILL] = 9, [ITEM] = 10, [STAR] = 11,
+			[JEWEL_PAID] = 13, [JEWEL_FREE] = 12, [TICKET_PAID] = 15, [TICKET_FREE] = 14, [EXCHANGE_LOG] = 108,
+		};
+
 		static JsonNode PresentRow(Present p)
 		{
+			int icon;
 			return new JsonObject
 			{
-				["uid"] = p.uid, ["type"] = p.type, ["id"] = p.id, ["value"] = p.value, ["title"] = p.title, ["contents"] = p.contents,
+				["uid"] = p.uid, ["type"] = PresentIconTypes.TryGetValue(p.type, out icon) ? icon : p.type, ["id"] = p.id, ["value"] = p.value, ["title"] = p.title, ["contents"] = p.contents,
 				["status"] = p.status, ["create_time"] = p.create_time, ["update_time"] = p.update_time,
 			};
 		}

@@ -86,7 +86,7 @@ public class MenuTests
 		using (TestGame game = ToMenu("14_Present", u =>
 		{
 			AddPresent(u, GameServer.Api.ITEM, 1, 2, "アイテムのプレゼント");
-			AddPresent(u, DataCommon.ITEM_TYPE.MESSAGE, 0, 0, "運営からのお知らせ");
+			AddPresent(u, GameServer.Api.EXCHANGE_LOG, 0, 0, "運営からのお知らせ");
 		}, "NormalPage/PresentButton"))
 		{
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
@@ -94,6 +94,8 @@ public class MenuTests
 			string dump = game.Host.Dump();
 			Assert.Contains("_item_num_text \"3/200\"", dump);
 			Assert.Contains("_name \"ログインボーナス\"", dump);
+			// each shown by what it is, as the client names its icon type
+			Assert.Contains("_present_name \"ストーリーチケット×1\"", dump);
 
 			// the login bonus (the first present) alone
 			Assert.Equal("", game.Host.Execute("tap Present0/_button"));
