@@ -19,10 +19,10 @@ public class StoryTests
 		return game.Host.SceneName();
 	}
 
-	/// <summary>MyPage's story button (ButtonStory calls AppManager.menu_btn_story).</summary>
+	/// <summary>MyPage's story button.</summary>
 	static void StoryButton(TestGame game)
 	{
-		AppManager.instance.menu_btn_story();
+		Assert.Equal("", game.Host.Execute("tap mypage_btn_story/buttun"));
 	}
 
 	/// <summary>Waits for 04_Story to show its first line.</summary>
@@ -115,6 +115,8 @@ public class StoryTests
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("ストーリーチケットがありません。\\nショップへ行きますか？")));
 			game.Host.Execute("tap はい");
 			Assert.True(game.WaitFor(() => Scene(game) == "08_ShopStoryTicket" && !SceneManager.instance.IsChange));
+			AppManager.instance.menu_btn_mypage();
+			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage" && !SceneManager.instance.IsChange));
 
 			// with three tickets owned, two are used through the dial
 			user.free_ticket = 3;
