@@ -312,11 +312,11 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 	}
 
 	/// <summary>
-	/// ストーリーメニューを開く
+	/// ストーリーメニューを開く（閉じるボタンで物語に戻る）
 	/// </summary>
 	public void OpenStoryMenu()
 	{
-		UIPopupWindow.Open( CommonText.STORY_MENU_TEXT, storyMenuPop );
+		UIPopupWindow.Open( CommonText.STORY_MENU_TEXT, storyMenuPop, null, true );
 	}
 
 	/// <summary>

@@ -102,6 +102,44 @@ public class StoryTests
 	}
 
 	[Fact]
+	public void TheStoryMenuListsTheLinesReadClosesAndLeavesForMyPage()
+	{
+		using (var game = OnMyPage())
+		{
+			StoryButton(game);
+			StoryShows(game, "夕方の図書室には");
+			game.Host.Execute("tap Touch");
+			game.Host.Execute("tap option");
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
+			game.Host.Execute("tap Log");
+			game.Host.Wait(1f);
+			string log = game.Host.Dump();
+			Assert.Contains("Text \"ログ\"", log);
+			int first = log.IndexOf("Message \"夕方の図書室には");
+			int second = log.IndexOf("Message \"まだ残ってたのか");
+			Assert.True(first > 0 && second > first && log.IndexOf("LogHRPrefab(Clone)", first) < second);
+			Assert.Equal(2, log.Split("LogPrefab(Clone)").Length - 1);
+
+			// OK brings the menu back, its close button returns to the story
+			game.Host.Execute("tap OK");
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
+			game.Host.Execute("tap CloseButton");
+			game.Host.Wait(1f);
+			Assert.DoesNotContain("ストーリーメニュー", game.Host.Dump());
+			game.Host.Execute("tap Touch");
+			Assert.Contains("Message \"……なんだ、その顔。", game.Host.Dump());
+
+			// after the tutorial the menu's MyPage button leaves the story
+			game.Host.Execute("tap option");
+			game.Host.Wait(1f);
+			game.Host.Execute("tap MyPage");
+			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+		}
+	}
+
+	[Fact]
 	public void WithoutStoryVitalityTheShopIsOfferedOrTicketsAreUsedThroughTheDial()
 	{
 		using (var game = OnMyPage())
@@ -179,6 +217,46 @@ public class StoryTests
 			game.Host.Execute("tap はい");
 			Assert.True(game.WaitFor(() => Scene(game) == "06_Album" && !SceneManager.instance.IsChange));
 			Assert.False(EpisodeManager.instance.IsAlbumMode);
+		}
+	}
+
+	[Fact]
+	public void StorySaveDataKeepsSharedValuesAndAnswersPerCharacter()
+	{
+		using (var game = OnMyPage())
+		{
+			var save = new ScenarioSaveData();
+			save.Load(0);
+			Assert.Equal((string.Empty, 0.5f, (int)ScenarioSaveData.eStorySpeed.Nomal, (int)eSelectChoice.Auto), (save.ScenarioName, save.BgAlpha, save.StorySpeed, save.SelectType));
+			save.ScenarioName = "110000011";
+			save.BgAlpha = 0.25f;
+			save.StorySpeed = (int)ScenarioSaveData.eStorySpeed.High;
+			save.AnswerList = "1,2";
+			save.StoryLine = 7;
+			save.SelectType = (int)scenario_info_type.OPTION_LEFT;
+			// slot 0 is the main character's (character 1)
+			save.Save(0);
+			Assert.Equal("1,2", CHash.Get<string>("SCENARIO_AnswerList_1"));
+
+			// -1 reads the shared values only; another character has its own answers
+			var global = new ScenarioSaveData();
+			global.Load(-1);
+			Assert.Equal(("110000011", 0.25f, (int)ScenarioSaveData.eStorySpeed.High), (global.ScenarioName, global.BgAlpha, global.StorySpeed));
+			Assert.Null(global.AnswerList);
+			var other = new ScenarioSaveData();
+			other.Load(2);
+			Assert.Equal((string.Empty, 0, (int)eSelectChoice.Auto), (other.AnswerList, other.StoryLine, other.SelectType));
+			other.Load(1);
+			Assert.Equal(("1,2", 7, (int)scenario_info_type.OPTION_LEFT), (other.AnswerList, other.StoryLine, other.SelectType));
+
+			// the answers and the scenario are cleared, speed and alpha stay; AllClear keeps the line too
+			save.StoryOptionClear();
+			save.Save(0);
+			other.Load(1);
+			Assert.Equal((string.Empty, string.Empty, (int)eSelectChoice.Auto, 0.25f), (other.ScenarioName, other.AnswerList, other.SelectType, other.BgAlpha));
+			save.AllClear();
+			other.Load(5);
+			Assert.Equal((0.5f, (int)ScenarioSaveData.eStorySpeed.Nomal, 7), (other.BgAlpha, other.StorySpeed, other.StoryLine));
 		}
 	}
 }
