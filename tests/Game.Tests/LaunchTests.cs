@@ -81,10 +81,11 @@ public class LaunchTests
 			Assert.Equal((int)TutorialManager.eTutorialState.SCENARIO, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 			Assert.True(game.WaitFor(() => game.Host.Find("Tutorial1_0(Clone)") != null), "no MyPage tutorial");
 
-			// the funnel events, appli_start to tutorial_end, once each and in order
+			// the funnel events, appli_start to tutorial_end, once each and in order before anything MyPage sends
+			string[] funnel = { "y9093y", "ihg4ni", "edsym9", "ey1srw", "6s3ta6", "x6gb70", "3fmkvl", "73v87t", "m752cz", "kf3t4i", "2oizxp", "txrhrc" };
 			List<string> tokens;
 			lock (Adjust.Tracked) tokens = Adjust.Tracked.ConvertAll(e => e.eventToken);
-			Assert.Equal(new[] { "y9093y", "ihg4ni", "edsym9", "ey1srw", "6s3ta6", "x6gb70", "3fmkvl", "73v87t", "m752cz", "kf3t4i", "2oizxp", "txrhrc" }, tokens);
+			Assert.Equal(funnel, tokens.GetRange(0, Math.Min(tokens.Count, funnel.Length)));
 		}
 	}
 
