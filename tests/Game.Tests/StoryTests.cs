@@ -88,12 +88,20 @@ public class StoryTests
 			Assert.Equal((int)TutorialManager.eTutorialState.End, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 			Assert.Equal(string.Empty, SavedScenario());
 
-			// the next story, then back to MyPage
+			// the next story, its choice answered left (the good one, +10), then back to MyPage
+			var save = new ScenarioSaveData();
+			save.Load(0);
+			save.SelectType = (int)scenario_info_type.OPTION_LEFT;
+			save.Save(0);
 			game.Host.Execute("tap <common_next_btn>");
 			StoryShows(game, "翌朝、校門の前で");
 			Assert.Equal("110000021", SavedScenario());
 			ReadToResult(game);
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第2話クリア\"")));
+			popup = game.Host.Dump();
+			Assert.Contains("Choice\n                Text \"Good\"", popup);
+			Assert.Contains("Love\n                Text \"0→10\"", popup);
+			Assert.Equal(10, User(game).characters.Find(c => c.id == 1).favorability);
 			Assert.Equal(2, User(game).characters.Find(c => c.id == 1).story_progress);
 			Assert.Equal(3, User(game).story_vitality);
 			game.Host.Execute("tap <common_mypage_btn>");
@@ -136,6 +144,25 @@ public class StoryTests
 			game.Host.Wait(1f);
 			game.Host.Execute("tap MyPage");
 			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+		}
+	}
+
+	[Fact]
+	public void InThePrologueTheStoryMenuHasNoWayOutAndTheEndGoesToTheNextTutorialStep()
+	{
+		using (var game = OnMyPage())
+		{
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.CHARACTER_SELECT);
+			EpisodeManager.instance.StartPrologue(Utiles.PROLOGUE_ID_01, false);
+			StoryShows(game, "春の風が");
+			game.Host.Execute("tap option");
+			game.Host.Wait(1f);
+			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
+			Assert.Null(game.Host.Find("storyMenuPop(Clone)/MyPage"));
+			Assert.Equal(170, game.Host.Find("storyMenuPop(Clone)").GetComponent<StoryMenu>().ContentHeight);
+			game.Host.Execute("tap CloseButton");
+			ReadToResult(game);
+			Assert.True(game.WaitFor(() => !EpisodeManager.instance.IsPrologueMode && CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG) == (int)TutorialManager.eTutorialState.SCENARIO));
 		}
 	}
 
