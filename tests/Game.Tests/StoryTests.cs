@@ -216,6 +216,8 @@ public class StoryTests
 			Assert.Equal(new[] { "04_Story", "04_StoryResult", "04_StoryClear", "02_MyPage" }, ReadTo(game, "02_MyPage"));
 			Assert.False(EpisodeManager.instance.IsAlbumMode);
 			Assert.Equal(1, User(game).characters.Find(c => c.id == 1).story_status);
+			// MyPage's ending page, normal end
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("EndPageManager") && game.Host.Dump().Contains("_ne_ending <")));
 		}
 	}
 
