@@ -138,13 +138,6 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		string script = null;
 		if ( Utiles.ScriptCheck )
 		{
-			// 台本が使う素材のうち端末にないものを先に落とす
-			bool checkedAssets = false;
-			new CheckScenario( this, m_commandController ).CheckAssetBundle( Utiles.ConvertToAssetBundleName( m_scenarioName ), () => checkedAssets = true );
-			while ( !checkedAssets )
-			{
-				yield return null;
-			}
 			NetworkManager.Instance.GetScenario( ( text ) => script = text, RestAPI.GetScenarioUrl( Utiles.ConvertToAssetBundleName( m_scenarioName ) ) );
 		}
 		else
