@@ -112,7 +112,8 @@ namespace UnityEngine.EventSystems
 
 		static PointerEventData Data(GameObject go)
 		{
-			Vector3 p = go.transform.position;
+			// screen pixels from the bottom left: the stand-in's world origin is the screen's centre
+			Vector3 p = go.transform.position + new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 			return new PointerEventData { position = new Vector2(p.x, p.y), pressPosition = new Vector2(p.x, p.y), pointerPress = go };
 		}
 

@@ -131,10 +131,10 @@ namespace UnityEngine
 
 	public static class RectTransformUtility
 	{
-		/// <summary>Screen and world share one plane here: the point is the screen point.</summary>
+		/// <summary>Screen and world share one plane here; the world's origin is the screen's centre.</summary>
 		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
 		{
-			worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect != null ? rect.position.z : 0f);
+			worldPoint = new Vector3(screenPoint.x - Screen.width / 2f, screenPoint.y - Screen.height / 2f, rect != null ? rect.position.z : 0f);
 			return true;
 		}
 	}

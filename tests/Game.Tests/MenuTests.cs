@@ -188,12 +188,12 @@ public class MenuTests
 	{
 		using (TestGame game = ToMenu("17_SwitchChara", u => { u.characters[0].story_status = 1; u.characters[0].story_progress = 3; }, "NormalPage/mypage_btn_select"))
 		{
-			// right to the third, left back to the first and on to the second; the front plate follows
+			// right to the third, left back to the first and, by a flick, on to the second; the front plate follows
 			string[] plates = { "info03", "info01", "info02" };
-			string[] taps = { "Right", "Left", "Left" };
+			string[] moves = { "tap CharacterSelectManager/Right", "tap CharacterSelectManager/Left", "drag CharacterSelectManager/_checker -100 0" };
 			for (int i = 0; i < 3; i++)
 			{
-				Assert.Equal("", game.Host.Execute("tap CharacterSelectManager/" + taps[i]));
+				Assert.Equal("", game.Host.Execute(moves[i]));
 				game.Host.Wait(2f);
 				Assert.Matches("_profile_obj\\n( +Plate. <[^>]+>\\n)* +Plate. <character_ichara_" + plates[i] + "_plate>\\n +_decide_button", game.Host.Dump());
 			}
