@@ -17,8 +17,14 @@ public class ScriptCheckScene : SceneBase
 	/// <summary>覆いの下でマスタを取る（確認モードはタイトルを通らない）</summary>
 	public override IEnumerator Wait_Action()
 	{
+		return DownloadMaster(this);
+	}
+
+	/// <summary>マスタを取り終えるまで待つ</summary>
+	public static IEnumerator DownloadMaster(UnityEngine.MonoBehaviour owner)
+	{
 		bool loaded = false;
-		new CCommon().DownloadResourceMaster(this, (result, message) => loaded = true);
+		new CCommon().DownloadResourceMaster(owner, (result, message) => loaded = true);
 		while (!loaded)
 		{
 			yield return 0;

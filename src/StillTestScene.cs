@@ -17,12 +17,7 @@ public class StillTestScene : SceneBase
 	/// <summary>覆いの下でマスタを取る（確認モードはタイトルを通らない）</summary>
 	public override IEnumerator Wait_Action()
 	{
-		bool loaded = false;
-		new CCommon().DownloadResourceMaster(this, (result, message) => loaded = true);
-		while (!loaded)
-		{
-			yield return 0;
-		}
+		return ScriptCheckScene.DownloadMaster(this);
 	}
 
 	public override void UpdateStart_Action()
