@@ -60,12 +60,11 @@ namespace Player
 			if (parts.Length > 1) testType.SetValue(test, Enum.Parse(testType.FieldType, parts[1]));
 		}
 
-		/// <summary>Points the game's LOCAL environment at --server (API and, under /resource, the bundles) and selects it.</summary>
+		/// <summary>Selects the game's LOCAL environment, this machine, pointed at --server when one is given (API and, under /resource, the bundles).</summary>
 		void UseServer()
 		{
-			if (Server == null) return;
 			Utiles.EnvInfo local = Utiles.findEnvByType(Utiles.EnvType.LOCAL);
-			local.url = Server.TrimEnd('/');
+			local.url = (Server ?? "http://127.0.0.1").TrimEnd('/');
 			Utiles.findImgEnv(Utiles.EnvType.LOCAL).url = local.url + "/resource";
 			Utiles.env_id = local.index;
 		}

@@ -10,9 +10,7 @@ public class DataTests
 	static Host Boot(string dir = null)
 	{
 		SqlDBInstance.Finalize();	// a new process has no open databases
-		Host host = new Host(null, dir ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
-		host.Boot();
-		return host;
+		return TestGame.Offline(dir);
 	}
 
 	static string Db(string file)

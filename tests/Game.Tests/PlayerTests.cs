@@ -1,4 +1,3 @@
-using System.IO;
 using Player;
 using Xunit;
 
@@ -7,8 +6,7 @@ public class PlayerTests
 	[Fact]
 	public void BootBuildsTheFirstSceneAndDumpShowsIt()
 	{
-		Host host = new Host(null, Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
-		host.Boot();
+		Host host = TestGame.Offline();
 		host.Execute("wait 1");
 		string dump = host.Execute("dump");
 		Assert.Contains("AppManager\n  Main Camera\n  UI\n    App\n    System\n    Scene\n", dump);

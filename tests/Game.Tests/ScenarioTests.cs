@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Core.Sound;
 using Player;
 using UnityEngine;
@@ -31,8 +30,7 @@ public class ScenarioTests
 	/// </summary>
 	static Host Play( string script, List<string> errors, System.Action<ScenarioManager> setup = null )
 	{
-		var host = new Host( null, Path.Combine( Path.GetTempPath(), "game-tests", Path.GetRandomFileName() ) );
-		host.Boot();
+		var host = TestGame.Offline();
 		host.Wait( 1f );	// the first scene's change to 00_Logo ends
 		Engine.Logged -= s_logged;
 		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line.Substring( line.IndexOf( ' ', "[Error] [Scenario] ".Length ) + 1 ) ); };

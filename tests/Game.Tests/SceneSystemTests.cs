@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using Core.Scene;
 using Player;
 using UnityEngine;
@@ -34,8 +33,7 @@ public class SceneSystemTests
 {
 	static Host Boot()
 	{
-		Host host = new Host(null, Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
-		host.Boot();
+		Host host = TestGame.Offline();
 		Engine.Prefabs["Scene/99_Test"] = typeof(RecordingScene);
 		RecordingScene.Log.Clear();
 		RecordingScene.Automatic = true;

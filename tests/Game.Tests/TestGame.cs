@@ -24,6 +24,14 @@ public sealed class TestGame : IDisposable
 		Host.Boot();
 	}
 
+	/// <summary>A Player host booted with no server on a data folder (a fresh one unless given), for the tests that don't reach the server.</summary>
+	public static Host Offline(string dir = null)
+	{
+		Host host = new Host(null, dir ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
+		host.Boot();
+		return host;
+	}
+
 	/// <summary>The Player started again on the same data folder, as a player's next launch.</summary>
 	public void Restart()
 	{

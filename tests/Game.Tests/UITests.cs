@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
@@ -19,9 +18,7 @@ public class UITests
 {
 	static Host Boot()
 	{
-		Host host = new Host(null, Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
-		host.Boot();
-		return host;
+		return TestGame.Offline();
 	}
 
 	/// <summary>A dial with a "Content" child holding the given number of cells.</summary>
