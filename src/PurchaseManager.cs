@@ -67,7 +67,7 @@ public class PurchaseManager : MonoSingleton<PurchaseManager>
 	/// </summary>
 	public void GetMasterData(Action<List<CIMstStore>> result)
 	{
-		List<CIMstStore> stores = DataControllerBase.GetMasterStore(this, "platform = " + (int)Utiles.getPlatformType());
+		List<CIMstStore> stores = DataControllerBase.GetMasterStore(this).FindAll((a) => a.platform == (int)Utiles.getPlatformType());
 		StoreBilling.QueryProducts(stores.ConvertAll((a) => a.product_id), (List<string> sold) =>
 		{
 			result(stores.FindAll((a) => sold.Contains(a.product_id)));
