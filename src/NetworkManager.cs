@@ -85,7 +85,7 @@ public class NetworkManager : MonoSingleton<NetworkManager>
 		if (res == null || !res.IsObject || !res.ContainsKey("result_code"))
 		{
 			Debug.LogError("API " + api + " : " + (www.error ?? "不正な応答"));
-			popup.OnNetworkError("通信に失敗しました。\n通信環境の良いところで再度お試しください。");
+			popup.OnNetworkError(CommonText.NETWORK_ERROR_RETRY_TEXT);
 			if (result != null)
 			{
 				result(null);

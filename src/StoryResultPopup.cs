@@ -42,9 +42,9 @@ public class StoryResultPopup : PopupContentBase {
 		Content.FindChild("ChapterClear").gameObject.SetActive(ChapterClear);
 		Content.FindChild("Choice").gameObject.SetActive(SELECT);
 		SetText("Choice/Text", choice == eChoiceType.Good ? "Good" : "Normal");
-		SetText("Love/Text", string.Format("{0}→{1}", oldLove, aftLove));
+		SetText("Love/Text", string.Format(CommonText.STORY_RESULT_POP_BEF_AFT, oldLove, aftLove));
 		SetText("Love/Max", maxLove.ToString());
-		SetText("Ticket/Text", string.Format("{0}→{1}", oldTick, aftTick));
+		SetText("Ticket/Text", string.Format(CommonText.STORY_RESULT_POP_STORY_TICKET_BEF_AFT, oldTick, aftTick));
 	}
 
 	private void SetText(string childName, string text) {

@@ -83,7 +83,7 @@ public class StoryTests
 
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第1話クリア\"")));
 			string popup = game.Host.Dump();
-			Assert.Contains("Ticket\n                Text \"4→4\"", popup);
+			Assert.Contains("Ticket\n                Text \"4→4枚\"", popup);
 			Assert.Equal(1, User(game).characters.Find(c => c.id == 1).story_progress);
 			Assert.Equal((int)TutorialManager.eTutorialState.End, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 			Assert.Equal(string.Empty, SavedScenario());
