@@ -15,7 +15,6 @@ public static class DebugCommon
 			return;
 		}
 		string text = "[ASSERT] " + message;
-		DebugLogger.Add(text);
 		Debug.LogError(text);
 	}
 

@@ -12,6 +12,15 @@ public static class DebugLogger
 	private static readonly List<string> s_Lines = new List<string>();
 
 	/// <summary>
+	/// 起動時からゲームのログを記録する
+	/// </summary>
+	[RuntimeInitializeOnLoadMethod]
+	private static void Initialize()
+	{
+		Application.logMessageReceived += (condition, stackTrace, type) => Add("[" + type + "] " + condition);
+	}
+
+	/// <summary>
 	/// ログを 1 行記録する（古いものから捨てる）
 	/// </summary>
 	public static void Add(string line)

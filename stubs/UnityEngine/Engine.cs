@@ -294,6 +294,20 @@ namespace UnityEngine
 			AssetBundle.open.Clear();
 			Application.OpenedUrls.Clear();
 			lock (AudioSource.Played) AudioSource.Played.Clear();
+			if (!started) RunInitializeOnLoad();
+		}
+
+		static bool started;
+
+		/// <summary>The app's start: each static method of the scripts marked [RuntimeInitializeOnLoadMethod] runs once.</summary>
+		static void RunInitializeOnLoad()
+		{
+			started = true;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				if (Array.Exists(a.GetReferencedAssemblies(), n => n.Name == typeof(Engine).Assembly.GetName().Name))
+					foreach (Type t in a.GetTypes())
+						foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+							if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) m.Invoke(null, null);
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's services: Time (a virtual clock), Debug (the console), Screen,
-// SystemInfo, Application (folders the Player sets, level loads, opened URLs), Caching, Input
+// SystemInfo, Application (folders the Player sets, level loads, opened URLs, the log), Caching, Input
 // (touches the Player feeds), SleepTimeout and the IMGUI calls that DebugSpeed makes.
 using System;
 using System.Collections.Generic;
@@ -38,19 +38,23 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
-		public static void Log(object message) { Engine.Write("[Log] " + message); }
+		public static void Log(object message) { Engine.Write("[Log] " + message); Application.Received(message + "", "", LogType.Log); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Engine.Write("[Warning] " + message); }
+		public static void LogWarning(object message) { Engine.Write("[Warning] " + message); Application.Received(message + "", "", LogType.Warning); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Engine.Write("[Error] " + message); }
+		public static void LogError(object message) { Engine.Write("[Error] " + message); Application.Received(message + "", "", LogType.Error); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e)
 		{
 			Engine.ExceptionCount++;
 			Engine.Write("[Exception] " + e);
+			Application.Received(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
 		}
 	}
+
+	public enum LogType { Error, Warning, Log, Exception }
+	public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
@@ -101,6 +105,9 @@ namespace UnityEngine
 		public static string absoluteURL = "";
 		public static int targetFrameRate = 30;
 		public static bool runInBackground;
+		/// <summary>Each message that Debug logs, handed over as Unity does: its text, stack trace and type.</summary>
+		public static event LogCallback logMessageReceived;
+		internal static void Received(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
 
 		/// <summary>Called by the host: the folders under the device's data folder.</summary>
 		public static void SetDataFolders(string persistentDataPath, string temporaryCachePath)

@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -289,7 +290,10 @@ public class DebugTests
 		using (TestGame game = PanelAtMyPage())
 		{
 			game.Host.Execute("tap \"ログ共有\"");
-			Assert.StartsWith("mailto:?subject=DebugLog&body=", Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
+			string mail = Uri.UnescapeDataString(Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
+			Assert.StartsWith("mailto:?subject=DebugLog&body=", mail);
+			// The body holds the game's recent log: MyPage's unzip of a master zip not fetched yet.
+			Assert.Contains("[Log] URL = " + Core.StartCore.main.dataPath + "resource_01.zip\n", mail);
 
 			CHash.Add(chash_key.PURCHASE_DATA, "[]");
 			game.Host.Execute("tap \"購入情報削除\"");
