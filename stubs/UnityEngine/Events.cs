@@ -117,6 +117,13 @@ namespace UnityEngine.EventSystems
 			return new PointerEventData { position = new Vector2(p.x, p.y), pressPosition = new Vector2(p.x, p.y), pointerPress = go };
 		}
 
+		/// <summary>Calls a handler as Unity's event system does: an exception that it throws is logged and the game goes on.</summary>
+		internal static void Send(Action call)
+		{
+			try { call(); }
+			catch (Exception e) { Debug.LogException(e); }
+		}
+
 		/// <summary>Pointer down, up and click on an active object; false when nothing there takes a tap.</summary>
 		public static bool Tap(GameObject go)
 		{
@@ -125,9 +132,9 @@ namespace UnityEngine.EventSystems
 			IPointerDownHandler down = Handler<IPointerDownHandler>(go);
 			IPointerUpHandler up = Handler<IPointerUpHandler>(go);
 			IPointerClickHandler click = Handler<IPointerClickHandler>(go);
-			down?.OnPointerDown(data);
-			up?.OnPointerUp(data);
-			click?.OnPointerClick(data);
+			Send(() => down?.OnPointerDown(data));
+			Send(() => up?.OnPointerUp(data));
+			Send(() => click?.OnPointerClick(data));
 			return down != null || up != null || click != null;
 		}
 
@@ -137,12 +144,12 @@ namespace UnityEngine.EventSystems
 			if (go == null || !go.activeInHierarchy) return false;
 			PointerEventData data = Data(go);
 			data.dragging = true;
-			Handler<IBeginDragHandler>(go)?.OnBeginDrag(data);
+			Send(() => Handler<IBeginDragHandler>(go)?.OnBeginDrag(data));
 			data.delta = new Vector2(dx, dy);
 			data.position += data.delta;
 			IDragHandler drag = Handler<IDragHandler>(go);
-			drag?.OnDrag(data);
-			Handler<IEndDragHandler>(go)?.OnEndDrag(data);
+			Send(() => drag?.OnDrag(data));
+			Send(() => Handler<IEndDragHandler>(go)?.OnEndDrag(data));
 			return drag != null;
 		}
 	}

@@ -167,8 +167,8 @@ namespace UnityEngine.UI
 		/// <summary>What the host does when the player types: the text is set, then editing ends.</summary>
 		public void Type(string typed)
 		{
-			text = typed;
-			onEndEdit.Invoke(text);
+			PointerInput.Send(() => text = typed);
+			PointerInput.Send(() => onEndEdit.Invoke(text));
 		}
 	}
 

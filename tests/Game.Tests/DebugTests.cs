@@ -229,8 +229,14 @@ public class DebugTests
 			Assert.True(user().characters.Find(c => c.id == 1).favorability > favorability);
 
 			int paid = user().paid_ticket, free = user().free_ticket;
-			EnterNumber(game, "チケット付与（有料）", "5");
+			// An empty number throws in the OK handler: the exception is logged (the shared log holds it) and the popup takes a number.
+			EnterNumber(game, "チケット付与（有料）", "");
+			game.Host.Execute("type UIInput(Clone)/InputField 5");
+			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
+			game.Host.Wait(2);
 			CloseOk(game, "付与しました！");
+			game.Host.Execute("tap \"ログ共有\"");
+			Assert.Contains("[Exception] FormatException", Uri.UnescapeDataString(Application.OpenedUrls[Application.OpenedUrls.Count - 1]));
 			EnterNumber(game, "チケット付与（配布）", "2");
 			CloseOk(game, "付与しました！");
 			Assert.Equal(paid + 5, user().paid_ticket);
