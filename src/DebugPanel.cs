@@ -180,8 +180,6 @@ public partial class DebugPanel : MonoBehaviour
             });
 
         NowImage = GetComponent<Image>();
-        // 閉じるボタンでパネルを閉じる
-        CloseButton.GetComponent<Button>().onClick.AddListener(ClosePanel);
 
         // The template is hidden so that only its clones show in the list. The clones are
         // activated one by one below.

@@ -88,8 +88,9 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
 			RegisterMenuParts();
-			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs.
+			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs; its close button closes it.
 			Engine.Prefabs["PanelPrefab"] = GameType("DebugPanel");
+			Engine.Buttons.Add(new[] { "DebugPanel", "CloseButton", "ClosePanel" });
 			Engine.PlaceholderNames["DebugPanel.element"] = "Scroll/Content";
 			Engine.SheetNames = SheetNames;
 			RegisterMyPage();
