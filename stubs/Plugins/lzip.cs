@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class lzip
 {
-	/// <summary>Extracts every entry of the zip into outPath, replacing files that are there. Returns 1 and sets errorCode to 0 when done; on failure returns -1 and sets errorCode to -1.</summary>
+	/// <summary>Extracts every entry of the zip into outPath, replacing files that are there. Returns 1 and sets errorCode to 0 when done; on failure returns -1 and sets errorCode to -1, logging nothing for a missing archive.</summary>
 	public static int decompress_File(string zipArchive, string outPath, ref int errorCode)
 	{
 		try
@@ -18,7 +18,7 @@ public static class lzip
 		}
 		catch (Exception e) when (e is IOException || e is InvalidDataException || e is UnauthorizedAccessException)
 		{
-			Debug.LogError("lzip: " + zipArchive + ": " + e.Message);
+			if (!(e is FileNotFoundException)) Debug.LogError("lzip: " + zipArchive + ": " + e.Message);
 			errorCode = -1;
 			return -1;
 		}

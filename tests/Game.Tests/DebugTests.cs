@@ -298,8 +298,9 @@ public class DebugTests
 			game.Host.Execute("tap \"ログ共有\"");
 			string mail = Uri.UnescapeDataString(Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
 			Assert.StartsWith("mailto:?subject=DebugLog&body=", mail);
-			// The body holds the game's recent log: MyPage's unzip of a master zip not fetched yet.
+			// The body holds the game's recent log: MyPage's unzip of a master zip not fetched yet, which lzip answers silently.
 			Assert.Contains("[Log] URL = " + Core.StartCore.main.dataPath + "resource_01.zip\n", mail);
+			Assert.DoesNotContain("lzip", mail);
 
 			CHash.Add(chash_key.PURCHASE_DATA, "[]");
 			game.Host.Execute("tap \"購入情報削除\"");
