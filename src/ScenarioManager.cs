@@ -113,6 +113,122 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		m_commandController.AddCommand( new DelImg() );
 		m_commandController.AddCommand( new MessageWindow() );
 		m_commandController.AddCommand( new SystemButton() );
+		// 舞台に出すもの（resource のバンドルから）と選択肢。出し終えるか選ぶまで次へ進まない
+		m_commandController.AddCommand( new StageCommand( "chara", ShowChara ) );
+		m_commandController.AddCommand( new StageCommand( "img", ShowImage ) );
+		m_commandController.AddCommand( new StageCommand( "bg", ShowBG ) );
+		m_commandController.AddCommand( new StageCommand( "bgm", PlayBgm ) );
+		m_commandController.AddCommand( new StageCommand( "select", ShowSelect ) );
+	}
+
+	/// <summary>
+	/// 処理（終わったら end を呼ぶ）をタグで登録するコマンド
+	/// </summary>
+	private class StageCommand : ICommand
+	{
+		private System.Action<Dictionary<string, string>, System.Action> m_command;
+
+		public StageCommand( string tag, System.Action<Dictionary<string, string>, System.Action> command )
+		{
+			Tag = tag;
+			m_command = command;
+			IsEnd = true;
+		}
+
+		public string Tag { get; private set; }
+
+		public bool IsEnd { get; private set; }
+
+		public void Command( Dictionary<string, string> command )
+		{
+			IsEnd = false;
+			m_command( command, () => IsEnd = true );
+		}
+	}
+
+	/// <summary>
+	/// 「@chara resource=…」キャラクターを Game.Chara の下にリソース名で出す
+	/// </summary>
+	private void ShowChara( Dictionary<string, string> command, System.Action end )
+	{
+		string resource = CommandController.GetCommand( "resource", command, string.Empty );
+		CachedMonoSingleton<AssetBundleManager>.instance.LoadCharacter( resource, ( chara ) =>
+		{
+			chara.name = resource;
+			chara.transform.SetParent( Game.Chara, false );
+			end();
+		} );
+	}
+
+	/// <summary>
+	/// 「@img name=… resource=…」画像を UI.obj の下に名前で出す（del で消す）
+	/// </summary>
+	private void ShowImage( Dictionary<string, string> command, System.Action end )
+	{
+		CachedMonoSingleton<AssetBundleManager>.instance.LoadSprite( CommandController.GetCommand( "resource", command, string.Empty ), ( sprite ) =>
+		{
+			Image image = new GameObject( CommandController.GetCommand( "name", command, string.Empty ) ).AddComponent<Image>();
+			image.sprite = sprite;
+			image.transform.SetParent( UI.obj, false );
+			end();
+		} );
+	}
+
+	/// <summary>
+	/// 「@bg resource=…」背景を出す（clearbg で消す）
+	/// </summary>
+	private void ShowBG( Dictionary<string, string> command, System.Action end )
+	{
+		CachedMonoSingleton<AssetBundleManager>.instance.LoadSprite( CommandController.GetCommand( "resource", command, string.Empty ), ( sprite ) =>
+		{
+			UI.bg.NowBG.sprite = sprite;
+			UI.bg.NowBG.CrossFadeAlpha( 1, 0, false );
+			end();
+		} );
+	}
+
+	/// <summary>
+	/// 「@bgm resource=…」BGM を流す（bgmstop で止める）
+	/// </summary>
+	private void PlayBgm( Dictionary<string, string> command, System.Action end )
+	{
+		string resource = CommandController.GetCommand( "resource", command, string.Empty );
+		CachedMonoSingleton<LoadAssetBundle>.instance.LoadBGMInfo( resource, ( bgm ) =>
+		{
+			MonoSingleton<Core.Sound.SoundManager>.instance.bgmPlay( bgm, 1f, false, 0.8f, true );
+			NOW_BGM_NAME = resource;
+			end();
+		} );
+	}
+
+	/// <summary>
+	/// 「@select left=… leftjump=… right=… rightjump=…」二つの選択肢をボタンで出し、選んだ方（scenario_info_type）を
+	/// 保存データの SelectType と AnswerList に書いて、その飛び先へ
+	/// </summary>
+	private void ShowSelect( Dictionary<string, string> command, System.Action end )
+	{
+		Transform select = UI.canvas.Find( "Select" );
+		select.gameObject.SetActive( true );
+		m_nameText.text = string.Empty;
+		m_messageText.text = CommonText.STORY_SELECT_MESSAGE;
+		foreach ( scenario_info_type option in new[] { scenario_info_type.OPTION_LEFT, scenario_info_type.OPTION_RIGHT } )
+		{
+			string key = option == scenario_info_type.OPTION_LEFT ? "left" : "right";
+			Transform button = select.Find( key );
+			button.Find( "Text" ).GetComponent<Text>().text = CommandController.GetCommand( key, command, string.Empty );
+			button.GetComponent<Button>().onClick.RemoveAllListeners();
+			button.GetComponent<Button>().onClick.AddListener( () =>
+			{
+				select.gameObject.SetActive( false );
+				var saveData = new ScenarioSaveData();
+				saveData.Load( Core.Save.eSaveUnitType.System );
+				saveData.SelectType = (int)option;
+				saveData.AnswerList += ( string.IsNullOrEmpty( saveData.AnswerList ) ? string.Empty : "," ) + (int)option;
+				saveData.Save( Core.Save.eSaveUnitType.System );
+				JumpToTag( CommandController.GetCommand( key + "jump", command, string.Empty ) );
+				end();
+			} );
+		}
 	}
 
 	/// <summary>
