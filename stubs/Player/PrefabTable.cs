@@ -35,6 +35,7 @@ namespace Player
 			Engine.PlaceholderNames.Clear();
 			Engine.SceneChildren.Clear();
 			Engine.PrefabParts.Clear();
+			Engine.EmptyChildren.Clear();
 			Engine.PrefabValues.Clear();
 			Engine.ParentRefs.Clear();
 			Engine.PrefabCalls.Clear();
@@ -72,11 +73,9 @@ namespace Player
 			Engine.Buttons.Add(new[] { "CharacterSelectManager", "_decide_button", "DecideAction" });
 			Engine.Buttons.Add(new[] { "CharacterSelectManager", "Right", "SelectRight" });
 			Engine.Buttons.Add(new[] { "CharacterSelectManager", "Left", "SelectLeft" });
-			// The story scene's character under Game/Chara (the sample's chara_0001): its face sprites face_0100-face_0102, which changeface picks.
-			Part("Scene/04_Story", "Game/Chara/chara_0001", "SpriteContainer");
-			Part("Scene/04_Story", "Game/Chara/chara_0001", "Character");
-			Engine.ArrayLengths["SpriteContainer.Sprites"] = 3;
-			Engine.PlaceholderNames["SpriteContainer.Sprites"] = "face_010";
+			// The story scene's characters and images: only those that the script puts on stage.
+			Engine.EmptyChildren.Add("Scene/04_Story:Game/Chara");
+			Engine.EmptyChildren.Add("Scene/04_Story:UI/Canvas/Obj");
 			// The review popup's close button, which ReviewManager indexes.
 			Engine.ArrayLengths["ReviewManager._close_button"] = 1;
 			// The status popup's per-character art (character ids 1-3), chapter icons (six chapters) and ending icons (happy, normal).

@@ -106,6 +106,8 @@ namespace UnityEngine
 		{
 			foreach (KeyValuePair<string, Type> part in Engine.PrefabParts)
 				if (part.Key.StartsWith(key + ":")) go.transform.Find(part.Key.Substring(key.Length + 1)).gameObject.AddComponent(part.Value);
+			foreach (string empty in Engine.EmptyChildren)
+				if (empty.StartsWith(key + ":")) go.transform.Find(empty.Substring(key.Length + 1)).gameObject.placeholder = false;
 			Component root = go.GetComponent<MonoBehaviour>();
 			if (root == null) return;
 			foreach (KeyValuePair<string, string> value in Engine.PrefabValues)

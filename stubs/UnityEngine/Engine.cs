@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static readonly HashSet<string> SceneChildren = new HashSet<string>();
 		/// <summary>"prefab path:child path" -> a component that the prefab holds on that child (a scene's own objects), in order.</summary>
 		public static readonly List<KeyValuePair<string, Type>> PrefabParts = new List<KeyValuePair<string, Type>>();
+		/// <summary>"prefab path:child path" of an object that the prefab holds empty for the game to fill: a Find under it adds no placeholder child.</summary>
+		public static readonly HashSet<string> EmptyChildren = new HashSet<string>();
 		/// <summary>"Type.field" of a reference to a component that the object itself or a parent holds (set in the editor), not a prefab.</summary>
 		public static readonly HashSet<string> ParentRefs = new HashSet<string>();
 		/// <summary>"prefab path:field" -> the value of a string field of the prefab's root component; "prefab path:child

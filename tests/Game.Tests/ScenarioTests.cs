@@ -27,7 +27,7 @@ public class ScenarioTests
 	static System.Action<string> s_logged;
 
 	/// <summary>
-	/// 起動したゲームに ScenarioManager を置いて台本を再生する。スクリプトエラーは errors に
+	/// 起動したゲームに 04_Story を置いて台本を再生する。スクリプトエラーは errors に
 	/// </summary>
 	static Host Play( string script, List<string> errors, System.Action<ScenarioManager> setup = null )
 	{
@@ -37,7 +37,7 @@ public class ScenarioTests
 		Engine.Logged -= s_logged;
 		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line.Substring( line.IndexOf( ' ', "[Error] [Scenario] ".Length ) + 1 ) ); };
 		Engine.Logged += s_logged;
-		var manager = Engine.SceneObject( "Story" ).AddComponent<ScenarioManager>();
+		var manager = ( (GameObject)Object.Instantiate( Resources.Load( "Scene/04_Story" ) ) ).GetComponent<ScenarioManager>();
 		if ( setup != null ) setup( manager );
 		manager.Play( script );
 		Engine.RunFrame();
@@ -64,7 +64,8 @@ public class ScenarioTests
 	public void MissingKeysAndTagsAreReportedWithTheirLineAndPlayGoesOn()
 	{
 		var errors = new List<string>();
-		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n最後", errors );
+		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n@del name=lamp\n最後", errors );
+		host.Wait( 0.1f );
 		Assert.Equal( new[]
 		{
 			"1行目: [nosuch] そのコマンドはありません。",
@@ -74,6 +75,8 @@ public class ScenarioTests
 			"5行目: [AddScene] nameが指定されていません。",
 			"6行目: [JumpScene] nameが指定されていません。",
 			"7行目: [del] nameが指定されていません。",
+			"7行目: [del] Not Show Image. ",
+			"8行目: [del] Not Show Image. lamp",
 		}, errors );
 		Assert.Contains( "Message \"最後\"", host.Dump() );
 		Assert.False( SceneManager.instance.IsChange );
@@ -108,34 +111,19 @@ public class ScenarioTests
 	public void FadingCommandsHoldTheScriptUntilTheirTimeHasPassed()
 	{
 		var errors = new List<string>();
-		Transform face = null;
-		var host = Play( "@bgmstop fade=0.2\n@clearbg time=0.5\n@del name=lamp time=0.5\n@changeface resource=chara_0001 face=0102\n終わり", errors, ( manager ) =>
+		var host = Play( "@bgmstop fade=0.2\n@clearbg time=0.5\n終わり", errors, ( manager ) =>
 		{
 			Core.Base.MonoSingleton<SoundManager>.instance.bgmPlay( BGMID.MENU );
 			manager.NOW_BGM_NAME = "bgm_menu";
-			var chara = new GameObject( "chara_0001" );
-			chara.transform.SetParent( manager.Game.Chara, false );
-			chara.AddComponent<SpriteRenderer>();
-			chara.AddComponent<SpriteContainer>().Sprites = new[] { Sprite.Blank( "face_0101" ), Sprite.Blank( "face_0102" ) };
-			face = new GameObject( "face" ).transform;
-			face.SetParent( chara.transform, false );
-			face.gameObject.AddComponent<SpriteRenderer>();
-			chara.AddComponent<Character>();
 		} );
 		var ui = ScenarioManager.instance.UI;
-		var lamp = ui.obj.Find( "lamp" ).GetComponent<UnityEngine.UI.Image>();
 		Assert.Equal( string.Empty, ScenarioManager.instance.NOW_BGM_NAME );
 		host.Wait( 0.25f );
 		Assert.InRange( ui.bg.NowBG.canvasRenderer.GetAlpha(), 0.3f, 0.7f );
 		Assert.InRange( ui.bg.NextBG.canvasRenderer.GetAlpha(), 0.3f, 0.7f );
-		Assert.Equal( 1f, lamp.canvasRenderer.GetAlpha() );
-		host.Wait( 0.5f );
-		Assert.Equal( 0f, ui.bg.NowBG.canvasRenderer.GetAlpha() );
-		Assert.True( lamp.canvasRenderer.GetAlpha() < 1f );
 		Assert.DoesNotContain( "終わり", host.Dump() );
 		host.Wait( 0.5f );
-		Assert.True( lamp == null );
-		Assert.Equal( "face_0102", face.GetComponent<SpriteRenderer>().sprite.name );
+		Assert.Equal( 0f, ui.bg.NowBG.canvasRenderer.GetAlpha() );
 		Assert.Contains( "Message \"終わり\"", host.Dump() );
 		Assert.DoesNotContain( "[playing", host.Dump() );
 		Assert.Empty( errors );

@@ -31,11 +31,11 @@ public class StoryTests
 		Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + Scene(game));
 	}
 
-	/// <summary>Taps through the story, then runs until the scene that it leads to has settled; the scenes passed on the way.</summary>
-	static List<string> ReadTo(TestGame game, string scene)
+	/// <summary>Taps through the story, then runs until the scene that it leads to has settled (or a line shows); the scenes passed on the way.</summary>
+	static List<string> ReadTo(TestGame game, string scene, string line = null)
 	{
 		var seen = new List<string>();
-		for (int i = 0; i < 400 && (Scene(game) != scene || SceneManager.instance.IsChange); i++)
+		for (int i = 0; i < 400 && (line != null ? !game.Host.Dump().Contains(line) : Scene(game) != scene || SceneManager.instance.IsChange); i++)
 		{
 			if (i % 15 == 0) game.Host.Execute("tap Touch");
 			game.Host.Wait(0.1f);
@@ -73,13 +73,23 @@ public class StoryTests
 			StoryShows(game, "夕方の図書室には");
 			Assert.Equal("110000011", SavedScenario());
 			Assert.Equal(4, User(game).story_vitality);
+			// the script's background, music, partner and image on stage
+			string stage = game.Host.Dump();
+			Assert.Contains("NowBG <bg_story_0001>", stage);
+			Assert.Contains("[playing bgm_story_0001]", stage);
+			Assert.Contains("Obj\n              lamp <img_story_0001>", stage);
 			game.Host.Execute("tap Touch");
 			Assert.Contains("Name \"蒼\"", game.Host.Dump());
 			Assert.Contains("Message \"まだ残ってたのか。もうすぐ閉館だぞ。\"", game.Host.Dump());
 			game.Host.Execute("tap Touch");
 			Assert.Equal("face_0102", game.Host.Find("Chara/chara_0001/face").GetComponent<UnityEngine.SpriteRenderer>().sprite.name);
-			// the script stacks a scene on the story, comes back and jumps to the result
-			Assert.Equal(new[] { "04_Story", "10_MiniGame_Top", "04_Story", "04_StoryResult" }, ReadTo(game, "04_StoryResult"));
+			// the script stacks a scene on the story and comes back; the music stops, the image and the background go
+			Assert.Equal(new[] { "04_Story", "10_MiniGame_Top", "04_Story" }, ReadTo(game, "04_Story", "図書室の明かりが消えた。"));
+			stage = game.Host.Dump();
+			Assert.DoesNotContain("[playing", stage);
+			Assert.DoesNotContain("lamp", stage);
+			Assert.Equal(0f, ScenarioManager.instance.UI.bg.NowBG.canvasRenderer.GetAlpha());
+			ReadToResult(game);
 
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第1話クリア\"")));
 			string popup = game.Host.Dump();
@@ -89,13 +99,12 @@ public class StoryTests
 			Assert.Equal(string.Empty, SavedScenario());
 
 			// the next story, its choice answered left (the good one, +10), then back to MyPage
-			var save = new ScenarioSaveData();
-			save.Load(0);
-			save.SelectType = (int)scenario_info_type.OPTION_LEFT;
-			save.Save(0);
 			game.Host.Execute("tap <common_next_btn>");
 			StoryShows(game, "翌朝、校門の前で");
 			Assert.Equal("110000021", SavedScenario());
+			ReadTo(game, "04_Story", "left [button]\n                Text \"送ってくれてありがとう\"");
+			game.Host.Execute("tap Select/left");
+			Assert.Contains("Message \"……べつに。通り道だっただけだ。\"", game.Host.Dump());
 			ReadToResult(game);
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第2話クリア\"")));
 			popup = game.Host.Dump();
