@@ -226,6 +226,8 @@ namespace Player
 			Engine.PlaceholderNames["item_btn_select.SelectItemUIPrefab"] = "UseTicketWindow";
 			Engine.PlaceholderNames["UseTicketPopup._dial"] = "Content/Dial/Dial";
 			Engine.SceneChildren.Add("UseTicketPopup._dial");
+			// Its dial steps 60 a number, as item_btn_select reads it.
+			Engine.PrefabValues["UseTicketWindow:Content/Dial/Dial:DialRect.HOEIZONTAL_SIZE"] = "60";
 			Engine.PlaceholderNames["UseTicketPopup.Dial"] = "Content/Dial";
 		}
 

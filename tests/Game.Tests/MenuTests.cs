@@ -50,15 +50,18 @@ public class MenuTests
 			Assert.Contains("Text \"アイテム使用確認\"", dump);
 			Assert.Contains("Txt_Dial(Clone) \"3\"", dump);
 			Assert.DoesNotContain("Txt_Dial(Clone) \"4\"", dump);
+			// two of them picked on the dial
+			Assert.Equal("", game.Host.Execute("drag UseTicketWindow(Clone)(Clone)/Content/Dial/Dial -60 0"));
+			game.Host.Wait(1f);
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/使用する"));
 			game.Host.Wait(1f);
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
-			Assert.Equal(2, user.free_ticket);
-			Assert.Equal(3, user.story_vitality);
+			Assert.Equal(1, user.free_ticket);
+			Assert.Equal(4, user.story_vitality);
 			dump = game.Host.Dump();
 			Assert.Contains("Text \"アイテム使用結果\"", dump);
-			Assert.Contains("_num \"3→2枚\"", dump);
-			Assert.Contains("HaveNum \"2\"", dump);
+			Assert.Contains("_num \"3→1枚\"", dump);
+			Assert.Contains("HaveNum \"1\"", dump);
 
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる"));
 			game.Host.Wait(1f);
