@@ -272,6 +272,7 @@ public class ItemListManager : MonoBehaviour
 				{
 					// Talk points belong to each character, so the after value comes from that
 					// character's entry, not from the dictionary.
+					cTalk.GetCharacterTalkPoint(this, MainCharacter, CharacterId, points => TalkPointList = points);
 					AfterStatus =  TalkPointList.Find(point => point.character_id == CharacterId).talk_point;
 				}
 				else

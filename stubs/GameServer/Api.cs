@@ -432,6 +432,8 @@ namespace GameServer
 			u.items.TryGetValue(itemId, out owned);
 			if (owned < count) return Result(SHORTAGE);
 			int gain = Math.Max(1, Int(item, "effect_value")) * count;
+			// the item screen names no character (0): the main character
+			if (characterId == 0) characterId = u.main_character_id;
 			if (effect == EFFECT_FAVORABILITY)
 			{
 				Character c = Chara(u, characterId);

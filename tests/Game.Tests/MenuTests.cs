@@ -78,6 +78,36 @@ public class MenuTests
 			Assert.Contains("NoItemBase\n            Text \"所持している\\nアイテムはありません。\"", game.Host.Dump());
 	}
 
+	[Fact]
+	public void ATalkItemAndALoveItemAreUsedOnThePartner()
+	{
+		using (TestGame game = ToMenu("07_Item", u => { u.items[1] = 3; u.items[2] = 1; u.free_ticket = 0; u.story_vitality = 2; u.story_vitality_update = DateTimeOffset.Now.ToUnixTimeSeconds(); }, "NormalPage/mypage_btn_item"))
+		{
+			// the last row first (the talk item), then, with it used up, the love item: one each, each reaching its result
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal("", game.Host.Execute("tap ItemListPrefab(Clone)/Btn_Use"));
+				game.Host.Wait(1f);
+				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/使用する"));
+				game.Host.Wait(1f);
+				Assert.Contains("Text \"アイテム使用結果\"", game.Host.Dump());
+				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+				game.Host.Wait(1f);
+			}
+			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
+			Assert.Equal(0, user.items[2]);
+			Assert.Equal(1, user.talk_points.Find(t => t.main_character_id == user.main_character_id && t.character_id == user.main_character_id).talk_point);
+			Assert.Equal(2, user.items[1]);
+			Assert.Equal(1, user.characters.Find(c => c.id == user.main_character_id).favorability);
+			Assert.Contains("Txt_ItemName \"ラブ度アップ\"\n                HaveNumBase\n                  HaveNum \"2\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap ScrollBase/Btn_Back"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
+			game.Host.Wait(2f);
+			// 1 of the 100 that a happy ending needs
+			Assert.Contains("LoveGauge [slider 0.0075]", game.Host.Dump());
+		}
+	}
+
 	static void AddPresent(GameServer.User u, int type, int id, int value, string title)
 	{
 		u.presents.Add(new GameServer.Present { uid = u.next_present_uid++, type = type, id = id, value = value, title = title, contents = title + "です。", create_time = "2026-12-01 10:00:00", update_time = "2026-12-01 10:00:00" });
