@@ -41,7 +41,7 @@ public class CPresent
 	}
 
 	/// <summary>
-	/// プレゼントを受け取る。受け取れたもの（status 0）のリスト、通信できなければ null
+	/// プレゼントを受け取る。頼んだ未受け取りのものを順にその status（受け取れたら 0）で、ひとつも受け取れなければ空のリスト、通信できなければ null
 	/// </summary>
 	public void getPresent(MonoBehaviour owner, List<int> uids, Action<List<CIUserPresent>> result)
 	{

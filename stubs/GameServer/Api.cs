@@ -317,16 +317,23 @@ namespace GameServer
 					return Result(OK);
 				case "getPresent":
 					{
+						// each asked unread present in order with its status (0 once received, 1 if it could not be);
+						// when none could be received, an empty list (the client reads it as a full box)
 						JsonArray received = new JsonArray();
+						bool any = false;
 						foreach (JsonNode uidNode in req["uids"]?.AsArray() ?? new JsonArray())
 						{
 							Present p = u.presents.Find(x => x.uid == (int)uidNode.GetValue<double>());
-							if (p == null || p.status != 1 || !Receive(u, p)) continue;
-							p.status = 0;
-							p.update_time = Now().ToString(TimeFormat, CultureInfo.InvariantCulture);
+							if (p == null || p.status != 1) continue;
+							if (Receive(u, p))
+							{
+								p.status = 0;
+								p.update_time = Now().ToString(TimeFormat, CultureInfo.InvariantCulture);
+								any = true;
+							}
 							received.Add(PresentRow(p));
 						}
-						return Result(OK, "list", received);
+						return Result(OK, "list", any ? received : new JsonArray());
 					}
 				case "buyAppStoreItem":
 					{

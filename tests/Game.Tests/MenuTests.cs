@@ -175,6 +175,14 @@ public class MenuTests
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
 			game.Host.Wait(1f);
 			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+
+			// receiving all: the login bonus's ticket arrives, the item does not; the popup lists just the ticket
+			Assert.Equal("", game.Host.Execute("tap MessageBox/_all_get_button"));
+			game.Host.Wait(1f);
+			string dump = game.Host.Dump();
+			Assert.Contains("プレゼントを受け取りました。\\n※BOXが一杯のため、一部のプレゼントが\\n　受け取れませんでした。", dump);
+			Assert.Equal(1, Count(dump, "_allGetItem(Clone)"));
+			Assert.Contains("_allGetItem(Clone)\n                _name \"ログインボーナス\"", dump);
 		}
 	}
 
