@@ -50,15 +50,18 @@ public class MenuTests
 			Assert.Contains("Text \"アイテム使用確認\"", dump);
 			Assert.Contains("Txt_Dial(Clone) \"3\"", dump);
 			Assert.DoesNotContain("Txt_Dial(Clone) \"4\"", dump);
+			// two of them picked on the dial
+			Assert.Equal("", game.Host.Execute("drag UseTicketWindow(Clone)(Clone)/Content/Dial/Dial -60 0"));
+			game.Host.Wait(1f);
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/使用する"));
 			game.Host.Wait(1f);
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
-			Assert.Equal(2, user.free_ticket);
-			Assert.Equal(3, user.story_vitality);
+			Assert.Equal(1, user.free_ticket);
+			Assert.Equal(4, user.story_vitality);
 			dump = game.Host.Dump();
 			Assert.Contains("Text \"アイテム使用結果\"", dump);
-			Assert.Contains("_num \"3→2枚\"", dump);
-			Assert.Contains("HaveNum \"2\"", dump);
+			Assert.Contains("_num \"3→1枚\"", dump);
+			Assert.Contains("HaveNum \"1\"", dump);
 
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる"));
 			game.Host.Wait(1f);
@@ -73,6 +76,36 @@ public class MenuTests
 	{
 		using (TestGame game = ToMenu("07_Item", u => u.free_ticket = 0, "NormalPage/mypage_btn_item"))
 			Assert.Contains("NoItemBase\n            Text \"所持している\\nアイテムはありません。\"", game.Host.Dump());
+	}
+
+	[Fact]
+	public void ATalkItemAndALoveItemAreUsedOnThePartner()
+	{
+		using (TestGame game = ToMenu("07_Item", u => { u.items[1] = 3; u.items[2] = 1; u.free_ticket = 0; u.story_vitality = 2; u.story_vitality_update = DateTimeOffset.Now.ToUnixTimeSeconds(); }, "NormalPage/mypage_btn_item"))
+		{
+			// the last row first (the talk item), then, with it used up, the love item: one each, each reaching its result
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal("", game.Host.Execute("tap ItemListPrefab(Clone)/Btn_Use"));
+				game.Host.Wait(1f);
+				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/使用する"));
+				game.Host.Wait(1f);
+				Assert.Contains("Text \"アイテム使用結果\"", game.Host.Dump());
+				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
+				game.Host.Wait(1f);
+			}
+			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
+			Assert.Equal(0, user.items[2]);
+			Assert.Equal(1, user.talk_points.Find(t => t.main_character_id == user.main_character_id && t.character_id == user.main_character_id).talk_point);
+			Assert.Equal(2, user.items[1]);
+			Assert.Equal(1, user.characters.Find(c => c.id == user.main_character_id).favorability);
+			Assert.Contains("Txt_ItemName \"ラブ度アップ\"\n                HaveNumBase\n                  HaveNum \"2\"", game.Host.Dump());
+			Assert.Equal("", game.Host.Execute("tap ScrollBase/Btn_Back"));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
+			game.Host.Wait(2f);
+			// 1 of the 100 that a happy ending needs
+			Assert.Contains("LoveGauge [slider 0.0075]", game.Host.Dump());
+		}
 	}
 
 	static void AddPresent(GameServer.User u, int type, int id, int value, string title)
@@ -142,6 +175,14 @@ public class MenuTests
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
 			game.Host.Wait(1f);
 			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+
+			// receiving all: the login bonus's ticket arrives, the item does not; the popup lists just the ticket
+			Assert.Equal("", game.Host.Execute("tap MessageBox/_all_get_button"));
+			game.Host.Wait(1f);
+			string dump = game.Host.Dump();
+			Assert.Contains("プレゼントを受け取りました。\\n※BOXが一杯のため、一部のプレゼントが\\n　受け取れませんでした。", dump);
+			Assert.Equal(1, Count(dump, "_allGetItem(Clone)"));
+			Assert.Contains("_allGetItem(Clone)\n                _name \"ログインボーナス\"", dump);
 		}
 	}
 
