@@ -11,8 +11,8 @@ public class StoryResult : SceneBase
 	// Stryポップ
 	public StoryResultPopup storyResultPop;
 	/// <summary>
-	/// Static, so these values outlive this scene instance. NextCheck reads nextEpisode to load the
-	/// following episode.
+	/// Static, so these values outlive this scene instance. NextCheck reads nextEpisode, the episode
+	/// that saveProgress answers (the one just cleared), for its progress.
 	/// </summary>
 	private static int nextEpisode = -1;
 	/// <summary>

@@ -483,8 +483,8 @@ namespace GameServer
 			if (chosen != null) c.favorability += Int(chosen, "value");
 			Unlock(u, ALBUM_STORY, Int(episode, "id"));
 			foreach (JsonObject still in infos.Where(i => Int(i, "type") == INFO_STILL)) Unlock(u, ALBUM_STILL, Int(still, "value"));
-			JsonNode next = Rows("m_episode").FirstOrDefault(e => Int(e, "character_id") == c.id && Int(e, "type") == EPISODE_MAIN && Int(e, "episode_progress") == c.story_progress + 1);
-			JsonObject res = Result(OK, "episode_id", Int(next ?? episode, "id"));
+			// the episode just cleared: its episode_progress tells the result of a chapter clear and of the first story
+			JsonObject res = Result(OK, "episode_id", Int(episode, "id"));
 			res["side_tutorial_flag"] = 0;
 			return res;
 		}

@@ -85,6 +85,7 @@ public class StoryTests
 			string popup = game.Host.Dump();
 			Assert.Contains("Ticket\n                Text \"4→4\"", popup);
 			Assert.Equal(1, User(game).characters.Find(c => c.id == 1).story_progress);
+			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_1_STORY));
 			Assert.Equal((int)TutorialManager.eTutorialState.End, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 			Assert.Equal(string.Empty, SavedScenario());
 
@@ -144,6 +145,22 @@ public class StoryTests
 			game.Host.Wait(1f);
 			game.Host.Execute("tap MyPage");
 			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+		}
+	}
+
+	[Fact]
+	public void TheFifthEpisodeOfAChapterEndsWithTheChapterClear()
+	{
+		using (var game = OnMyPage())
+		{
+			Assert.True(game.Answer<bool>((owner, cb) => new CDebug().SetStoryProgress(owner, 4, cb)));
+			StoryButton(game);
+			StoryShows(game, "第1章はここまでだ。");
+			ReadToResult(game);
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第5話クリア\"")));
+			Assert.NotNull(game.Host.Find("ChapterClear"));
+			// MyPage's second tutorial comes first: no button to the next episode
+			Assert.Null(game.Host.Find("<common_next_btn>"));
 		}
 	}
 
