@@ -87,6 +87,9 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
+			// The still check's pause button over the shown still, with its play and pause icons.
+			Part("Scene/97_StillTest", "UI/Canvas/PauseButton", "ChangePauseState");
+			Engine.PrefabCalls["Scene/97_StillTest:UI/Canvas/PauseButton"] = "ChangeState";
 			RegisterMenuParts();
 			// The debug button's panel; its button list sits in a scroll view, which the panel hides while a call runs.
 			Engine.Prefabs["PanelPrefab"] = GameType("DebugPanel");

@@ -364,6 +364,13 @@ public class DebugTests
 			Assert.True(game.WaitFor(() => game.Host.Find("\"2610003 桐生蒼 ハッピーエンド\"") != null, 10));
 			game.Host.Execute("tap \"2610003 桐生蒼 ハッピーエンド\"");
 			Assert.True(game.WaitFor(() => game.Host.Find("/AssetBundleManager/2610003") != null, 10));
+			// the pause button stops the still's animation and shows the play icon; a second tap plays it again
+			UnityEngine.Animator anim = Assert.Single(game.Host.Find("/AssetBundleManager/2610003").GetComponentsInChildren<UnityEngine.Animator>());
+			UnityEngine.UI.Image icon = game.Host.Find("PauseButton").GetComponent<UnityEngine.UI.Image>();
+			game.Host.Execute("tap PauseButton");
+			Assert.Equal((0f, "PlayImage"), (anim.speed, icon.sprite.name));
+			game.Host.Execute("tap PauseButton");
+			Assert.Equal((1f, "PauseImage"), (anim.speed, icon.sprite.name));
 			// A still that the server does not have shows nothing; the first stays.
 			game.Host.Execute("tap \"2610101 桐生蒼 第1章\"");
 			game.Host.Wait(2);
