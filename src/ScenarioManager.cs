@@ -80,6 +80,13 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 	private Text m_nameText;
 	private Text m_messageText;
 
+	// 文字送りの速さ（1秒に出す文字数、ScenarioSaveData.eStorySpeed の順）
+	private static readonly float[] CHAR_PER_SEC = { 30f, 15f, 60f };
+	private int m_storySpeed;
+	// 表示中の行と出し終えた文字数
+	private string m_message = string.Empty;
+	private float m_shown;
+
 	protected override void OnInitialize()
 	{
 		Transform canvas = transform.Find( "UI/Canvas" );
@@ -124,8 +131,7 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		var saveData = new ScenarioSaveData();
 		saveData.Load( -1 );
 		m_scenarioName = saveData.ScenarioName;
-		// 字幕背景の濃さ
-		UI.textbox.parent.GetComponent<Image>().canvasRenderer.SetAlpha( saveData.BgAlpha );
+		ApplyOption( saveData );
 
 		// 台本の使うアセットバンドルを先に落とす
 		bool checkEnd = false;
@@ -211,6 +217,12 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		}
 		if ( m_isWaitTap )
 		{
+			// 行の文字を保存された速さで出していく
+			if ( m_shown < m_message.Length )
+			{
+				m_shown = Mathf.Min( m_message.Length, m_shown + Time.deltaTime * CHAR_PER_SEC[ m_storySpeed ] );
+				m_messageText.text = m_message.Substring( 0, (int)m_shown );
+			}
 			return;
 		}
 		Step();
@@ -269,12 +281,21 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 			message = line.Substring( close + 1 ).Trim();
 		}
 		m_nameText.text = name;
-		m_messageText.text = message;
+		m_message = message;
+		m_shown = 0;
+		m_messageText.text = string.Empty;
 		m_log.Add( new ScenarioLogData( name, message ) );
 	}
 
 	private void OnTouch()
 	{
+		// 文字を出している途中なら行を出し切る
+		if ( m_shown < m_message.Length )
+		{
+			m_shown = m_message.Length;
+			m_messageText.text = m_message;
+			return;
+		}
 		m_isWaitTap = false;
 	}
 
@@ -302,6 +323,15 @@ public class ScenarioManager : CachedMonoSingleton<ScenarioManager>
 		{
 			callback( condition );
 		}
+	}
+
+	/// <summary>
+	/// 各種設定（字幕背景の濃さ、文字送りの速さ）を反映する（読み込み時と各種設定を閉じた時）
+	/// </summary>
+	public void ApplyOption( ScenarioSaveData saveData )
+	{
+		UI.textbox.parent.GetComponent<Image>().canvasRenderer.SetAlpha( saveData.BgAlpha );
+		m_storySpeed = saveData.StorySpeed;
 	}
 
 	/// <summary>

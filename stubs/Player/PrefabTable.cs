@@ -87,6 +87,11 @@ namespace Player
 			Engine.ArrayLengths["StatusRouteManager._he_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ne_ed_spr"] = 2;
 			Engine.ArrayLengths["StatusRouteManager._ed_icon"] = 2;
+			// The story menu's settings (各種設定): a toggle for each text speed (eStorySpeed order) and the text box alpha slider.
+			Engine.Prefabs["StoryOption"] = GameType("StoryOption");
+			Engine.ArrayLengths["StoryOption.SpeedToggles"] = 3;
+			for (int i = 0; i < 3; i++)
+				Engine.PlaceholderNames["StoryOption.SpeedToggles[" + i + "]"] = ((ScenarioSaveData.eStorySpeed)i).ToString();
 			// The still check's pause button over the shown still, with its play and pause icons.
 			Part("Scene/97_StillTest", "UI/Canvas/PauseButton", "ChangePauseState");
 			Engine.PrefabCalls["Scene/97_StillTest:UI/Canvas/PauseButton"] = "ChangeState";

@@ -50,8 +50,10 @@ public class ScenarioTests
 		var errors = new List<string>();
 		var host = Play( "[ミナ]おはよう\n@jump name=next\n飛ばされる\n@label name=next // ここへ\n二行目\n", errors );
 		Assert.Contains( "Name \"ミナ\"", host.Dump() );
+		host.Wait( 0.5f );
 		Assert.Contains( "Message \"おはよう\"", host.Dump() );
 		host.Execute( "tap Touch" );
+		host.Wait( 0.5f );
 		Assert.Contains( "Name \"\"", host.Dump() );
 		Assert.Contains( "Message \"二行目\"", host.Dump() );
 		var log = ScenarioManager.instance.GetScenarioLog();
@@ -75,6 +77,7 @@ public class ScenarioTests
 			"6行目: [JumpScene] nameが指定されていません。",
 			"7行目: [del] nameが指定されていません。",
 		}, errors );
+		host.Wait( 0.5f );
 		Assert.Contains( "Message \"最後\"", host.Dump() );
 		Assert.False( SceneManager.instance.IsChange );
 	}
@@ -88,7 +91,7 @@ public class ScenarioTests
 		var ui = ScenarioManager.instance.UI;
 		var window = (RectTransform)ui.textbox.parent;
 		var option = (RectTransform)ui.canvas.Find( "option" );
-		host.Wait( 0.5f );
+		host.Wait( 1f );
 		Assert.Equal( new Vector2( 0, -180 ), window.anchoredPosition );
 		Assert.Equal( new Vector2( 0, 300 ), ( (RectTransform)ui.Other ).anchoredPosition );
 		Assert.Equal( new Vector2( -53.5f, 42 ), option.anchoredPosition );

@@ -25,10 +25,11 @@ public class StoryTests
 		Assert.Equal("", game.Host.Execute("tap mypage_btn_story/buttun"));
 	}
 
-	/// <summary>Waits for 04_Story to show its first line.</summary>
+	/// <summary>Waits for 04_Story to show its first line, and for the line to be shown whole.</summary>
 	static void StoryShows(TestGame game, string firstLine)
 	{
 		Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + Scene(game));
+		game.Host.Wait(1f);
 	}
 
 	/// <summary>Taps through the story, then runs until the scene that it leads to has settled; the scenes passed on the way.</summary>
@@ -74,6 +75,7 @@ public class StoryTests
 			Assert.Equal("110000011", SavedScenario());
 			Assert.Equal(4, User(game).story_vitality);
 			game.Host.Execute("tap Touch");
+			game.Host.Wait(1f);
 			Assert.Contains("Name \"蒼\"", game.Host.Dump());
 			Assert.Contains("Message \"まだ残ってたのか。もうすぐ閉館だぞ。\"", game.Host.Dump());
 			game.Host.Execute("tap Touch");
@@ -130,15 +132,31 @@ public class StoryTests
 			Assert.True(first > 0 && second > first && log.IndexOf("LogHRPrefab(Clone)", first) < second);
 			Assert.Equal(2, log.Split("LogPrefab(Clone)").Length - 1);
 
-			// OK brings the menu back, its close button returns to the story
+			// OK brings the menu back; its settings keep the text speed and the text box alpha, and show them when reopened
 			game.Host.Execute("tap OK");
 			game.Host.Wait(1f);
 			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
+			game.Host.Execute("tap Option");
+			game.Host.Wait(1f);
+			game.Host.Execute("tap StoryOption(Clone)/High");
+			Assert.Equal("", game.Host.Execute("drag BgAlphaSlider -25 0"));
+			game.Host.Execute("tap <common_support_close_btn>");
+			game.Host.Wait(1f);
+			Assert.Equal(((int)ScenarioSaveData.eStorySpeed.High, "0.25"), (CHash.Get<int>("SCENARIO_StorySpeed"), CHash.Get<string>("SCENARIO_BgAlpha")));
+			Assert.Equal(0.25f, ScenarioManager.instance.UI.textbox.parent.GetComponent<UnityEngine.UI.Image>().canvasRenderer.GetAlpha());
+			game.Host.Execute("tap Option");
+			game.Host.Wait(1f);
+			string option = game.Host.Dump();
+			Assert.True(option.Contains("Nomal [toggle off]") && option.Contains("High [toggle on]") && option.Contains("BgAlphaSlider [slider 0.25]"), option);
+			game.Host.Execute("tap <common_support_close_btn>");
+			game.Host.Wait(1f);
+			// its close button returns to the story, whose next line shows at the high speed
 			game.Host.Execute("tap CloseButton");
 			game.Host.Wait(1f);
 			Assert.DoesNotContain("ストーリーメニュー", game.Host.Dump());
 			game.Host.Execute("tap Touch");
-			Assert.Contains("Message \"……なんだ、その顔。", game.Host.Dump());
+			game.Host.Wait(0.5f);
+			Assert.Contains("Message \"……なんだ、その顔。俺が来たのがそんなに意外か？\"", game.Host.Dump());
 
 			// after the tutorial the menu's MyPage button leaves the story
 			game.Host.Execute("tap option");
