@@ -25,10 +25,11 @@ public class StoryTests
 		Assert.Equal("", game.Host.Execute("tap mypage_btn_story/buttun"));
 	}
 
-	/// <summary>Waits for 04_Story to show its first line.</summary>
+	/// <summary>Waits for 04_Story to show its first line, and for the line to be shown whole.</summary>
 	static void StoryShows(TestGame game, string firstLine)
 	{
 		Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + Scene(game));
+		game.Host.Wait(1f);
 	}
 
 	/// <summary>Taps through the story, then runs until the scene that it leads to has settled (or a line shows); the scenes passed on the way.</summary>
@@ -79,6 +80,7 @@ public class StoryTests
 			Assert.Contains("[playing bgm_story_0001]", stage);
 			Assert.Contains("Obj\n              lamp <img_story_0001>", stage);
 			game.Host.Execute("tap Touch");
+			game.Host.Wait(1f);
 			Assert.Contains("Name \"蒼\"", game.Host.Dump());
 			Assert.Contains("Message \"まだ残ってたのか。もうすぐ閉館だぞ。\"", game.Host.Dump());
 			game.Host.Execute("tap Touch");
@@ -95,6 +97,7 @@ public class StoryTests
 			string popup = game.Host.Dump();
 			Assert.Contains("Ticket\n                Text \"4→4枚\"", popup);
 			Assert.Equal(1, User(game).characters.Find(c => c.id == 1).story_progress);
+			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_1_STORY));
 			Assert.Equal((int)TutorialManager.eTutorialState.End, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 			Assert.Equal(string.Empty, SavedScenario());
 
@@ -138,21 +141,53 @@ public class StoryTests
 			Assert.True(first > 0 && second > first && log.IndexOf("LogHRPrefab(Clone)", first) < second);
 			Assert.Equal(2, log.Split("LogPrefab(Clone)").Length - 1);
 
-			// OK brings the menu back, its close button returns to the story
+			// OK brings the menu back; its settings keep the text speed and the text box alpha, and show them when reopened
 			game.Host.Execute("tap OK");
 			game.Host.Wait(1f);
 			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
+			game.Host.Execute("tap Option");
+			game.Host.Wait(1f);
+			game.Host.Execute("tap StoryOption(Clone)/High");
+			Assert.Equal("", game.Host.Execute("drag BgAlphaSlider -25 0"));
+			game.Host.Execute("tap <common_support_close_btn>");
+			game.Host.Wait(1f);
+			Assert.Equal(((int)ScenarioSaveData.eStorySpeed.High, "0.25"), (CHash.Get<int>("SCENARIO_StorySpeed"), CHash.Get<string>("SCENARIO_BgAlpha")));
+			Assert.Equal(0.25f, ScenarioManager.instance.UI.textbox.parent.GetComponent<UnityEngine.UI.Image>().canvasRenderer.GetAlpha());
+			game.Host.Execute("tap Option");
+			game.Host.Wait(1f);
+			string option = game.Host.Dump();
+			Assert.True(option.Contains("Nomal [toggle off]") && option.Contains("High [toggle on]") && option.Contains("BgAlphaSlider [slider 0.25]"), option);
+			game.Host.Execute("tap <common_support_close_btn>");
+			game.Host.Wait(1f);
+			// its close button returns to the story, whose next line shows at the high speed
 			game.Host.Execute("tap CloseButton");
 			game.Host.Wait(1f);
 			Assert.DoesNotContain("ストーリーメニュー", game.Host.Dump());
 			game.Host.Execute("tap Touch");
-			Assert.Contains("Message \"……なんだ、その顔。", game.Host.Dump());
+			game.Host.Wait(0.5f);
+			Assert.Contains("Message \"……なんだ、その顔。俺が来たのがそんなに意外か？\"", game.Host.Dump());
 
 			// after the tutorial the menu's MyPage button leaves the story
 			game.Host.Execute("tap option");
 			game.Host.Wait(1f);
 			game.Host.Execute("tap MyPage");
 			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+		}
+	}
+
+	[Fact]
+	public void TheFifthEpisodeOfAChapterEndsWithTheChapterClear()
+	{
+		using (var game = OnMyPage())
+		{
+			Assert.True(game.Answer<bool>((owner, cb) => new CDebug().SetStoryProgress(owner, 4, cb)));
+			StoryButton(game);
+			StoryShows(game, "第1章はここまでだ。");
+			ReadToResult(game);
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第5話クリア\"")));
+			Assert.NotNull(game.Host.Find("ChapterClear"));
+			// MyPage's second tutorial comes first: no button to the next episode
+			Assert.Null(game.Host.Find("<common_next_btn>"));
 		}
 	}
 
