@@ -107,7 +107,7 @@ public class StoryTests
 			Assert.Equal("110000021", SavedScenario());
 			ReadTo(game, "04_Story", "left [button]\n                Text \"送ってくれてありがとう\"");
 			game.Host.Execute("tap Select/left");
-			Assert.Contains("Message \"……べつに。通り道だっただけだ。\"", game.Host.Dump());
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Message \"……べつに。通り道だっただけだ。\"")));
 			ReadToResult(game);
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第2話クリア\"")));
 			popup = game.Host.Dump();
