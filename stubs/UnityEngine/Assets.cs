@@ -9,27 +9,13 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width = 1, height = 1;
-	}
-
-	public sealed class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data) { return data != null; }
-	}
+	public sealed class Texture2D : Object { }
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture = new Texture2D(1, 1);
 		public Rect rect = new Rect(0, 0, 1, 1);
 		/// <summary>A blank sprite: the art is not here, only its name.</summary>
 		public static Sprite Blank(string name) { return new Sprite { objectName = name }; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture, rect = rect, objectName = texture != null ? texture.name : "" };
-		}
 	}
 
 	public sealed class TextAsset : Object
@@ -45,9 +31,6 @@ namespace UnityEngine
 		public float length = 1f;
 		public static AudioClip Blank(string name) { return new AudioClip { objectName = name }; }
 	}
-
-	public sealed class Material : Object { }
-	public sealed class Font : Object { }
 
 	public static class Resources
 	{
@@ -75,7 +58,6 @@ namespace UnityEngine
 		internal static Object Art(string name, Type type)
 		{
 			if (type == typeof(AudioClip)) return AudioClip.Blank(name);
-			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { objectName = name };
 			if (type == typeof(Sprite) || type == typeof(Object)) return Sprite.Blank(name);
 			return null;
 		}
@@ -169,7 +151,6 @@ namespace UnityEngine
 	public sealed class AssetBundleRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
-		public Object[] allAssets { get { return asset == null ? new Object[0] : new[] { asset }; } }
 	}
 
 	/// <summary>A bundle is a zip: .txt/.bytes/.json/.csv entries are text assets, .prefab entries objects
@@ -209,11 +190,9 @@ namespace UnityEngine
 		{
 			return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
 		}
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
 
 		public Object mainAsset { get { return null; } }
 		public bool Contains(string name) { return Entry(name) != null; }
-		public string[] GetAllAssetNames() { return new List<string>(entries.Keys).ToArray(); }
 
 		string Entry(string name)
 		{
@@ -241,13 +220,6 @@ namespace UnityEngine
 			return null;
 		}
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type) }; }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
-		public Object[] LoadAll()
-		{
-			List<Object> list = new List<Object>();
-			foreach (string key in entries.Keys) list.Add(Load(Path.GetFileName(key)));
-			return list.ToArray();
-		}
 
 		Object Make(string key, string name)
 		{
@@ -282,7 +254,7 @@ namespace UnityEngine
 				return go;
 			}
 			if (ext == ".wav" || ext == ".ogg" || ext == ".mp3") return AudioClip.Blank(name);
-			return new Texture2D(1, 1) { objectName = Path.GetFileNameWithoutExtension(key) };
+			return new Texture2D { objectName = Path.GetFileNameWithoutExtension(key) };
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -195,8 +195,6 @@ namespace UnityEngine
 				return made;
 			}
 			if (ft == typeof(TextAsset)) return new TextAsset("") { objectName = name };
-			if (ft == typeof(Material)) return new Material { objectName = name };
-			if (ft == typeof(Font)) return new Font { objectName = name };
 			return Resources.Art(name, ft);
 		}
 	}

@@ -14,8 +14,6 @@ namespace UnityEngine.UI
 		static readonly List<Fade> fades = new List<Fade>();
 
 		public Color color = Color.white;
-		public bool raycastTarget = true;
-		public Material material;
 
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
@@ -27,9 +25,7 @@ namespace UnityEngine.UI
 			if (duration <= 0f) { canvasRenderer.alpha = alpha; return; }
 			fades.Add(new Fade { g = this, from = canvasRenderer.alpha, to = alpha, duration = duration, unscaled = ignoreTimeScale });
 		}
-		public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
 		public void SetNativeSize() { }
-		public void SetAllDirty() { }
 
 		internal static void TickFades()
 		{
@@ -45,56 +41,32 @@ namespace UnityEngine.UI
 		internal static void ResetFades() { fades.Clear(); }
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-		public bool maskable = true;
-	}
+	public abstract class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public Sprite sprite;
-		public Sprite overrideSprite;
 		public Type type;
-		public FillMethod fillMethod;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 		public new void SetNativeSize()
 		{
 			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
 		}
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
-	}
-
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
 		public int fontSize = 14;
-		public Font font;
-		public FontStyle fontStyle;
 		public TextAnchor alignment;
 		public float lineSpacing = 1f;
-		public bool supportRichText = true;
-		public bool resizeTextForBestFit;
 		public float preferredWidth { get { return text.Length * fontSize; } }
 		public float preferredHeight { get { return (text.Split('\n').Length) * fontSize * lineSpacing; } }
 	}
 
-	public class Outline : MonoBehaviour { public Color effectColor = Color.black; }
-	public class Shadow : MonoBehaviour { public Color effectColor = Color.black; }
-	public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-	public class RectMask2D : UIBehaviour { }
-
 	public class Selectable : UIBehaviour
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
 		public bool interactable = true;
-		public Transition transition = Transition.ColorTint;
 		public Graphic targetGraphic;
 		public Image image
 		{
@@ -118,7 +90,6 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
-		public ToggleGroup group;
 		bool on;
 		public bool isOn
 		{
@@ -131,20 +102,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
-
 	public class InputField : Selectable
 	{
 		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-		public enum InputType { Standard, AutoCorrect, Password }
-		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
-		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		public SubmitEvent onEndEdit = new SubmitEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public ContentType contentType;
-		public InputType inputType;
-		public LineType lineType;
 		public int characterLimit;
 		public Text textComponent;
 		public Graphic placeholder;
@@ -161,7 +124,6 @@ namespace UnityEngine.UI
 				// The label shows the text; a field of a scene or prefab that is not here has Unity's default child "Text".
 				Text label = textComponent != null ? textComponent : (gameObject.isPlaceholder ? transform.Find("Text").GetComponent<Text>() : null);
 				if (label != null) label.text = v;
-				onValueChanged.Invoke(v);
 			}
 		}
 		/// <summary>What the host does when the player types: the text is set, then editing ends.</summary>
@@ -179,7 +141,6 @@ namespace UnityEngine.UI
 		public SliderEvent onValueChanged = new SliderEvent();
 		public float minValue;
 		public float maxValue = 1f;
-		public bool wholeNumbers;
 		public Direction direction;
 		float current;
 		public float value
@@ -188,7 +149,6 @@ namespace UnityEngine.UI
 			set
 			{
 				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (wholeNumbers) v = Mathf.Round(v);
 				if (current == v) return;
 				current = v;
 				onValueChanged.Invoke(v);
@@ -214,7 +174,6 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public class ScrollEvent : UnityEvent<float> { }
 		public ScrollEvent onValueChanged = new ScrollEvent();
-		public float size = 0.2f;
 		float current;
 		public float value
 		{
@@ -226,38 +185,24 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 		public RectTransform content;
-		public RectTransform viewport;
 		public bool horizontal = true;
 		public bool vertical = true;
 		public MovementType movementType = MovementType.Elastic;
-		public bool inertia = true;
 		public Vector2 velocity;
-		public Scrollbar horizontalScrollbar;
-		public Scrollbar verticalScrollbar;
-		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-		public Vector2 normalizedPosition;
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
-		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnDrag(PointerEventData eventData)
 		{
 			if (content == null) return;
 			Vector2 d = new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
 			content.anchoredPosition += d;
-			onValueChanged.Invoke(content.anchoredPosition);
 		}
 		public virtual void OnEndDrag(PointerEventData eventData) { velocity = Vector2.zero; }
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int horizontal { get { return left + right; } }
 		public int vertical { get { return top + bottom; } }
 	}
 
@@ -272,25 +217,14 @@ namespace UnityEngine.UI
 		public float spacing;
 		public bool childForceExpandWidth = true;
 		public bool childForceExpandHeight = true;
-		public bool childControlWidth;
-		public bool childControlHeight;
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
-	public class GridLayoutGroup : LayoutGroup
-	{
-		public Vector2 cellSize = new Vector2(100, 100);
-		public Vector2 spacing;
-	}
-
 	public class LayoutElement : UIBehaviour
 	{
-		public bool ignoreLayout;
 		public float minWidth = -1, minHeight = -1;
-		public float preferredWidth = -1, preferredHeight = -1;
-		public float flexibleWidth = -1, flexibleHeight = -1;
 	}
 
 	public class ContentSizeFitter : UIBehaviour
@@ -299,19 +233,4 @@ namespace UnityEngine.UI
 		public FitMode horizontalFit;
 		public FitMode verticalFit;
 	}
-
-	public class CanvasScaler : UIBehaviour
-	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-		public ScaleMode uiScaleMode;
-		public Vector2 referenceResolution = new Vector2(640, 1136);
-		public float matchWidthOrHeight;
-	}
-
-	public class GraphicRaycaster : UIBehaviour { }
-}
-
-namespace UnityEngine
-{
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 }

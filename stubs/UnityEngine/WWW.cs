@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's WWW and WWWForm: real HTTP through HttpClient. A request takes no
+// Stand-in for the Unity engine's WWW: real HTTP through HttpClient. A request takes no
 // virtual time: the next frame waits for it (Engine.AddPending), then the coroutine that yielded it
 // goes on. LoadFromCacheOrDownload keeps what it fetched in the Caching folder.
 using System;
@@ -12,26 +12,6 @@ using System.Web;
 
 namespace UnityEngine
 {
-	public sealed class WWWForm
-	{
-		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data
-		{
-			get
-			{
-				List<string> parts = new List<string>();
-				foreach (KeyValuePair<string, string> f in fields) parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value));
-				return Encoding.UTF8.GetBytes(string.Join("&", parts));
-			}
-		}
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
-	}
-
 	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -42,30 +22,17 @@ namespace UnityEngine
 		AssetBundle bundle;
 
 		public string url { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			responseHeaders = new Dictionary<string, string>();
-			if (url.StartsWith("file://"))
-			{
-				string path = url.Substring("file://".Length);
-				if (File.Exists(path)) body = File.ReadAllBytes(path);
-				else failure = "Couldn't open file " + path;
-				done = true;
-				return;
-			}
 			Engine.AddPending(Task.Run(() => Fetch(postData, headers)));
 		}
 
 		WWW(string url, byte[] cached, bool fromCache)
 		{
 			this.url = url;
-			responseHeaders = new Dictionary<string, string>();
 			body = cached;
 			done = true;
 		}
@@ -92,7 +59,6 @@ namespace UnityEngine
 					byte[] data = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					lock (gate)
 					{
-						foreach (KeyValuePair<string, IEnumerable<string>> h in res.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 						body = data;
 						if (!res.IsSuccessStatusCode) failure = (int)res.StatusCode + " " + res.ReasonPhrase;
 					}
@@ -110,7 +76,6 @@ namespace UnityEngine
 		public string error { get { lock (gate) return done ? failure : null; } }
 		public byte[] bytes { get { lock (gate) return done && body != null ? body : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { return new Texture2D(1, 1) { objectName = Path.GetFileName(url) }; } }
 		public AssetBundle assetBundle
 		{
 			get
