@@ -48,9 +48,8 @@ namespace UnityEngine
 		public static Func<string, string[]> SheetNames = path => new string[0];
 		/// <summary>Folder of the files that Resources.Load reads.</summary>
 		public static string ResourcesRoot = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
-		/// <summary>Where Debug writes; every exception that a message or coroutine throws is counted.</summary>
+		/// <summary>Where Debug writes.</summary>
 		public static System.IO.TextWriter Log = Console.Out;
-		public static int ExceptionCount;
 		public static event Action<string> Logged;
 
 		public static IReadOnlyList<GameObject> Roots { get { return roots; } }
@@ -162,17 +161,6 @@ namespace UnityEngine
 			if (r is IEnumerator routine) StartCoroutine(mb, routine);
 		}
 
-		internal static IEnumerator InvokeLater(MonoBehaviour mb, string method, float time, float repeat)
-		{
-			yield return new WaitForSeconds(time);
-			do
-			{
-				CallByName(mb, method, null);
-				if (repeat < 0) yield break;
-				yield return new WaitForSeconds(repeat);
-			} while (true);
-		}
-
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
@@ -263,7 +251,6 @@ namespace UnityEngine
 				if (mb.started && mb.enabledValue && Live(mb)) Send(mb, "OnGUI");
 			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray())
 				if (d.Value <= Time.time) { toDestroy.Remove(d); DestroyNow(d.Key); }
-			Input.EndFrame();
 			if (levelToLoad >= 0)
 			{
 				int level = levelToLoad;
@@ -286,7 +273,6 @@ namespace UnityEngine
 			toDestroy.Clear();
 			lock (pending) pending.Clear();
 			levelToLoad = -1;
-			ExceptionCount = 0;
 			Time.Reset();
 			Input.Reset();
 			UI.Graphic.ResetFades();
@@ -305,16 +291,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
@@ -329,7 +305,6 @@ namespace UnityEngine
 		float resumeTime;
 		int resumeFrame;
 		internal bool done;
-		internal string MethodName;
 		internal IEnumerator Root { get; private set; }
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -350,7 +325,6 @@ namespace UnityEngine
 		{
 			if (done) return false;
 			object w = waitingOn;
-			if (w == null || w is WaitForEndOfFrame) return Time.frameCount >= resumeFrame;
 			if (w is WaitForSeconds) return Time.time >= resumeTime;
 			if (w is Coroutine c) return c.done;
 			if (w is AsyncOperation op) return op.isDone;

@@ -25,19 +25,11 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && destroyed); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null); }
 		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent); }
 		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Instantiate(original, parent); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Cloner.Instantiate(original, null);
-			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent); }
 
@@ -80,7 +72,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool dontDestroy;
 		[NonSerialized] internal RectTransform rect;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object", true) { }
 		public GameObject(string name) : this(name, true) { }
@@ -150,12 +141,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -237,7 +222,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())
@@ -252,7 +236,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.rect; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
@@ -262,8 +245,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -286,7 +267,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool awakened, onEnabled, started;
 		[NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -301,28 +281,5 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.Root == routine) c.Stop();
 		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.MethodName == methodName) c.Stop();
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in coroutines.ToArray()) c.Stop();
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			Engine.StartCoroutine(this, Engine.InvokeLater(this, methodName, time, -1f)).MethodName = "Invoke:" + methodName;
-		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.StartCoroutine(this, Engine.InvokeLater(this, methodName, time, repeatRate)).MethodName = "Invoke:" + methodName;
-		}
-		public void CancelInvoke() { foreach (Coroutine c in coroutines.ToArray()) if (c.MethodName != null && c.MethodName.StartsWith("Invoke:")) c.Stop(); }
-		public void CancelInvoke(string methodName) { StopCoroutine("Invoke:" + methodName); }
-		public bool IsInvoking(string methodName) { return coroutines.Exists(c => c.MethodName == "Invoke:" + methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

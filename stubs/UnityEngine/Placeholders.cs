@@ -236,7 +236,6 @@ namespace UnityEngine
 			g.template = src.template;
 			g.activeSelfValue = src.activeSelfValue;
 			g.layer = src.layer;
-			g.tag = src.tag;
 			map[src] = g;
 			map[src.rect] = g.rect;
 			pairs.Add(new KeyValuePair<Component, Component>(src.rect, g.rect));

@@ -12,24 +12,19 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 
 		internal static void BeginFrame(float step)
 		{
 			frameCount++;
 			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
-			unscaledTime += step;
 			time += deltaTime;
 		}
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+			deltaTime = unscaledDeltaTime = time = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -37,31 +32,20 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Engine.Write("[Log] " + message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Engine.Write("[Warning] " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Engine.Write("[Error] " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e)
-		{
-			Engine.ExceptionCount++;
-			Engine.Write("[Exception] " + e);
-		}
+		public static void LogException(Exception e) { Engine.Write("[Exception] " + e); }
 	}
-
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public static class Screen
 	{
 		public static int width = 640;
 		public static int height = 1136;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi = 326f;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 		public static void SetResolution(int w, int h, bool fullscreen, int preferredRefreshRate) { width = w; height = h; }
 	}
@@ -77,7 +61,6 @@ namespace UnityEngine
 		/// <summary>The host sets it; by default it is made from the data folder, so it stays the same for one device.</summary>
 		public static string deviceUniqueIdentifier = "";
 		public static string deviceModel = "Player";
-		public static string deviceName = "Player";
 		public static string operatingSystem = Environment.OSVersion.ToString();
 		public static int systemMemorySize = 4096;
 	}
@@ -91,16 +74,9 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return persistent; } }
 		public static string temporaryCachePath { get { return cache; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string version = "1.0.1";
 		/// <summary>The URL (deep link) that launched the app; empty when it was started normally.</summary>
 		public static string absoluteURL = "";
-		public static int targetFrameRate = 30;
-		public static bool runInBackground;
 
 		/// <summary>Called by the host: the folders under the device's data folder.</summary>
 		public static void SetDataFolders(string persistentDataPath, string temporaryCachePath)
@@ -117,7 +93,6 @@ namespace UnityEngine
 			OpenedUrls.Add(url);
 			Debug.Log("OpenURL " + url);
 		}
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	/// <summary>The download cache of WWW.LoadFromCacheOrDownload, a folder under the cache path.</summary>
@@ -138,7 +113,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -149,13 +123,8 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { current = touches ?? new Touch[0]; }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
-		public static bool multiTouchEnabled = true;
-		internal static void EndFrame() { }
 		internal static void Reset() { current = new Touch[0]; }
 	}
-
-	public class GUIStyle { }
 
 	/// <summary>IMGUI: nothing is drawn; each control is listed for the host, which may set a slider's value.</summary>
 	public static class GUI
