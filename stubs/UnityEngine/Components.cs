@@ -8,13 +8,6 @@ namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
@@ -31,26 +24,10 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
-		public float depth;
-		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
-		public Rect rect = new Rect(0, 0, 1, 1);
 		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-	public sealed class Canvas : Behaviour
-	{
-		public RenderMode renderMode;
-		public Camera worldCamera;
-		public int sortingOrder;
-		public float scaleFactor = 1f;
-		public bool overrideSorting;
-	}
+	public sealed class Canvas : Behaviour { }
 
 	public sealed class CanvasRenderer : Component
 	{
@@ -63,21 +40,17 @@ namespace UnityEngine
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 	}
 
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public sealed class Animator : Behaviour
@@ -85,10 +58,6 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1f;
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetTrigger(string name) { parameters[name] = true; }
 		public void Play(string stateName) { parameters["state"] = stateName; }
 	}
 
@@ -100,8 +69,6 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public sealed class AudioListener : Behaviour { }
-
 	/// <summary>Sound is a device: a source only records what it plays and at what volume.</summary>
 	public sealed class AudioSource : Behaviour
 	{
@@ -109,9 +76,7 @@ namespace UnityEngine
 		public static readonly List<string> Played = new List<string>();
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake;
 		public float time;
 		public bool isPlaying { get; private set; }
@@ -124,7 +89,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Record(c, volume * volumeScale); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		void Record(AudioClip c, float v)
 		{
 			string line = name + ": " + c.name + " @" + v.ToString("0.##");
