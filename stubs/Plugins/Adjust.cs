@@ -6,8 +6,8 @@ using UnityEngine;
 
 namespace com.adjust.sdk
 {
-	public enum AdjustEnvironment { Sandbox, Production }
-	public enum AdjustLogLevel { Verbose, Debug, Info, Warn, Error, Assert, Suppress }
+	public enum AdjustEnvironment { Production }
+	public enum AdjustLogLevel { Info }
 
 	public class AdjustConfig
 	{
