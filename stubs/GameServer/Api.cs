@@ -312,7 +312,6 @@ namespace GameServer
 						return Result(OK);
 					}
 				case "getUserNewInformations":
-				case "getPresentAllList":
 				case "getNewPresentList":
 					return Result(OK);
 				case "getPresent":
