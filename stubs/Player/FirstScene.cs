@@ -38,9 +38,7 @@ namespace Player
 			Engine.SceneObject("UIPartsManager").AddComponent<UIPartsManager>();
 			// Its SceneBlack placeholder is the scene layer's child "SceneBlack".
 			scene.AddComponent<SceneManager>();
-			// AppManager.cs joins the build when every class it uses has landed; from then on its object carries it.
-			System.Type appManager = typeof(SceneBase).Assembly.GetType("AppManager");
-			if (appManager != null) app.AddComponent(appManager);
+			app.AddComponent<AppManager>();
 		}
 	}
 }

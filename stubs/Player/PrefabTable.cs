@@ -13,7 +13,7 @@ namespace Player
 {
 	public static class PrefabTable
 	{
-		/// <summary>Each scene prefab (SceneList path) and the SceneBase class at its root; a class not in the build yet is left out.</summary>
+		/// <summary>Each scene prefab (SceneList path) and the SceneBase class at its root.</summary>
 		static readonly string[,] Scenes =
 		{
 			{ "Scene/00_Logo", "LogoScene" }, { "Scene/01_Title", "TitleScene" }, { "Scene/02_MyPage", "MyPageScene" },
@@ -40,10 +40,7 @@ namespace Player
 			Engine.PrefabCalls.Clear();
 			Engine.Buttons.Clear();
 			for (int i = 0; i < Scenes.GetLength(0); i++)
-			{
-				Type scene = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
-				if (scene != null) Engine.Prefabs[Scenes[i, 0]] = scene;
-			}
+				Engine.Prefabs[Scenes[i, 0]] = typeof(SceneBase).Assembly.GetType(Scenes[i, 1]);
 			// The logo scene's logos, and the news popup's message and check-box texts.
 			Engine.ArrayLengths["LogoScene.LogoSprites"] = 2;
 			Engine.ArrayLengths["NewsWindow._text"] = 2;
@@ -246,7 +243,7 @@ namespace Player
 			Engine.PrefabCounts["Prefab/MyPageTutorial/Tutorial2"] = 12;
 		}
 
-		/// <summary>A component class of the game by name; null while it is not built in.</summary>
+		/// <summary>A component class of the game by name; null where the game has none.</summary>
 		static Type GameType(string name)
 		{
 			Type t = typeof(UIPartsList).Assembly.GetType(name);
