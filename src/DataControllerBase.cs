@@ -49,19 +49,16 @@ public class DataControllerBase
 	public static List<CIMstEvent> GetMasterEvent(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstEvent>("m_event", where); }
 	public static List<CIMstFirstName> GetMasterFirstName(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstFirstName>("m_first_name", where); }
 	public static List<CIMstFurniture> GetMasterFurniture(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstFurniture>("m_furniture", where); }
-	public static List<CIMstHelp> GetMasterHelp(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstHelp>("m_help", where); }
 	public static List<CIMstItem> GetMasterItem(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstItem>("m_item", where); }
 	public static List<CIMstLastName> GetMasterLastName(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstLastName>("m_last_name", where); }
 	public static List<CIMstPopMessages> GetMasterPopMessages(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstPopMessages>("m_pop_messages", where); }
 	public static List<CIMstResource> GetMasterResource(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstResource>("m_resource", where); }
 	public static List<CIMstScenarioInfo> GetMasterScenarioInfo(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstScenarioInfo>("m_scenario_info", where); }
-	public static List<CIMstShop> GetMasterShop(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstShop>("m_shop", where); }
 	public static List<CIMstStill> GetMasterStill(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstStill>("m_still", where); }
 	public static List<CIMstStore> GetMasterStore(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstStore>("m_store", where); }
 	public static List<CIMstTalk> GetMasterTalk(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstTalk>("m_talk", where); }
 	public static List<CIMstTalkDetail> GetMasterTalkDetail(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstTalkDetail>("m_talk_detail", where); }
 	public static List<CIMstVoice> GetMasterVoice(MonoBehaviour owner = null, string where = null) { return GetMaster<CIMstVoice>("m_voice", where); }
-	public static List<MstUserInitial> GetMasterUserInitial(MonoBehaviour owner = null, string where = null) { return GetMaster<MstUserInitial>("m_user_initial", where); }
 
 	/// <summary>
 	/// 条件なしなら DataStorage に読み込み済みの行を、なければ master.db を読む
