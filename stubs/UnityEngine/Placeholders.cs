@@ -195,8 +195,6 @@ namespace UnityEngine
 				return made;
 			}
 			if (ft == typeof(TextAsset)) return new TextAsset("") { objectName = name };
-			if (ft == typeof(Material)) return new Material { objectName = name };
-			if (ft == typeof(Font)) return new Font { objectName = name };
 			return Resources.Art(name, ft);
 		}
 	}
@@ -238,7 +236,6 @@ namespace UnityEngine
 			g.template = src.template;
 			g.activeSelfValue = src.activeSelfValue;
 			g.layer = src.layer;
-			g.tag = src.tag;
 			map[src] = g;
 			map[src.rect] = g.rect;
 			pairs.Add(new KeyValuePair<Component, Component>(src.rect, g.rect));
