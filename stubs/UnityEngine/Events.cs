@@ -39,7 +39,6 @@ namespace UnityEngine.Events
 	{
 		/// <summary>The editor-set calls; they survive Instantiate, pointed at the clone's objects.</summary>
 		[NonSerialized] internal readonly List<PersistentCall> persistent = new List<PersistentCall>();
-		public int GetPersistentEventCount() { return persistent.Count; }
 		protected void InvokePersistent() { foreach (PersistentCall p in persistent.ToArray()) p.Invoke(); }
 	}
 
@@ -48,7 +47,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { InvokePersistent(); foreach (UnityAction c in calls.ToArray()) c(); }
 	}
@@ -58,7 +56,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
 	}
@@ -80,12 +77,9 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public Vector2 position;
 		public Vector2 delta;
 		public Vector2 pressPosition;
-		public int pointerId;
-		public InputButton button;
 		public Camera pressEventCamera;
 		public GameObject pointerPress;
 		public bool dragging;
