@@ -70,7 +70,7 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 	}
 
 	/// <summary>
-	/// 読み込んだプレハブを解放する。destroyObject なら置いているパーツも破棄する
+	/// 読み込んだプレハブを解放する。destroyObject なら置いているパーツも破棄する（置いていなければ開いているポップアップを閉じる）
 	/// </summary>
 	public void DestroyUIParts(UIPartsList.eUIParts parts, bool destroyObject)
 	{
@@ -87,6 +87,17 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 			if (part != null)
 			{
 				Destroy(part.gameObject);
+			}
+		}
+		else
+		{
+			// AppManager.OpenTemplateWindow で開いたもの（マイページのメニューボタン）は置いていないので、開いた側の閉じる処理で閉じる
+			foreach (DefaultPopupBase popup in FindObjectsOfType<DefaultPopupBase>())
+			{
+				if (popup.GetType().Name == parts.ToString())
+				{
+					popup.PopupCloseAction();
+				}
 			}
 		}
 	}

@@ -273,12 +273,18 @@ public class MyPageTests
 			Assert.Contains("2610002", dump);
 			Assert.Contains("_congratulations <_congratulations_spr0>", dump);
 			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr0>", dump);
-			// the page's menu shortcut opens the menu, whose story button leads back to this page
+			// the page's menu shortcut opens the menu (behind its mask), which closes; its story button leads back to this page
 			dump = Tap(game, "EndPage/mypage_btn_grobal");
 			Assert.Contains("UIGrobalMenu(Clone)", dump);
+			Assert.Contains("UIMask(Clone)", dump);
+			dump = Tap(game, "UIGrobalMenu(Clone)/CloseBtn");
+			Assert.DoesNotContain("UIGrobalMenu(Clone)", dump);
+			Assert.DoesNotContain("UIMask(Clone)", dump);
+			Tap(game, "EndPage/mypage_btn_grobal");
 			MyPageScene before = Object.FindObjectOfType<MyPageScene>();
 			Tap(game, "UIGrobalMenu(Clone)/OverBtn/menu_btn_story");
 			Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before && game.Host.SceneName() == "02_MyPage"));
+			Assert.DoesNotContain("UIGrobalMenu(Clone)", game.Host.Dump());
 		}
 	}
 
