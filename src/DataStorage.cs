@@ -62,7 +62,7 @@ public class DataStorage : CachedMonoSingleton<DataStorage>
 	}
 
 	/// <summary>
-	/// マスタ（DL_MDB_FLAG が 1 でなければ）とユーザーデータ（DL_TDB_FLAG が 1 でなければ）を落とし、
+	/// マスタ（DL_MDB_FLAG が 1 でなければ）とユーザーデータを落とし、
 	/// マスタテーブルを1フレームに1つずつ読み込み直す
 	/// </summary>
 	public void Init()
@@ -90,14 +90,12 @@ public class DataStorage : CachedMonoSingleton<DataStorage>
 				yield return null;
 			}
 		}
-		if (!CHash.isExistKey(chash_key.DL_TDB_FLAG) || CHash.Get<int>(chash_key.DL_TDB_FLAG) != 1)
+		// ユーザーデータは起動ごとに落とす（その日の初めてならログインになり、ログインボーナスが届く）
+		waiting = true;
+		common.DownloadAllUserData(this, (success, message) => { waiting = false; });
+		while (waiting)
 		{
-			waiting = true;
-			common.DownloadAllUserData(this, (success, message) => { waiting = false; });
-			while (waiting)
-			{
-				yield return null;
-			}
+			yield return null;
 		}
 		KeyValuePair<string, Type>[] list = DataControllerBase.MasterTables;
 		for (int i = 0; i < list.Length; i++)

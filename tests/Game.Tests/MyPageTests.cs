@@ -325,6 +325,16 @@ public class MyPageTests
 			ToMyPage(game);
 			Assert.Equal(0, Utiles.getLoginBonusFlag());
 			Assert.Contains("PresentButton [button]\n                precentCount\n                text \"1\"", game.Host.Dump());
+			// the next day's launch of a player before the first episode, whom the title sends straight to 13_Init: day 2's bonus
+			Call(game, (o, cb) => new CDebug().SetLoginDay(o, 1, cb));
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.SCENARIO);
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Scene(game, "02_MyPage");
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("PresentButton [button]\n                precentCount\n                text \"2\"")));
+			Assert.True(Object.FindObjectOfType<MyPageScene>().LoginBonusFlg);
+			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).login_bonus_day);
 		}
 	}
 
