@@ -33,14 +33,14 @@ public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
 	}
 
 	/// <summary>
-	/// バンドルを読み込み、action にそのバンドルを渡してその処理の終わりまで待つ
+	/// バンドルを読み込み、action にそのバンドルを渡してその処理の終わりまで待つ。バンドルがなければ missing を呼ぶ
 	/// </summary>
-	public void AsyncLoadAssetBundle(string path, Func<AssetBundle, IEnumerator> action)
+	public void AsyncLoadAssetBundle(string path, Func<AssetBundle, IEnumerator> action, Action missing = null)
 	{
-		StartCoroutine(Load(path, action));
+		StartCoroutine(Load(path, action, missing));
 	}
 
-	private IEnumerator Load(string path, Func<AssetBundle, IEnumerator> action)
+	private IEnumerator Load(string path, Func<AssetBundle, IEnumerator> action, Action missing)
 	{
 		loadingCount++;
 		AssetBundle ab;
@@ -60,6 +60,10 @@ public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
 		if (ab == null)
 		{
 			Debug.LogError("LoadAssetBundle: no bundle " + path);
+			if (missing != null)
+			{
+				missing();
+			}
 		}
 		else
 		{
@@ -78,12 +82,12 @@ public class LoadAssetBundle : CachedMonoSingleton<LoadAssetBundle>
 	}
 
 	/// <summary>
-	/// 画像のバンドル（name.unity3d の name という画像）を読み込む
+	/// 画像のバンドル（name.unity3d の name という画像）を読み込む。バンドルか画像がなければ null を渡す
 	/// </summary>
 	public void LoadSprite(string name, Action<Sprite> action)
 	{
 		AsyncLoadAssetBundle(GetRootPath() + name + ".unity3d",
-			(ab) => { return LoadAsset<Sprite>(ab, name, action); });
+			(ab) => { return LoadAsset<Sprite>(ab, name, action); }, () => { action(null); });
 	}
 
 	private IEnumerator LoadAsset<T>(AssetBundle ab, string name, Action<T> action) where T : UnityEngine.Object

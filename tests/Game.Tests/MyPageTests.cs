@@ -256,23 +256,30 @@ public class MyPageTests
 		}
 	}
 
-	[Fact]
-	public void AFinishedRouteShowsTheEndingPageWithItsStill()
+	[Theory]
+	[InlineData(1, true)]
+	[InlineData(2, false)]
+	[InlineData(3, true)]
+	public void AFinishedRouteShowsTheEndingPageWithItsStill(int partner, bool highQuality)
 	{
 		using (TestGame game = new TestGame())
 		{
 			ToMyPage(game, setup: () =>
 			{
+				Call(game, (o, cb) => new CCharacter().setMainCharacter(o, partner, cb));
+				CIUserOption option = game.Answer<CIUserOption>((o, cb) => new CUser().GetUserOption(o, cb));
+				option.still_high_quality = highQuality;
+				Call(game, (o, cb) => new CUser().SetUserOption(o, option, cb));
 				Progress(game, 30);
-				Assert.Equal(110009801, game.Answer<CINextStoryInfo>((o, cb) => new CEpisode().getEndingStory(o, cb)).episode_id);
+				Assert.Equal(100009801 + partner * 10000000, game.Answer<CINextStoryInfo>((o, cb) => new CEpisode().getEndingStory(o, cb)).episode_id);
 				CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
 			});
 			string dump = game.Host.Dump();
 			Assert.Contains("EndPage", dump);
 			Assert.DoesNotContain("NormalPage", dump);
-			Assert.Contains("2610002", dump);
-			Assert.Contains("_congratulations <_congratulations_spr0>", dump);
-			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr0>", dump);
+			Assert.Contains("26" + partner + "0002" + (highQuality ? "\n" : "_lq\n"), dump);
+			Assert.Contains("_congratulations <_congratulations_spr" + (partner - 1) + ">", dump);
+			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr" + (partner - 1) + ">", dump);
 			// the page's menu shortcut opens the menu (behind its mask), which closes; its story button leads back to this page
 			dump = Tap(game, "EndPage/mypage_btn_grobal");
 			Assert.Contains("UIGrobalMenu(Clone)", dump);
@@ -537,6 +544,8 @@ public class MyPageTests
 			Scene(game, "04_Story");
 			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			// the banner whose art the server lacks is dropped
+			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner1") == null));
 			Assert.Contains("AppliBanner0 [button]\n          _banner_icon <banner_app01>", game.Host.Dump());
 			Tap(game, "AppliBanner0");
 			Assert.Contains("https://store.example/apps/details?id=com.example.app", Application.OpenedUrls);
