@@ -65,6 +65,13 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 			};
 		}
 
+		// UI パーツは閉じるボタンで自分を破棄する
+		UIPartsBase uiParts = part as UIPartsBase;
+		if (uiParts != null)
+		{
+			uiParts.Parts = parts;
+		}
+
 		m_Parts[parts] = part;
 		return part;
 	}

@@ -141,6 +141,10 @@ namespace Player
 			Engine.PrefabCalls["_banner_obj:"] = "OpenApplication";
 			// One name plate per character (ids 1-3).
 			Engine.ArrayLengths["mypage_btn_info.CharaNames"] = 3;
+			// The play info panel that the info button opens: its art and its close button.
+			Part("UIParts/PlayInfo", "Panel", "Image");
+			Part("UIParts/PlayInfo", "CloseBtn", "Button");
+			Engine.PrefabCalls["UIParts/PlayInfo:CloseBtn"] = "Close";
 
 			// Tutorial steps: a step with a line shows its speaker (character id at index 2 of the still id); each step's
 			// full-screen button taps it on. Tutorial 1 ends on a copy of the story button, tutorial 2 opens the status popup

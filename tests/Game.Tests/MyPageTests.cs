@@ -381,7 +381,10 @@ public class MyPageTests
 			Assert.Contains("mypage_btn_info [button]\n                CharaNames0\n", dump);
 			Assert.DoesNotContain("CharaNames1", dump);
 			dump = Tap(game, "NormalPage/mypage_btn_info");
-			Assert.Contains("PlayInfo(Clone)", dump);
+			Assert.Contains("PlayInfo(Clone)\n        Panel\n        CloseBtn [button]", dump);
+			// it closes, and MyPage's button opens it again
+			Assert.DoesNotContain("PlayInfo(Clone)", Tap(game, "PlayInfo(Clone)/CloseBtn"));
+			Assert.Contains("PlayInfo(Clone)", Tap(game, "NormalPage/mypage_btn_info"));
 		}
 	}
 
