@@ -444,6 +444,11 @@ public class MyPageScene : SceneBase
     IEnumerator CheckTutorial()
     {
         yield return null;
+        // チュートリアルを終えて初めてのマイページではチュートリアルクリア報酬を出す
+        if (MonoSingleton<TutorialManager>.instance.NowState() == TutorialManager.eTutorialState.End && !MonoSingleton<TutorialManager>.instance.IsOpenTutorialClearPopup())
+        {
+            MonoSingleton<TutorialManager>.instance.OpenTutorialClearPopup();
+        }
         CUser c_user = new CUser();
 		c_user.getMainCharacter(this, (res) => {
             if(res != null)

@@ -561,6 +561,33 @@ public class MyPageTests
 	}
 
 	[Fact]
+	public void TheTutorialsRewardShowsOnceOnMyPageAfterTheFirstEpisode()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.SCENARIO);
+			CHash.Del(chash_key.TUTORIAL_POPUP_FLAG);
+			Tap(game, "NormalPage/mypage_btn_story/buttun");
+			Scene(game, "04_Story");
+			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			Tap(game, "<common_mypage_btn>");
+			Scene(game, "02_MyPage");
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"チュートリアルクリア報酬\"")));
+			Assert.Contains("<img_tutorial_clear_1>", game.Host.Dump());
+			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
+			// not on the next launch
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Scene(game, "02_MyPage");
+			game.Host.Wait(3f);
+			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
+		}
+	}
+
+	[Fact]
 	public void AHundredPresentsOrMoreShowAnEllipsisOnTheBadge()
 	{
 		using (TestGame game = new TestGame())
