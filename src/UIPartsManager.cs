@@ -98,8 +98,8 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 		}
 		else
 		{
-			// AppManager.OpenTemplateWindow で開いたもの（マイページのメニューボタン）は置いていないので、開いた側の閉じる処理で閉じる
-			foreach (DefaultPopupBase popup in FindObjectsOfType<DefaultPopupBase>())
+			// AppManager.OpenTemplateWindow で UI/System に開いたもの（マイページのメニューボタン）は、その閉じる処理で閉じる
+			foreach (DefaultPopupBase popup in CachedMonoSingleton<AppManager>.instance.UI.System.GetComponentsInChildren<DefaultPopupBase>())
 			{
 				if (popup.GetType().Name == parts.ToString())
 				{
