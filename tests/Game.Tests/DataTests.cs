@@ -96,12 +96,12 @@ public class DataTests
 	{
 		Host host = Boot();
 		DataControllerBase.SaveMasterTable("m_item", "id,name\n1,鍵\n");
-		// master and user data already downloaded: Init only loads
+		// the master already downloaded: Init asks for the user data (each launch; no server here), then only loads
 		CHash.Add(chash_key.DL_MDB_FLAG, 1);
-		CHash.Add(chash_key.DL_TDB_FLAG, 1);
 		DataStorage storage = DataStorage.instance;
 		storage.Init();
 		Assert.False(storage.IsInit);
+		for (int i = 0; i < 100 && storage.InitPar == 0; i++) host.Wait(Engine.Step);
 		Assert.InRange(storage.InitPar, 0.01f, 0.99f);
 		host.Wait(2);
 		Assert.True(storage.IsInit);
