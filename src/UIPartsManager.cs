@@ -65,12 +65,19 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 			};
 		}
 
+		// UI パーツは閉じるボタンで自分を破棄する
+		UIPartsBase uiParts = part as UIPartsBase;
+		if (uiParts != null)
+		{
+			uiParts.Parts = parts;
+		}
+
 		m_Parts[parts] = part;
 		return part;
 	}
 
 	/// <summary>
-	/// 読み込んだプレハブを解放する。destroyObject なら置いているパーツも破棄する
+	/// 読み込んだプレハブを解放する。destroyObject なら置いているパーツも破棄する（置いていなければ開いているポップアップを閉じる）
 	/// </summary>
 	public void DestroyUIParts(UIPartsList.eUIParts parts, bool destroyObject)
 	{
@@ -87,6 +94,17 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 			if (part != null)
 			{
 				Destroy(part.gameObject);
+			}
+		}
+		else
+		{
+			// AppManager.OpenTemplateWindow で UI/System に開いたもの（マイページのメニューボタン）は、その閉じる処理で閉じる
+			foreach (DefaultPopupBase popup in CachedMonoSingleton<AppManager>.instance.UI.System.GetComponentsInChildren<DefaultPopupBase>())
+			{
+				if (popup.GetType().Name == parts.ToString())
+				{
+					popup.PopupCloseAction();
+				}
 			}
 		}
 	}

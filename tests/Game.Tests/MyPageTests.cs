@@ -256,29 +256,42 @@ public class MyPageTests
 		}
 	}
 
-	[Fact]
-	public void AFinishedRouteShowsTheEndingPageWithItsStill()
+	[Theory]
+	[InlineData(1, true)]
+	[InlineData(2, false)]
+	[InlineData(3, true)]
+	public void AFinishedRouteShowsTheEndingPageWithItsStill(int partner, bool highQuality)
 	{
 		using (TestGame game = new TestGame())
 		{
 			ToMyPage(game, setup: () =>
 			{
+				Call(game, (o, cb) => new CCharacter().setMainCharacter(o, partner, cb));
+				CIUserOption option = game.Answer<CIUserOption>((o, cb) => new CUser().GetUserOption(o, cb));
+				option.still_high_quality = highQuality;
+				Call(game, (o, cb) => new CUser().SetUserOption(o, option, cb));
 				Progress(game, 30);
-				Assert.Equal(110009801, game.Answer<CINextStoryInfo>((o, cb) => new CEpisode().getEndingStory(o, cb)).episode_id);
+				Assert.Equal(100009801 + partner * 10000000, game.Answer<CINextStoryInfo>((o, cb) => new CEpisode().getEndingStory(o, cb)).episode_id);
 				CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
 			});
 			string dump = game.Host.Dump();
 			Assert.Contains("EndPage", dump);
 			Assert.DoesNotContain("NormalPage", dump);
-			Assert.Contains("2610002", dump);
-			Assert.Contains("_congratulations <_congratulations_spr0>", dump);
-			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr0>", dump);
-			// the page's menu shortcut opens the menu, whose story button leads back to this page
+			Assert.Contains("26" + partner + "0002" + (highQuality ? "\n" : "_lq\n"), dump);
+			Assert.Contains("_congratulations <_congratulations_spr" + (partner - 1) + ">", dump);
+			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr" + (partner - 1) + ">", dump);
+			// the page's menu shortcut opens the menu (behind its mask), which closes; its story button leads back to this page
 			dump = Tap(game, "EndPage/mypage_btn_grobal");
 			Assert.Contains("UIGrobalMenu(Clone)", dump);
+			Assert.Contains("UIMask(Clone)", dump);
+			dump = Tap(game, "UIGrobalMenu(Clone)/CloseBtn");
+			Assert.DoesNotContain("UIGrobalMenu(Clone)", dump);
+			Assert.DoesNotContain("UIMask(Clone)", dump);
+			Tap(game, "EndPage/mypage_btn_grobal");
 			MyPageScene before = Object.FindObjectOfType<MyPageScene>();
 			Tap(game, "UIGrobalMenu(Clone)/OverBtn/menu_btn_story");
 			Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before && game.Host.SceneName() == "02_MyPage"));
+			Assert.DoesNotContain("UIGrobalMenu(Clone)", game.Host.Dump());
 		}
 	}
 
@@ -319,6 +332,16 @@ public class MyPageTests
 			ToMyPage(game);
 			Assert.Equal(0, Utiles.getLoginBonusFlag());
 			Assert.Contains("PresentButton [button]\n                precentCount\n                text \"1\"", game.Host.Dump());
+			// the next day's launch of a player before the first episode, whom the title sends straight to 13_Init: day 2's bonus
+			Call(game, (o, cb) => new CDebug().SetLoginDay(o, 1, cb));
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.SCENARIO);
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Scene(game, "02_MyPage");
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("PresentButton [button]\n                precentCount\n                text \"2\"")));
+			Assert.True(Object.FindObjectOfType<MyPageScene>().LoginBonusFlg);
+			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).login_bonus_day);
 		}
 	}
 
@@ -358,7 +381,10 @@ public class MyPageTests
 			Assert.Contains("mypage_btn_info [button]\n                CharaNames0\n", dump);
 			Assert.DoesNotContain("CharaNames1", dump);
 			dump = Tap(game, "NormalPage/mypage_btn_info");
-			Assert.Contains("PlayInfo(Clone)", dump);
+			Assert.Contains("PlayInfo(Clone)\n        Panel\n        CloseBtn [button]", dump);
+			// it closes, and MyPage's button opens it again
+			Assert.DoesNotContain("PlayInfo(Clone)", Tap(game, "PlayInfo(Clone)/CloseBtn"));
+			Assert.Contains("PlayInfo(Clone)", Tap(game, "NormalPage/mypage_btn_info"));
 		}
 	}
 
@@ -521,6 +547,8 @@ public class MyPageTests
 			Scene(game, "04_Story");
 			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			// the banner whose art the server lacks is dropped
+			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner1") == null));
 			Assert.Contains("AppliBanner0 [button]\n          _banner_icon <banner_app01>", game.Host.Dump());
 			Tap(game, "AppliBanner0");
 			Assert.Contains("https://store.example/apps/details?id=com.example.app", Application.OpenedUrls);
@@ -529,6 +557,33 @@ public class MyPageTests
 			Scene(game, "02_MyPage");
 			// the episode took one of the five tickets
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("buttun [button]\n                _count \"4\"")));
+		}
+	}
+
+	[Fact]
+	public void TheTutorialsRewardShowsOnceOnMyPageAfterTheFirstEpisode()
+	{
+		using (TestGame game = new TestGame())
+		{
+			ToMyPage(game);
+			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.SCENARIO);
+			CHash.Del(chash_key.TUTORIAL_POPUP_FLAG);
+			Tap(game, "NormalPage/mypage_btn_story/buttun");
+			Scene(game, "04_Story");
+			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			Tap(game, "<common_mypage_btn>");
+			Scene(game, "02_MyPage");
+			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"チュートリアルクリア報酬\"")));
+			Assert.Contains("<img_tutorial_clear_1>", game.Host.Dump());
+			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
+			// not on the next launch
+			game.Restart();
+			game.ToTitle();
+			Assert.True(game.Host.Tap("01_Title/Next"));
+			Scene(game, "02_MyPage");
+			game.Host.Wait(3f);
+			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
 		}
 	}
 
