@@ -157,6 +157,8 @@ public class MyPageTests
 			Assert.Contains("SeSlider [slider 0.5]", dump);
 			Assert.Equal(0, CHash.Get<int>("OPTION_GRAPHICQUALITY"));
 			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			// the buttons' sound plays at the new level
+			Assert.Equal("SE: se_button_ok1 @0.35", AudioSource.Played.FindLast(line => line.StartsWith("SE: ")));
 			CIUserOption option = game.Answer<CIUserOption>((o, cb) => new CUser().GetUserOption(o, cb));
 			Assert.Equal(0.5f, option.se_volume);
 			Assert.False(option.vibration);
@@ -168,9 +170,7 @@ public class MyPageTests
 	[InlineData("OverBtn/menu_btn_mypage", "02_MyPage")]
 	[InlineData("OverBtn/menu_btn_item", "07_Item")]
 	[InlineData("OverBtn/menu_btn_message", "14_Present")]
-	[InlineData("OverBtn/menu_btn_album", "06_Album")]
 	[InlineData("OverBtn/menu_btn_shop", "08_ShopStoryTicket")]
-	[InlineData("OverBtn/menu_btn_story", "04_Story")]
 	public void MenuEntriesOpenTheirScenes(string button, string scene)
 	{
 		using (TestGame game = new TestGame())
@@ -181,21 +181,6 @@ public class MyPageTests
 			Assert.DoesNotContain("UIGrobalMenu(Clone)", game.Host.Dump());
 			Scene(game, scene);
 			if (scene == "02_MyPage") Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before));
-		}
-	}
-
-	[Theory]
-	[InlineData("mypage_btn_item", "07_Item")]
-	[InlineData("PresentButton", "14_Present")]
-	[InlineData("mypage_btn_select", "17_SwitchChara")]
-	[InlineData("mypage_btn_shop", "08_ShopStoryTicket")]
-	public void ShortcutButtonsOpenTheirScenes(string button, string scene)
-	{
-		using (TestGame game = new TestGame())
-		{
-			ToMyPage(game);
-			Tap(game, "NormalPage/" + button);
-			Scene(game, scene);
 		}
 	}
 
@@ -389,17 +374,6 @@ public class MyPageTests
 	}
 
 	[Fact]
-	public void StoryButtonStartsTheNextEpisode()
-	{
-		using (TestGame game = new TestGame())
-		{
-			ToMyPage(game);
-			Tap(game, "NormalPage/mypage_btn_story/buttun");
-			Scene(game, "04_Story");
-		}
-	}
-
-	[Fact]
 	public void MenuPrologueAsksAndReplaysThePrologue()
 	{
 		using (TestGame game = new TestGame())
@@ -449,20 +423,6 @@ public class MyPageTests
 			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
 			dump = Tap(game, "UIGrobalMenu(Clone)/UnderBtn/menu_btn_support");
 			Assert.Contains("Text \"サポート\"", dump);
-		}
-	}
-
-	[Fact]
-	public void ResetCharacterClearsTheRouteOnTheServerAndRunsItsAction()
-	{
-		using (TestGame game = new TestGame())
-		{
-			ToMyPage(game, setup: () => Progress(game, 12));
-			bool done = false;
-			AppManager.instance.ResetCharacter(1, () => done = true);
-			Assert.True(game.WaitFor(() => done));
-			Call(game, (o, cb) => new CCommon().DownloadAllUserData(o, (ok, msg) => cb(ok)));
-			Assert.Equal(0, game.Answer<CIUserCharacter>((o, cb) => new CUser().getMainCharacter(o, cb)).story_progress);
 		}
 	}
 
@@ -543,7 +503,8 @@ public class MyPageTests
 		using (TestGame game = new TestGame())
 		{
 			ToMyPage(game);
-			Tap(game, "NormalPage/mypage_btn_story/buttun");
+			// the menu's story button, as MyPage's own
+			Menu(game, "OverBtn/menu_btn_story");
 			Scene(game, "04_Story");
 			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));

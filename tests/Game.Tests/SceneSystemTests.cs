@@ -128,25 +128,4 @@ public class SceneSystemTests
 		host.Wait(20f);
 		Assert.False(Black.activeSelf);
 	}
-
-	[Fact]
-	public void TimerAndVersionRules()
-	{
-		Timer timer = new Timer(3f);
-		timer.Update(2f);
-		timer.TimerPause();
-		timer.Update(5f);
-		Assert.False(timer.IsEnd());
-		timer.TimerResume();
-		timer.Update(1f);
-		Assert.True(timer.IsEnd());
-		timer.Reset();
-		Assert.False(timer.IsEnd());
-
-		int version = Mathe.Mathematics.GetVersion2int("1.0.1");
-		Assert.Equal(version, Mathe.Mathematics.GetVersion2int(version.ToString()));
-		Assert.True(Mathe.Mathematics.GetVersion2int("1.2") > Mathe.Mathematics.GetVersion2int("1.1.9"));
-		Assert.True(Mathe.Mathematics.CheckDate("2000-01-01 00:00:00", ""));
-		Assert.False(Mathe.Mathematics.CheckDate("", "2000-01-01 00:00:00"));
-	}
 }

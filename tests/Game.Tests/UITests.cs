@@ -149,29 +149,6 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void OptionOkSavesTheVolumesAndButtonsThenPlayAtTheNewLevel()
-	{
-		using (TestGame game = new TestGame())
-		{
-			game.Host.Wait(1f);
-			AppManager.instance.menu_btn_option();
-			game.Host.Wait(1f);
-			Object.FindObjectOfType<GrobalOptionWindow>().SeSlider.value = 0.5f;
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(1f);
-			float saved = -1f;
-			new CUser().GetUserOption(AppManager.instance, option => saved = option.se_volume);
-			Assert.Equal(0.5f, saved);
-
-			AudioSource.Played.Clear();
-			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "確認", "音量");
-			game.Host.Wait(1f);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			Assert.Contains("SE: se_button_ok1 @0.35", AudioSource.Played);
-		}
-	}
-
-	[Fact]
 	public void HeaderMenuButtonLoadsTheGlobalMenuPartOnceAndItsCloseButtonDestroysIt()
 	{
 		using (TestGame game = new TestGame())
