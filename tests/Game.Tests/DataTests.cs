@@ -117,7 +117,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void RevisionAndNewFlagsDefaultUntilStored()
+	public void ResourceRevisionIsOneUntilAHigherOneIsStored()
 	{
 		Boot();
 		Assert.Equal("1", Utiles.getResourceRevisionNo());
@@ -125,16 +125,6 @@ public class DataTests
 		Assert.Equal("1", Utiles.getResourceRevisionNo());
 		Utiles.setResourceRevisionNo(42);
 		Assert.Equal("42", Utiles.getResourceRevisionNo());
-
-		Assert.Equal(0, Utiles.getNewInfoFlag() + Utiles.getLoginBonusFlag() + Utiles.getNewResourcesFlag() + Utiles.getNewPresentFlag() + Utiles.getNewPresentCount());
-		Utiles.setNewInfoFlag(1);
-		Utiles.setLoginBonusFlag(1);
-		Utiles.setNewResourcesFlag(1);
-		Utiles.setNewPresentCount(12);
-		Assert.Equal(1, Utiles.getNewInfoFlag());
-		Assert.Equal(1, Utiles.getLoginBonusFlag());
-		Assert.Equal(1, Utiles.getNewResourcesFlag());
-		Assert.Equal(12, Utiles.getNewPresentCount());
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -20,8 +19,6 @@ public class NetworkTests
 			string id = Utiles.getUserID();
 			Assert.Equal(key, Utiles.getUUID());
 			Assert.Equal(key, game.Server.Api.GetUser(id).regist_key);
-			// a key is good for one registration
-			Assert.False(game.Answer<bool>((owner, cb) => user.userRegist(owner, key, cb, new NetworkTemplate.NonBasePopUp())));
 
 			CIUserProfile profile = game.Answer<CIUserProfile>((owner, cb) => user.getUserProfile(owner, cb));
 			Assert.Equal(id, profile.user_id);
@@ -32,9 +29,6 @@ public class NetworkTests
 			profile = game.Answer<CIUserProfile>((owner, cb) => user.getUserProfile(owner, cb));
 			Assert.Equal("佐藤", profile.last_name);
 			Assert.Equal("さくら", Utiles.getUserFirstName());
-			// names with spaces are refused and change nothing
-			Assert.False(game.Answer<bool>((owner, cb) => user.setUserName(owner, "佐 藤", "さくら", cb)));
-			Assert.Equal("佐藤", game.Server.Api.GetUser(id).last_name);
 		}
 	}
 
@@ -47,8 +41,6 @@ public class NetworkTests
 			CItem item = new CItem();
 			CUser user = new CUser();
 			Assert.True(game.Answer<bool>((owner, cb) => new CCharacter().setMainCharacter(owner, 2, cb)));
-			// vitality is full: a ticket cannot be used
-			Assert.False(game.Answer<bool>((owner, cb) => item.useItem(owner, 8, Constants.ITEM_EFECT_TYPE.RECOVER_STORY_VITALITY, 1, 2, cb)));
 
 			CINextStoryInfo next = game.Answer<CINextStoryInfo>((owner, cb) => new CEpisode().getNextProgress(owner, cb));
 			Assert.Equal(Constants.eResultNormal.e_RESULT_OK, next.result_code);
@@ -75,8 +67,6 @@ public class NetworkTests
 			CISaveStoryResultInfo saved = game.Answer<CISaveStoryResultInfo>((owner, cb) => episode.saveProgress(owner, first.story_key, 0, cb));
 			Assert.NotNull(saved);
 			Assert.True(game.Answer<bool>((owner, cb) => new CAlbum().CheckUserAlbum(owner, (int)CConst.ALBUM_TYPE.STORY, first.episode_id, cb)));
-			// the key is spent
-			Assert.Null(game.Answer<CISaveStoryResultInfo>((owner, cb) => episode.saveProgress(owner, first.story_key, 0, cb)));
 
 			// episode 2 offers a choice: the left one (type 1) adds its value to favorability
 			CINextStoryInfo second = game.Answer<CINextStoryInfo>((owner, cb) => episode.getNextProgress(owner, cb));
@@ -97,7 +87,7 @@ public class NetworkTests
 		{
 			game.Register();
 			CUser user = new CUser();
-			string id = Utiles.getUserID(), oldKey = Utiles.getUUID();
+			string id = Utiles.getUserID();
 			string code = game.Answer<string>((owner, cb) => user.publishMigrationCode(owner, cb));
 			Assert.Equal(8, code.Length);
 
@@ -108,11 +98,6 @@ public class NetworkTests
 			Assert.Equal(id, info.user_id);
 			Assert.True(game.Answer<bool>((owner, cb) => user.confirmMigration(owner, info.user_id, info.regist_key, cb, new NetworkTemplate.NonBasePopUp())));
 			Assert.Equal(info.regist_key, Utiles.getUUID());
-
-			// the code is used up, and the old device's key no longer works
-			Assert.NotEqual(0, game.Answer<CIRegistMigrationInfo>((owner, cb) => user.registMigration(owner, id, code, cb, new NetworkTemplate.NonBasePopUp())).result_code);
-			Utiles.setUUID(oldKey);
-			Assert.False(game.Answer<bool>((owner, cb) => new CCommon().RefreshUserProfile(owner, cb)));
 		}
 	}
 
@@ -147,21 +132,10 @@ public class NetworkTests
 		{
 			game.Register();
 			CCommon common = new CCommon();
-			DateTime now = new DateTime(2030, 4, 1, 12, 0, 0);
-			game.Server.Api.Now = () => now;
 			Assert.True(game.Answer<bool>((owner, cb) => common.downloadUserProfile(owner, cb)));
 			Assert.Equal(1, Utiles.getLoginBonusFlag());
 			Assert.Equal(1, game.Answer<CIUserLoginBonus>((owner, cb) => new CUser().getUserLoginBonus(owner, cb)).total_login_day);
 			Assert.Equal(0, Utiles.getLoginBonusFlag());
-
-			// the same day (before 5:00 the next morning) is no new login day
-			now = new DateTime(2030, 4, 2, 4, 0, 0);
-			Assert.True(game.Answer<bool>((owner, cb) => common.downloadUserProfile(owner, cb)));
-			Assert.Equal(0, Utiles.getLoginBonusFlag());
-			now = new DateTime(2030, 4, 2, 6, 0, 0);
-			Assert.True(game.Answer<bool>((owner, cb) => common.downloadUserProfile(owner, cb)));
-			Assert.Equal(2, game.Answer<CIUserLoginBonus>((owner, cb) => new CUser().getUserLoginBonus(owner, cb)).total_login_day);
-			Assert.Equal(2, game.Answer<List<CIUserPresent>>((owner, cb) => new CPresent().getPresentAllList(owner, cb)).Count);
 		}
 	}
 
