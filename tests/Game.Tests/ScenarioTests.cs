@@ -87,13 +87,12 @@ public class ScenarioTests
 	public void WindowAndSystemButtonsSlideInAndOut()
 	{
 		var errors = new List<string>();
-		var host = Play( "@window active=false time=0.2\n@systembutton other=false option=false\n隠れた\n@window active=true time=0.2\n@systembutton other=true option=true time=0.2\n出た", errors,
-			( manager ) => ( (RectTransform)manager.UI.textbox.parent ).sizeDelta = new Vector2( 640, 180 ) );
+		var host = Play( "@window active=false time=0.2\n@systembutton other=false option=false\n隠れた\n@window active=true time=0.2\n@systembutton other=true option=true time=0.2\n出た", errors );
 		var ui = ScenarioManager.instance.UI;
 		var window = (RectTransform)ui.textbox.parent;
 		var option = (RectTransform)ui.canvas.Find( "option" );
 		host.Wait( 1f );
-		Assert.Equal( new Vector2( 0, -180 ), window.anchoredPosition );
+		Assert.Equal( new Vector2( 0, -window.sizeDelta.y ), window.anchoredPosition );
 		Assert.Equal( new Vector2( 0, 300 ), ( (RectTransform)ui.Other ).anchoredPosition );
 		Assert.Equal( new Vector2( -53.5f, 42 ), option.anchoredPosition );
 		Assert.Contains( "Message \"隠れた\"", host.Dump() );
