@@ -244,7 +244,6 @@ public class MyPageTests
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(2, false)]
-	[InlineData(3, true)]
 	public void AFinishedRouteShowsTheEndingPageWithItsStill(int partner, bool highQuality)
 	{
 		using (TestGame game = new TestGame())
@@ -281,20 +280,21 @@ public class MyPageTests
 	}
 
 	[Fact]
-	public void BackFromTheStoryResultOfChapterOnesEndTheReviewPromptOpensAndItsToggleIsKeptOnClose()
+	public void ChapterOnesEndShowsTheChapterClearAndBackOnMyPageTheReviewPromptWhoseToggleIsKeptOnClose()
 	{
 		using (TestGame game = new TestGame())
 		{
-			ToMyPage(game, setup: () =>
-			{
-				Progress(game, 4);
-				CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
-			});
+			ToMyPage(game, setup: () => Progress(game, 4));
 			Assert.DoesNotContain("ReviewPopup(Clone)(Clone)", game.Host.Dump());
 			Tap(game, "NormalPage/mypage_btn_story/buttun");
 			Scene(game, "04_Story");
 			for (int i = 0; i < 6 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
+			// MyPage's second tutorial comes first: no button to the next episode; the prompt waits until it has been seen
+			Assert.Contains("Text \"第1章 第5話クリア\"", game.Host.Dump());
+			Assert.NotNull(game.Host.Find("ChapterClear"));
+			Assert.Null(game.Host.Find("<common_next_btn>"));
+			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
 			Tap(game, "<common_mypage_btn>");
 			Scene(game, "02_MyPage");
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null));

@@ -176,22 +176,6 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void TheFifthEpisodeOfAChapterEndsWithTheChapterClear()
-	{
-		using (var game = OnMyPage())
-		{
-			Assert.True(game.Answer<bool>((owner, cb) => new CDebug().SetStoryProgress(owner, 4, cb)));
-			StoryButton(game);
-			StoryShows(game, "第1章はここまでだ。");
-			ReadToResult(game);
-			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第5話クリア\"")));
-			Assert.NotNull(game.Host.Find("ChapterClear"));
-			// MyPage's second tutorial comes first: no button to the next episode
-			Assert.Null(game.Host.Find("<common_next_btn>"));
-		}
-	}
-
-	[Fact]
 	public void InThePrologueTheStoryMenuHasNoWayOutAndTheEndGoesToTheNextTutorialStep()
 	{
 		using (var game = OnMyPage())
