@@ -7,12 +7,6 @@ using Xunit;
 
 public class DataTests
 {
-	static Host Boot(string dir = null)
-	{
-		SqlDBInstance.Finalize();	// a new process has no open databases
-		return TestGame.Offline(dir);
-	}
-
 	static string Db(string file)
 	{
 		return StartCore.main.dataPath + file;
@@ -21,14 +15,14 @@ public class DataTests
 	[Fact]
 	public void HashValuesAndDatabasesSurviveARestartWithTheSameDataFolder()
 	{
-		Host host = Boot();
+		Host host = TestGame.Offline();
 		Utiles.setUserID("u-123");
 		Utiles.setNewPresentFlag(1);
 		CHash.Add(chash_key.TITLE_POPUP, "3,7,");
 		DataControllerBase.SaveMasterTable("m_character", "id,last_name,first_name,happy_favorability\n1,佐藤,ミナ,80\n");
 		DataControllerBase.SaveUserTable("u_resource", "file_name,load_flag\na.unity3d,1\n");
 
-		Boot(host.DataDir);
+		TestGame.Offline(host.DataDir);
 		Assert.Equal("u-123", Utiles.getUserID());
 		Assert.Equal(1, Utiles.getNewPresentFlag());
 		Assert.Equal("3,7,", CHash.Get<string>(chash_key.TITLE_POPUP.ToString()));
@@ -41,7 +35,7 @@ public class DataTests
 	[Fact]
 	public void HashKeysConvertAndDelete()
 	{
-		Boot();
+		TestGame.Offline();
 		Assert.False(CHash.isExistKey(chash_key.USER_REGIST_FLAG));
 		Assert.Equal(0, CHash.Get<int>(chash_key.USER_REGIST_FLAG));
 		Assert.Null(CHash.Get<string>("NOTHING"));
@@ -66,7 +60,7 @@ public class DataTests
 	[Fact]
 	public void MasterTablesReadBackWithTheirTypesAndConditions()
 	{
-		Boot();
+		TestGame.Offline();
 		Assert.Empty(DataControllerBase.GetMasterEpisode());
 		DataControllerBase.SaveMasterTable("m_episode",
 			"id,name,type,character_id,episode_progress,extra\r\n" +
@@ -92,7 +86,7 @@ public class DataTests
 	[Fact]
 	public void StorageLoadsMasterTablesStepByStepAndForgetsRewrittenOnes()
 	{
-		Host host = Boot();
+		Host host = TestGame.Offline();
 		DataControllerBase.SaveMasterTable("m_item", "id,name\n1,鍵\n");
 		// the master already downloaded: Init asks for the user data (each launch; no server here), then only loads
 		CHash.Add(chash_key.DL_MDB_FLAG, 1);
@@ -119,7 +113,7 @@ public class DataTests
 	[Fact]
 	public void ResourceRevisionIsOneUntilAHigherOneIsStored()
 	{
-		Boot();
+		TestGame.Offline();
 		Assert.Equal("1", Utiles.getResourceRevisionNo());
 		Utiles.setResourceRevisionNo(0);
 		Assert.Equal("1", Utiles.getResourceRevisionNo());
@@ -130,7 +124,7 @@ public class DataTests
 	[Fact]
 	public void DatabaseVersionChecksRebuildOnlyTheirOwnDatabase()
 	{
-		Boot();
+		TestGame.Offline();
 		DataControllerBase.SaveMasterTable("m_item", "id,name\n1,鍵\n");
 		DataControllerBase.SaveUserTable("u_item", "id\n1\n");
 		CHash.Add(chash_key.DL_MDB_FLAG, 1);

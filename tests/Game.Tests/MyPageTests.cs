@@ -27,13 +27,6 @@ public class MyPageTests
 
 	static void Call(TestGame game, Action<MonoBehaviour, Action<bool>> call) { Assert.True(game.Answer<bool>((o, cb) => call(o, cb))); }
 
-	static string Tap(TestGame game, string path, float wait = 1f)
-	{
-		Assert.Equal("", game.Host.Execute("tap " + path));
-		game.Host.Wait(wait);
-		return game.Host.Dump();
-	}
-
 	[Fact]
 	public void HomeScreenShowsThePartnerOnItsBackgroundWithTheHeaderAndTicketCount()
 	{
@@ -60,28 +53,22 @@ public class MyPageTests
 			string dump = game.Host.Dump();
 			Assert.Contains("_name \"桐生　蒼\"\n              _message \"遊び方の説明をするね。", dump);
 			Assert.Contains("ch1_tutorial(Clone)", dump);
-			for (int i = 0; i < 4; i++) dump = Tap(game, "Tutorial1_" + i + "(Clone)");
+			for (int i = 0; i < 4; i++) dump = game.Tap("Tutorial1_" + i + "(Clone)");
 			Assert.Contains("Tutorial1_4(Clone)", dump);
 			Assert.Equal(0, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_1));
 			// the last step's copy of the story button ends the tutorial and starts the first episode
-			dump = Tap(game, "Tutorial1_4(Clone)/UIObject/ButtonObject/mypage_btn_story/buttun");
+			dump = game.Tap("Tutorial1_4(Clone)/UIObject/ButtonObject/mypage_btn_story/buttun");
 			Assert.DoesNotContain("Tutorial1_", dump);
 			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_1));
-			Scene(game, "04_Story");
+			game.Scene("04_Story");
 		}
 	}
 
 	static string Menu(TestGame game, string button)
 	{
-		string dump = Tap(game, "UIHeader/TopMenu");
+		string dump = game.Tap("UIHeader/TopMenu");
 		Assert.Contains("UIGrobalMenu(Clone)", dump);
-		return Tap(game, "UIGrobalMenu(Clone)/" + button);
-	}
-
-	static string Scene(TestGame game, string name)
-	{
-		Assert.True(game.WaitFor(() => game.Host.Execute("scene") == name + "\n", 20), game.Host.Execute("scene"));
-		return name;
+		return game.Tap("UIGrobalMenu(Clone)/" + button);
 	}
 
 	static CIUserProfile Profile(TestGame game) { return game.Answer<CIUserProfile>((o, cb) => new CUser().getUserProfile(o, cb)); }
@@ -96,7 +83,7 @@ public class MyPageTests
 			Assert.Contains("Text \"登録情報\"", dump);
 			game.Host.Execute("type LastNameBase 山田");
 			game.Host.Execute("type FirstNameBase 花子");
-			dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.DoesNotContain("CommonWindow(Clone)", dump);
 			CIUserProfile profile = Profile(game);
 			Assert.Equal("山田", profile.last_name);
@@ -106,7 +93,7 @@ public class MyPageTests
 			Assert.Contains("LastNameBase [input \"山田\"]", game.Host.Dump());
 			game.Host.Execute("type LastNameBase  ");
 			game.Host.Execute("type LastNameBase");
-			dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.Contains("Text \"名前登録エラー\"", dump);
 			Assert.Equal("山田", Profile(game).last_name);
 		}
@@ -120,7 +107,7 @@ public class MyPageTests
 			ToMyPage(game);
 			string dump = Menu(game, "UnderBtn/menu_btn_data");
 			Assert.Contains("Text \"引き継ぎコード発行\"", dump);
-			dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			string user = Profile(game).user_id;
 			Match code = Regex.Match(dump, "ConvertCordPrefab\\(Clone\\)\n +NameBase\n +Text \"(.*)\"\n +CodeBase\n +Text \"(.*)\"");
 			Assert.True(code.Success, dump);
@@ -137,8 +124,8 @@ public class MyPageTests
 			ToMyPage(game);
 			string dump = Menu(game, "menu_btn_gametop");
 			Assert.Contains("Text \"Game Topへ戻りますか？\"", dump);
-			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
-			Scene(game, "00_Logo");
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
+			game.Scene("00_Logo");
 		}
 	}
 
@@ -153,10 +140,10 @@ public class MyPageTests
 			Assert.Contains("GraphicQuality\n              slider [slider 2]", dump);
 			game.Host.Execute("drag GrobalOptionWindow(Clone)/SeSlider -50 0");
 			game.Host.Execute("drag GraphicQuality/slider -100 0");
-			dump = Tap(game, "VibrationToggle");
+			dump = game.Tap("VibrationToggle");
 			Assert.Contains("SeSlider [slider 0.5]", dump);
 			Assert.Equal(0, CHash.Get<int>("OPTION_GRAPHICQUALITY"));
-			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			// the buttons' sound plays at the new level
 			Assert.Equal("SE: se_button_ok1 @0.35", AudioSource.Played.FindLast(line => line.StartsWith("SE: ")));
 			CIUserOption option = game.Answer<CIUserOption>((o, cb) => new CUser().GetUserOption(o, cb));
@@ -179,7 +166,7 @@ public class MyPageTests
 			MyPageScene before = Object.FindObjectOfType<MyPageScene>();
 			Menu(game, button);
 			Assert.DoesNotContain("UIGrobalMenu(Clone)", game.Host.Dump());
-			Scene(game, scene);
+			game.Scene(scene);
 			if (scene == "02_MyPage") Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before));
 		}
 	}
@@ -193,11 +180,11 @@ public class MyPageTests
 			string dump = Menu(game, "OverBtn/menu_btn_cc");
 			Assert.Contains("Text \"キャラチェン不可\"", dump);
 			Assert.Equal("02_MyPage\n", game.Host.Execute("scene"));
-			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
-			Tap(game, "UIGrobalMenu(Clone)/CloseBtn");
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
+			game.Tap("UIGrobalMenu(Clone)/CloseBtn");
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
 			Menu(game, "OverBtn/menu_btn_cc");
-			Scene(game, "17_SwitchChara");
+			game.Scene("17_SwitchChara");
 		}
 	}
 
@@ -209,13 +196,13 @@ public class MyPageTests
 		using (TestGame game = new TestGame())
 		{
 			ToMyPage(game, setup: () => Progress(game, 7));
-			string dump = Tap(game, "NormalPage/mypage_btn_status");
+			string dump = game.Tap("NormalPage/mypage_btn_status");
 			Assert.Contains("StatusPopup(Clone)", dump);
 			Assert.Contains("_chapter_detail \"(Chapter2 2/5 ) \"", dump);
 			// an icon for each chapter reached, both endings still locked
 			Assert.Contains("_route_icon0 <status_route_icon01_1>\n          _route_icon1 <status_route_icon01_2>\n          _route_icon2\n", dump);
 			Assert.Contains("_ed_icon0 <_he_ed_spr1>\n          _ed_icon1 <_ne_ed_spr1>", dump);
-			dump = Tap(game, "StatusPopup(Clone)/CloseButton");
+			dump = game.Tap("StatusPopup(Clone)/CloseButton");
 			Assert.DoesNotContain("StatusPopup(Clone)", dump);
 		}
 	}
@@ -229,12 +216,12 @@ public class MyPageTests
 			string dump = game.Host.Dump();
 			Assert.Contains("_message \"ストーリーの読み方、分かったか？", dump);
 			Assert.Contains("ch2_tutorial(Clone)", dump);
-			for (int i = 0; i < 5; i++) Tap(game, "Tutorial2_" + i + "(Clone)");
-			dump = Tap(game, "Tutorial2_5(Clone)/UIObject/ButtonObject/mypage_btn_status");
+			for (int i = 0; i < 5; i++) game.Tap("Tutorial2_" + i + "(Clone)");
+			dump = game.Tap("Tutorial2_5(Clone)/UIObject/ButtonObject/mypage_btn_status");
 			Assert.Contains("StatusPopup(Clone)", dump);
-			dump = Tap(game, "StatusPopup(Clone)/CloseButton");
+			dump = game.Tap("StatusPopup(Clone)/CloseButton");
 			Assert.DoesNotContain("StatusPopup(Clone)", dump);
-			for (int i = 7; i < 12; i++) dump = Tap(game, "Tutorial2_" + i + "(Clone)");
+			for (int i = 7; i < 12; i++) dump = game.Tap("Tutorial2_" + i + "(Clone)");
 			Assert.DoesNotContain("Tutorial2_", dump);
 			Assert.Equal(1, CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_2));
 			lock (com.adjust.sdk.Adjust.Tracked) Assert.Equal("87vvft", com.adjust.sdk.Adjust.Tracked[com.adjust.sdk.Adjust.Tracked.Count - 1].eventToken);
@@ -265,15 +252,15 @@ public class MyPageTests
 			Assert.Contains("_congratulations <_congratulations_spr" + (partner - 1) + ">", dump);
 			Assert.Contains("_he_ending\n                _ne_ending <_ne_spr" + (partner - 1) + ">", dump);
 			// the page's menu shortcut opens the menu (behind its mask), which closes; its story button leads back to this page
-			dump = Tap(game, "EndPage/mypage_btn_grobal");
+			dump = game.Tap("EndPage/mypage_btn_grobal");
 			Assert.Contains("UIGrobalMenu(Clone)", dump);
 			Assert.Contains("UIMask(Clone)", dump);
-			dump = Tap(game, "UIGrobalMenu(Clone)/CloseBtn");
+			dump = game.Tap("UIGrobalMenu(Clone)/CloseBtn");
 			Assert.DoesNotContain("UIGrobalMenu(Clone)", dump);
 			Assert.DoesNotContain("UIMask(Clone)", dump);
-			Tap(game, "EndPage/mypage_btn_grobal");
+			game.Tap("EndPage/mypage_btn_grobal");
 			MyPageScene before = Object.FindObjectOfType<MyPageScene>();
-			Tap(game, "UIGrobalMenu(Clone)/OverBtn/menu_btn_story");
+			game.Tap("UIGrobalMenu(Clone)/OverBtn/menu_btn_story");
 			Assert.True(game.WaitFor(() => Object.FindObjectOfType<MyPageScene>() != before && game.Host.SceneName() == "02_MyPage"));
 			Assert.DoesNotContain("UIGrobalMenu(Clone)", game.Host.Dump());
 		}
@@ -286,24 +273,24 @@ public class MyPageTests
 		{
 			ToMyPage(game, setup: () => Progress(game, 4));
 			Assert.DoesNotContain("ReviewPopup(Clone)(Clone)", game.Host.Dump());
-			Tap(game, "NormalPage/mypage_btn_story/buttun");
-			Scene(game, "04_Story");
-			for (int i = 0; i < 6 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			game.Tap("NormalPage/mypage_btn_story/buttun");
+			game.Scene("04_Story");
+			for (int i = 0; i < 6 && game.Host.SceneName() != "04_StoryResult"; i++) game.Tap("Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
 			// MyPage's second tutorial comes first: no button to the next episode; the prompt waits until it has been seen
 			Assert.Contains("Text \"第1章 第5話クリア\"", game.Host.Dump());
 			Assert.NotNull(game.Host.Find("ChapterClear"));
 			Assert.Null(game.Host.Find("<common_next_btn>"));
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
-			Tap(game, "<common_mypage_btn>");
-			Scene(game, "02_MyPage");
+			game.Tap("<common_mypage_btn>");
+			game.Scene("02_MyPage");
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null));
 			game.Host.Wait(1f);
 			string dump = game.Host.Dump();
 			Assert.Contains("よろしければレビューをお願いします。", dump);
 			Assert.NotNull(CHash.Get<string>(chash_key.USER_REVIEW_INTERVAL));
-			Tap(game, "ReviewPopup(Clone)(Clone)/_toggle");
-			dump = Tap(game, "ReviewPopup(Clone)(Clone)/_close_button0");
+			game.Tap("ReviewPopup(Clone)(Clone)/_toggle");
+			dump = game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 			Assert.DoesNotContain("ReviewPopup(Clone)(Clone)", dump);
 			Assert.Equal("1", CHash.Get<string>(chash_key.USER_REVIEW_FLAG));
 		}
@@ -323,7 +310,7 @@ public class MyPageTests
 			game.Restart();
 			game.ToTitle();
 			Assert.True(game.Host.Tap("01_Title/Next"));
-			Scene(game, "02_MyPage");
+			game.Scene("02_MyPage");
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("PresentButton [button]\n                precentCount\n                text \"2\"")));
 			Assert.True(Object.FindObjectOfType<MyPageScene>().LoginBonusFlg);
 			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).login_bonus_day);
@@ -351,8 +338,8 @@ public class MyPageTests
 			Assert.Contains("LoveGauge [slider 0.0375]", dump);
 			// every present received: no badge
 			Assert.Contains("PresentButton [button]\n                text \"0\"", dump);
-			Tap(game, "UIHeader/IconBase/IconFrame");
-			Scene(game, "15_closet");
+			game.Tap("UIHeader/IconBase/IconFrame");
+			game.Scene("15_closet");
 		}
 	}
 
@@ -365,11 +352,11 @@ public class MyPageTests
 			string dump = game.Host.Dump();
 			Assert.Contains("mypage_btn_info [button]\n                CharaNames0\n", dump);
 			Assert.DoesNotContain("CharaNames1", dump);
-			dump = Tap(game, "NormalPage/mypage_btn_info");
+			dump = game.Tap("NormalPage/mypage_btn_info");
 			Assert.Contains("PlayInfo(Clone)\n        Panel\n        CloseBtn [button]", dump);
 			// it closes, and MyPage's button opens it again
-			Assert.DoesNotContain("PlayInfo(Clone)", Tap(game, "PlayInfo(Clone)/CloseBtn"));
-			Assert.Contains("PlayInfo(Clone)", Tap(game, "NormalPage/mypage_btn_info"));
+			Assert.DoesNotContain("PlayInfo(Clone)", game.Tap("PlayInfo(Clone)/CloseBtn"));
+			Assert.Contains("PlayInfo(Clone)", game.Tap("NormalPage/mypage_btn_info"));
 		}
 	}
 
@@ -381,8 +368,8 @@ public class MyPageTests
 			ToMyPage(game);
 			string dump = Menu(game, "OverBtn/menu_btn_prologue");
 			Assert.Contains("Text \"プロローグを再生しますか？\"", dump);
-			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
-			Scene(game, "04_Story");
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
+			game.Scene("04_Story");
 		}
 	}
 
@@ -396,16 +383,16 @@ public class MyPageTests
 			AppManager.instance.menu_btn_serial(() => done = true);
 			game.Host.Wait(1f);
 			game.Host.Execute("type SerialCordBase WELCOME2024");
-			string dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			string dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.Contains("スタートダッシュのシリアルコードを確認しました。", dump);
-			Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.True(done);
 			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).presents.FindAll(p => p.title == "スタートダッシュ").Count);
 			// the same code again is refused without a word
 			AppManager.instance.menu_btn_serial();
 			game.Host.Wait(1f);
 			game.Host.Execute("type SerialCordBase WELCOME2024");
-			dump = Tap(game, "CommonWindow(Clone)/Button/Button/OK");
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.DoesNotContain("CommonWindow(Clone)", dump);
 			Assert.Equal(2, game.Server.Api.GetUser(Utiles.getUserID()).presents.FindAll(p => p.title == "スタートダッシュ").Count);
 		}
@@ -418,10 +405,10 @@ public class MyPageTests
 		{
 			ToMyPage(game);
 			AppManager.instance.menu_btn_invite();
-			string dump = Tap(game, "UIHeader/TopMenu");
+			string dump = game.Tap("UIHeader/TopMenu");
 			Assert.Contains("Text \"友達招待\"", dump);
-			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
-			dump = Tap(game, "UIGrobalMenu(Clone)/UnderBtn/menu_btn_support");
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
+			dump = game.Tap("UIGrobalMenu(Clone)/UnderBtn/menu_btn_support");
 			Assert.Contains("Text \"サポート\"", dump);
 		}
 	}
@@ -437,12 +424,12 @@ public class MyPageTests
 			game.Host.Execute("pinch 2");
 			float zoomed = GameObject.Find("chara_0001(Clone)").transform.localScale.x;
 			Assert.True(zoomed > before && zoomed <= 2f, zoomed.ToString());
-			Tap(game, "NormalPage/mypage_btn_item");
-			Scene(game, "07_Item");
+			game.Tap("NormalPage/mypage_btn_item");
+			game.Scene("07_Item");
 			float rate = float.Parse(CHash.Get<string>(chash_key.MY_PAGE_CHARA_RATE));
 			Assert.Equal((zoomed - 0.45f) / 1.55f, rate, 3);
 			AppManager.instance.menu_btn_mypage();
-			Scene(game, "02_MyPage");
+			game.Scene("02_MyPage");
 			Assert.True(game.WaitFor(() => GameObject.Find("chara_0001(Clone)") != null));
 			game.Host.Wait(1f);
 			Assert.Equal(zoomed, GameObject.Find("chara_0001(Clone)").transform.localScale.x, 3);
@@ -459,10 +446,10 @@ public class MyPageTests
 			Utiles.setResourceRevisionNo(1);
 			Call(game, (o, cb) => new CCommon().RefreshUserProfile(o, cb));
 			Assert.Equal(1, Utiles.getNewResourcesFlag());
-			string dump = Tap(game, "UIHeader/TopMenu");
+			string dump = game.Tap("UIHeader/TopMenu");
 			Assert.Contains("Text \"更新があります。\"", dump);
 			List<string> scenes = new List<string>();
-			Tap(game, "CommonWindow(Clone)/Button/Button/更新する");
+			game.Tap("CommonWindow(Clone)/Button/Button/更新する");
 			Assert.True(game.WaitFor(() =>
 			{
 				string scene = game.Host.SceneName();
@@ -492,8 +479,8 @@ public class MyPageTests
 			Assert.Equal(shown + 1, dial.HorizontalId);
 			// the even ones are the gacha's
 			Assert.True(game.WaitFor(() => dial.HorizontalId % 2 == 0, 5));
-			Tap(game, "Banner/BannerButton");
-			Scene(game, "09_Gacha_Top");
+			game.Tap("Banner/BannerButton");
+			game.Scene("09_Gacha_Top");
 		}
 	}
 
@@ -505,17 +492,17 @@ public class MyPageTests
 			ToMyPage(game);
 			// the menu's story button, as MyPage's own
 			Menu(game, "OverBtn/menu_btn_story");
-			Scene(game, "04_Story");
-			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			game.Scene("04_Story");
+			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) game.Tap("Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
 			// the banner whose art the server lacks is dropped
 			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner1") == null));
 			Assert.Contains("AppliBanner0 [button]\n          _banner_icon <banner_app01>", game.Host.Dump());
-			Tap(game, "AppliBanner0");
+			game.Tap("AppliBanner0");
 			Assert.Contains("https://store.example/apps/details?id=com.example.app", Application.OpenedUrls);
-			Tap(game, "<common_mypage_btn>");
+			game.Tap("<common_mypage_btn>");
 			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner0") == null));
-			Scene(game, "02_MyPage");
+			game.Scene("02_MyPage");
 			// the episode took one of the five tickets
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("buttun [button]\n                _count \"4\"")));
 		}
@@ -529,20 +516,20 @@ public class MyPageTests
 			ToMyPage(game);
 			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.SCENARIO);
 			CHash.Del(chash_key.TUTORIAL_POPUP_FLAG);
-			Tap(game, "NormalPage/mypage_btn_story/buttun");
-			Scene(game, "04_Story");
-			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) Tap(game, "Touch", 1.5f);
+			game.Tap("NormalPage/mypage_btn_story/buttun");
+			game.Scene("04_Story");
+			for (int i = 0; i < 12 && game.Host.SceneName() != "04_StoryResult"; i++) game.Tap("Touch", 1.5f);
 			Assert.True(game.WaitFor(() => game.Host.Find("<common_mypage_btn>") != null));
-			Tap(game, "<common_mypage_btn>");
-			Scene(game, "02_MyPage");
+			game.Tap("<common_mypage_btn>");
+			game.Scene("02_MyPage");
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"チュートリアルクリア報酬\"")));
 			Assert.Contains("<img_tutorial_clear_1>", game.Host.Dump());
-			Tap(game, "CommonWindow(Clone)/Button/Button/閉じる");
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
 			// not on the next launch
 			game.Restart();
 			game.ToTitle();
 			Assert.True(game.Host.Tap("01_Title/Next"));
-			Scene(game, "02_MyPage");
+			game.Scene("02_MyPage");
 			game.Host.Wait(3f);
 			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
 		}
@@ -569,7 +556,7 @@ public class MyPageTests
 			ToMyPage(game);
 			AppManager.instance.OpenReviewPopup();
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 5));
-			Tap(game, "ReviewPopup(Clone)(Clone)/_close_button0");
+			game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 			// shown a moment ago: not again within the 72 hours of its text
 			AppManager.instance.OpenReviewPopup();
 			Assert.False(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 3));

@@ -14,11 +14,6 @@ public class StoryTests
 		return game;
 	}
 
-	static string Scene(TestGame game)
-	{
-		return game.Host.SceneName();
-	}
-
 	/// <summary>MyPage's story button.</summary>
 	static void StoryButton(TestGame game)
 	{
@@ -28,7 +23,7 @@ public class StoryTests
 	/// <summary>Waits for 04_Story to show its first line, and for the line to be shown whole.</summary>
 	static void StoryShows(TestGame game, string firstLine)
 	{
-		Assert.True(game.WaitFor(() => Scene(game) == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + Scene(game));
+		Assert.True(game.WaitFor(() => game.Host.SceneName() == "04_Story" && game.Host.Dump().Contains("Message \"" + firstLine)), "no story: " + game.Host.SceneName());
 		game.Host.Wait(1f);
 	}
 
@@ -36,13 +31,13 @@ public class StoryTests
 	static List<string> ReadTo(TestGame game, string scene, string line = null)
 	{
 		var seen = new List<string>();
-		for (int i = 0; i < 400 && (line != null ? !game.Host.Dump().Contains(line) : Scene(game) != scene || SceneManager.instance.IsChange); i++)
+		for (int i = 0; i < 400 && (line != null ? !game.Host.Dump().Contains(line) : game.Host.SceneName() != scene || SceneManager.instance.IsChange); i++)
 		{
 			if (i % 15 == 0) game.Host.Execute("tap Touch");
 			game.Host.Wait(0.1f);
-			if ((seen.Count == 0 || seen[seen.Count - 1] != Scene(game)) && Scene(game) != "(none)") seen.Add(Scene(game));
+			if ((seen.Count == 0 || seen[seen.Count - 1] != game.Host.SceneName()) && game.Host.SceneName() != "(none)") seen.Add(game.Host.SceneName());
 		}
-		Assert.Equal(scene, Scene(game));
+		Assert.Equal(scene, game.Host.SceneName());
 		return seen;
 	}
 
@@ -79,9 +74,7 @@ public class StoryTests
 			Assert.Contains("NowBG <bg_story_0001>", stage);
 			Assert.Contains("[playing bgm_story_0001]", stage);
 			Assert.Contains("Obj\n              lamp <img_story_0001>", stage);
-			game.Host.Execute("tap Touch");
-			game.Host.Wait(1f);
-			Assert.Contains("Name \"蒼\"", game.Host.Dump());
+			Assert.Contains("Name \"蒼\"", game.Tap("Touch"));
 			Assert.Contains("Message \"まだ残ってたのか。もうすぐ閉館だぞ。\"", game.Host.Dump());
 			game.Host.Execute("tap Touch");
 			Assert.Equal("face_0102", game.Host.Find("Chara/chara_0001/face").GetComponent<UnityEngine.SpriteRenderer>().sprite.name);
@@ -117,7 +110,7 @@ public class StoryTests
 			Assert.Equal(2, User(game).characters.Find(c => c.id == 1).story_progress);
 			Assert.Equal(3, User(game).story_vitality);
 			game.Host.Execute("tap <common_mypage_btn>");
-			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+			game.Scene("02_MyPage");
 		}
 	}
 
@@ -129,12 +122,8 @@ public class StoryTests
 			StoryButton(game);
 			StoryShows(game, "夕方の図書室には");
 			game.Host.Execute("tap Touch");
-			game.Host.Execute("tap option");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
-			game.Host.Execute("tap Log");
-			game.Host.Wait(1f);
-			string log = game.Host.Dump();
+			Assert.Contains("Text \"ストーリーメニュー\"", game.Tap("option"));
+			string log = game.Tap("Log");
 			Assert.Contains("Text \"ログ\"", log);
 			int first = log.IndexOf("Message \"夕方の図書室には");
 			int second = log.IndexOf("Message \"まだ残ってたのか");
@@ -142,36 +131,25 @@ public class StoryTests
 			Assert.Equal(2, log.Split("LogPrefab(Clone)").Length - 1);
 
 			// OK brings the menu back; its settings keep the text speed and the text box alpha, and show them when reopened
-			game.Host.Execute("tap OK");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
-			game.Host.Execute("tap Option");
-			game.Host.Wait(1f);
+			Assert.Contains("Text \"ストーリーメニュー\"", game.Tap("OK"));
+			game.Tap("Option");
 			game.Host.Execute("tap StoryOption(Clone)/High");
 			Assert.Equal("", game.Host.Execute("drag BgAlphaSlider -25 0"));
-			game.Host.Execute("tap <common_support_close_btn>");
-			game.Host.Wait(1f);
+			game.Tap("<common_support_close_btn>");
 			Assert.Equal(((int)ScenarioSaveData.eStorySpeed.High, "0.25"), (CHash.Get<int>("SCENARIO_StorySpeed"), CHash.Get<string>("SCENARIO_BgAlpha")));
 			Assert.Equal(0.25f, ScenarioManager.instance.UI.textbox.parent.GetComponent<UnityEngine.UI.Image>().canvasRenderer.GetAlpha());
-			game.Host.Execute("tap Option");
-			game.Host.Wait(1f);
-			string option = game.Host.Dump();
+			string option = game.Tap("Option");
 			Assert.True(option.Contains("Nomal [toggle off]") && option.Contains("High [toggle on]") && option.Contains("BgAlphaSlider [slider 0.25]"), option);
-			game.Host.Execute("tap <common_support_close_btn>");
-			game.Host.Wait(1f);
+			game.Tap("<common_support_close_btn>");
 			// its close button returns to the story, whose next line shows at the high speed
-			game.Host.Execute("tap CloseButton");
-			game.Host.Wait(1f);
+			game.Tap("CloseButton");
 			Assert.DoesNotContain("ストーリーメニュー", game.Host.Dump());
-			game.Host.Execute("tap Touch");
-			game.Host.Wait(0.5f);
-			Assert.Contains("Message \"……なんだ、その顔。俺が来たのがそんなに意外か？\"", game.Host.Dump());
+			Assert.Contains("Message \"……なんだ、その顔。俺が来たのがそんなに意外か？\"", game.Tap("Touch", 0.5f));
 
 			// after the tutorial the menu's MyPage button leaves the story
-			game.Host.Execute("tap option");
-			game.Host.Wait(1f);
+			game.Tap("option");
 			game.Host.Execute("tap MyPage");
-			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage"));
+			game.Scene("02_MyPage");
 		}
 	}
 
@@ -183,9 +161,7 @@ public class StoryTests
 			CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.eTutorialState.CHARACTER_SELECT);
 			EpisodeManager.instance.StartPrologue(Utiles.PROLOGUE_ID_01, false);
 			StoryShows(game, "春の風が");
-			game.Host.Execute("tap option");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"ストーリーメニュー\"", game.Host.Dump());
+			Assert.Contains("Text \"ストーリーメニュー\"", game.Tap("option"));
 			Assert.Null(game.Host.Find("storyMenuPop(Clone)/MyPage"));
 			Assert.Equal(170, game.Host.Find("storyMenuPop(Clone)").GetComponent<StoryMenu>().ContentHeight);
 			game.Host.Execute("tap CloseButton");
@@ -207,9 +183,9 @@ public class StoryTests
 			StoryButton(game);
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("ストーリーチケットがありません。\\nショップへ行きますか？")));
 			game.Host.Execute("tap はい");
-			Assert.True(game.WaitFor(() => Scene(game) == "08_ShopStoryTicket" && !SceneManager.instance.IsChange));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "08_ShopStoryTicket" && !SceneManager.instance.IsChange));
 			AppManager.instance.menu_btn_mypage();
-			Assert.True(game.WaitFor(() => Scene(game) == "02_MyPage" && !SceneManager.instance.IsChange));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage" && !SceneManager.instance.IsChange));
 
 			// with three tickets owned, two are used through the dial
 			user.free_ticket = 3;
@@ -265,14 +241,11 @@ public class StoryTests
 			// an album episode left through the story menu's back button
 			EpisodeManager.instance.StartAlbum(110000011, SceneList.eScene._Album);
 			StoryShows(game, "夕方の図書室には");
-			game.Host.Execute("tap option");
-			game.Host.Wait(1f);
+			game.Tap("option");
 			Assert.Equal("戻る", game.Host.Find("MyPage/Text").GetComponent<UnityEngine.UI.Text>().text);
-			game.Host.Execute("tap MyPage");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"戻りますか？\"", game.Host.Dump());
+			Assert.Contains("Text \"戻りますか？\"", game.Tap("MyPage"));
 			game.Host.Execute("tap はい");
-			Assert.True(game.WaitFor(() => Scene(game) == "06_Album" && !SceneManager.instance.IsChange));
+			Assert.True(game.WaitFor(() => game.Host.SceneName() == "06_Album" && !SceneManager.instance.IsChange));
 			Assert.False(EpisodeManager.instance.IsAlbumMode);
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,7 @@ public sealed class TestGame : IDisposable
 	/// <summary>A Player host booted with no server on a data folder (a fresh one unless given), for the tests that don't reach the server.</summary>
 	public static Host Offline(string dir = null)
 	{
+		SqlDBInstance.Finalize();	// a new process has no open databases
 		Host host = new Host(null, dir ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
 		host.Boot();
 		return host;
@@ -48,6 +50,26 @@ public sealed class TestGame : IDisposable
 			Host.Wait(0.1f);
 		}
 		return condition();
+	}
+
+	/// <summary>Taps the object at the path (the Player's tap), runs frames for the given virtual seconds and returns the screen.</summary>
+	public string Tap(string path, float wait = 1f)
+	{
+		Assert.Equal("", Host.Execute("tap " + path));
+		Host.Wait(wait);
+		return Host.Dump();
+	}
+
+	/// <summary>Runs until the named scene is the current one.</summary>
+	public void Scene(string name, float seconds = 30)
+	{
+		Assert.True(WaitFor(() => Host.SceneName() == name, seconds), "not in " + name + ": " + Host.SceneName());
+	}
+
+	/// <summary>How many times the text occurs in a screen dump.</summary>
+	public static int Count(string dump, string text)
+	{
+		return Regex.Matches(dump, Regex.Escape(text)).Count;
 	}
 
 	sealed class Owner : MonoBehaviour { }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,11 +15,6 @@ public class RecordingScrollSetup : MonoBehaviour, IInfiniteScrollSetup
 
 public class UITests
 {
-	static Host Boot()
-	{
-		return TestGame.Offline();
-	}
-
 	/// <summary>A dial with a "Content" child holding the given number of cells.</summary>
 	static DialRect Dial(int cells, ScrollRect.MovementType movement)
 	{
@@ -36,7 +30,7 @@ public class UITests
 	[Fact]
 	public void DialStepsOneCellAndWrapsToTheGivenCellOrStopsAtTheEnd()
 	{
-		Host host = Boot();
+		Host host = TestGame.Offline();
 		DialRect dial = Dial(3, ScrollRect.MovementType.Clamped);
 		dial.HOEIZONTAL_SIZE = 370f;
 		int changes = 0;
@@ -71,7 +65,7 @@ public class UITests
 	[Fact]
 	public void InfiniteScrollRecyclesItemsThatLeaveTheViewToTheFarEnd()
 	{
-		Host host = Boot();
+		Host host = TestGame.Offline();
 		GameObject content = new GameObject("Content", typeof(RectTransform));
 		GameObject item = new GameObject("Item", typeof(RectTransform));
 		item.transform.SetParent(content.transform, false);
@@ -97,8 +91,6 @@ public class UITests
 /// <summary>Popups and UI parts through the booted game.</summary>
 public class PopupTests
 {
-	static int Count(string dump, string text) { return Regex.Matches(dump, Regex.Escape(text)).Count; }
-
 	[Fact]
 	public void SerialCodePopupCancelClosesItAndOkWithoutACodeShowsTheError()
 	{
@@ -112,18 +104,14 @@ public class PopupTests
 			Assert.Contains("キャンセル [button]", dump);
 			Assert.Contains("OK [button]", dump);
 
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/キャンセル"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
-			Assert.Equal(0, Count(dump, "CommonWindow(Clone)"));
-			Assert.Equal(0, Count(dump, "UIMask(Clone)"));
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/キャンセル");
+			Assert.Equal(0, TestGame.Count(dump, "CommonWindow(Clone)"));
+			Assert.Equal(0, TestGame.Count(dump, "UIMask(Clone)"));
 
 			AppManager.instance.menu_btn_serial();
 			game.Host.Wait(1f);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
-			Assert.Equal(1, Count(dump, "CommonWindow(Clone)"));
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
+			Assert.Equal(1, TestGame.Count(dump, "CommonWindow(Clone)"));
 			Assert.Contains("Text \"シリアルコード入力エラー\"", dump);
 			Assert.DoesNotContain("キャンセル", dump);
 		}
@@ -138,11 +126,8 @@ public class PopupTests
 			int pushed = 0;
 			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "確認", "もう一度押してください", null, () => ++pushed > 1);
 			game.Host.Wait(1f);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"もう一度押してください\"", game.Host.Dump());
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(1f);
+			Assert.Contains("Text \"もう一度押してください\"", game.Tap("CommonWindow(Clone)/Button/Button/OK"));
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.Equal(2, pushed);
 			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
 		}
@@ -161,12 +146,12 @@ public class PopupTests
 			game.Host.Execute("tap UIHeader(Clone)/TopMenu");
 			game.Host.Execute("tap UIHeader(Clone)/TopMenu");
 			string dump = game.Host.Dump();
-			Assert.Equal(1, Count(dump, "UIGrobalMenu(Clone)"));
+			Assert.Equal(1, TestGame.Count(dump, "UIGrobalMenu(Clone)"));
 			Assert.True(parts.IsLoadUIParts(UIPartsList.eUIParts.UIGrobalMenu));
 
 			game.Host.Execute("tap UIGrobalMenu(Clone)/CloseBtn");
 			Assert.False(parts.IsLoadUIParts(UIPartsList.eUIParts.UIGrobalMenu));
-			Assert.Equal(0, Count(game.Host.Dump(), "UIGrobalMenu(Clone)"));
+			Assert.Equal(0, TestGame.Count(game.Host.Dump(), "UIGrobalMenu(Clone)"));
 			Assert.True(parts.IsLoadUIParts(UIPartsList.eUIParts.UIHeader));
 		}
 	}
