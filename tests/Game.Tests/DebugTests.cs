@@ -1,13 +1,10 @@
 using System;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The game's own debug and test tools, run through the Player's boot with --debug and the other Player options.</summary>
 public class DebugTests
 {
-	static int Count(string dump, string text) { return Regex.Matches(dump, Regex.Escape(text)).Count; }
-
 	/// <summary>Boots a debug build and opens the debug panel from its button.</summary>
 	static TestGame OpenPanel()
 	{
@@ -30,20 +27,16 @@ public class DebugTests
 			game.Host.Execute("tap DebugButton");
 			string dump = game.Host.Dump();
 			Assert.Contains("PanelPrefab(Clone)", dump);
-			Assert.Equal(23, Count(dump, "BaseButton(Clone)"));
+			Assert.Equal(23, TestGame.Count(dump, "BaseButton(Clone)"));
 			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
 			// The close button closes the panel and brings the button back.
-			game.Host.Execute("tap PanelPrefab(Clone)/CloseButton");
-			game.Host.Wait(0.1f);
+			game.Tap("PanelPrefab(Clone)/CloseButton", 0.1f);
 			Assert.Null(game.Host.Find("PanelPrefab(Clone)"));
 			game.Host.Execute("tap DebugButton");
 
 			// 再起動: the confirm popup's OK resets the application back to the first scene.
-			game.Host.Execute("tap \"再起動\"");
-			game.Host.Wait(1);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(2);
-			dump = game.Host.Dump();
+			game.Tap("\"再起動\"");
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK", 2);
 			Assert.DoesNotContain("PanelPrefab(Clone)", dump);
 			Assert.Equal(x, game.Host.Find("UI/Core/DebugButton").transform.position.x);
 		}
@@ -59,14 +52,11 @@ public class DebugTests
 			game.Host.Execute("tap \"FPS表示・非表示\"");
 			Assert.Null(game.Host.Find("UI/Core/FPS"));
 
-			game.Host.Execute("tap \"端末情報\"");
-			game.Host.Wait(1);
-			Assert.Contains("Text \"機種 : ", game.Host.Dump());
+			Assert.Contains("Text \"機種 : ", game.Tap("\"端末情報\""));
 			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
 
 			// デバッグOFF closes the panel for good: the button does not come back.
-			game.Host.Execute("tap \"デバッグOFF\"");
-			game.Host.Wait(1);
+			game.Tap("\"デバッグOFF\"");
 			Assert.Null(game.Host.Find("PanelPrefab(Clone)"));
 			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
 		}
@@ -105,14 +95,12 @@ public class DebugTests
 	{
 		using (TestGame game = OpenPanel())
 		{
-			game.Host.Execute("tap \"シーンテスト\"");
-			game.Host.Wait(1);
-			string dump = game.Host.Dump();
+			string dump = game.Tap("\"シーンテスト\"");
 			foreach (string path in SceneList.ScenePathTable)
 				Assert.Contains(path.Replace("Scene/", "") + " <common_btn_red> [button]", dump);
 
 			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			game.Scene("93_APITest", 10);
 			game.Host.Wait(1);
 			// The panel closes on the scene change and the button comes back.
 			Assert.Null(game.Host.Find("PanelPrefab(Clone)"));
@@ -140,15 +128,10 @@ public class DebugTests
 	static void Repair(TestGame game, string step)
 	{
 		game.Host.Execute("tap DebugButton");
-		game.Host.Execute("tap \"リソース修復\"");
-		game.Host.Wait(1);
-		Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/" + step));
-		game.Host.Wait(1);
-		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-		game.Host.Wait(2);
-		Assert.Contains("Text \"完了しました。\"", game.Host.Dump());
-		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-		game.Host.Wait(2);
+		game.Tap("\"リソース修復\"");
+		game.Tap("CommonWindow(Clone)/Button/Button/" + step);
+		Assert.Contains("Text \"完了しました。\"", game.Tap("CommonWindow(Clone)/Button/Button/OK", 2));
+		game.Tap("CommonWindow(Clone)/Button/Button/OK", 2);
 	}
 
 	[Fact]
@@ -175,13 +158,13 @@ public class DebugTests
 			AppManager.instance.SceneTest();
 			game.Host.Wait(1);
 			game.Host.Execute("tap ScroolContent(Clone)/Scroll/Content/93_APITest");
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "93_APITest", 10));
+			game.Scene("93_APITest", 10);
 			game.Host.Wait(1);
 			Repair(game, "再ダウンロード");
 			Assert.False(System.IO.File.Exists(bundle));
 			Assert.Equal(0, CHash.Get<int>(chash_key.DL_TDB_FLAG));
 			Assert.NotSame(app, game.Host.Find("/AppManager"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
+			game.Scene("00_Logo", 10);
 		}
 	}
 
@@ -198,18 +181,15 @@ public class DebugTests
 	/// <summary>Taps a panel entry whose popup takes a number, types it and confirms.</summary>
 	static void EnterNumber(TestGame game, string entry, string number)
 	{
-		Assert.Equal("", game.Host.Execute("tap \"" + entry + "\""));
-		game.Host.Wait(1);
+		game.Tap("\"" + entry + "\"");
 		Assert.Equal("", game.Host.Execute("type UIInput(Clone)/InputField " + number));
-		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-		game.Host.Wait(2);
+		game.Tap("CommonWindow(Clone)/Button/Button/OK", 2);
 	}
 
 	static void CloseOk(TestGame game, string message)
 	{
 		Assert.Contains("Text \"" + message + "\"", game.Host.Dump());
-		game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-		game.Host.Wait(1);
+		game.Tap("CommonWindow(Clone)/Button/Button/OK");
 	}
 
 	[Fact]
@@ -219,8 +199,7 @@ public class DebugTests
 		{
 			GameServer.User user() { return game.Server.Api.GetUser(Utiles.getUserID()); }
 			int favorability = user().characters.Find(c => c.id == 1).favorability;
-			game.Host.Execute("tap \"ラブ度上昇\"");
-			game.Host.Wait(2);
+			game.Tap("\"ラブ度上昇\"", 2);
 			CloseOk(game, "かなり親密になりました。");
 			Assert.True(user().characters.Find(c => c.id == 1).favorability > favorability);
 
@@ -233,23 +212,19 @@ public class DebugTests
 			Assert.Equal(free + 2, user().free_ticket);
 
 			// アイテム付与: type "アイテム", the first item, value 3 from the pulldowns.
-			game.Host.Execute("tap \"アイテム付与\"");
-			game.Host.Wait(1);
+			game.Tap("\"アイテム付与\"");
 			game.Host.Execute("tap \"ボイス\"");
-			Assert.Equal("", game.Host.Execute("tap List/\"アイテム\""));
-			game.Host.Wait(1);
+			game.Tap("List/\"アイテム\"");
 			game.Host.Execute("tap UIPullDown(Clone)/\"1\"");
 			Assert.Equal("", game.Host.Execute("tap List/\"3\""));
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(2);
+			game.Tap("CommonWindow(Clone)/Button/Button/OK", 2);
 			CloseOk(game, "付与しました！");
 			GameServer.Present present = user().presents[user().presents.Count - 1];
 			Assert.Equal((int)OBJECT_TYPE.ITEM, present.type);
 			Assert.Equal(3, present.value);
 
 			// アイテム受取 receives every pending present.
-			game.Host.Execute("tap \"アイテム受取\"");
-			game.Host.Wait(2);
+			game.Tap("\"アイテム受取\"", 2);
 			CloseOk(game, "付与しました！");
 			Assert.Equal(3, user().items[present.id]);
 		}
@@ -271,11 +246,8 @@ public class DebugTests
 			CloseOk(game, "設定しました！");
 			Assert.Equal(7, game.Server.Api.GetUser(Utiles.getUserID()).total_login_day);
 
-			game.Host.Execute("tap \"現在のキャラクターリセット\"");
-			game.Host.Wait(1);
-			Assert.Contains("のキャラクターをリセットしますか？", game.Host.Dump());
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(2);
+			Assert.Contains("のキャラクターをリセットしますか？", game.Tap("\"現在のキャラクターリセット\""));
+			game.Tap("CommonWindow(Clone)/Button/Button/OK", 2);
 			Assert.Equal(0, chara().story_progress);
 		}
 	}
@@ -292,8 +264,7 @@ public class DebugTests
 			Assert.Contains("[Log] URL = " + Core.StartCore.main.dataPath + "resource_01.zip\n", mail);
 
 			CHash.Add(chash_key.PURCHASE_DATA, "[]");
-			game.Host.Execute("tap \"購入情報削除\"");
-			game.Host.Wait(1);
+			game.Tap("\"購入情報削除\"");
 			CloseOk(game, "購入情報を削除しました。");
 			Assert.False(CHash.isExistKey(chash_key.PURCHASE_DATA));
 
@@ -305,25 +276,21 @@ public class DebugTests
 			// レビュー表示 opens the review prompt from its bundle, the reset having cleared its version and interval.
 			game.Host.Execute("tap \"レビュー表示\"");
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 10));
-			game.Host.Execute("tap ReviewPopup(Clone)(Clone)/_close_button0");
-			game.Host.Wait(1);
+			game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_1, 1);
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_2, 1);
-			game.Host.Execute("tap \"マイペチュートリアル2リセット\"");
-			game.Host.Wait(1);
+			game.Tap("\"マイペチュートリアル2リセット\"");
 			CloseOk(game, "リセットしました");
 			Assert.True(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_1));
 			Assert.False(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_2));
 
 			// ユーザー削除: every key goes, then the application restarts into the logo.
-			game.Host.Execute("tap \"ユーザー削除\"");
-			game.Host.Wait(1);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK");
-			game.Host.Wait(1);
+			game.Tap("\"ユーザー削除\"");
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			CloseOk(game, "削除完了");
 			Assert.False(CHash.isExistKey(chash_key.USER_REGIST_FLAG));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo", 10));
+			game.Scene("00_Logo", 10);
 		}
 	}
 
@@ -334,24 +301,21 @@ public class DebugTests
 		{
 			// A check device is registered: the downloaded assets are reported to the server.
 			game.Register();
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "98_ScriptCheck", 30));
+			game.Scene("98_ScriptCheck");
 			Assert.Null(game.Host.Find("UI/Core/DebugButton"));
 			Assert.True(game.WaitFor(() => game.Host.Find("\"110000011 第1章 第1話\"") != null, 10));
 			game.Host.Execute("tap \"110000011 第1章 第1話\"");
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "04_Story", 30));
+			game.Scene("04_Story");
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Message \"夕方の図書室には"), 30));
 			// CheckScenario fetched the script and downloaded the character bundle that it uses.
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Core.StartCore.main.dataPath, "chara_0001.unity3d")));
 			Assert.Contains("chara_0001.unity3d", game.Server.Api.GetUser(Utiles.getUserID()).story_resources);
 
 			// The story menu's 戻る leads back to the script list.
-			game.Host.Execute("tap 04_Story/UI/Canvas/option");
-			game.Host.Wait(2);
-			Assert.Contains("MyPage [button]\n              Text \"戻る\"", game.Host.Dump());
-			game.Host.Execute("tap storyMenuPop(Clone)/MyPage");
-			game.Host.Wait(1);
+			Assert.Contains("MyPage [button]\n              Text \"戻る\"", game.Tap("04_Story/UI/Canvas/option", 2));
+			game.Tap("storyMenuPop(Clone)/MyPage");
 			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/はい");
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "98_ScriptCheck", 30));
+			game.Scene("98_ScriptCheck");
 		}
 	}
 
@@ -360,7 +324,7 @@ public class DebugTests
 	{
 		using (TestGame game = new TestGame(false, h => h.StillCheck = true))
 		{
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "97_StillTest", 30));
+			game.Scene("97_StillTest");
 			Assert.True(game.WaitFor(() => game.Host.Find("\"2610003 桐生蒼 ハッピーエンド\"") != null, 10));
 			game.Host.Execute("tap \"2610003 桐生蒼 ハッピーエンド\"");
 			Assert.True(game.WaitFor(() => game.Host.Find("/AssetBundleManager/2610003") != null, 10));
@@ -372,8 +336,7 @@ public class DebugTests
 			game.Host.Execute("tap PauseButton");
 			Assert.Equal((1f, "PauseImage"), (anim.speed, icon.sprite.name));
 			// A still that the server does not have shows nothing; the first stays.
-			game.Host.Execute("tap \"2610101 桐生蒼 第1章\"");
-			game.Host.Wait(2);
+			game.Tap("\"2610101 桐生蒼 第1章\"", 2);
 			Assert.NotNull(game.Host.Find("/AssetBundleManager/2610003"));
 		}
 	}

@@ -33,7 +33,7 @@ public class LaunchTests
 			// 01_Title: its BGM; a tap registers the player and starts the prologue
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "01_Title" && Shows(game, "[playing bgm_009]")));
 			Assert.True(game.Host.Tap("01_Title/Next"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "04_Story"), "no prologue");
+			game.Scene("04_Story");
 			string userId = Utiles.getUserID();
 			Assert.NotNull(game.Server.Api.GetUser(userId));
 			Assert.Equal(1, CHash.Get<int>(chash_key.USER_REGIST_FLAG));
@@ -55,14 +55,12 @@ public class LaunchTests
 			// 20_SelectChara: the partner to the left (character 2), then the heroine's name
 			Assert.True(game.WaitFor(() => Shows(game, "Character0 <img_chara_10101>")));
 			game.Host.Wait(1);
-			Assert.True(game.Host.Tap("Left"));
-			game.Host.Wait(1.5f);
+			game.Tap("Left", 1.5f);
 			Assert.True(game.Host.Tap("_decide_button"));
 			Assert.True(game.WaitFor(() => Shows(game, "\"登録情報\"")));
 			Assert.True(game.Host.Tap("さっそく恋をする"));
 			Assert.True(game.WaitFor(() => Shows(game, "\"名前登録エラー\"")), "an empty name was taken");
-			Assert.True(game.Host.Tap("閉じる"));
-			game.Host.Wait(1);
+			game.Tap("閉じる");
 			Assert.True(game.Host.Tap("_decide_button"));
 			Assert.True(game.WaitFor(() => Shows(game, "\"登録情報\"")));
 			Assert.True(game.Host.Tap("Btn_RandamName"));
@@ -72,7 +70,7 @@ public class LaunchTests
 			Assert.Contains(first, DataControllerBase.GetMasterFirstName(null, null).ConvertAll(n => n.name));
 			Assert.True(game.Host.Tap("さっそく恋をする"));
 
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage", 30), "no MyPage");
+			game.Scene("02_MyPage");
 			GameServer.User user = game.Server.Api.GetUser(userId);
 			Assert.Equal(2, user.main_character_id);
 			Assert.Equal(1, user.tutorial_flag);
@@ -154,8 +152,8 @@ public class LaunchTests
 			game.Restart();
 			game.ToTitle();
 			Assert.True(game.Host.Tap("01_Title/Next"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "13_Init"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "20_SelectChara"));
+			game.Scene("13_Init");
+			game.Scene("20_SelectChara");
 			Assert.Equal((int)TutorialManager.eTutorialState.CHARACTER_SELECT, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 		}
 	}
@@ -244,8 +242,7 @@ public class LaunchTests
 			string text = game.Host.Find("_news_content(Clone)/_text0").GetComponent<UnityEngine.UI.Text>().text;
 			shown.Add(text);
 			if (text == tick) Assert.True(game.Host.Tap("_news_content(Clone)/_toggle"));
-			Assert.True(game.Host.Tap(OK));
-			game.Host.Wait(1);
+			game.Tap(OK);
 			return false;
 		}, 60), "no title");
 		return shown;

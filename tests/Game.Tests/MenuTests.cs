@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +9,6 @@ using Xunit;
 /// </summary>
 public class MenuTests
 {
-	static int Count(string dump, string text) { return Regex.Matches(dump, Regex.Escape(text)).Count; }
-
 	/// <summary>A returning player on MyPage (the server's state set up first and downloaded again), who taps the
 	/// given paths and reaches the named scene.</summary>
 	internal static TestGame ToMenu(string scene, Action<GameServer.User> setup, params string[] taps)
@@ -24,12 +21,8 @@ public class MenuTests
 			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().downloadUserProfile(owner, cb)));
 		}
 		game.Host.Wait(1f);
-		foreach (string tap in taps)
-		{
-			Assert.Equal("", game.Host.Execute("tap " + tap));
-			game.Host.Wait(0.5f);
-		}
-		Assert.True(game.WaitFor(() => game.Host.SceneName() == scene), "never reached " + scene + ": " + game.Host.SceneName());
+		foreach (string tap in taps) game.Tap(tap, 0.5f);
+		game.Scene(scene);
 		game.Host.Wait(2f);
 		return game;
 	}
@@ -44,17 +37,14 @@ public class MenuTests
 			Assert.Contains("Txt_ItemName \"ストーリーチケット\"\n                HaveNumBase\n                  HaveNum \"3\"", dump);
 
 			// the ticket row is last (ids ascending); the dial offers 1 to 5 - 2 vitality = 3
-			Assert.Equal("", game.Host.Execute("tap ItemListPrefab(Clone)/Btn_Use"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
+			dump = game.Tap("ItemListPrefab(Clone)/Btn_Use");
 			Assert.Contains("Text \"アイテム使用確認\"", dump);
 			Assert.Contains("Txt_Dial(Clone) \"3\"", dump);
 			Assert.DoesNotContain("Txt_Dial(Clone) \"4\"", dump);
 			// two of them picked on the dial
 			Assert.Equal("", game.Host.Execute("drag UseTicketWindow(Clone)(Clone)/Content/Dial/Dial -60 0"));
 			game.Host.Wait(1f);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/使用する"));
-			game.Host.Wait(1f);
+			game.Tap("CommonWindow(Clone)/Button/Button/使用する");
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
 			Assert.Equal(1, user.free_ticket);
 			Assert.Equal(4, user.story_vitality);
@@ -63,11 +53,10 @@ public class MenuTests
 			Assert.Contains("_num \"3→1枚\"", dump);
 			Assert.Contains("HaveNum \"1\"", dump);
 
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる"));
-			game.Host.Wait(1f);
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
 			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
 			Assert.Equal("", game.Host.Execute("tap ScrollBase/Btn_Back"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
+			game.Scene("02_MyPage");
 		}
 	}
 
@@ -86,13 +75,9 @@ public class MenuTests
 			// the last row first (the talk item), then, with it used up, the love item: one each, each reaching its result
 			for (int i = 0; i < 2; i++)
 			{
-				Assert.Equal("", game.Host.Execute("tap ItemListPrefab(Clone)/Btn_Use"));
-				game.Host.Wait(1f);
-				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/使用する"));
-				game.Host.Wait(1f);
-				Assert.Contains("Text \"アイテム使用結果\"", game.Host.Dump());
-				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-				game.Host.Wait(1f);
+				game.Tap("ItemListPrefab(Clone)/Btn_Use");
+				Assert.Contains("Text \"アイテム使用結果\"", game.Tap("CommonWindow(Clone)/Button/Button/使用する"));
+				game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			}
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
 			Assert.Equal(0, user.items[2]);
@@ -101,7 +86,7 @@ public class MenuTests
 			Assert.Equal(1, user.characters.Find(c => c.id == user.main_character_id).favorability);
 			Assert.Contains("Txt_ItemName \"ラブ度アップ\"\n                HaveNumBase\n                  HaveNum \"2\"", game.Host.Dump());
 			Assert.Equal("", game.Host.Execute("tap ScrollBase/Btn_Back"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
+			game.Scene("02_MyPage");
 			game.Host.Wait(2f);
 			// 1 of the 100 that a happy ending needs
 			Assert.Contains("LoveGauge [slider 0.0075]", game.Host.Dump());
@@ -131,27 +116,19 @@ public class MenuTests
 			Assert.Contains("_present_name \"ストーリーチケット×1\"", dump);
 
 			// the login bonus (the first present) alone
-			Assert.Equal("", game.Host.Execute("tap Present0/_button"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
+			dump = game.Tap("Present0/_button");
 			// a present without an icon (not coins or pieces) is shown as a message
 			Assert.Contains("Text \"メッセージ\"", dump);
 			Assert.Contains("_pop_up_text0 \"ログインボーナス\"", dump);
 			Assert.Equal(tickets + 1, user.free_ticket);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(2f);
-			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+			Assert.Contains("_item_num_text \"2/200\"", game.Tap("CommonWindow(Clone)/Button/Button/OK", 2f));
 
 			// all the rest: the item is received, the message stays
-			Assert.Equal("", game.Host.Execute("tap MessageBox/_all_get_button"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
+			dump = game.Tap("MessageBox/_all_get_button");
 			Assert.Contains("プレゼントを受け取りました。\\n※メッセージは一括で受け取れません。", dump);
 			Assert.Equal(2, user.items[1]);
 			Assert.Equal(1, user.presents.FindAll(p => p.status == 1).Count);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(2f);
-			Assert.Contains("_item_num_text \"1/200\"", game.Host.Dump());
+			Assert.Contains("_item_num_text \"1/200\"", game.Tap("CommonWindow(Clone)/Button/Button/OK", 2f));
 
 			Assert.Equal("", game.Host.Execute("tap MessageBox/_button0"));
 			dump = game.Host.Dump();
@@ -168,20 +145,14 @@ public class MenuTests
 			AddPresent(u, GameServer.Api.ITEM, 1, 1, "アイテムのプレゼント");
 		}, "NormalPage/PresentButton"))
 		{
-			Assert.Equal("", game.Host.Execute("tap Present1/_button"));
-			game.Host.Wait(1f);
-			Assert.Contains("\\n※BOXが一杯のため、プレゼントが\\n　受け取れませんでした。", game.Host.Dump());
+			Assert.Contains("\\n※BOXが一杯のため、プレゼントが\\n　受け取れませんでした。", game.Tap("Present1/_button"));
 			Assert.Equal(1, game.Server.Api.GetUser(Utiles.getUserID()).presents.Find(p => p.id == 1).status);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(1f);
-			Assert.Contains("_item_num_text \"2/200\"", game.Host.Dump());
+			Assert.Contains("_item_num_text \"2/200\"", game.Tap("CommonWindow(Clone)/Button/Button/OK"));
 
 			// receiving all: the login bonus's ticket arrives, the item does not; the popup lists just the ticket
-			Assert.Equal("", game.Host.Execute("tap MessageBox/_all_get_button"));
-			game.Host.Wait(1f);
-			string dump = game.Host.Dump();
+			string dump = game.Tap("MessageBox/_all_get_button");
 			Assert.Contains("プレゼントを受け取りました。\\n※BOXが一杯のため、一部のプレゼントが\\n　受け取れませんでした。", dump);
-			Assert.Equal(1, Count(dump, "_allGetItem(Clone)"));
+			Assert.Equal(1, TestGame.Count(dump, "_allGetItem(Clone)"));
 			Assert.Contains("_allGetItem(Clone)\n                _name \"ログインボーナス\"", dump);
 		}
 	}
@@ -208,28 +179,23 @@ public class MenuTests
 			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/_icon"));
 
 			// the still, full screen, and closed
-			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/Page/_still_view"));
-			game.Host.Wait(2f);
-			dump = game.Host.Dump();
+			dump = game.Tap("_page_obj0(Clone)/Page/_still_view", 2f);
 			Assert.Contains("_title \"桐生蒼 ハッピーエンド\"", dump);
 			Assert.Equal("", game.Host.Execute("tap _still_view(Clone)/_close_btn"));
 			Assert.DoesNotContain("_still_view(Clone)", game.Host.Dump());
 			// the second partner's
 			Assert.Equal("", game.Host.Execute("tap _page_obj1(Clone)/_icon"));
-			Assert.Equal("", game.Host.Execute("tap _page_obj1(Clone)/Page/_still_view"));
-			game.Host.Wait(2f);
-			dump = game.Host.Dump();
+			dump = game.Tap("_page_obj1(Clone)/Page/_still_view", 2f);
 			Assert.Contains("_title \"早瀬湊 ハッピーエンド\"", dump);
 			Assert.Contains("2620003\n", dump);
 			Assert.Equal("", game.Host.Execute("tap _still_view(Clone)/_close_btn"));
 			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/_icon"));
 
 			// a locked ending does nothing; the unlocked one is replayed
-			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/Page/_ne_button"));
-			game.Host.Wait(2f);
+			game.Tap("_page_obj0(Clone)/Page/_ne_button", 2f);
 			Assert.Equal("06_Album", game.Host.SceneName());
 			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/Page/_he_button"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "04_Story"));
+			game.Scene("04_Story");
 			Assert.True(Core.Base.MonoSingleton<EpisodeManager>.instance.IsAlbumMode);
 		}
 	}
@@ -249,11 +215,9 @@ public class MenuTests
 				Assert.Matches("_profile_obj\\n( +Plate. <[^>]+>\\n)* +Plate. <character_ichara_" + plates[i] + "_plate>\\n +_decide_button", game.Host.Dump());
 			}
 
-			Assert.Equal("", game.Host.Execute("tap CharacterSelectManager/_decide_button"));
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"キャラクターを変更しますか？\"", game.Host.Dump());
+			Assert.Contains("Text \"キャラクターを変更しますか？\"", game.Tap("CharacterSelectManager/_decide_button"));
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage"));
+			game.Scene("02_MyPage");
 			GameServer.User user = game.Server.Api.GetUser(Utiles.getUserID());
 			Assert.Equal(2, user.main_character_id);
 			Assert.Equal(0, user.characters[0].story_status);
@@ -266,35 +230,21 @@ public class MenuTests
 	{
 		using (TestGame game = ToMenu("02_MyPage", u => u.paid_ticket = 7, "UIHeader/TopMenu", "UIGrobalMenu(Clone)/UnderBtn/menu_btn_support"))
 		{
-			Assert.Equal("", game.Host.Execute("tap <support_help>"));
-			game.Host.Wait(1f);
-			Assert.Contains("HelpMassage \"データ引き継ぎ\"", game.Host.Dump());
+			Assert.Contains("HelpMassage \"データ引き継ぎ\"", game.Tap("<support_help>"));
 			// a topic with children, one of them, back twice, and a topic without children, closed
-			Assert.Equal("", game.Host.Execute("tap BtnHelp(Clone)/\"ストーリーについて\""));
-			game.Host.Wait(1f);
-			string dump = game.Host.Dump();
+			string dump = game.Tap("BtnHelp(Clone)/\"ストーリーについて\"");
 			Assert.Contains("Text \"ストーリーについて\"", dump);
 			Assert.Contains("HelpMassage \"ストーリーチケット\"", dump);
-			Assert.Equal("", game.Host.Execute("tap BtnHelp(Clone)/\"ストーリーチケット\""));
-			game.Host.Wait(1f);
-			Assert.Contains("毎朝5時に5枚まで回復します。", game.Host.Dump());
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/戻る"));
-			game.Host.Wait(1f);
-			Assert.Contains("HelpMassage \"ストーリーの読み方\"", game.Host.Dump());
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/戻る"));
-			game.Host.Wait(1f);
-			Assert.Equal("", game.Host.Execute("tap BtnHelp(Clone)/\"プレゼントについて\""));
-			game.Host.Wait(1f);
-			Assert.Contains("プレゼントBOXに届いたアイテムは", game.Host.Dump());
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる"));
-			game.Host.Wait(1f);
+			Assert.Contains("毎朝5時に5枚まで回復します。", game.Tap("BtnHelp(Clone)/\"ストーリーチケット\""));
+			Assert.Contains("HelpMassage \"ストーリーの読み方\"", game.Tap("CommonWindow(Clone)/Button/Button/戻る"));
+			game.Tap("CommonWindow(Clone)/Button/Button/戻る");
+			Assert.Contains("プレゼントBOXに届いたアイテムは", game.Tap("BtnHelp(Clone)/\"プレゼントについて\""));
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
 			Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
 
 			AppManager.instance.menu_btn_support();
 			game.Host.Wait(1f);
-			Assert.Equal("", game.Host.Execute("tap <support_shikinkessaihou>"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
+			dump = game.Tap("<support_shikinkessaihou>");
 			Assert.Contains("Text \"資金決済法に基づく表示\"", dump);
 			Assert.Contains("保有残高：有償 7 枚 / 無償 3 枚", dump);
 		}
@@ -311,16 +261,14 @@ public class MenuTests
 				"{\"type\":\"button\",\"value\":\"アイテムへ\",\"width\":300,\"height\":80,\"action\":{\"action_type\":\"OPEN_SCENE\",\"value1\":\"07_Item\"}}]}");
 			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "お知らせ", message);
 			game.Host.Wait(1f);
-			Assert.Equal("", game.Host.Execute("tap \"利用規約を見る\""));
-			game.Host.Wait(1f);
-			string dump = game.Host.Dump();
+			string dump = game.Tap("\"利用規約を見る\"");
 			Assert.Contains("Text \"利用規約\"", dump);
-			Assert.Equal(1, Count(dump, "CommonWindow(Clone)"));
+			Assert.Equal(1, TestGame.Count(dump, "CommonWindow(Clone)"));
 
 			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "お知らせ", message);
 			game.Host.Wait(1f);
 			Assert.Equal("", game.Host.Execute("tap \"アイテムへ\""));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "07_Item"));
+			game.Scene("07_Item");
 		}
 	}
 
@@ -343,28 +291,24 @@ public class MenuTests
 			string[] codes = { "WRONG234", "ABCD2345" };
 			foreach (string code in codes)
 			{
-				Assert.Equal("", game.Host.Execute("tap 01_Title/DataConvertShow"));
-				game.Host.Wait(1f);
+				game.Tap("01_Title/DataConvertShow");
 				Assert.Equal("", game.Host.Execute("type ConvertCordSet(Clone)/InputUserID " + id));
 				Assert.Equal("", game.Host.Execute("type ConvertCordSet(Clone)/InputConvertCord " + code));
-				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-				game.Host.Wait(2f);
+				game.Tap("CommonWindow(Clone)/Button/Button/OK", 2f);
 				if (code == codes[0]) Assert.DoesNotContain("CommonWindow(Clone)", game.Host.Dump());
 			}
 			Assert.Contains("CharaName \"佐藤 美咲\"", game.Host.Dump());
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(2f);
-			Assert.Contains("引き継ぎが完了しました。\\n再起動します。", game.Host.Dump());
+			Assert.Contains("引き継ぎが完了しました。\\n再起動します。", game.Tap("CommonWindow(Clone)/Button/Button/OK", 2f));
 			Assert.Equal(id, Utiles.getUserID());
 			Assert.Equal(4, CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG));
 			Assert.Equal(SystemInfo.deviceUniqueIdentifier, old.device_id);
 
 			// the restart, and the title leads the transferred player to MyPage
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo"));
+			game.Scene("00_Logo");
 			game.ToTitle();
 			Assert.True(game.Host.Tap("01_Title/Next"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "02_MyPage", 60), "no MyPage: " + game.Host.SceneName());
+			game.Scene("02_MyPage", 60);
 		}
 	}
 
@@ -377,15 +321,11 @@ public class MenuTests
 			game.Register();
 			Assert.True(game.Answer<bool>((owner, cb) => new CCommon().DownloadResourceMaster(owner, (ok, message) => cb(ok))));
 			Assert.Equal(1, CHash.Get<int>(chash_key.DL_MDB_FLAG));
-			Assert.Equal("", game.Host.Execute("tap 01_Title/ResourceCure"));
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"リソース修復\"", game.Host.Dump());
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(2f);
-			Assert.Contains("\"完了しました。\"", game.Host.Dump());
+			Assert.Contains("Text \"リソース修復\"", game.Tap("01_Title/ResourceCure"));
+			Assert.Contains("\"完了しました。\"", game.Tap("CommonWindow(Clone)/Button/Button/OK", 2f));
 			Assert.Equal(0, CHash.Get<int>(chash_key.DL_MDB_FLAG));
 			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "00_Logo"));
+			game.Scene("00_Logo");
 		}
 	}
 
@@ -396,8 +336,8 @@ public class MenuTests
 		{
 			game.ToTitle();
 			Assert.Equal("", game.Host.Execute("tap 01_Title/PlayMove"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "19_OpeningMovie"));
-			Assert.True(game.WaitFor(() => game.Host.SceneName() == "01_Title"));
+			game.Scene("19_OpeningMovie");
+			game.Scene("01_Title");
 			Assert.Equal(1, CHash.Get<int>(chash_key.MOVIE_PLAY_FLAG));
 		}
 	}
@@ -410,8 +350,7 @@ public class MenuTests
 			game.ToTitle();
 			game.Register();
 			Application.OpenedUrls.Clear();
-			Assert.Equal("", game.Host.Execute("tap 01_Title/SendMail"));
-			game.Host.Wait(1f);
+			game.Tap("01_Title/SendMail");
 			string mail = Assert.Single(Application.OpenedUrls);
 			Assert.StartsWith("mailto:", mail);
 			Assert.Contains(Uri.EscapeDataString(Utiles.getUserID()), mail);

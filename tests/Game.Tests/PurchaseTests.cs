@@ -18,46 +18,34 @@ public class PurchaseTests
 			Assert.Contains("_title \"ストーリーチケット10枚\"\n              _discription \"(10枚＋おまけ3枚)\"\n              _price \"¥ 1200\"", dump);
 
 			// the last pack (10 and 3); a birth month in 2100 is refused
-			Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
-			game.Host.Wait(1f);
-			Assert.Contains("Text \"生年月登録\"", game.Host.Dump());
+			Assert.Contains("Text \"生年月登録\"", game.Tap("button_obj(Clone)"));
 			Assert.Equal("", game.Host.Execute("drag UIDial(Clone)/Dial_Year/Dial 0 " + (2100 - 1900) * 57));
 			game.Host.Wait(1f);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.Contains("Text \"生年月登録エラー\"", dump);
 			Assert.Equal("", user.payment_birthday);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる");
-			game.Host.Wait(1f);
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
 
 			// born in March 2010: the consent popup, then the store answers unpaid
-			Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
-			game.Host.Wait(1f);
+			game.Tap("button_obj(Clone)");
 			game.Host.Execute("drag UIDial(Clone)/Dial_Year/Dial 0 " + (2010 - 1900) * 57);
 			game.Host.Execute("drag UIDial(Clone)/Dial_Month/Dial 0 " + 2 * 57);
 			game.Host.Wait(1f);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(1f);
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.Equal("201003", user.payment_birthday);
 			dump = game.Host.Dump();
 			Assert.Contains("Text \"未成年者様ご確認\"", dump);
-			Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-			game.Host.Wait(1f);
-			dump = game.Host.Dump();
+			dump = game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			Assert.Contains("Text \"購入キャンセル\"", dump);
 			Assert.Equal(paid, user.paid_ticket);
-			game.Host.Execute("tap CommonWindow(Clone)/Button/Button/閉じる");
-			game.Host.Wait(1f);
+			game.Tap("CommonWindow(Clone)/Button/Button/閉じる");
 
 			// the test's own call makes the store pay: the same purchase grants 10 and 3
 			try
 			{
 				StoreBilling.AnswerPaid(true);
-				Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
-				game.Host.Wait(1f);
-				Assert.Equal("", game.Host.Execute("tap CommonWindow(Clone)/Button/Button/OK"));
-				game.Host.Wait(2f);
+				game.Tap("button_obj(Clone)");
+				game.Tap("CommonWindow(Clone)/Button/Button/OK", 2f);
 			}
 			finally
 			{
@@ -81,8 +69,7 @@ public class PurchaseTests
 			try
 			{
 				StoreBilling.AnswerPaid(true);
-				Assert.Equal("", game.Host.Execute("tap button_obj(Clone)"));
-				game.Host.Wait(3f);
+				game.Tap("button_obj(Clone)", 3f);
 			}
 			finally
 			{
