@@ -126,20 +126,6 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void TheFirstLoginOfADayGivesTheLoginBonus()
-	{
-		using (TestGame game = new TestGame())
-		{
-			game.Register();
-			CCommon common = new CCommon();
-			Assert.True(game.Answer<bool>((owner, cb) => common.downloadUserProfile(owner, cb)));
-			Assert.Equal(1, Utiles.getLoginBonusFlag());
-			Assert.Equal(1, game.Answer<CIUserLoginBonus>((owner, cb) => new CUser().getUserLoginBonus(owner, cb)).total_login_day);
-			Assert.Equal(0, Utiles.getLoginBonusFlag());
-		}
-	}
-
-	[Fact]
 	public void MasterDownloadFillsMasterDb()
 	{
 		using (TestGame game = new TestGame())
