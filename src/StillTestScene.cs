@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Core.Base;
+using Core.Utils;
 
 /// <summary>
 /// スチル確認シーン（StillCheck 起動の行き先）
@@ -35,6 +36,11 @@ public class StillTestScene : SceneBase
 						Destroy(m_still);
 					}
 					m_still = obj;
+					// 選んだスチルもボタンが示す状態（一時停止中なら止める）に合わせる
+					foreach (UnityEngine.Animator anim in obj.GetComponentsInChildren<UnityEngine.Animator>())
+					{
+						anim.speed = MonoSingleton<StillManager>.instance.IsPause ? 0f : 1f;
+					}
 				});
 			}));
 		}

@@ -325,13 +325,16 @@ public class DebugTests
 		using (TestGame game = new TestGame(false, h => h.StillCheck = true))
 		{
 			game.Scene("97_StillTest");
-			Assert.True(game.WaitFor(() => game.Host.Find("\"2610003 桐生蒼 ハッピーエンド\"") != null, 10));
-			game.Host.Execute("tap \"2610003 桐生蒼 ハッピーエンド\"");
-			Assert.True(game.WaitFor(() => game.Host.Find("/AssetBundleManager/2610003") != null, 10));
-			// the pause button stops the still's animation and shows the play icon; a second tap plays it again
-			UnityEngine.Animator anim = Assert.Single(game.Host.Find("/AssetBundleManager/2610003").GetComponentsInChildren<UnityEngine.Animator>());
+			Assert.True(game.WaitFor(() => game.Host.Find("\"2610002 桐生蒼 ノーマルエンド\"") != null, 10));
+			game.Host.Execute("tap \"2610002 桐生蒼 ノーマルエンド\"");
+			Assert.True(game.WaitFor(() => game.Host.Find("/AssetBundleManager/2610002") != null, 10));
+			// the pause button stops the still's animation and shows the play icon; a still picked while paused
+			// stands still too, and one tap plays it again
 			UnityEngine.UI.Image icon = game.Host.Find("PauseButton").GetComponent<UnityEngine.UI.Image>();
 			game.Host.Execute("tap PauseButton");
+			game.Host.Execute("tap \"2610003 桐生蒼 ハッピーエンド\"");
+			Assert.True(game.WaitFor(() => game.Host.Find("/AssetBundleManager/2610003") != null, 10));
+			UnityEngine.Animator anim = Assert.Single(game.Host.Find("/AssetBundleManager/2610003").GetComponentsInChildren<UnityEngine.Animator>());
 			Assert.Equal((0f, "PlayImage"), (anim.speed, icon.sprite.name));
 			game.Host.Execute("tap PauseButton");
 			Assert.Equal((1f, "PauseImage"), (anim.speed, icon.sprite.name));
