@@ -88,10 +88,6 @@ public class CCommon
 	{
 		DownloadUser(owner, true, null, (success) =>
 		{
-			if (success)
-			{
-				CHash.Add(chash_key.DL_TDB_FLAG, 1);
-			}
 			result(success, success ? string.Empty : ERROR_MESSAGE);
 		});
 	}

@@ -159,7 +159,7 @@ public class LaunchTests
 	}
 
 	[Fact]
-	public void InitDownloadsTheMastersAndUserDataOnlyWhenTheirFlagsAreNotSet()
+	public void InitDownloadsTheMastersAgainOnlyWhenTheirFlagIsNotSet()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -170,24 +170,21 @@ public class LaunchTests
 			Assert.True(game.WaitFor(() => storage.IsInit));
 			Assert.Empty(DataControllerBase.GetMasterCharacter());
 
-			// as after the M and T repairs: both are fetched again before the tables load
+			// as after the M repair: the masters are fetched again before the tables load
 			CHash.Add(chash_key.DL_MDB_FLAG, 0);
-			CHash.Add(chash_key.DL_TDB_FLAG, 0);
 			storage.Init();
 			Assert.True(game.WaitFor(() => storage.IsInit));
 			Assert.Equal(3, DataControllerBase.GetMasterCharacter().Count);
 			Assert.Equal(1, CHash.Get<int>(chash_key.DL_MDB_FLAG));
-			Assert.Equal(1, CHash.Get<int>(chash_key.DL_TDB_FLAG));
 		}
 	}
 
 	[Fact]
 	public void NoticesFollowPlatformDateAndPriorityAndATickedOneStaysHidden()
 	{
-		string seed = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		string seed = TestGame.CopySeed();
 		try
 		{
-			CopySeed(Path.Combine(AppContext.BaseDirectory, "seed"), seed);
 			JsonObject master = JsonNode.Parse(File.ReadAllText(Path.Combine(seed, "master.json"))).AsObject();
 			JsonArray messages = new JsonArray();
 			string open = "\"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"";
@@ -246,15 +243,6 @@ public class LaunchTests
 			return false;
 		}, 60), "no title");
 		return shown;
-	}
-
-	static void CopySeed(string from, string to)
-	{
-		foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-			Directory.CreateDirectory(dir.Replace(from, to));
-		Directory.CreateDirectory(to);
-		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-			File.Copy(file, file.Replace(from, to));
 	}
 
 	[Fact]

@@ -34,6 +34,18 @@ public sealed class TestGame : IDisposable
 		return host;
 	}
 
+	/// <summary>A copy of the server's seed folder in a new temporary folder, for a test that gives its own master data (the test deletes it).</summary>
+	public static string CopySeed()
+	{
+		string from = Path.Combine(AppContext.BaseDirectory, "seed"), to = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+			Directory.CreateDirectory(dir.Replace(from, to));
+		Directory.CreateDirectory(to);
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+			File.Copy(file, file.Replace(from, to));
+		return to;
+	}
+
 	/// <summary>The Player started again on the same data folder, as a player's next launch.</summary>
 	public void Restart()
 	{
