@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Core.Base;
 using UnityEngine;
@@ -487,7 +488,12 @@ public class MyPageTests
 	[Fact]
 	public void TheStoryResultShowsTheAppBannerWhichOpensTheStoreAndGoesWhenLeaving()
 	{
-		using (TestGame game = new TestGame())
+		// the server's master data gets an app whose banner art it lacks
+		string seed = TestGame.CopySeed(), file = System.IO.Path.Combine(seed, "master.json");
+		JsonNode master = JsonNode.Parse(System.IO.File.ReadAllText(file));
+		master["master"]["m_event"].AsArray().Add(JsonNode.Parse("{\"id\": 5, \"name\": \"画像のないアプリ\", \"type\": 2, \"option\": \"com.example.noart\", \"resource_name\": \"banner_app00.unity3d\", \"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"}"));
+		System.IO.File.WriteAllText(file, master.ToJsonString());
+		using (TestGame game = new TestGame(seed: seed))
 		{
 			ToMyPage(game);
 			// the menu's story button, as MyPage's own
@@ -506,6 +512,7 @@ public class MyPageTests
 			// the episode took one of the five tickets
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("buttun [button]\n                _count \"4\"")));
 		}
+		System.IO.Directory.Delete(seed, true);
 	}
 
 	[Fact]
