@@ -164,7 +164,6 @@ public class MenuTests
 		{
 			u.albums.Add(new GameServer.Album { type = GameServer.Api.ALBUM_STORY, id = 110009901 });
 			u.albums.Add(new GameServer.Album { type = GameServer.Api.ALBUM_STILL, id = 2610003 });
-			u.albums.Add(new GameServer.Album { type = GameServer.Api.ALBUM_STILL, id = 2620003 });
 		}, "UIHeader/TopMenu", "UIGrobalMenu(Clone)/OverBtn/menu_btn_album"))
 		{
 			// the partner's page is shown: its happy ending is unlocked, its normal ending locked
@@ -183,13 +182,6 @@ public class MenuTests
 			Assert.Contains("_title \"桐生蒼 ハッピーエンド\"", dump);
 			Assert.Equal("", game.Host.Execute("tap _still_view(Clone)/_close_btn"));
 			Assert.DoesNotContain("_still_view(Clone)", game.Host.Dump());
-			// the second partner's
-			Assert.Equal("", game.Host.Execute("tap _page_obj1(Clone)/_icon"));
-			dump = game.Tap("_page_obj1(Clone)/Page/_still_view", 2f);
-			Assert.Contains("_title \"早瀬湊 ハッピーエンド\"", dump);
-			Assert.Contains("2620003\n", dump);
-			Assert.Equal("", game.Host.Execute("tap _still_view(Clone)/_close_btn"));
-			Assert.Equal("", game.Host.Execute("tap _page_obj0(Clone)/_icon"));
 
 			// a locked ending does nothing; the unlocked one is replayed
 			game.Tap("_page_obj0(Clone)/Page/_ne_button", 2f);

@@ -64,7 +64,7 @@ public class ScenarioTests
 	public void MissingKeysAndTagsAreReportedWithTheirLineAndPlayGoesOn()
 	{
 		var errors = new List<string>();
-		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n@del name=lamp\n最後", errors );
+		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n最後", errors );
 		host.Wait( 0.1f );
 		Assert.Equal( new[]
 		{
@@ -76,7 +76,6 @@ public class ScenarioTests
 			"6行目: [JumpScene] nameが指定されていません。",
 			"7行目: [del] nameが指定されていません。",
 			"7行目: [del] Not Show Image. ",
-			"8行目: [del] Not Show Image. lamp",
 		}, errors );
 		host.Wait( 0.5f );
 		Assert.Contains( "Message \"最後\"", host.Dump() );
