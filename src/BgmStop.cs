@@ -18,8 +18,8 @@ public class BgmStop : ICommand, IPreCommand
 
     public void Command( System.Collections.Generic.Dictionary<string, string> command )
     {
-        string fadeTime = CommandController.GetCommand( "fade", command, (0.8f).ToString() );
-        float dec = System.Convert.ToSingle( fadeTime );
+        string fadeTime = CommandController.GetCommand( "fade", command, (0.8f).ToString( System.Globalization.CultureInfo.InvariantCulture ) );
+        float dec = System.Convert.ToSingle( fadeTime, System.Globalization.CultureInfo.InvariantCulture );
         Core.Base.MonoSingleton<Core.Sound.SoundManager>.instance.bgmStop( dec );
 
         Core.Base.CachedMonoSingleton<ScenarioManager>.instance.NOW_BGM_NAME = string.Empty;

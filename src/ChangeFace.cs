@@ -17,8 +17,8 @@ public class ChangeFace : ICommand, IPreCommand
 	}
 
 	/// <summary>
-	/// Both keys are checked, but the error callbacks do nothing, so a failed check does not stop
-	/// the lookups below.
+	/// Both keys are checked, but the error callbacks do nothing, so a failed key check does not stop
+	/// the lookups below; a character that is not found ends the command.
 	/// </summary>
 	public void Command( Dictionary<string, string> command )
 	{
@@ -31,8 +31,10 @@ public class ChangeFace : ICommand, IPreCommand
 		// The resource value is used as the child name of a character object under the chara root.
 		var chkTransform = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.Game.Chara.FindChild( resource );
 		Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( chkTransform != null, "[changeface]Not Found CharaName:" + resource, ( Condition ) => { } );
+		if ( chkTransform == null ) return;
 		var chkCharacter = chkTransform.GetComponent<Character>();
 		Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( chkCharacter != null, "[changeface]Not Found CharaName:" + resource, ( Condition ) => { } );
+		if ( chkCharacter == null ) return;
 		chkCharacter.ChangeFace( change );
 		
 	}

@@ -37,7 +37,7 @@ public class ClearBG : ICommand, IPreCommand
         isEnd = false;
 
         string time = CommandController.GetCommand( "time", command, "0" );
-        float fTime = System.Convert.ToSingle( time );
+        float fTime = System.Convert.ToSingle( time, System.Globalization.CultureInfo.InvariantCulture );
 
         var chkBg = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NowBG;
         var chkBgNo = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NextBG;

@@ -38,14 +38,16 @@ public class DelImg : ICommand, IPreCommand
         isEnd = false;
 
         string name = CommandController.GetCommand( "name", command, string.Empty );
-        // A missing name marks the command finished, but the code below still runs.
+        // A missing name marks the command finished and ends it here.
         Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( !string.IsNullOrEmpty( name ), "[del] nameが指定されていません。", ( Condition ) => { if ( !Condition ) isEnd = true; } );
+        if ( isEnd ) return;
         string time = CommandController.GetCommand( "time", command, "1" );
 
-        float fTime = System.Convert.ToSingle( time );
+        float fTime = System.Convert.ToSingle( time, System.Globalization.CultureInfo.InvariantCulture );
 
         var chkTransform = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.obj.FindChild( name );
         Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( chkTransform != null, "[del] Not Show Image. " + name, ( Condition ) => { if ( !Condition ) isEnd = true; } );
+        if ( isEnd ) return;
         var chkImg = chkTransform.GetComponent<Image>();
 
         if ( fTime > 0 ) {

@@ -36,10 +36,11 @@ public class MessageWindow : ICommand, IPreCommand
         isEnd = false;
         string active = CommandController.GetCommand( "active", command, string.Empty );
         Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( !string.IsNullOrEmpty( active ), "[window] activeが指定されていません。", ( Condition ) => { if ( !Condition ) isEnd = true; } );
+        if ( isEnd ) return;
         string time = CommandController.GetCommand( "time", command, "0.1" );
-        float fTime = System.Convert.ToSingle( time );
+        float fTime = System.Convert.ToSingle( time, System.Globalization.CultureInfo.InvariantCulture );
 
-        // Only "true" or "false", in any case, parse; an empty or other value throws.
+        // Only "true" or "false", in any case, parse; another value throws.
         bool window_flg = System.Convert.ToBoolean( active );
 
         var rectTra = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.textbox.parent.GetComponent<RectTransform>();

@@ -39,9 +39,10 @@ public class SystemButton : ICommand, IPreCommand
         Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( !string.IsNullOrEmpty( other ), "[systembutton] otherが指定されていません。", ( Condition ) => { if ( !Condition ) isEnd = true; } );
         string option = CommandController.GetCommand( "option", command, string.Empty );
         Core.Base.CachedMonoSingleton<ScenarioManager>.instance.ScriptErrorCheck( !string.IsNullOrEmpty( option ), "[systembutton] optionが指定されていません。", ( Condition ) => { if ( !Condition ) isEnd = true; } );
+        if ( isEnd ) return;
 
         string time = CommandController.GetCommand( "time", command, "0.1" );
-        float fTime = System.Convert.ToSingle( time );
+        float fTime = System.Convert.ToSingle( time, System.Globalization.CultureInfo.InvariantCulture );
 
         bool window_flg = System.Convert.ToBoolean( other );
         bool option_flg = System.Convert.ToBoolean( option );

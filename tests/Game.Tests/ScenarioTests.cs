@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Core.Sound;
 using Player;
 using UnityEngine;
@@ -26,14 +27,14 @@ public class ScenarioTests
 	static System.Action<string> s_logged;
 
 	/// <summary>
-	/// 起動したゲームに 04_Story を置いて台本を再生する。スクリプトエラーは errors に
+	/// 起動したゲームに 04_Story を置いて台本を再生する。スクリプトエラーと例外は errors に
 	/// </summary>
 	static Host Play( string script, List<string> errors, System.Action<ScenarioManager> setup = null )
 	{
 		var host = TestGame.Offline();
 		host.Wait( 1f );	// the first scene's change to 00_Logo ends
 		Engine.Logged -= s_logged;
-		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line.Substring( line.IndexOf( ' ', "[Error] [Scenario] ".Length ) + 1 ) ); };
+		s_logged = ( line ) => { if ( line.StartsWith( "[Error] [Scenario]" ) ) errors.Add( line.Substring( line.IndexOf( ' ', "[Error] [Scenario] ".Length ) + 1 ) ); else if ( line.StartsWith( "[Exception]" ) ) errors.Add( line ); };
 		Engine.Logged += s_logged;
 		var manager = ( (GameObject)Object.Instantiate( Resources.Load( "Scene/04_Story" ) ) ).GetComponent<ScenarioManager>();
 		if ( setup != null ) setup( manager );
@@ -64,7 +65,7 @@ public class ScenarioTests
 	public void MissingKeysAndTagsAreReportedWithTheirLineAndPlayGoesOn()
 	{
 		var errors = new List<string>();
-		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n最後", errors );
+		var host = Play( "@nosuch a=1\n@jump\n@jump name=nowhere\n@label\n@AddScene effect=1\n@JumpScene\n@del time=0\n@del name=nosuch time=0\n@changeface resource=nosuch face=0102\n最後", errors );
 		host.Wait( 0.1f );
 		Assert.Equal( new[]
 		{
@@ -75,7 +76,8 @@ public class ScenarioTests
 			"5行目: [AddScene] nameが指定されていません。",
 			"6行目: [JumpScene] nameが指定されていません。",
 			"7行目: [del] nameが指定されていません。",
-			"7行目: [del] Not Show Image. ",
+			"8行目: [del] Not Show Image. nosuch",
+			"9行目: [changeface]Not Found CharaName:nosuch",
 		}, errors );
 		host.Wait( 0.5f );
 		Assert.Contains( "Message \"最後\"", host.Dump() );
@@ -85,6 +87,8 @@ public class ScenarioTests
 	[Fact]
 	public void WindowAndSystemButtonsSlideInAndOut()
 	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo( "de-DE" );	// a device whose numbers take a decimal comma
 		var errors = new List<string>();
 		var host = Play( "@window active=false time=0.2\n@systembutton other=false option=false\n隠れた\n@window active=true time=0.2\n@systembutton other=true option=true time=0.2\n出た", errors );
 		var ui = ScenarioManager.instance.UI;
@@ -104,6 +108,7 @@ public class ScenarioTests
 		Assert.Equal( new Vector2( -53.5f, -42 ), option.anchoredPosition );
 		Assert.Contains( "Message \"出た\"", host.Dump() );
 		Assert.Empty( errors );
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]
