@@ -923,8 +923,8 @@ public class EpisodeManager : Core.Base.MonoSingleton<EpisodeManager>
 		var correctData = infos.Find(a => a.type == 1);
 		var incorrectData = infos.Find(a => a.type == 2);
 		// Whichever of type 1 or type 2 has the larger value is treated as the good choice. A tie
-		// makes choice 2 good. If type 1 exists but type 2 does not, incorrectData is null.
-		if (correctData.value > incorrectData.value)
+		// makes choice 2 good. A missing type 2 counts as 0, as in GetChoiceValue.
+		if (correctData.value > (incorrectData == null ? 0 : incorrectData.value))
 		{
 			if (Choice == 1)
 			{

@@ -141,7 +141,7 @@ public class ScenarioSaveData
     }
 
     /// <summary>
-    /// StoryLine is not reset here, so a later Save writes the old line.
+    /// Sets every value back to its default, so a later Save writes cleared data.
     /// </summary>
     public void Clear()
     {
@@ -149,6 +149,7 @@ public class ScenarioSaveData
         ScenarioName = string.Empty;
 
         AnswerList = string.Empty;
+        StoryLine = 0;
         SelectType = (int)eSelectChoice.Auto;
         StorySpeed = (int)eStorySpeed.Nomal;
 

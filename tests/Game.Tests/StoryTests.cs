@@ -105,6 +105,8 @@ public class StoryTests
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("Text \"第1章 第2話クリア\"")));
 			popup = game.Host.Dump();
 			Assert.Contains("Choice\n                Text \"Good\"", popup);
+			// an episode whose infos give the first option's value alone rates that option good
+			Assert.Equal(StoryResultPopup.eChoiceType.Good, EpisodeManager.instance.IsGoodChoice(1, new List<CIMstScenarioInfo> { new CIMstScenarioInfo { type = 1, value = 10 } }));
 			Assert.Contains("Love\n                Text \"0→10\"", popup);
 			Assert.Equal(10, User(game).characters.Find(c => c.id == 1).favorability);
 			Assert.Equal(2, User(game).characters.Find(c => c.id == 1).story_progress);
@@ -279,14 +281,14 @@ public class StoryTests
 			other.Load(1);
 			Assert.Equal(("1,2", 7, (int)scenario_info_type.OPTION_LEFT), (other.AnswerList, other.StoryLine, other.SelectType));
 
-			// the answers and the scenario are cleared, speed and alpha stay; AllClear keeps the line too
+			// the answers and the scenario are cleared, speed and alpha stay; AllClear clears the line too
 			save.StoryOptionClear();
 			save.Save(0);
 			other.Load(1);
 			Assert.Equal((string.Empty, string.Empty, (int)eSelectChoice.Auto, 0.25f), (other.ScenarioName, other.AnswerList, other.SelectType, other.BgAlpha));
 			save.AllClear();
 			other.Load(5);
-			Assert.Equal((0.5f, (int)ScenarioSaveData.eStorySpeed.Nomal, 7), (other.BgAlpha, other.StorySpeed, other.StoryLine));
+			Assert.Equal((0.5f, (int)ScenarioSaveData.eStorySpeed.Nomal, 0), (other.BgAlpha, other.StorySpeed, other.StoryLine));
 		}
 	}
 }
