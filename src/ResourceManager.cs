@@ -560,8 +560,9 @@ public class ResourceManager : Core.Base.MonoSingleton<ResourceManager>
 	public void unZip()
     {
 
-        // Extracts every master zip into dataPath and then deletes the archive whatever the return
-        // code, which is why zipGetFlg lets missing zips pass.
+        // Extracts every master zip into dataPath and then deletes the archive, which is why
+        // zipGetFlg lets missing zips pass; an archive that fails to extract clears the flag, so
+        // the next check fetches it again.
         var zipMstData = GetZipMstDatas();
 
         foreach(var data in zipMstData)
@@ -569,6 +570,9 @@ public class ResourceManager : Core.Base.MonoSingleton<ResourceManager>
             Debug.Log("URL = " + StartCore.main.dataPath + data.file_name);
 			int errorcode = 0;
 			int ret = lzip.decompress_File (StartCore.main.dataPath + data.file_name, StartCore.main.dataPath, ref errorcode);
+			if (ret != 1 && File.Exists(StartCore.main.dataPath + data.file_name)) {
+				zipGetFlg = false;
+			}
 			File.Delete(StartCore.main.dataPath + data.file_name);
         }
     }

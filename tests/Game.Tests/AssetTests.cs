@@ -121,6 +121,14 @@ public class AssetTests
 			resources.CheckAllResource(StartCore.main, true, () => done = true, (now, max, prog) => progress.Add(now + "/" + max + " " + prog));
 			Assert.True(game.WaitFor(() => done));
 			Assert.Empty(progress);
+
+			// a zip that does not unpack is fetched again
+			File.WriteAllText(data + "resource_01.zip", "broken");
+			resources.unZip();
+			done = false;
+			resources.CheckAllResource(StartCore.main, true, () => done = true, (now, max, prog) => progress.Add(now + "/" + max + " " + prog));
+			Assert.True(game.WaitFor(() => done));
+			Assert.Contains("1/1 1", progress);
 		}
 	}
 
