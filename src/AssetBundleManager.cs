@@ -149,10 +149,16 @@ public class AssetBundleManager : CachedMonoSingleton<AssetBundleManager>
 
 	public void PreloadStill(string name)
 	{
-		LoadAssetBundle.instance.AsyncLoadAssetBundle(
-			string.Format("{0}{1}.unity3d", LoadAssetBundle.GetRootPath(), name),
-			(ab)=> { return AsyncPreLoadStill(name, ab); }
-		);
+		CUser user = new CUser();
+
+		user.GetUserOption(this, (result)=>{
+			// The same bundle and name as LoadStill's, so that it finds the preloaded still.
+			if (!result.still_high_quality) name = name + "_lq";
+			LoadAssetBundle.instance.AsyncLoadAssetBundle(
+				string.Format("{0}{1}.unity3d", LoadAssetBundle.GetRootPath(), name),
+				(ab)=> { return AsyncPreLoadStill(name, ab); }
+			);
+		});
 	}
 
 	private IEnumerator AsyncPreLoadStill(string name, AssetBundle ab)
@@ -278,6 +284,7 @@ public class AssetBundleManager : CachedMonoSingleton<AssetBundleManager>
 			// instantiated objects survive. GC and UnloadUnusedAssets then release whatever that
 			// frees.
 			LoadAssetBundle.instance.UnloadAssetBundle(abBack, false);
+			abBack = null;
 		}
 		System.GC.Collect();
 		Resources.UnloadUnusedAssets();
@@ -295,7 +302,11 @@ public class AssetBundleManager : CachedMonoSingleton<AssetBundleManager>
 		DebugCommon.ASSERT(obj != null);
 		var createdObj = Object.Instantiate(obj) as GameObject;
 		action(createdObj);
-		//後開放でいい
+		//後開放でいい（先に終わった読み込みのバンドルはここで解放する）
+		if(abBack != null && abBack != ab)
+		{
+			LoadAssetBundle.instance.UnloadAssetBundle(abBack, false);
+		}
 		abBack = ab;
 		System.GC.Collect();
 		Resources.UnloadUnusedAssets();

@@ -78,9 +78,11 @@ public class CheckScenario {
         Core.Base.CachedMonoSingleton<AssetBundleManager>.instance.LoadScenario(story, (txt) => {
 
             var dat = new List<string>(txt.Split(new string[] { "@" }, System.StringSplitOptions.None));
-            // Splitting on "@" drops the marker, so it is put back on the first piece; later
-            // pieces get it back below when each line is rebuilt.
-            dat[0] = "@" + dat[0];
+            // Splitting on "@" drops the marker; the pieces get it back below when each line is
+            // rebuilt. The text before the first "@" is no command, so it goes on the last piece
+            // as plain lines.
+            lstory[lstory.Count - 1] += "\n" + dat[0];
+            dat.RemoveAt(0);
             lstory.AddRange(dat);
 
             count++;
@@ -137,7 +139,7 @@ public class CheckScenario {
                                 // 612345 needs "612345_lq.unity3d" and "612345.unity3d".
                                 if ( textInt >= 600000 && textInt < 700000 ) {
                                     var chkstr1 = ChkTemp + "_lq.unity3d";
-                                    if ( MonoSingleton<ResourceManager>.instance.CheckResource( chkstr1 ) == false ) {
+                                    if ( MonoSingleton<ResourceManager>.instance.CheckResource( chkstr1 ) == false && ChkResource.Exists( (a) => { return a == chkstr1; } ) == false ) {
                                         ChkResource.Add( chkstr1 );
                                     }
                                 }

@@ -294,6 +294,7 @@ public class StoryResult : SceneBase
 
 		Core.Base.MonoSingleton<EpisodeManager>.instance.IsEventEpisode(scenarioId, (a) =>
 		{
+			result(a);
 			loop = false;
 		});
 
