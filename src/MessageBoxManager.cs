@@ -427,13 +427,12 @@ public class MessageBoxManager : MonoBehaviour {
 			CPresent present = new CPresent ();
 			present.getPresent(this,idList,(List<CIUserPresent> result)=>{
 				if(result != null){
-					// A non-null but empty result is treated as a full box.
-					if(result.Count > 0)
+					// An empty result, or a present the server did not receive, is treated as a full box.
+					if(result.Count > 0 && result[0].status == 0)
 					{
-						if(result[0].status == 0){
 		
 							//IDを受け取り済みリストに実装
-							m_UIDList.Add(param.info.id);
+							m_UIDList.Add(param.info.uid);
 							//書き換えるリストアイテムを登録
 							m_ChangePresentItemList.Add(elem);
 							if(param.icon){
@@ -451,7 +450,6 @@ public class MessageBoxManager : MonoBehaviour {
 															});
 															return true;
 														});
-						}
 					//リスト件数オーバーならエラー
 					}else{
 						UICommonButton.ButtonAction act_ok = () => {
