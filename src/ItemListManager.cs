@@ -78,6 +78,7 @@ public class ItemListManager : MonoBehaviour
 	private void MakeItemList()
 	{
 		int count = 0;
+		UserItemCount = 0;
 		if(UserItemList.Count == 0)
 		{
 			// With no items the loading effect must end here, because no icon load will end it.
@@ -250,6 +251,12 @@ public class ItemListManager : MonoBehaviour
 	{
 		Debug.Log (Id + " : " + value + " : " + CharacterId + " : " + ItemEffectType[EffectType]);
 		int BeforeStatus =  UserProfileDic[EffectType];
+		if(ItemEffectType[EffectType] == Constants.ITEM_EFECT_TYPE.UP_TALK_POINT)
+		{
+			// Talk points belong to each character, so the before value also comes from that
+			// character's entry.
+			cTalk.GetCharacterTalkPoint(this, MainCharacter, CharacterId, points => BeforeStatus = points.Find(point => point.character_id == CharacterId).talk_point);
+		}
 
 		cUserItem.useItem(this, Id, ItemEffectType[EffectType], value, CharacterId, result =>
 		{
@@ -497,9 +504,13 @@ public class ItemListManager : MonoBehaviour
 	{
 		CIUserItem item =UserItemList.Find(item1 => item1.id == id);
 		int AfterStatus = 0;
-		// If the effect type has no entry, the status shown stays 0.
+		string StatusWord = string.Empty;
+		string DoWord = string.Empty;
+		// If the effect type has no entry, the status shown stays 0 and its words stay empty.
 		UserProfileDic.TryGetValue(item.effect_type, out AfterStatus);
-		Trans.SetStatus(item, AfterStatus, StatusWordList[item.effect_type], DoWordList[item.effect_type], StoryVitality, GameVitality, TalkVitality, DummyBase);
+		if(StatusWordList.ContainsKey(item.effect_type)) StatusWord = StatusWordList[item.effect_type];
+		if(DoWordList.ContainsKey(item.effect_type)) DoWord = DoWordList[item.effect_type];
+		Trans.SetStatus(item, AfterStatus, StatusWord, DoWord, StoryVitality, GameVitality, TalkVitality, DummyBase);
 		return Trans;
 	}
     /// <summary>
