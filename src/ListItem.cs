@@ -37,11 +37,11 @@ public class ListItem : MonoBehaviour{
 	private const int	m_max_line = 2;				//最大2行(\nを含めない文字比較用)
 	private const int	m_max_name_line	= 1;		//最大1行(\nを含めない文字比較用)
 
-	private readonly Vector3[] m_button_position 	= { new Vector3( 205f,35f,0f),	//すいしょうアイコンなし
-														new Vector3( 205f,30f,0f)}; //すいしょうアイコンあり
+	private readonly Vector3[] m_button_position 	= { new Vector3( 205f,30f,0f),	//すいしょうアイコンあり
+														new Vector3( 205f,35f,0f)}; //すいしょうアイコンなし
 
-	private readonly Vector3[] m_name_position		= { new Vector3(-5f,40f,0f),	//すいしょうアイコンなし
-														new Vector3(-20f,40f,0f) };	//すいしょうアイコンあり
+	private readonly Vector3[] m_name_position		= { new Vector3(-20f,40f,0f),	//すいしょうアイコンあり
+														new Vector3(-5f,40f,0f) };	//すいしょうアイコンなし
 		
 	private bool m_Loading 			= false;	//ロード状態
 	private PARAMETA 	m_Param 	= null;		//プレゼント情報
@@ -224,7 +224,7 @@ public class ListItem : MonoBehaviour{
 			}
 		}else if(last_text[0].Length > max_num){
 			if(last_text[0].Length > double_max_num){
-				text = last_text[0].Substring(0,(double_max_num - 3));
+				text = last_text[0].Substring(0,(double_max_num - 3)) + suffix;
 			}else{
 				text = last_text[0] + suffix;
 			}
@@ -236,8 +236,8 @@ public class ListItem : MonoBehaviour{
 				text += last_text[1] + suffix;
 			}
 		}else{
-			// Reached with two or more lines that both fit. The suffix is still appended.
-			text = last_text[0] + "\n" + last_text[1] + suffix;
+			// Reached with two or more lines whose first two fit. The suffix marks the lines cut after them.
+			text = last_text[0] + "\n" + last_text[1] + (last_text.Length > line ? suffix : string.Empty);
 		}
 		return text;
 	}
