@@ -249,7 +249,7 @@ public class CharacterSelectManager : MonoBehaviour
 					() => {
 						// A partner with story progress is reset on the server and locally before
 						// switching; otherwise the choice is saved directly.
-						if (mainChara.story_status != 0) {
+						if (mainChara != null && mainChara.story_status != 0) {
 							ResetCharacter (mainChara.id, () => {
 								SerServerData();
 							});
