@@ -47,8 +47,9 @@ public class ObjectAnimation : MonoBehaviour {
 	}
 	public void StopAnimation()
 	{
-		// Only clears the flag. The iTween loop started in JumpRise keeps running.
+		// Ends the iTween loop started in JumpRise where the object stands.
 		this.m_Animation = false;
+		iTween.Stop(this.gameObject);
 	}
 
 	private void JumpRise()

@@ -22,5 +22,9 @@ public class PluginTests
 		Assert.InRange(go.transform.localPosition.y, -0.5f, 0.5f);
 		Frames(40);
 		Assert.InRange(go.transform.localPosition.y, 39.5f, 40.5f);
+		// stopped, it stays where it stands
+		go.GetComponent<ObjectAnimation>().StopAnimation();
+		Frames(20);
+		Assert.InRange(go.transform.localPosition.y, 39.5f, 40.5f);
 	}
 }
