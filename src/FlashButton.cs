@@ -59,6 +59,10 @@ public class FlashButton : MonoBehaviour {
 	void Init(Type type, Image buttonImage, float flashMax = -1) {
 	
 		switch (type) {
+			case Type.SHINE: {
+				mUpdateAction = this.UpdateSHINE;
+				mFlashMax = 0.9f;
+			}break;
 			case Type.GLOSS: {
 				mUpdateAction = this.UpdateGLOSS;
 
@@ -124,7 +128,8 @@ public class FlashButton : MonoBehaviour {
 	
 	// ------------------------------------------------------------	
 	void Update() {
-		mUpdateAction();
+		// KIRA has no update of its own.
+		if (mUpdateAction != null)	mUpdateAction();
 	}
 	// ------------------------------------------------------------
 	// こっちの方が最初は微かなので、少しは目立つかも (^-^)
