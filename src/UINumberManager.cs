@@ -77,7 +77,8 @@ public class UINumberManager : MonoBehaviour
         }
         else
         {
-            place10.gameObject.SetActive(true);
+            // The tens place shows only below a higher place, or when count itself reaches 10.
+            place10.gameObject.SetActive(count >= 10);
             Set(Math.Floor(num % 10), place1);
             SetPlace1(num - Math.Floor(num % 10));
         }
