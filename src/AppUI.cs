@@ -23,7 +23,7 @@ public class AppUI
 				// The lookup is lazy and by hierarchy path, so AppManager's explicit assignment
 				// takes priority. After a scene reload the reference is null and is searched
 				// again.
-				_app = GameObject.Find("UI/App").GetComponent<RectTransform>();
+				_app = GameObject.Find("UI/App")?.GetComponent<RectTransform>();
 				if(_app == null)
 				{
 					Debug.LogError("UI/Appが見つかりません");
@@ -48,7 +48,7 @@ public class AppUI
 		{
 			if(_system == null)
 			{
-				_system = GameObject.Find("UI/System").GetComponent<RectTransform>();
+				_system = GameObject.Find("UI/System")?.GetComponent<RectTransform>();
 				if(_system == null)
 				{
 					Debug.LogError("UI/Systemが見つかりません");
@@ -73,7 +73,7 @@ public class AppUI
 		{
 			if(_scene == null)
 			{
-				_scene = GameObject.Find("UI/Scene").GetComponent<RectTransform>();
+				_scene = GameObject.Find("UI/Scene")?.GetComponent<RectTransform>();
 				if(_scene == null)
 				{
 					Debug.LogError("UI/Sceneが見つかりません");

@@ -78,8 +78,8 @@ public class SwipeChecker : MonoBehaviour, IEventSystemHandler, IDragHandler, IB
 
         m_Len = new Vector3(pointerEventData.position.x, pointerEventData.position.y, 0) - m_PrevPos;
 
-        // A flick is only taken while the manager is not in swipe mode.
-        if (m_Len.magnitude >= m_frick_len && !_manager.SWIPE)
+        // A flick is only taken while the manager is not in swipe mode, and only across.
+        if (Mathf.Abs(m_Len.x) >= m_frick_len && !_manager.SWIPE)
         {
             CheckFrick(m_Len);
         }
@@ -215,7 +215,7 @@ public class SwipeChecker : MonoBehaviour, IEventSystemHandler, IDragHandler, IB
     private void CheckFrick(Vector3 pos)
     {
         // Repeats the caller's threshold check so a short move never triggers a selection.
-        if (m_Len.magnitude < m_frick_len) { return; }
+        if (Mathf.Abs(m_Len.x) < m_frick_len) { return; }
 
         // フリックしたらドラッグ解除
         this.IsDrag = false;

@@ -336,6 +336,7 @@ public class UIHeader : UIPartsBase
         }
         else
         {
+            headerMoveFlag = true;
             this.GetComponent<RectTransform>().MoveTo(new Vector2(0f, 230f), time, iTween.EaseType.easeInOutSine, true);
 
             StartCoroutine(YieldFunction.WaitYieldFunction(
@@ -363,6 +364,7 @@ public class UIHeader : UIPartsBase
         }
         else
         {
+            headerMoveFlag = true;
             this.GetComponent<RectTransform>().MoveTo(new Vector2(0f, 0f), time, iTween.EaseType.easeInOutSine, true);
 
             StartCoroutine(YieldFunction.WaitYieldFunction(
