@@ -250,6 +250,11 @@ public class UIPopupWindow : CachedMonoBehaviour
         window.addOKButton("タイトルに戻る", 250.0f, 0, buttonOKAction);
         break;
 
+      case UIPopupWindow.Type.TITLE_RETRY:
+        window.addCancelButton("タイトルに戻る", 250.0f, 0, buttonCancelAction);
+        window.addOKButton("リトライ", 0.0f, 0, buttonOKAction);
+        break;
+
       case UIPopupWindow.Type.UPDATE:
         window.addOKButton("更新する", 0.0f, 0, buttonOKAction);
         break;
@@ -293,6 +298,7 @@ public class UIPopupWindow : CachedMonoBehaviour
     window.SettingPopup(event_bg_flag);
 
     AddPopUpButton( type, window, buttonOKAction, buttonCancelAction );
+    window.AddCloseButton(add_close_button, buttonCancelAction);
 
     if (message != null)
     {
@@ -316,6 +322,7 @@ public class UIPopupWindow : CachedMonoBehaviour
     window.SettingPopup(event_bg_flag);
 
     AddPopUpButton( type, window, buttonOKAction, buttonCancelAction );
+    window.AddCloseButton(add_close_button, buttonCancelAction);
 
     if (content)
     {
@@ -378,6 +385,11 @@ public class UIPopupWindow : CachedMonoBehaviour
 
       case UIPopupWindow.Type.TITLE:
         popup.addOKButton("タイトルに戻る", 250.0f, 0, buttonOKAction);
+        break;
+
+      case UIPopupWindow.Type.TITLE_RETRY:
+        popup.addCancelButton("タイトルに戻る", 250.0f, 0, buttonCancelAction);
+        popup.addOKButton("リトライ", 0.0f, 0, buttonOKAction);
         break;
 
       case UIPopupWindow.Type.UPDATE:

@@ -134,6 +134,29 @@ public class PopupTests
 	}
 
 	[Fact]
+	public void EventPopupsKeepOnlyAnAskedCloseButtonAndARetryPopupHasBothButtons()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.ToTitle();
+			TextMessageData message = LitJson.JsonMapper.ToObject<TextMessageData>("{\"spacing\":10,\"data\":[{\"type\":\"text\",\"value\":\"お知らせ\",\"textsize\":24}]}");
+			UIPopupWindow.EventOpenTemplate(UIPopupWindow.Type.OK, "イベント", message, false);
+			game.Host.Wait(1f);
+			Assert.DoesNotContain("CloseButton", game.Host.Dump());
+			game.Tap("CommonWindow(Clone)/Button/Button/OK");
+
+			UIPopupWindow.EventOpenTemplate(UIPopupWindow.Type.NOBUTTON, "イベント", "本文", false, null, null, null, true);
+			game.Host.Wait(1f);
+			Assert.DoesNotContain("CommonWindow(Clone)", game.Tap("CommonWindow(Clone)/CloseButton"));
+
+			UIPopupWindow.OpenTemplate(UIPopupWindow.Type.TITLE_RETRY, "通信エラー", message);
+			game.Host.Wait(1f);
+			Assert.Contains("\"タイトルに戻る\"", game.Host.Dump());
+			Assert.DoesNotContain("CommonWindow(Clone)", game.Tap("CommonWindow(Clone)/Button/Button/リトライ"));
+		}
+	}
+
+	[Fact]
 	public void HeaderMenuButtonLoadsTheGlobalMenuPartOnceAndItsCloseButtonDestroysIt()
 	{
 		using (TestGame game = new TestGame())
