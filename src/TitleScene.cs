@@ -172,6 +172,8 @@ public class TitleScene : SceneBase {
 
 								profile.SetUserOption (this, option, (bool setResult) => {
 									if (!setResult) {
+										NextFlag = false;
+										CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
 										return;
 									}
 
@@ -182,11 +184,22 @@ public class TitleScene : SceneBase {
 											{
 												NextScene();
 											}
+											else
+											{
+												NextFlag = false;
+												CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
+											}
 										}, new NetworkTemplate.NonBasePopUp ());
 								}, null);
 							});
+						} else {
+							NextFlag = false;
+							CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
 						}
 					}, new NetworkTemplate.NonBasePopUp ());
+				} else {
+					NextFlag = false;
+					CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
 				}
 			}, new NetworkTemplate.NonBasePopUp ());
 		} else {
@@ -215,6 +228,8 @@ public class TitleScene : SceneBase {
 						CheckBuyData();
 					} else {
 						Debug.LogError ("RefreshUserProfile");
+						NextFlag = false;
+						CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
 					}
 				}, new NetworkTemplate.NonBasePopUp ());
 			}

@@ -30,8 +30,9 @@ public class LaunchTests
 			Assert.Contains("\"今後は表示しない\"", dump);
 			Assert.True(game.Host.Tap(OK));
 
-			// 01_Title: its BGM; a tap registers the player and starts the prologue
+			// 01_Title: its BGM; a tap registers the player and starts the prologue (a tap that cannot reach the server can be made again)
 			Assert.True(game.WaitFor(() => game.Host.SceneName() == "01_Title" && Shows(game, "[playing bgm_009]")));
+			game.WhileServerDown(() => Assert.DoesNotContain("Connecting", game.Tap("01_Title/Next", 3)));
 			Assert.True(game.Host.Tap("01_Title/Next"));
 			game.Scene("04_Story");
 			string userId = Utiles.getUserID();
@@ -126,6 +127,7 @@ public class LaunchTests
 
 			game.Restart();
 			game.ToTitle();
+			game.WhileServerDown(() => Assert.DoesNotContain("Connecting", game.Tap("01_Title/Next", 3)));
 			Assert.True(game.Host.Tap("01_Title/Next"));
 			List<string> scenes = new List<string>();
 			Assert.True(game.WaitFor(() =>

@@ -12,13 +12,15 @@ using Xunit;
 public sealed class TestGame : IDisposable
 {
 	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-	public readonly GameServer.Server Server;
+	public GameServer.Server Server { get; private set; }
+	readonly string seed;
 	public readonly Host Host;
 
 	/// <param name="options">Sets the Player's other options (check modes, integration test) before the boot.</param>
 	/// <param name="seed">The server's seed folder, when a test gives its own master data.</param>
 	public TestGame(bool debug = false, Action<Host> options = null, string seed = null)
 	{
+		this.seed = seed;
 		Server = GameServer.Server.Start(Path.Combine(Folder, "server"), 0, seed);
 		Host = new Host(Server.Url, Path.Combine(Folder, "device")) { DebugMode = debug };
 		options?.Invoke(Host);
@@ -51,6 +53,14 @@ public sealed class TestGame : IDisposable
 	{
 		SqlDBInstance.Finalize();
 		Host.Boot();
+	}
+
+	/// <summary>Stops the server, runs the step while it is down, then starts it again on its port and data folder.</summary>
+	public void WhileServerDown(Action step)
+	{
+		Server.Dispose();
+		step();
+		Server = GameServer.Server.Start(Path.Combine(Folder, "server"), new Uri(Server.Url).Port, seed);
 	}
 
 	/// <summary>Runs frames until the condition holds, at most the given virtual seconds; false if it never did.</summary>
