@@ -812,6 +812,7 @@ public class Utiles
         string[] paths = Directory.GetFiles(StartCore.main.dataPath, "*");
         foreach (string path in paths)
         {
+            if (Path.GetFileName(path) == "system.db") continue;
             File.Delete(path);
         }
         paths = Directory.GetFiles(StartCore.main.externalPath, "*");

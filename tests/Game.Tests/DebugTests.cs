@@ -285,11 +285,13 @@ public class DebugTests
 			Assert.True(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_1));
 			Assert.False(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_2));
 
-			// ユーザー削除: every key goes, then the application restarts into the logo.
+			// ユーザー削除: every key goes and the system DB stays with what else it holds, then the application restarts into the logo.
+			CHash.Add("OPTION_GRAPHICQUALITY", 2);
 			game.Tap("\"ユーザー削除\"");
 			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			CloseOk(game, "削除完了");
 			Assert.False(CHash.isExistKey(chash_key.USER_REGIST_FLAG));
+			Assert.Equal(2, CHash.Get<int>("OPTION_GRAPHICQUALITY"));
 			game.Scene("00_Logo", 10);
 		}
 	}
