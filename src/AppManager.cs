@@ -1041,11 +1041,8 @@ public class AppManager : CachedMonoSingleton<AppManager>
 				// The popup rotates about the Y axis from 90° (edge-on) to 0° (facing the viewer)
 				// as rate goes from 0 to 1.
 				popup.content.GetComponent<RectTransform>().localRotation = Quaternion.AngleAxis(90 * (1 - rate), new Vector3(0f, 1f, 0f));	
-				yield break;
-			}
-			else
-			{
 				popup.moving = false;
+				yield break;
 			}
 
 			popup.content.GetComponent<RectTransform>().localRotation = Quaternion.AngleAxis(90 * (1 - rate), new Vector3(0f, 1f, 0f));

@@ -205,6 +205,10 @@ public class MyPageTests
 			Assert.Contains("_ed_icon0 <_he_ed_spr1>\n          _ed_icon1 <_ne_ed_spr1>", dump);
 			dump = game.Tap("StatusPopup(Clone)/CloseButton");
 			Assert.DoesNotContain("StatusPopup(Clone)", dump);
+			// at ten times the speed it opens within one frame, and still closes
+			Time.timeScale = 10;
+			Assert.Contains("StatusPopup(Clone)", game.Tap("NormalPage/mypage_btn_status"));
+			Assert.DoesNotContain("StatusPopup(Clone)", game.Tap("StatusPopup(Clone)/CloseButton"));
 		}
 	}
 
