@@ -276,6 +276,7 @@ public class DebugTests
 			// レビュー表示 opens the review prompt from its bundle, the reset having cleared its version and interval.
 			game.Host.Execute("tap \"レビュー表示\"");
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 10));
+			game.Host.Wait(0.5f);	// its 0.3 s open, during which a close is not taken
 			game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_1, 1);

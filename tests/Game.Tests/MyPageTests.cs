@@ -567,6 +567,7 @@ public class MyPageTests
 			ToMyPage(game);
 			AppManager.instance.OpenReviewPopup();
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 5));
+			game.Host.Wait(0.5f);	// its 0.3 s open, during which a close is not taken
 			game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 			// shown a moment ago: not again within the 72 hours of its text
 			AppManager.instance.OpenReviewPopup();
