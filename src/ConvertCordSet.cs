@@ -26,11 +26,9 @@ public class ConvertCordSet : PopupContentBase {
 	//ポップアップ閉じるときのデータ取得
 	public override object OnClose()
 	{
-		// Reads the label Text children rather than the InputFields, so the values are whatever
-		// those labels currently display.
 		ConvetDataInfo Data = new ConvetDataInfo();
-		Data.UserID = transform.FindChild("InputUserID/Text").GetComponent<Text>().text;
-		Data.ConvetCode = transform.FindChild("InputConvertCord/Text").GetComponent<Text>().text;
+		Data.UserID = transform.FindChild("InputUserID").GetComponent<InputField>().text;
+		Data.ConvetCode = transform.FindChild("InputConvertCord").GetComponent<InputField>().text;
 		return Data;
 	}
 }
