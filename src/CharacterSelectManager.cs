@@ -223,8 +223,8 @@ public class CharacterSelectManager : MonoBehaviour
 						// 名前を登録
 						var _name = names;
 						var user2 = new CUser ();
-						// GetNames returns last name first; setUserName takes the first-name
-						// element before it.
+						// GetNames returns the first name first; setUserName takes the last name
+						// before it.
 						user2.setUserName (this, _name [1], _name [0], (flag) => {
 							if (flag) {
 								SerServerData ();

@@ -126,8 +126,8 @@ public class FirstPlayerName : PopupContentBase
 	/// 
 	/// 使用方法↓↓↓
 	/// var Names = コンポーネント変数名.GetNames();
-	/// var LastName = Names[0]
-	/// var FirstName = Names[1]
+	/// var FirstName = Names[0]
+	/// var LastName = Names[1]
 	/// 使用方法↑↑↑
 	/// </summary>
 	/// <returns>The names.</returns>
