@@ -738,7 +738,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 
         TextAsset file = Resources.Load<TextAsset>("text/ConvertCordPut");
 		TextMessageData text = JsonMapper.ToObject<TextMessageData>(file.text);
-		// The popup is closed right after it is opened.
+		// Close does nothing here: a window takes a close only once it has opened.
 		UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CANCEL_OK, "引き継ぎコード発行", text, () => 
 		{
 			OpenMigrationCodePopUp();
@@ -1317,6 +1317,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			Debug.Log("エラー : " + error);
 			obj(null);
 		}
+		www.Dispose();
     }
 
 	/// <summary>
