@@ -157,6 +157,8 @@ public partial class DebugPanel : MonoBehaviour
 		FpsObject = ((AppManager)AppManager.instance).transform.FindChild("UI/Core/FPS").gameObject;
     }
 
+    IDisposable sceneRx;
+
     /// <summary>
     /// Runs once when the component starts: wires a one-shot close on scene change, then builds one
     /// button per entry of DebugButtons from the hidden BaseButton template.
@@ -171,7 +173,7 @@ public partial class DebugPanel : MonoBehaviour
         // Polls every frame until the current scene's name differs from the captured one. Take(1)
         // completes the stream after the first close, so ClosePanel runs at most once from this
         // source.
-        Observable.EveryUpdate()
+        sceneRx = Observable.EveryUpdate()
             .Where((_) => SceneManager.instance.getNowScene() != null && SceneManager.instance.getNowScene().mSceneName != mSceneName)
             .Take(1)
             .Subscribe(_ =>
@@ -241,6 +243,10 @@ public partial class DebugPanel : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+		if (sceneRx != null)
+		{
+			sceneRx.Dispose();
+		}
 		if (DebugOff)
 		{
 			return;
@@ -300,8 +306,7 @@ public partial class DebugPanel : MonoBehaviour
 
         popup.SetContent(popup.UIContentParts.UIInput);
         UIInput inputObject = popup.GetContent() as UIInput;
-        // Only integers can be typed, but Convert.ToInt32 still throws FormatException on an empty
-        // field, and the panel has already been hidden by then.
+        // Only integers can be typed; an empty field leaves the popup open.
         inputObject.SetInputType(InputField.ContentType.IntegerNumber);
         inputObject.SetMessage("数値を入力して下さい。");
 
@@ -309,8 +314,9 @@ public partial class DebugPanel : MonoBehaviour
 
         popup.addOKButton(null, 0, 0, () => 
         {
+            int value;
+            if (!int.TryParse(inputObject.InputValue, out value)) return false;
             HidePanel();
-            int value = Convert.ToInt32(inputObject.InputValue);
             CDebug debug = new CDebug();
             debug.addJewel(this, paydeType, value, (result) =>
                 {
@@ -417,8 +423,9 @@ public partial class DebugPanel : MonoBehaviour
         
         popup.addOKButton(null, 0, 0, () => 
         {
+            int value;
+            if (!int.TryParse(inputObject.InputValue, out value)) return false;
             HidePanel();
-            int value = Convert.ToInt32(inputObject.InputValue);
             CDebug debug = new CDebug();
             debug.addTicket(this, paydeType, value, (result) =>
             {
@@ -454,8 +461,9 @@ public partial class DebugPanel : MonoBehaviour
         
         popup.addOKButton(null, 0, 0, () => 
             {
+                int value;
+                if (!int.TryParse(inputObject.InputValue, out value)) return false;
                 HidePanel();
-                int value = Convert.ToInt32(inputObject.InputValue);
                 CDebug debug = new CDebug();
                 debug.addStar(this, value, (result) =>
                     {
@@ -907,8 +915,9 @@ public partial class DebugPanel : MonoBehaviour
                 
                 popup.addOKButton(null, 0, 0, delegate() 
                     {
+                        int value;
+                        if (!int.TryParse(inputObject.InputValue, out value)) return false;
                         HidePanel();
-                        int value = Convert.ToInt32(inputObject.InputValue);
                         CDebug debug = new CDebug();
                         debug.SetStoryProgress(this, value, delegate (bool result)
                             {
@@ -1075,8 +1084,9 @@ public partial class DebugPanel : MonoBehaviour
         
         popup.addOKButton(null, 0, 0, () => 
             {
+                int value;
+                if (!int.TryParse(valueInput.InputValue, out value)) return false;
                 HidePanel();
-                int value = Convert.ToInt32(valueInput.InputValue);
                 CDebug debug = new CDebug();
                 debug.SetLoginDay(this, value, (result) =>
                     {

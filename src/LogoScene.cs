@@ -214,8 +214,7 @@ public class LogoScene : SceneBase
 		{
 			if( SystemInit == true )
 			{
-				isMove = true;
-				NextScene();
+				if( isMove == false ){ isMove = true; NextScene(); }
 				return;
 			}
 		}

@@ -101,7 +101,7 @@ public class ReviewManager : DefaultPopupBase {
 	private void SetButtonAction() {
 
 		_jump_button.onClick.AddListener(delegate () {
-			// Once the store page has opened, further presses are ignored.
+			// While the store page is requested or once it has opened, further presses are ignored.
 			if(m_PushFlag){
 				return;
 			}
@@ -138,13 +138,13 @@ public class ReviewManager : DefaultPopupBase {
 		
 		// The page is requested first, and the store opens only if the request returns no error.
 		// On an error the popup stays open.
+		m_PushFlag	= true;
 		WWW www= new WWW(url);
 		yield return www;
 
 		Debug.Log ("エラー : " + www.error);
 
 		if (string.IsNullOrEmpty(www.error)) {
-			m_PushFlag	= true;
 			// The current app version is recorded as an integer along with the visit.
 			CHash.Add (chash_key.REVIEW_VERSION, Mathe.Mathematics.GetVersion2int (Utiles.getAppVer ()).ToString());
 			Application.OpenURL(url);
@@ -153,6 +153,7 @@ public class ReviewManager : DefaultPopupBase {
 		} else {
 			Debug.Log("WWWエラー:" + www.error);
 			www.Dispose();
+			m_PushFlag	= false;
 		}
 	}
 
