@@ -738,7 +738,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 
         TextAsset file = Resources.Load<TextAsset>("text/ConvertCordPut");
 		TextMessageData text = JsonMapper.ToObject<TextMessageData>(file.text);
-		// The popup is closed right after it is opened.
+		// Close does nothing here: a window takes a close only once it has opened.
 		UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CANCEL_OK, "引き継ぎコード発行", text, () => 
 		{
 			OpenMigrationCodePopUp();
@@ -1041,11 +1041,8 @@ public class AppManager : CachedMonoSingleton<AppManager>
 				// The popup rotates about the Y axis from 90° (edge-on) to 0° (facing the viewer)
 				// as rate goes from 0 to 1.
 				popup.content.GetComponent<RectTransform>().localRotation = Quaternion.AngleAxis(90 * (1 - rate), new Vector3(0f, 1f, 0f));	
-				yield break;
-			}
-			else
-			{
 				popup.moving = false;
+				yield break;
 			}
 
 			popup.content.GetComponent<RectTransform>().localRotation = Quaternion.AngleAxis(90 * (1 - rate), new Vector3(0f, 1f, 0f));
@@ -1320,6 +1317,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			Debug.Log("エラー : " + error);
 			obj(null);
 		}
+		www.Dispose();
     }
 
 	/// <summary>

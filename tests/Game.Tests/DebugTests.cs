@@ -276,6 +276,7 @@ public class DebugTests
 			// レビュー表示 opens the review prompt from its bundle, the reset having cleared its version and interval.
 			game.Host.Execute("tap \"レビュー表示\"");
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 10));
+			game.Host.Wait(0.5f);	// its 0.3 s open, during which a close is not taken
 			game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 
 			CHash.Add(chash_key.MYPAGE_TUTORIAL_1, 1);
@@ -285,11 +286,13 @@ public class DebugTests
 			Assert.True(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_1));
 			Assert.False(CHash.isExistKey(chash_key.MYPAGE_TUTORIAL_2));
 
-			// ユーザー削除: every key goes, then the application restarts into the logo.
+			// ユーザー削除: every key goes and the system DB stays with what else it holds, then the application restarts into the logo.
+			CHash.Add("OPTION_GRAPHICQUALITY", 2);
 			game.Tap("\"ユーザー削除\"");
 			game.Tap("CommonWindow(Clone)/Button/Button/OK");
 			CloseOk(game, "削除完了");
 			Assert.False(CHash.isExistKey(chash_key.USER_REGIST_FLAG));
+			Assert.Equal(2, CHash.Get<int>("OPTION_GRAPHICQUALITY"));
 			game.Scene("00_Logo", 10);
 		}
 	}

@@ -205,6 +205,10 @@ public class MyPageTests
 			Assert.Contains("_ed_icon0 <_he_ed_spr1>\n          _ed_icon1 <_ne_ed_spr1>", dump);
 			dump = game.Tap("StatusPopup(Clone)/CloseButton");
 			Assert.DoesNotContain("StatusPopup(Clone)", dump);
+			// at ten times the speed it opens within one frame, and still closes
+			Time.timeScale = 10;
+			Assert.Contains("StatusPopup(Clone)", game.Tap("NormalPage/mypage_btn_status"));
+			Assert.DoesNotContain("StatusPopup(Clone)", game.Tap("StatusPopup(Clone)/CloseButton"));
 		}
 	}
 
@@ -563,6 +567,7 @@ public class MyPageTests
 			ToMyPage(game);
 			AppManager.instance.OpenReviewPopup();
 			Assert.True(game.WaitFor(() => game.Host.Find("ReviewPopup(Clone)(Clone)") != null, 5));
+			game.Host.Wait(0.5f);	// its 0.3 s open, during which a close is not taken
 			game.Tap("ReviewPopup(Clone)(Clone)/_close_button0");
 			// shown a moment ago: not again within the 72 hours of its text
 			AppManager.instance.OpenReviewPopup();
