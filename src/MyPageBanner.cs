@@ -124,9 +124,9 @@ public class MyPageBanner : MonoBehaviour {
 		if (allEvents.Count == 0) {
 			return null;
 		}
-		// Scroll ids grow without limit in both directions. The absolute value wraps them, so with
-		// 3 events, ids 4 and -4 both map to index 1.
-		int index = Mathf.Abs (countId) % allEvents.Count;
+		// Scroll ids grow without limit in both directions. They wrap around the list, so with
+		// 3 events, id 4 maps to index 1 and id -1 to index 2.
+		int index = (countId % allEvents.Count + allEvents.Count) % allEvents.Count;
 		return allEvents [index];
 	}
 
@@ -189,18 +189,18 @@ public class MyPageBanner : MonoBehaviour {
 
 		// The pool size is recomputed from MinObjectCount on every call.
 		infiniteScr.setInstantateItemCount (this.MinObjectCount());
-		// The remainder keeps the sign of id, so Abs is applied when storing. Ids n and -n
-		// therefore share a slot.
-		var cnt = id % infiniteScr.InstantateItemCount;
+		// The remainder keeps the sign of id, so it is wrapped into the pool's range; ids n and -n
+		// take different slots.
+		var cnt = (id % infiniteScr.InstantateItemCount + infiniteScr.InstantateItemCount) % infiniteScr.InstantateItemCount;
 
-		this.ContentGameObjects[Mathf.Abs(cnt)] = gameObj;
+		this.ContentGameObjects[cnt] = gameObj;
 	}
 
 	public GameObject GetContentObject(int Contentid)
 	{
-		var cnt = Contentid % infiniteScr.InstantateItemCount;
-		if (this.ContentGameObjects.ContainsKey (Mathf.Abs(cnt))) {
-			return this.ContentGameObjects[Mathf.Abs(cnt)];
+		var cnt = (Contentid % infiniteScr.InstantateItemCount + infiniteScr.InstantateItemCount) % infiniteScr.InstantateItemCount;
+		if (this.ContentGameObjects.ContainsKey (cnt)) {
+			return this.ContentGameObjects[cnt];
 		}
 
 		return null;

@@ -465,34 +465,52 @@ public class MyPageTests
 		}
 	}
 
+	/// <summary>A copy of the server's seed folder whose master data holds one more event (the test deletes it).</summary>
+	static string SeedWithEvent(string json)
+	{
+		string seed = TestGame.CopySeed(), file = System.IO.Path.Combine(seed, "master.json");
+		JsonNode master = JsonNode.Parse(System.IO.File.ReadAllText(file));
+		master["master"]["m_event"].AsArray().Add(JsonNode.Parse(json));
+		System.IO.File.WriteAllText(file, master.ToJsonString());
+		return seed;
+	}
+
 	[Fact]
 	public void TheBannerTurnsThroughTheRunningEventsAndATapOpensWhatTheShownOneNames()
 	{
-		using (TestGame game = new TestGame())
+		// a third running event, a link
+		string seed = SeedWithEvent("{\"id\": 5, \"name\": \"お知らせ\", \"type\": 6, \"option\": \"https://news.example/\", \"resource_name\": \"banner_app01.unity3d\", \"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"}");
+		using (TestGame game = new TestGame(seed: seed))
 		{
 			ToMyPage(game);
 			string dump = game.Host.Dump();
-			Assert.Contains("Content\n                  0\n                    uiImage <banner_gacha01>\n                  1\n                    uiImage <banner_ticket01>\n                  2\n", dump);
+			Assert.Contains("Content\n                  0\n                    uiImage <banner_gacha01>\n                  1\n                    uiImage <banner_ticket01>\n                  2\n                    uiImage <banner_app01>\n", dump);
 			Assert.DoesNotContain("banner_gacha00", dump);
 			DialRect dial = game.Host.Find("NormalPage/Banner").GetComponent<DialRect>();
 			int shown = dial.HorizontalId;
 			game.Host.Wait(3.1f);
 			Assert.Equal(shown + 1, dial.HorizontalId);
-			// the even ones are the gacha's
-			Assert.True(game.WaitFor(() => dial.HorizontalId % 2 == 0, 5));
+			// swiped back before the first, the button lights that banner and opens the last one's link
+			game.Host.Wait(1f);
+			game.Host.Execute("drag NormalPage/Banner " + 370 * (dial.HorizontalId + 1) + " 0");
+			Assert.Equal(-1, dial.HorizontalId);
+			game.Host.Wait(0.1f);
+			Assert.Equal("-1", game.Host.Find("Banner/BannerButton").GetComponent<UnityEngine.UI.Button>().targetGraphic.name);
+			game.Tap("Banner/BannerButton");
+			Assert.Contains("https://news.example/", Application.OpenedUrls);
+			// every third is the gacha's
+			Assert.True(game.WaitFor(() => dial.HorizontalId % 3 == 0, 5));
 			game.Tap("Banner/BannerButton");
 			game.Scene("09_Gacha_Top");
 		}
+		System.IO.Directory.Delete(seed, true);
 	}
 
 	[Fact]
 	public void TheStoryResultShowsTheAppBannerWhichOpensTheStoreAndGoesWhenLeaving()
 	{
 		// the server's master data gets an app whose banner art it lacks
-		string seed = TestGame.CopySeed(), file = System.IO.Path.Combine(seed, "master.json");
-		JsonNode master = JsonNode.Parse(System.IO.File.ReadAllText(file));
-		master["master"]["m_event"].AsArray().Add(JsonNode.Parse("{\"id\": 5, \"name\": \"画像のないアプリ\", \"type\": 2, \"option\": \"com.example.noart\", \"resource_name\": \"banner_app00.unity3d\", \"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"}"));
-		System.IO.File.WriteAllText(file, master.ToJsonString());
+		string seed = SeedWithEvent("{\"id\": 5, \"name\": \"画像のないアプリ\", \"type\": 2, \"option\": \"com.example.noart\", \"resource_name\": \"banner_app00.unity3d\", \"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"}");
 		using (TestGame game = new TestGame(seed: seed))
 		{
 			ToMyPage(game);
