@@ -86,6 +86,10 @@ public class AppliBannerManager : MonoBehaviour
         while (check_count < m_BannerList.Count)
         {
             yield return null;
+            if (m_Destroy)
+            {
+                yield break;
+            }
             if (m_BannerList[check_count].LOAD)
             {
                 check_count++;
@@ -99,6 +103,10 @@ public class AppliBannerManager : MonoBehaviour
         while (check_count < m_BannerList.Count)
         {
             yield return null;
+            if (m_Destroy)
+            {
+                yield break;
+            }
             // Removing at check_count shifts the next item into that index, so the index only
             // advances when a banner is kept.
             if (!m_BannerList[check_count].ENABLE)
@@ -164,6 +172,10 @@ public class AppliBannerManager : MonoBehaviour
             }
 
             yield return null;
+            if (m_Destroy)
+            {
+                yield break;
+            }
             m_Timer.Update(Time.deltaTime);
             if (m_Timer.IsEnd())
             {
@@ -192,6 +204,10 @@ public class AppliBannerManager : MonoBehaviour
                 while (m_BannerList[m_ShowNumber].ANIMATION)
                 {
                     yield return null;
+                    if (m_Destroy)
+                    {
+                        yield break;
+                    }
                 }
                 
                 /*

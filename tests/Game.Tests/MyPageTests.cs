@@ -465,12 +465,12 @@ public class MyPageTests
 		}
 	}
 
-	/// <summary>A copy of the server's seed folder whose master data holds one more event (the test deletes it).</summary>
-	static string SeedWithEvent(string json)
+	/// <summary>A copy of the server's seed folder whose master data holds more events (the test deletes it).</summary>
+	static string SeedWithEvent(params string[] events)
 	{
 		string seed = TestGame.CopySeed(), file = System.IO.Path.Combine(seed, "master.json");
 		JsonNode master = JsonNode.Parse(System.IO.File.ReadAllText(file));
-		master["master"]["m_event"].AsArray().Add(JsonNode.Parse(json));
+		foreach (string json in events) master["master"]["m_event"].AsArray().Add(JsonNode.Parse(json));
 		System.IO.File.WriteAllText(file, master.ToJsonString());
 		return seed;
 	}
@@ -509,8 +509,9 @@ public class MyPageTests
 	[Fact]
 	public void TheStoryResultShowsTheAppBannerWhichOpensTheStoreAndGoesWhenLeaving()
 	{
-		// the server's master data gets an app whose banner art it lacks
-		string seed = SeedWithEvent("{\"id\": 5, \"name\": \"画像のないアプリ\", \"type\": 2, \"option\": \"com.example.noart\", \"resource_name\": \"banner_app00.unity3d\", \"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"}");
+		// the server's master data gets an app whose banner art it lacks, and two more apps
+		string app = "{{\"id\": {0}, \"name\": \"アプリ\", \"type\": 2, \"option\": \"com.example.app{0}\", \"resource_name\": \"banner_app0{1}.unity3d\", \"date_from\": \"2000-01-01 00:00:00\", \"date_to\": \"2099-12-31 23:59:59\"}}";
+		string seed = SeedWithEvent(string.Format(app, 5, 0), string.Format(app, 6, 1), string.Format(app, 7, 1));
 		using (TestGame game = new TestGame(seed: seed))
 		{
 			ToMyPage(game);
@@ -524,8 +525,15 @@ public class MyPageTests
 			Assert.Contains("AppliBanner0 [button]\n          _banner_icon <banner_app01>", game.Host.Dump());
 			game.Tap("AppliBanner0");
 			Assert.Contains("https://store.example/apps/details?id=com.example.app", Application.OpenedUrls);
+			// left while the banners cross-fade, they go without an error
+			Assert.True(game.WaitFor(() => Array.FindAll(Object.FindObjectsOfType<AppliBannerButton>(), b => b.ANIMATION).Length == 2, 10));
+			List<string> errors = new List<string>();
+			LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+			Application.logMessageReceived += log;
 			game.Tap("<common_mypage_btn>");
 			Assert.True(game.WaitFor(() => game.Host.Find("AppliBanner0") == null));
+			Application.logMessageReceived -= log;
+			Assert.Empty(errors);
 			game.Scene("02_MyPage");
 			// the episode took one of the five tickets
 			Assert.True(game.WaitFor(() => game.Host.Dump().Contains("buttun [button]\n                _count \"4\"")));
