@@ -8,6 +8,7 @@ public class BannerButton : MonoBehaviour
 	public DialRect Dial;
 	public MyPageBanner mypageBanner;
 	private Button button;
+	private System.IDisposable update;
 	
 	void Start ()
 	{
@@ -15,7 +16,7 @@ public class BannerButton : MonoBehaviour
 		
 		// Buffer(2, 1) pairs each frame's id with the previous one, so SetButton runs only when
 		// the shown banner changes.
-		Observable.EveryUpdate ()
+		update = Observable.EveryUpdate ()
 			.Select (_ => Dial.HorizontalId)
 			.Buffer(2, 1)
 			.Where (a => a[0] != a[1])
@@ -28,6 +29,14 @@ public class BannerButton : MonoBehaviour
 		
 		// The first emission needs two frames, so banner 0 is set up explicitly here.
 		SetButton (0);
+	}
+
+	void OnDestroy ()
+	{
+		if (update != null)
+		{
+			update.Dispose ();
+		}
 	}
 
 	void SetButton (int id)
