@@ -184,7 +184,11 @@ public class AvatarInfo : MonoBehaviour
             if (NullFlg)
             {
                 DefaultFlg = true;
-                AvatarManager.instance.ChangeAvatar(obj.id.ToString(), AvatarType, gameObject, EndAction);
+                AvatarManager.instance.ChangeAvatar(obj.id.ToString(), AvatarType, gameObject, () =>
+                {
+                    DefaultFlg = false;
+                    if (EndAction != null) EndAction();
+                });
                 returnFlg = true;
             }
         });
