@@ -44,7 +44,7 @@ public class MyPageTutorialObject : MonoBehaviour
 		m_Action = false;
 		m_Loading = true;
 		// With a still id, the dialogue parts stay hidden until Set shows them. Without one they
-		// are destroyed; AnimStart skips Set only for an empty message.
+		// are destroyed, and AnimStart skips Set as it does for an empty message.
 		if(_character_still_id != string.Empty)
 		{
 			if(_name != null)
@@ -107,7 +107,7 @@ public class MyPageTutorialObject : MonoBehaviour
 
 	public void AnimStart(string message, Transform cnvas_transform)
 	{
-		if(message == string.Empty)
+		if(message == string.Empty || _character_still_id == string.Empty)
 		{
 			m_Action = true;
 			return;
