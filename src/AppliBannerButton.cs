@@ -35,6 +35,7 @@ public class AppliBannerButton : MonoBehaviour
     }
 
     private bool m_TouchFlag = false;
+    private bool m_Destroy = false;
     public bool TOUCH
     {
         get { return m_TouchFlag; }
@@ -124,6 +125,7 @@ public class AppliBannerButton : MonoBehaviour
                 SendAdjustEvent();
                 Utiles.OpenPlatformStore();
             }
+            store_www.Dispose();
         }
     }
 
@@ -150,12 +152,14 @@ public class AppliBannerButton : MonoBehaviour
                 yield break;
             }
             WWW store_www = new WWW(m_StoreURL);
+            yield return store_www;
             if (string.IsNullOrEmpty(store_www.error))
             {
                 m_TouchFlag = true;
                 SendAdjustEvent();
                 Utiles.OpenPlatformStore();
             }
+            store_www.Dispose();
         }
     }
 
@@ -229,7 +233,7 @@ public class AppliBannerButton : MonoBehaviour
     /// <summary>
     /// Keys are the names of every BANNER_START_DEV event, but only two params (device id, platform
     /// number) are added, so the send is skipped by the length check unless exactly two such events
-    /// exist. The lists also grow on each call.
+    /// exist.
     /// </summary>
     void SendAdjustEvent()
     {
@@ -239,6 +243,8 @@ public class AppliBannerButton : MonoBehaviour
         List<CIMstEvent> list = DataControllerBase.GetMasterEvent(this, "type = " + (int)CIMstEvent.EVENT_TYPE.BANNER_START_DEV);
         if (list.Count > 0)
         {
+            m_KeyList.Clear();
+            m_ParamList.Clear();
             for (int i = 0; i < list.Count; i++)
             {
                 m_KeyList.Add(list[i].name);
@@ -263,12 +269,13 @@ public class AppliBannerButton : MonoBehaviour
         }
         else
         {
-            m_TouchFlag = false;
+            m_TouchFlag = m_Destroy;
         }
     }
 
     public void StopCrossFade()
     {
+        iTween.Stop(gameObject);
         m_Animation = false;
         _banner_icon.color = Color.white;
     }
@@ -318,6 +325,7 @@ public class AppliBannerButton : MonoBehaviour
         if (_banner_icon != null)
         {
             m_TouchFlag = true;
+            m_Destroy = true;
             StartCoroutine(StartDestory());
         }
     }

@@ -90,7 +90,6 @@ public class MyPageScene : SceneBase
             CharaId = mainchara.id;
 			isEnd = (eEndType)mainchara.story_status;
             //キャラ等フェードなしで直描き
-            wait = false;
             SetMenu(() => {
                 wait = false;
             });
@@ -142,7 +141,7 @@ public class MyPageScene : SceneBase
 
     private void SetPinchStream()
     {
-        if(_subscribers == null)
+        if(_subscribers != null) return;
         _subscribers = new CompositeDisposable();
 
         // Publish shares one per-frame touch read between subscribers. Nothing is emitted until

@@ -79,16 +79,16 @@ public class MyPageTutorialManager : MonoBehaviour
 		m_Type = number;
 		m_TutorialObjectList = new List<MyPageTutorialObject>();
 		GameObject game_main = GameObject.Find("GameMain");
-		_canvas.transform.SetParent(game_main.transform);
-		_canvas.transform.localPosition = Vector3.zero;
-		_canvas.transform.localScale = Vector3.one;
-		m_ActNum = 0;
 		if(game_main == null)
 		{
 			Debug.LogError("オブジェクトが見つかりません");
 			DestroyObject(this);
 			return;
 		}
+		_canvas.transform.SetParent(game_main.transform);
+		_canvas.transform.localPosition = Vector3.zero;
+		_canvas.transform.localScale = Vector3.one;
+		m_ActNum = 0;
 
 		_chara_obj.transform.SetParent(game_main.transform);
 		_chara_obj.transform.localPosition = Vector3.zero;

@@ -34,11 +34,11 @@ public class MyPageTutorialStatusVer : MyPageTutorialObject
 	private IEnumerator WaitOpen()
 	{
 		float frame = 0.0f;
-		// The limit applies to accumulated Time.deltaTime, added once per pass.
+		// Each pass waits 0.1 seconds and adds them, so the limit is two seconds.
 		while(m_Popup == null && frame < 2)
 		{
 			m_Popup = GameObject.Find("StatusPopup(Clone)");
-			frame += Time.deltaTime;
+			frame += 0.1f;
 			yield return new WaitForSeconds(0.1f);
 		} // end while
 
