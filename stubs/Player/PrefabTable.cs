@@ -138,8 +138,6 @@ namespace Player
 			Engine.SceneChildren.Add("StatusPopup._route_manager");
 			Engine.ArrayLengths["StatusPopup._close_button"] = 1;
 			Engine.PlaceholderNames["StatusPopup._close_button[0]"] = "CloseButton";
-			// The banner's cells are as wide as the dial's step that MyPageBanner sets.
-			Engine.PrefabValues["Scene/02_MyPage:UI/Canvas/NormalPage/Banner/Content:InfiniteScroll.itemScale"] = "370";
 			// The banner's button turns the dial that it sits on.
 			Engine.ParentRefs.Add("BannerButton.Dial");
 			Engine.ParentRefs.Add("BannerButton.mypageBanner");
