@@ -5,7 +5,7 @@ public class MyPageManager : MonoSingleton<MyPageManager>
 {
     public CIUserProfile User
     {
-        get { return userProfile != null ? userProfile : null; }
+        get { return userProfile; }
     }
 
     CUser m_MyPageCtrl;

@@ -23,7 +23,7 @@ public class MyPageScene : SceneBase
         Normal = 1,
         happy = 2
     }
-	eEndType isEnd = eEndType.None;
+	eEndType endType = eEndType.None;
     public Sprite mypage_img_normalend = null;
     public Sprite mypage_img_happyend = null;
     public enum eMyPageBg
@@ -74,7 +74,7 @@ public class MyPageScene : SceneBase
     public override string mSceneName { get { return "02_MyPage"; } }
     /// <summary>
     /// The scene waits for the main character and for SetMenu to call back before finishing, so
-    /// CharaId and isEnd are set before any later step reads them.
+    /// CharaId and endType are set before any later step reads them.
     /// </summary>
     public override System.Collections.IEnumerator Wait_Action()
     {
@@ -85,10 +85,10 @@ public class MyPageScene : SceneBase
 
 		bool wait = true;
 
-		CUser m_Cuser = new CUser();
-		m_Cuser.getMainCharacter(this, (mainchara) => {
+		CUser cuser = new CUser();
+		cuser.getMainCharacter(this, (mainchara) => {
             CharaId = mainchara.id;
-			isEnd = (eEndType)mainchara.story_status;
+			endType = (eEndType)mainchara.story_status;
             //キャラ等フェードなしで直描き
             SetMenu(() => {
                 wait = false;
@@ -99,7 +99,7 @@ public class MyPageScene : SceneBase
 		}
 
         //ピンチ状態にする
-        if (isEnd == eEndType.None)
+        if (endType == eEndType.None)
         {
             SetPinchStream();
         }
@@ -181,7 +181,7 @@ public class MyPageScene : SceneBase
         StartCoroutine(playMyPageVoice());
 
         //  BGMは外からの入出でなりっぱなしの仕様
-        if (isEnd == eEndType.None)
+        if (endType == eEndType.None)
         {
             SoundManager.instance.bgmPlay(BGMID.MENU,1,false,0.8f);
         }
@@ -214,8 +214,8 @@ public class MyPageScene : SceneBase
 
         //  おまけストーリー開放状態
         int StoryProgress = 0;
-        CUser tUserData = new CUser();
-        tUserData.getMainCharacter(this, (result) =>
+        CUser cuser = new CUser();
+        cuser.getMainCharacter(this, (result) =>
         {
             StoryProgress = result.story_progress;
         });
@@ -227,7 +227,7 @@ public class MyPageScene : SceneBase
     }
 
     public override void Update_Action() {
-        if (isEnd != eEndType.None)
+        if (endType != eEndType.None)
         {
             EndUpdate();
         }
@@ -329,7 +329,7 @@ public class MyPageScene : SceneBase
         CUser CUserAgent = new CUser();
         CUserAgent.GetUserOption(this, (option) =>
         {
-            if(isEnd == eEndType.None)
+            if(endType == eEndType.None)
             {        
                 GameMain.FindChild("NormalPage").gameObject.SetActive(true);
                 GameMain.FindChild("EndPage").gameObject.SetActive(false);
@@ -423,7 +423,7 @@ public class MyPageScene : SceneBase
 					}
 				};
 
-                if (isEnd == eEndType.None)
+                if (endType == eEndType.None)
                 {
 					//プレゼントボタンを設定
 					UICanvas.FindChild("NormalPage/PresentButton").GetComponent<PresentBoxCount>().Init();
@@ -544,10 +544,10 @@ public class MyPageScene : SceneBase
                 return;
             }
 
-            NomalBG.gameObject.SetActive(false);
+            NomalBG.SetActive(false);
             if(AvatarBG != null)
             {
-                AvatarBG.gameObject.SetActive(false);
+                AvatarBG.SetActive(false);
             }
             DelGameMainObj();
 
@@ -654,9 +654,9 @@ public class MyPageScene : SceneBase
 
     }
     /// <summary>拡大・縮小</summary>
-    private void OnPinch(float dic)
+    private void OnPinch(float delta)
     {
-        if (isEnd != eEndType.None)
+        if (endType != eEndType.None)
         {
             return;
         }
@@ -669,7 +669,7 @@ public class MyPageScene : SceneBase
         {
             // PicSize is clamped to the range 0 to 1, and the scale and position are interpolated
             // from it.
-            PicSize += dic* _DEFAULT_STACK_TIME_;
+            PicSize += delta* _DEFAULT_STACK_TIME_;
             if (PicSize > 1)
             {
                 PicSize = 1;
@@ -694,7 +694,7 @@ public class MyPageScene : SceneBase
         CUserAgent.getMainCharacter(this, (res) =>
         {
 
-            if (isEnd != eEndType.None)
+            if (endType != eEndType.None)
             {
                 PicObj.transform.localScale = Vector3.one * ((PIC_END_MAX_SIZE - PIC_END_MIN_SIZE) * PicSize + PIC_END_MIN_SIZE);
                 PicObj.transform.localPosition = MinPos + PicOneSize_Pos * PicSize;
@@ -716,7 +716,7 @@ public class MyPageScene : SceneBase
     {
         // Once an ending is set there is no mask fade, and endaction runs at once. Here endaction
         // must not be null.
-        if(isEnd != eEndType.None)
+        if(endType != eEndType.None)
         {
             endaction();
             return;
@@ -728,13 +728,13 @@ public class MyPageScene : SceneBase
         {
             // The per-second rate of change, for example going from alpha 0 to 1 over 0.3 seconds
             // gives about 3.33 per second. After time seconds the exact target is set.
-            var omomi = (toAlpha - nowAlpha) / time;
+            var alphaPerSecond = (toAlpha - nowAlpha) / time;
             IDisposable update = null;
             update = Observable.EveryUpdate().Subscribe(_ => 
             {
                 if (CheckScene())
                 {
-                    nowAlpha += omomi * Time.deltaTime;
+                    nowAlpha += alphaPerSecond * Time.deltaTime;
                     img.color = new Color(img.color.r, img.color.g, img.color.b, nowAlpha);
                 }
                 else
@@ -782,7 +782,6 @@ public class MyPageScene : SceneBase
                 {
                     var resName = string.Empty;
                     var number = (int)eEndType.None;
-                    var charaId = 0;
 
                     var data = map.Find((a) => a.id == res.id);
                     // Favorability at or above the happy threshold picks happy (2), otherwise
@@ -799,17 +798,15 @@ public class MyPageScene : SceneBase
                     // name is 2630003.
                     resName = string.Format(m_still_resource_id[number-1], res.id);
 
-                    charaId = res.id - 1;
-
                     CachedMonoSingleton<AssetBundleManager>.instance.LoadStill(resName, (obj) =>
                     {
-                        var stillCanvas = UICanvas.FindChild("EndPage/StillView/StillLayer").GetComponent<StillCanvas>();
+                        var endStillCanvas = UICanvas.FindChild("EndPage/StillView/StillLayer").GetComponent<StillCanvas>();
                         var StillObj = GameMain.FindChild("EndPage/StillObj").gameObject;
 
                         obj.transform.SetParent(StillObj.transform);
                         obj.transform.localPosition = Vector3.zero;
                         obj.transform.localScale = Vector3.one;
-                        stillCanvas.SetStill(obj);
+                        endStillCanvas.SetStill(obj);
 
 
                         // Passes a 0-based chara id. endtype is 0 for happy and 1 for normal, as

@@ -11,8 +11,8 @@ public class mypage_btn_info : MonoBehaviour {
 	{
 		//システム初期化
 		CachedMonoSingleton<AppManager>.instance.SystemInitialize (()=>{
-			CUser CUserData2 = new CUser ();
-			CUserData2.getMainCharacter(this, (CIUserCharacter mainChara) => {
+			CUser cuser = new CUser ();
+			cuser.getMainCharacter(this, (CIUserCharacter mainChara) => {
 				for ( int i = 0; i < CharaNames.Length; i++ ) {
 					CharaNames[i].SetActive(false);
 				}
