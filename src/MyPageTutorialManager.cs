@@ -70,11 +70,11 @@ public class MyPageTutorialManager : MonoBehaviour
 	public void Create(int number)
 	{
 		m_Load = true;
-		Transform cnvas = GameObject.Find("Canvas").gameObject.transform;
-		transform.SetParent(cnvas);
+		Transform canvas = GameObject.Find("Canvas").transform;
+		transform.SetParent(canvas);
 		GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 		GetComponent<RectTransform>().sizeDelta = Vector2.zero;
-		transform.transform.localScale = Vector3.one;
+		transform.localScale = Vector3.one;
 
 		m_Type = number;
 		m_TutorialObjectList = new List<MyPageTutorialObject>();
@@ -204,7 +204,7 @@ public class MyPageTutorialManager : MonoBehaviour
 
 	private void CreateObject(int number)
 	{
-		MyPageTutorialObject obj = Instantiate(m_TutoObjArray[number]) as MyPageTutorialObject;
+		MyPageTutorialObject obj = Instantiate(m_TutoObjArray[number]);
 		obj.Create(_chara_obj.transform);
 		m_TutorialObjectList.Add(obj);
 	}

@@ -105,17 +105,17 @@ public class MyPageTutorialObject : MonoBehaviour
 		m_Loading = false;
 	}
 
-	public void AnimStart(string message, Transform cnvas_transform)
+	public void AnimStart(string message, Transform canvas_transform)
 	{
 		if(message == string.Empty || _character_still_id == string.Empty)
 		{
 			m_Action = true;
 			return;
 		}
-		StartCoroutine(Set(message, cnvas_transform));
+		StartCoroutine(Set(message, canvas_transform));
 	}
 
-	private IEnumerator Set(string message, Transform cnvas_transform)
+	private IEnumerator Set(string message, Transform canvas_transform)
 	{
 		while(Core.Scene.ChangeSceneManager.instance.IsUse)
 		{
@@ -150,7 +150,7 @@ public class MyPageTutorialObject : MonoBehaviour
 		_message.enabled = true;
 		_bg.enabled = true;
 
-		_ui_object.transform.SetParent(cnvas_transform);
+		_ui_object.transform.SetParent(canvas_transform);
 		_ui_object.transform.localPosition = Vector3.zero;
 		_ui_object.transform.localScale = Vector3.one;
 

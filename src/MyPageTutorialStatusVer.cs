@@ -33,12 +33,12 @@ public class MyPageTutorialStatusVer : MyPageTutorialObject
 
 	private IEnumerator WaitOpen()
 	{
-		float frame = 0.0f;
+		float elapsed = 0.0f;
 		// Each pass waits 0.1 seconds and adds them, so the limit is two seconds.
-		while(m_Popup == null && frame < 2)
+		while(m_Popup == null && elapsed < 2)
 		{
 			m_Popup = GameObject.Find("StatusPopup(Clone)");
-			frame += 0.1f;
+			elapsed += 0.1f;
 			yield return new WaitForSeconds(0.1f);
 		} // end while
 
@@ -56,7 +56,7 @@ public class MyPageTutorialStatusVer : MyPageTutorialObject
 
 	private void SetButtonAction()
 	{
-		_cursor.gameObject.SetActive(true);
+		_cursor.SetActive(true);
 		
 		// Anchored to the popup's top-right corner, 10 units left and 75 down.
 		_ui_object.transform.SetParent(m_Popup.transform);
