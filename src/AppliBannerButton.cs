@@ -250,8 +250,8 @@ public class AppliBannerButton : MonoBehaviour
                 m_KeyList.Add(list[i].name);
             }
             m_ParamList.Add(SystemInfo.deviceUniqueIdentifier);
-            int key = (int)Utiles.getPlatformType();
-            m_ParamList.Add(key.ToString());
+            int platform_number = (int)Utiles.getPlatformType();
+            m_ParamList.Add(platform_number.ToString());
 
             AdjustManager.SendAdjustCallBackEvent(AdjustManager.eSendEvent.banner, m_KeyList, m_ParamList);
         }

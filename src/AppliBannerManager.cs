@@ -65,7 +65,7 @@ public class AppliBannerManager : MonoBehaviour
             // added, draws on top.
             for (int i = event_list.Count -1; i >= 0; i--)
             {
-                AppliBannerButton obj = Instantiate(_banner_obj) as AppliBannerButton;
+                AppliBannerButton obj = Instantiate(_banner_obj);
                 obj.Initialize(event_list[i], i);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
@@ -220,7 +220,7 @@ public class AppliBannerManager : MonoBehaviour
                 m_ShowNumber--;
                 if (m_ShowNumber >= m_BannerList.Count)
                 {
-                    m_ShowNumber = 0; ;
+                    m_ShowNumber = 0;
                 }
                 else if (m_ShowNumber < 0)
                 {

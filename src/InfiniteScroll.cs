@@ -62,7 +62,7 @@ public class InfiniteScroll : UIBehaviour
 		// 中身を作る側が途中で個数を変えてもよい
 		for (int i = 0; i < instantateItemCount; i++)
 		{
-			RectTransform item = Instantiate(itemBase) as RectTransform;
+			RectTransform item = Instantiate(itemBase);
 			item.SetParent(m_Rect, false);
 			item.gameObject.SetActive(true);
 			m_ItemList.AddLast(item);

@@ -51,10 +51,10 @@ public class MyPageBanner : MonoBehaviour {
 	void Awake(){
 		this.ContentGameObjects = new Dictionary<int, GameObject>();
 
-		var AllEvents = DataControllerBase.GetMasterEvent(this);
+		var masterEvents = DataControllerBase.GetMasterEvent(this);
 
 		// Only these event types belong in the banner; every other type is dropped here.
-		allEvents = AllEvents.FindAll ((CIMstEvent a) => {		//ここだけのイベント
+		allEvents = masterEvents.FindAll ((CIMstEvent a) => {		//ここだけのイベント
 			return a.type == 4 || a.type == 5 || a.type == 6 || a.type == 7
 			|| a.type == 8 || a.type == 9 || a.type == 10 || a.type == 11
 			|| a.type == 12 || a.type == 13 || a.type == 14 || a.type == 15
