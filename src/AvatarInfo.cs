@@ -74,22 +74,22 @@ public class AvatarInfo : MonoBehaviour
     {
         // If the layer already holds an item, every layer worn by that item is cleared, not just
         // this one.
-        string befCreateRoom = null;
+        string wornId = null;
         foreach (KeyValuePair<Transform, string> item in AvatarSetItem)
         {
             if (item.Key == Layer)
             {
-                befCreateRoom = item.Value;
+                wornId = item.Value;
             }
         }
-        if (befCreateRoom != null)
+        if (wornId != null)
         {
-            CastOffAvatar(befCreateRoom);
+            CastOffAvatar(wornId);
             // Items replaced while defaults are being applied are not recorded for auto-removal,
             // so the defaults do not show up there as user removals.
             if (!DefaultFlg)
             {
-                AutoRemoveItem(befCreateRoom);
+                AutoRemoveItem(wornId);
             }
         }
         AvatarSetItem[Layer] = Id;
@@ -97,23 +97,23 @@ public class AvatarInfo : MonoBehaviour
 
     public bool CastOffAvatar(string Id)
     {
-        List<Transform> createlist = new List<Transform>();
+        List<Transform> wornLayers = new List<Transform>();
         foreach (KeyValuePair<Transform, string> item in AvatarSetItem)
         {
             if (item.Value == Id)
             {
-                createlist.Add(item.Key);
+                wornLayers.Add(item.Key);
             }
         }
-        if (createlist.Count == 0)
+        if (wornLayers.Count == 0)
         {
             return false;
         }
-        createlist.ForEach(trans =>
+        wornLayers.ForEach(layer =>
         {
-            AvatarSetItem.Remove(trans);
+            AvatarSetItem.Remove(layer);
             // Each layer listed for the item must have a SpriteRenderer, or this throws.
-            trans.GetComponent<SpriteRenderer>().sprite = null;
+            layer.GetComponent<SpriteRenderer>().sprite = null;
         });
         return true;
     }
@@ -167,15 +167,15 @@ public class AvatarInfo : MonoBehaviour
             }
         }
 
-        DefalutList.ForEach(obj =>
+        DefalutList.ForEach(clothing =>
         {
             bool NullFlg = true;
             // A group counts as filled when any layer recorded for its type in DefaultLayerList is
             // still present in the copy.
-            DefaultLayerList.FindAll(item=>item.Type == obj.type).ForEach(obj2=> {
+            DefaultLayerList.FindAll(item=>item.Type == clothing.type).ForEach(defaultLayer=> {
                 foreach (KeyValuePair<string, string> item in CopySetItem)
                 {
-                    if(item.Key == obj2.Layer)
+                    if(item.Key == defaultLayer.Layer)
                     {
                         NullFlg = false;
                     }
@@ -184,7 +184,7 @@ public class AvatarInfo : MonoBehaviour
             if (NullFlg)
             {
                 DefaultFlg = true;
-                AvatarManager.instance.ChangeAvatar(obj.id.ToString(), AvatarType, gameObject, () =>
+                AvatarManager.instance.ChangeAvatar(clothing.id.ToString(), AvatarType, gameObject, () =>
                 {
                     DefaultFlg = false;
                     if (EndAction != null) EndAction();
@@ -197,17 +197,17 @@ public class AvatarInfo : MonoBehaviour
 
     public Dictionary<string, string> CopyCastOnAvatar(string Id, string Layer, Dictionary<string, string> CopySetItem)
     {
-        string befCreateRoom = null;
+        string wornId = null;
         foreach (KeyValuePair<string, string> item in CopySetItem)
         {
             if (item.Key == Layer)
             {
-                befCreateRoom = item.Value;
+                wornId = item.Value;
             }
         }
-        if (befCreateRoom != null)
+        if (wornId != null)
         {
-            CopySetItem = CopyCastOffAvatar(befCreateRoom, CopySetItem);
+            CopySetItem = CopyCastOffAvatar(wornId, CopySetItem);
         }
         CopySetItem[Layer] = Id;
         return CopySetItem;
@@ -215,21 +215,21 @@ public class AvatarInfo : MonoBehaviour
 
     public Dictionary<string, string> CopyCastOffAvatar(string Id, Dictionary<string, string> CopySetItem)
     {
-        List<string> createlist = new List<string>();
+        List<string> wornLayers = new List<string>();
         foreach (KeyValuePair<string, string> item in CopySetItem)
         {
             if (item.Value == Id)
             {
-                createlist.Add(item.Key);
+                wornLayers.Add(item.Key);
             }
         }
-        if (createlist.Count == 0)
+        if (wornLayers.Count == 0)
         {
             return CopySetItem;
         }
-        createlist.ForEach(trans =>
+        wornLayers.ForEach(layer =>
         {
-            CopySetItem.Remove(trans);
+            CopySetItem.Remove(layer);
         });
         return CopySetItem;
     }
@@ -240,16 +240,16 @@ public class AvatarInfo : MonoBehaviour
 
         // Loads start for every default and finish in any order; DefaultCount goes up once per
         // finished load, and StartChange waits for that count.
-        DefalutList.ForEach(obj =>
+        DefalutList.ForEach(clothing =>
         {
-            AssetBundleManager.instance.LoadAvatarData(obj.id.ToString(), DefalutavatarData =>
+            AssetBundleManager.instance.LoadAvatarData(clothing.id.ToString(), defaultData =>
             {
-                foreach (AvatarItemSpriteContainer.AvatarItemData.ItemData item in DefalutavatarData.Sprites.itemData)
+                foreach (AvatarItemSpriteContainer.AvatarItemData.ItemData item in defaultData.Sprites.itemData)
                 {
-                    DefaultLayerClass ff = new DefaultLayerClass();
-                    ff.Layer = item.name;
-                    ff.Type = obj.type;
-                    DefaultLayerList.Add(ff);
+                    DefaultLayerClass defaultLayer = new DefaultLayerClass();
+                    defaultLayer.Layer = item.name;
+                    defaultLayer.Type = clothing.type;
+                    DefaultLayerList.Add(defaultLayer);
                 }
                 DefaultCount++;
             });
