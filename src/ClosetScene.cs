@@ -36,18 +36,15 @@ public class ClosetScene : SceneBase {
         yield return 0;
     }
 
-    /// <summary>
-    /// Returns 0.01 for width and height, not literally 0 as the comment says.
-    /// </summary>
     public override float GameMainSize_W
     {
-        // 依存関係を考えないシーンは0を返す
+        // 依存関係を考えないシーンは0.01を返す
         get { return 0.01f; }
     }
 
     public override float GameMainSize_H
     {
-        // 依存関係を考えないシーンは0を返す
+        // 依存関係を考えないシーンは0.01を返す
         get { return 0.01f; }
     }
 

@@ -7,7 +7,7 @@ using Core.Scene;
 /// </summary>
 public class UIBottom : UIPartsBase
 {
-    private LoopTextMover mltm;
+    private LoopTextMover mLoopTextMover;
 
     /// <summary>
     /// Lazily finds the mover under "Buttom/Text"; the path must match the prefab's child names.
@@ -16,18 +16,18 @@ public class UIBottom : UIPartsBase
     {
         get
         {
-             if(mltm == null)
+             if(mLoopTextMover == null)
              {
-                 mltm =  cachedTransform.FindChild("Buttom/Text").GetComponent<LoopTextMover>();
+                 mLoopTextMover =  cachedTransform.FindChild("Buttom/Text").GetComponent<LoopTextMover>();
              }
-             return mltm;
+             return mLoopTextMover;
         }
     }
 
     /// <summary>
     /// テキストを変更する
     /// </summary>
-    /// <param name="text">変更したいテキスト</param>
+    /// <param name="textId">変更したいテキスト</param>
     public void SetText(BottomTextList.eBottomMesId textId)
     {
         // The enum value is used as the list index, so the enum order must match the order of
@@ -38,7 +38,7 @@ public class UIBottom : UIPartsBase
     /// <summary>
     /// テキストを変更する
     /// </summary>
-    /// <param name="text">変更したいテキスト</param>
+    /// <param name="textId">変更したいテキスト</param>
     public void SetText(BottomTextList.eEventBottonMesID textId)
     {
         LoopTextMover.SetText(BottomTextList.EventBottomMesList[(int)textId]);

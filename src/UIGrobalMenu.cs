@@ -53,12 +53,12 @@ public class UIGrobalMenu : DefaultPopupBase
         {
             CachedMonoSingleton<AppManager>.instance.menu_btn_shop();
         });
-        //プレゼントボタン
+        //アイテムボタン
         cachedTransform.FindChild("OverBtn/menu_btn_item").GetComponent<Button>().onClick.AddListener(() =>
         {
             CachedMonoSingleton<AppManager>.instance.menu_btn_item();
         });
-        //ホロウィンドウ
+        //プレゼントボタン
         cachedTransform.FindChild("OverBtn/menu_btn_message").GetComponent<Button>().onClick.AddListener(() =>
         {
             CachedMonoSingleton<AppManager>.instance.menu_btn_message();

@@ -11,7 +11,7 @@ public class UIHeader : UIPartsBase
 {
     public const float SUBTITLE_MOVE_SPEED = 0.3f;
     /// <summary>
-    /// This constant is not referenced in the shown class.
+    /// This constant is not referenced.
     /// </summary>
     const int LAVE_MATER_MAX = 1000;
 
@@ -172,7 +172,7 @@ public class UIHeader : UIPartsBase
         SubTitle.FindChild("Text").GetComponent<Text>().text = text;
         SetShowSubTitle = true;
     }
-    void Show()
+    void ShowSubTitle()
     {
         // Any running tween is stopped first so that a show and a hide started close together do
         // not overlap.
@@ -226,7 +226,7 @@ public class UIHeader : UIPartsBase
             if (SetShowSubTitle)
             {
                 SetShowSubTitle = false;
-                Show();
+                ShowSubTitle();
             }
             if (SetShowBackButton)
             {
@@ -272,7 +272,7 @@ public class UIHeader : UIPartsBase
     }
 
     /// <summary>
-    /// loadEndAction is not invoked in the shown body. Both requests are asynchronous, so the texts
+    /// loadEndAction is never invoked. Both requests are asynchronous, so the texts
     /// and gauge update when each response arrives.
     /// </summary>
     public void Reload(System.Action loadEndAction = null)
@@ -316,7 +316,7 @@ public class UIHeader : UIPartsBase
     /// <param name="state"></param>
     public void SetIconState(bool state)
     {
-        IconButton.GetComponent<Button>().enabled = state;
+        IconButton.enabled = state;
     }
 
     /// <summary>
