@@ -5,7 +5,7 @@ using Core.Utils;
 using Core;
 
 /// <summary>
-/// 払続槻峭反嶄全昆侏晒忽腺
+/// Play/pause button of the still test: switches the still animations and shows the matching icon.
 /// </summary>
 public class ChangePauseState : MonoBehaviour
 {
@@ -19,7 +19,7 @@ public class ChangePauseState : MonoBehaviour
         image = GetComponent<Image>();
     }
 
-    //軸隈岻陣仔
+    // Wired to the button by the scene.
     public void ChangeState()
     {
         // Toggle before reading IsPause, so the icon matches the new state: play while paused,
