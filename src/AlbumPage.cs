@@ -147,7 +147,7 @@ public class AlbumPage : MonoBehaviour
             m_Show = true;
             m_Read = true;
             SetUI();
-            SetnButtonAction();
+            SetButtonAction();
         }
         else
         {
@@ -224,7 +224,7 @@ public class AlbumPage : MonoBehaviour
         }
     }
 
-    private void SetnButtonAction()
+    private void SetButtonAction()
     {
         if (page_obj._he_button != null)
         {

@@ -14,11 +14,11 @@ public class ButtonStory : MonoBehaviour {
 
 		//システム初期化
 		CachedMonoSingleton<AppManager>.instance.SystemInitialize (()=>{
-			SetStoryImage ();
+			SetStoryButton ();
 		});
 	}
 
-	void SetStoryImage() {
+	void SetStoryButton() {
 
 		this.GetComponentInChildren<Button>().onClick.AddListener( () =>
 		{

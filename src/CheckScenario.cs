@@ -13,33 +13,33 @@ using Core.Base;
 public class CheckScenario {
 
 	private CommandController m_commandController;
-	private MonoBehaviour gameObject;
+	private MonoBehaviour owner;
 
 	// シナリオリスト
 	private List<string> ChkStoryList = new List<string>();	
 	// 取ってきた台本（「@」で分けたもの）
 	private List<string> ChkStoryText = new List<string>();
 
-	public CheckScenario( MonoBehaviour gameObject , CommandController commandCtrl )
+	public CheckScenario( MonoBehaviour owner , CommandController commandCtrl )
 	{
 		m_commandController = commandCtrl;
-		this.gameObject = gameObject;
+		this.owner = owner;
 	}
 
 	//指定あるパスのアセットバンドルを調べます
 	public void CheckAssetBundle( string abPath ,System.Action EndAction = null) {
 		// Runs on the passed MonoBehaviour, so the check stops if that behaviour is disabled or
 		// destroyed.
-		gameObject.StartCoroutine(Chk(abPath,EndAction));
+		owner.StartCoroutine(Chk(abPath,EndAction));
 	}
 
 	IEnumerator Chk(string abPath,System.Action EndAction)
 	{
             // The script fetch has to finish before analysis starts, because analysis reads the
             // list of scripts.
-            yield return gameObject.StartCoroutine(CheckLoad(abPath));
+            yield return owner.StartCoroutine(CheckLoad(abPath));
 
-		yield return gameObject.StartCoroutine( ResourceKaisek(EndAction) );
+		yield return owner.StartCoroutine( AnalyzeResources(EndAction) );
 	}
 
 	//何かに使われているリソースかどうかを調べる
@@ -66,7 +66,7 @@ public class CheckScenario {
 	}
 
 	//スクリプト内容を解析して、必要なアセットバンドルを確認する
-	IEnumerator ResourceKaisek( System.Action dlEnd = null ) {
+	IEnumerator AnalyzeResources( System.Action dlEnd = null ) {
 
         var lstory = new List<string>(ChkStoryText);
         //全てのシナリオファイルを読み込む

@@ -39,18 +39,18 @@ public class ClearBG : ICommand, IPreCommand
         string time = CommandController.GetCommand( "time", command, "0" );
         float fTime = System.Convert.ToSingle( time, System.Globalization.CultureInfo.InvariantCulture );
 
-        var chkBg = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NowBG;
-        var chkBgNo = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NextBG;
+        var nowBg = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NowBG;
+        var nextBg = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.bg.NextBG;
 
         // A zero or negative time hides both at once and finishes in the same call.
         if ( fTime > 0 ) {
-            chkBg.CrossFadeAlpha( 0 , fTime, true );
-            chkBgNo.CrossFadeAlpha( 0 , fTime, true );
+            nowBg.CrossFadeAlpha( 0 , fTime, true );
+            nextBg.CrossFadeAlpha( 0 , fTime, true );
             Core.Base.CachedMonoSingleton<ScenarioManager>.instance.StartCoroutine(YieldFunction.WaitYieldFunction(fTime, new System.Action(() => { isEnd = true; })));
         } else {
             
-            chkBg.CrossFadeAlpha( 0, 0, false );
-            chkBgNo.CrossFadeAlpha( 0, 0, false );
+            nowBg.CrossFadeAlpha( 0, 0, false );
+            nextBg.CrossFadeAlpha( 0, 0, false );
 
             isEnd = true;
         }

@@ -44,13 +44,13 @@ public class SystemButton : ICommand, IPreCommand
         string time = CommandController.GetCommand( "time", command, "0.1" );
         float fTime = System.Convert.ToSingle( time, System.Globalization.CultureInfo.InvariantCulture );
 
-        bool window_flg = System.Convert.ToBoolean( other );
+        bool other_flg = System.Convert.ToBoolean( other );
         bool option_flg = System.Convert.ToBoolean( option );
 
 
 
 
-        if ( window_flg ){
+        if ( other_flg ){
             var rectTra = Core.Base.CachedMonoSingleton<ScenarioManager>.instance.UI.Other.GetComponent<RectTransform>();
             iTweenCommon.MoveTo( rectTra , new Vector2( 0, 0 ), fTime, iTween.EaseType.easeInOutSine, true );
         } else {
