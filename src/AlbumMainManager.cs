@@ -61,7 +61,7 @@ public class AlbumMainManager : MonoBehaviour
         for(int i = 0; i < _page_obj.Length; i++)
         {
             // Page i is filled with character_id i + 1, so prefab order must match character ids.
-            AlbumPage page = Instantiate(_page_obj[i]) as AlbumPage;
+            AlbumPage page = Instantiate(_page_obj[i]);
             page.transform.SetParent(this.transform);
             page.transform.localScale = Vector3.one;
             page.transform.localPosition = Vector3.zero;
@@ -152,11 +152,11 @@ public class AlbumMainManager : MonoBehaviour
     /// <summary>
     /// DBからエピソードやスチルの情報を取手くる
     /// </summary>
-    /// <param name="character_id"></param>
+    /// <param name="page_index"></param>
     /// <returns></returns>
-    private AlbumPage.EpisodeInfo GetEpisodeInfo(int character_id)
+    private AlbumPage.EpisodeInfo GetEpisodeInfo(int page_index)
     {
-        int character_number = character_id + 1;
+        int character_number = page_index + 1;
         var info = new AlbumPage.EpisodeInfo();
 
         var happy_end = DataControllerBase.GetMasterEpisode("type = " + (int)CommonDefine.STORY_TYPE.HAPPY_END + " and character_id = " + character_number.ToString());
@@ -167,8 +167,7 @@ public class AlbumMainManager : MonoBehaviour
         if(happy_end.Count > 0)
         {
             info.he_episode = happy_end[0];
-            MonoBehaviour obj = this;
-            Album.CheckUserAlbum(obj, (int)CommonDefine.ALBUM_TYPE.STORY, info.he_episode.id, (res) =>
+            Album.CheckUserAlbum(this, (int)CommonDefine.ALBUM_TYPE.STORY, info.he_episode.id, (res) =>
             {
                 info.he_read = res;
             });
@@ -180,7 +179,7 @@ public class AlbumMainManager : MonoBehaviour
                 // row matches.
                 var still = DataControllerBase.GetMasterStill(this, "id = " + scenario_info[0].value.ToString());
                 info.still = still[0];
-                Album.CheckUserAlbum(obj, (int)CommonDefine.ALBUM_TYPE.STILL, info.still.id, (res) =>
+                Album.CheckUserAlbum(this, (int)CommonDefine.ALBUM_TYPE.STILL, info.still.id, (res) =>
                 {
                     info.still_read = res;
                 });
@@ -199,8 +198,7 @@ public class AlbumMainManager : MonoBehaviour
         if (normal_end.Count > 0)
         {
             info.ne_episode = normal_end[0];
-            MonoBehaviour obj = this;
-            Album.CheckUserAlbum(obj, (int)CommonDefine.ALBUM_TYPE.STORY, info.ne_episode.id, (res) =>
+            Album.CheckUserAlbum(this, (int)CommonDefine.ALBUM_TYPE.STORY, info.ne_episode.id, (res) =>
             {
                 info.ne_read = res;
             });
@@ -231,7 +229,7 @@ public class AlbumMainManager : MonoBehaviour
 
         Core.Base.CachedMonoSingleton<AssetBundleManager>.instance.LoadStill(still_id.ToString(), (obj) =>
         {
-            var still = Instantiate(_still_view) as AlbumStillView;
+            var still = Instantiate(_still_view);
             // Passing false keeps local values, so the view is placed by the lines below.
             still.transform.SetParent(_canvas_rect, false);
             still.transform.localScale = Vector3.one;

@@ -60,7 +60,7 @@ public class ScriptCheckScene : SceneBase
 		content.transform.FindChild("Scroll/Content").GetComponent<VerticalLayoutGroup>().spacing = 5;
 		foreach (KeyValuePair<string, System.Action> item in items)
 		{
-			UICommonButton uiButton = UnityEngine.Object.Instantiate(UIManager.instance.contentPrefab.UIButton) as UICommonButton;
+			UICommonButton uiButton = UnityEngine.Object.Instantiate(UIManager.instance.contentPrefab.UIButton);
 			uiButton.SetWidth(400);
 			uiButton.SetHeight(75);
 			uiButton.SetButtonText(item.Key);

@@ -84,7 +84,7 @@ public class StoryMenu : PopupContentBase
             else if( CHash.isExistKey( chash_key.PROLOGUE_CLEAR_FLAG ) )
             {
                 //プロローグをクリアしてるなら「スキップ」
-                if( CHash.Get<int>( chash_key.PROLOGUE_CLEAR_FLAG ) < 3 )
+                if( CHash.Get<int>( chash_key.PROLOGUE_CLEAR_FLAG ) < (int)TutorialManager.eTutorialState.SCENARIO )
                 {
                     //デバッグビルド時はスキップさせる
                     if( Utiles.debug )
@@ -178,7 +178,7 @@ public class StoryMenu : PopupContentBase
         {
             ScenarioLogData elt = scenario[i];
 
-            LogMessage obj = Instantiate(LogPrefab) as LogMessage;
+            LogMessage obj = Instantiate(LogPrefab);
             obj.Name.text = elt.name;
             obj.Message.text = elt.message;
 
@@ -190,7 +190,7 @@ public class StoryMenu : PopupContentBase
             //最後じゃない場合は罫線
             if ( i != scenario.Count - 1 )
             {
-                GameObject hr = Instantiate( LogHRPrefab ) as GameObject;
+                GameObject hr = Instantiate( LogHRPrefab );
 
                 scroll.AddObject( hr );
                 hr.transform.localScale = Vector3.one;

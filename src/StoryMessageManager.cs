@@ -36,7 +36,7 @@ public class StoryMessageManager : MonoBehaviour
 	
 	public void Add( Sprite face, string name, string message )
 	{
-		StoryMessage obj = Instantiate( PrefabStoryMessage ) as StoryMessage;
+		StoryMessage obj = Instantiate( PrefabStoryMessage );
 		obj.Set( face, name, message );
 
 		// Lines are parented under the dial content so the dial pages through them; scale is reset
