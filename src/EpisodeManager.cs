@@ -533,7 +533,7 @@ public class EpisodeManager : Core.Base.MonoSingleton<EpisodeManager>
 		user.getMainCharacter(this, mainChara =>
 		{
 			//ストーリー状態が通常でない場合は接続表示を消して終了
-			if (mainChara.story_status != 0)
+			if (mainChara.story_status != eStoryStatus.e_READY)
 			{
 				isStartScenario = false;
 				Core.Scene.SceneAccessoryManager.instance.HideConnecting();
@@ -759,12 +759,12 @@ public class EpisodeManager : Core.Base.MonoSingleton<EpisodeManager>
 		}
 		else
 		{
-			CAlbum cAlbum_test = new CAlbum();
+			CAlbum cAlbum = new CAlbum();
 			List<CIUserAlbum> album_list = new List<CIUserAlbum>();
 
 			// album_list is filled by a callback, so the filter below sees data only if
 			// getAllAlbums answers synchronously.
-			cAlbum_test.getAllAlbums(this, res=>{
+			cAlbum.getAllAlbums(this, res=>{
 				album_list = res;
 			});
 			// Once the talk check passes, the episode is open only if an album entry exists and
@@ -916,17 +916,17 @@ public class EpisodeManager : Core.Base.MonoSingleton<EpisodeManager>
 	/// <returns></returns>
 	public StoryResultPopup.eChoiceType IsGoodChoice(int Choice, List<CIMstScenarioInfo> infos)
 	{
-		if (!infos.Exists(a => a.type == 1))
+		if (!infos.Exists(a => a.type == (int)scenario_info_type.OPTION_LEFT))
 		{
 			return StoryResultPopup.eChoiceType.None;
 		}
-		var correctData = infos.Find(a => a.type == 1);
-		var incorrectData = infos.Find(a => a.type == 2);
+		var correctData = infos.Find(a => a.type == (int)scenario_info_type.OPTION_LEFT);
+		var incorrectData = infos.Find(a => a.type == (int)scenario_info_type.OPTION_RIGHT);
 		// Whichever of type 1 or type 2 has the larger value is treated as the good choice. A tie
 		// makes choice 2 good. A missing type 2 counts as 0, as in GetChoiceValue.
 		if (correctData.value > (incorrectData == null ? 0 : incorrectData.value))
 		{
-			if (Choice == 1)
+			if (Choice == (int)scenario_info_type.OPTION_LEFT)
 			{
 				return StoryResultPopup.eChoiceType.Good;
 			}
@@ -937,7 +937,7 @@ public class EpisodeManager : Core.Base.MonoSingleton<EpisodeManager>
 		}
 		else
 		{
-			if (Choice == 2)
+			if (Choice == (int)scenario_info_type.OPTION_RIGHT)
 			{
 				return StoryResultPopup.eChoiceType.Good;
 			}
@@ -1036,15 +1036,15 @@ public class EpisodeManager : Core.Base.MonoSingleton<EpisodeManager>
 	private void CheckSideStory(CIMstTalkDetail TalkDetail, CAlbum cAlbum, CTalk cTalk, int MainCharacter, Action<List<SideStoryData>> Checkresult)
 	{
 		List<SideStoryData> SideStoryList = new List<SideStoryData>();
-		cAlbum.CheckUserAlbum(this, (int)eCategoryType.e_CategoryStory, TalkDetail.side_episode_id, result2 =>
+		cAlbum.CheckUserAlbum(this, (int)eCategoryType.e_CategoryStory, TalkDetail.side_episode_id, unlocked =>
 		{
-			cTalk.GetCharacterTalkPoint(this, MainCharacter, TalkDetail.character_id, result3 =>
+			cTalk.GetCharacterTalkPoint(this, MainCharacter, TalkDetail.character_id, talkPoints =>
 			{
-				if (result3 != null)
+				if (talkPoints != null)
 				{
 					// An entry counts as still locked when the album check gives false and the
 					// talk point is below side_episode_point.
-					if (!result2 && result3[0].talk_point < TalkDetail.side_episode_point)
+					if (!unlocked && talkPoints[0].talk_point < TalkDetail.side_episode_point)
 					{
 						var side_story_data = new SideStoryData();
 						side_story_data.CharacterId = TalkDetail.character_id;

@@ -71,10 +71,10 @@ public class StoryResult : SceneBase
 
 		string lastScene = CHash.Get<string>(chash_key.PREV_SCENE);
 		// シナリオセーブデータから取得
-		var SAVE_DATA = new ScenarioSaveData();
-		SAVE_DATA.Load(Core.Save.eSaveUnitType.System);
+		var saveData = new ScenarioSaveData();
+		saveData.Load(Core.Save.eSaveUnitType.System);
 		// Convert.ToInt32 returns 0 for a null ScenarioName and throws on non-numeric text.
-		int scenarioId = System.Convert.ToInt32(SAVE_DATA.ScenarioName);
+		int scenarioId = System.Convert.ToInt32(saveData.ScenarioName);
 		int SendType = 0;
 		bool isEvent = false;
 		CIUserCharacter mainChara = null;
@@ -121,9 +121,9 @@ public class StoryResult : SceneBase
 				// is ignored.
 				if(scenarioInfo.Exists((a) => a.type == (int)scenario_info_type.OPTION_LEFT || a.type == (int)scenario_info_type.OPTION_RIGHT))
 				{
-					if(SAVE_DATA.SelectType == (int)scenario_info_type.OPTION_LEFT || SAVE_DATA.SelectType == (int)scenario_info_type.OPTION_RIGHT)
+					if(saveData.SelectType == (int)scenario_info_type.OPTION_LEFT || saveData.SelectType == (int)scenario_info_type.OPTION_RIGHT)
 					{
-						SendType = SAVE_DATA.SelectType;
+						SendType = saveData.SelectType;
 					}
 				}
 				var Choice = Core.Base.MonoSingleton<EpisodeManager>.instance.IsGoodChoice(SendType, scenarioInfo);
@@ -132,7 +132,7 @@ public class StoryResult : SceneBase
 				{
 					Debug.Log("SendType:" + Core.Extension.EnumExtension.IndexToEnum<scenario_info_type>(SendType).ToString());
 					
-					CHash.Add("ViewMissionStory" + mainChara.id, 0);
+					CHash.Add(EpisodeManager.KEY_MISSION_STORY + mainChara.id, 0);
 					
 					Core.Base.MonoSingleton<EpisodeManager>.instance.SaveProgress(SendType, (saveResult) =>
 					{
@@ -226,7 +226,7 @@ public class StoryResult : SceneBase
 						}
 
 						// ボタン
-						Sprite buttonSprite = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[12];
+						Sprite buttonSprite = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[(int)Core.Atlas.AtlasTable._Common.eui_common.common_mypage_btn];
 						miniWindow.addOriginalButton("", buttonSprite, 0, 0, () =>
 						{
 							Core.Base.CachedMonoSingleton<SceneManager>.instance.ChangeScene(SceneList.eScene._MyPage, Core.Scene.ChangeSceneManager.eChangeType.Fade, SceneManager.ChangeType.ALLDestory, true);
@@ -240,7 +240,7 @@ public class StoryResult : SceneBase
 
 						// The saved choice is cleared once the popup is built, so the next result
 						// does not reuse it. The save is reloaded from storage, not taken from
-						// SAVE_DATA.
+						// saveData.
 						ScenarioSaveData save_data = new ScenarioSaveData();
 						save_data.Load(Core.Save.eSaveUnitType.System);
 
@@ -252,7 +252,7 @@ public class StoryResult : SceneBase
 						// 教えて♡設定
 						if(CHash.isExistKey(chash_key.PROLOGUE_CLEAR_FLAG))
 						{
-							if(CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG) == 3)
+							if(CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG) == (int)TutorialManager.eTutorialState.SCENARIO)
 							{
 								Core.Base.MonoSingleton<TutorialManager>.instance.NextTutorial();
 							}
@@ -261,7 +261,7 @@ public class StoryResult : SceneBase
 							// MYPAGE_TUTORIAL_2 is still unset.
 							if(!(episode.episode_progress == 5 && CHash.Get<int>(chash_key.MYPAGE_TUTORIAL_2) <= 0))
 							{
-								buttonSprite = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[13];
+								buttonSprite = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[(int)Core.Atlas.AtlasTable._Common.eui_common.common_next_btn];
 								miniWindow.addOriginalButton("", buttonSprite, 0, 0, () =>
 								{
 									Core.Base.CachedMonoSingleton<AppManager>.instance.BannerDestroy();
