@@ -22,7 +22,7 @@ public class ScenarioSaveData
 
     public string AnswerList;
     public int StoryLine;
-    public int SelectType; //eSelectType
+    public int SelectType; //eSelectChoice
 
     public string StoryKey;
     
