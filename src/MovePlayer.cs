@@ -16,7 +16,7 @@ public class MovePlayer : MonoBehaviour {
 
 
     private Skeleton mSkeleton;
-    private Animator mAnimatorp;
+    private Animator mAnimator;
     //デートモード用値
 
     public float SetZet;
@@ -35,29 +35,29 @@ public class MovePlayer : MonoBehaviour {
         get
         {
             if( mSkeleton == null )
-                mSkeleton = mAnimator.transform.GetComponent < Skeleton >();
+                mSkeleton = animator.transform.GetComponent < Skeleton >();
 
             return mSkeleton;
         }
     }
 
-    public Animator mAnimator
+    public Animator animator
     {
         get
         {
-            if( mAnimatorp == null )
-                mAnimatorp = GetComponent < Animator >();
+            if( mAnimator == null )
+                mAnimator = GetComponent < Animator >();
 
-            return mAnimatorp;
+            return mAnimator;
         }
     }
 
     private void Update()
     {
         // Sent every frame so the animator always matches isWalk.
-        if ( mAnimator != null )
+        if ( animator != null )
         {
-            mAnimator.SetBool( "IsWalk", isWalk );
+            animator.SetBool( "IsWalk", isWalk );
         }
 
         // これより下Update文
@@ -134,25 +134,25 @@ public class MovePlayer : MonoBehaviour {
     {
         // Compares the current scale x with the facing a move needs: -1 for rightward, 1 for
         // leftward. True means a flip is needed.
-        float nX, nY;
+        float scaleX, facing;
 
         Vector3 nLocalScale = transform.localScale;
 
-        nX = nLocalScale.x;
-        nY = 0.0f;
+        scaleX = nLocalScale.x;
+        facing = 0.0f;
 
         // 右に移動中
         if ( transform.localPosition.x < x )
         {
-            nY = -1.0f;
+            facing = -1.0f;
         }
         // 左に移動中
         else
         {
-            nY = 1.0f;
+            facing = 1.0f;
         }
 
-        return nX != nY;
+        return scaleX != facing;
     }
 
     /// <summary>
