@@ -66,9 +66,9 @@ public class FlashButton : MonoBehaviour {
 			case Type.GLOSS: {
 				mUpdateAction = this.UpdateGLOSS;
 
-				Image iimg = this.GetComponent<Image>();
-				iimg.sprite = buttonImage.sprite;
-				iimg.type = buttonImage.type;
+				Image rootImage = this.GetComponent<Image>();
+				rootImage.sprite = buttonImage.sprite;
+				rootImage.type = buttonImage.type;
 
 				var rect = buttonImage.rectTransform.rect;
 
@@ -88,10 +88,10 @@ public class FlashButton : MonoBehaviour {
 
 
 				// 立体的な重なりを表現するため、少し大きめにする
-				var rt = mFlashImage.rectTransform.sizeDelta;
-				rt.x = 200 + rect.height;
-				rt.y = rect.height * 30;
-				mFlashImage.rectTransform.sizeDelta = rt;
+				var size = mFlashImage.rectTransform.sizeDelta;
+				size.x = 200 + rect.height;
+				size.y = rect.height * 30;
+				mFlashImage.rectTransform.sizeDelta = size;
 			}break;
 		}
 
