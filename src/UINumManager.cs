@@ -69,8 +69,6 @@ public class UINumManager : MonoBehaviour
     /// </summary>
     private void Set(int num, Image image)
     {
-        Sprite _sprite = sprite.Find(x => x.name == string.Format(MyPageNum, num));
-
-        image.sprite = _sprite;
+        image.sprite = sprite.Find(x => x.name == string.Format(MyPageNum, num));
     }
 }

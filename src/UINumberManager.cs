@@ -19,7 +19,7 @@ public class UINumberManager : MonoBehaviour
 
     public List<Sprite> sprite;
 
-    private string MyPageNum = "game_num_{0}";
+    private string GameNum = "game_num_{0}";
 
     /// <summary>
     /// Every digit is hidden first, and then only the places that are reached below are turned back
@@ -142,11 +142,9 @@ public class UINumberManager : MonoBehaviour
     /// string.Format on a whole double prints no decimals, so 3.0 matches the sprite named
     /// game_num_3.
     /// </summary>
-    private void Set(double numm, Image image)
+    private void Set(double num, Image image)
     {
-        Sprite _sprite = sprite.Find(x => x.name == string.Format(MyPageNum, numm));
-
-        image.sprite = _sprite;
+        image.sprite = sprite.Find(x => x.name == string.Format(GameNum, num));
 
     }
 }
