@@ -300,7 +300,7 @@ public class AssetBundleManager : CachedMonoSingleton<AssetBundleManager>
 		yield return abr;
 		var obj = abr.asset as GameObject;
 		DebugCommon.ASSERT(obj != null);
-		var createdObj = Object.Instantiate(obj) as GameObject;
+		var createdObj = Object.Instantiate(obj);
 		action(createdObj);
 		//後開放でいい（先に終わった読み込みのバンドルはここで解放する）
 		if(abBack != null && abBack != ab)
@@ -357,22 +357,22 @@ public class AssetBundleManager : CachedMonoSingleton<AssetBundleManager>
 				// "thumb_item_0025_0003". Values of 10000 or more give more digits.
 				idStr = string.Format("{0:D4}", Id) + "_";
 				cntStr = string.Format("{0:D4}", Count);
-				ret = "thumb_" + ConsItem + idStr + cntStr;
+				ret = ConsThumb + ConsItem + idStr + cntStr;
 				break;
 			case (int)IconResourceType.STARJEWEL:
-				ret = "thumb_" + ConsStar;
+				ret = ConsThumb + ConsStar;
 				break;
 			case (int)IconResourceType.JEWEL_M:
-				ret = "thumb_" + ConsJewel;
+				ret = ConsThumb + ConsJewel;
 				break;
 			case (int)IconResourceType.JEWEL:
-				ret = "thumb_" + ConsJewel;
+				ret = ConsThumb + ConsJewel;
 				break;
 			case (int)IconResourceType.STORYTICKET_M:
-				ret = "thumb_" + ConsStoryTicket;
+				ret = ConsThumb + ConsStoryTicket;
 				break;
 			case (int)IconResourceType.STORYTICKET:
-				ret = "thumb_" + ConsStoryTicket;
+				ret = ConsThumb + ConsStoryTicket;
 				break;
 			case (int)IconResourceType.HEROINEICON:
 				// The Id fills the format slot; e.g. Id 2 gives "img_chara_20101".
@@ -414,8 +414,8 @@ public class AssetBundleManager : CachedMonoSingleton<AssetBundleManager>
 				else { ret = GetCharacterName(retEpisode[0].character_id) + "ストーリー"; }
 				break;
 			case (int)IconResourceType.STILL:
-				ModMasterStill ModSTAIL = new ModMasterStill();
-				MstStill retStill = ModSTAIL.FindByPK(Id);
+				ModMasterStill stillMaster = new ModMasterStill();
+				MstStill retStill = stillMaster.FindByPK(Id);
 				// FindByPK's result is used without a null check; a "<br>" in the name becomes a
 				// real line break.
 				ret = retStill.name.Replace("<br>", "\n");
