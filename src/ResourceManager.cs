@@ -245,8 +245,8 @@ public class ResourceManager : Core.Base.MonoSingleton<ResourceManager>
 
 		List<string> userList = new List<string>();
 		bool loop = true;
-		CAlbum alubum = new CAlbum ();
-		alubum.getAllAlbums (this, (List<CIUserAlbum> result) => {
+		CAlbum album = new CAlbum ();
+		album.getAllAlbums (this, (List<CIUserAlbum> result) => {
 			if(result == null){
 				result = new List<CIUserAlbum>();
 			}
@@ -416,7 +416,7 @@ public class ResourceManager : Core.Base.MonoSingleton<ResourceManager>
 				continue;
 			} else if (data.load_flag == 2) {
 				//シナリオ中ならスキップ
-				if (scenarioState <= 2) {
+				if (scenarioState <= (int)TutorialManager.eTutorialState.CHARACTER_SELECT) {
 					continue;
 				}
 			}
@@ -426,8 +426,8 @@ public class ResourceManager : Core.Base.MonoSingleton<ResourceManager>
 		//ユーザー登録分
 		List<string> userList = new List<string>();
 		bool loop = true;
-		CAlbum alubum = new CAlbum ();
-		alubum.getAllAlbums (this, (List<CIUserAlbum> result) => {
+		CAlbum album = new CAlbum ();
+		album.getAllAlbums (this, (List<CIUserAlbum> result) => {
 			if(result == null){
 				result = new List<CIUserAlbum>();
 			}
@@ -521,7 +521,7 @@ public class ResourceManager : Core.Base.MonoSingleton<ResourceManager>
 				}
 				var url = string.Empty;
 				if (Utiles.getIOSApplicationFlag () == 1 && Utiles.env_id == 0) {
-					url = Utiles.getPetitionImgUrl () + "/" + servName;;
+					url = Utiles.getPetitionImgUrl () + "/" + servName;
 				} else {
 					url = Utiles.getImageHostUrl () + "/" + servName;
 				}
