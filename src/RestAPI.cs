@@ -8,7 +8,7 @@ public static class RestAPI
 	/// </summary>
 	public static string GetApiUrl(string api)
 	{
-		return Utiles.getHostUrl() + Utiles.GetApiTerget() + "/" + api;
+		return Utiles.getHostUrl() + Utiles.GetApiTarget() + "/" + api;
 	}
 
 	/// <summary>

@@ -65,7 +65,7 @@ public static class SqlDBInstance
 		}
 	}
 
-	public static void closeMsterDB()
+	public static void closeMasterDB()
 	{
 		Close(ref master);
 	}

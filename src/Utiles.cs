@@ -258,7 +258,7 @@ public class Utiles
     /// <summary>
     /// マスターDBVerをセット
     /// </summary>
-    /// <param name="mdbVer">Mdb ver.</param>
+    /// <param name="ver">Mdb ver.</param>
     public static void setAppMasterDBVer( string ver )
     {
 #if DEBUG_CLIENT
@@ -269,7 +269,7 @@ public class Utiles
     /// <summary>
     /// ユーザDBverのセット
     /// </summary>
-    /// <param name="udbVer">Udb ver.</param>
+    /// <param name="ver">Udb ver.</param>
     public static void setAppUserDBVer( string ver )
     {
 #if DEBUG_CLIENT
@@ -517,7 +517,8 @@ public class Utiles
     /// <summary>
     /// ユーザー名のセット
     /// </summary>
-    /// <param name="userByname">User byname.</param>
+    /// <param name="userFirstName">User first name.</param>
+    /// <param name="userLastName">User last name.</param>
     public static void setUserName( string userFirstName, string userLastName) {
 		CHash.Add( USER_FIRST_NAME, userFirstName );
         CHash.Add( USER_LAST_NAME, userLastName );
@@ -614,7 +615,7 @@ public class Utiles
 	}
 
     /// <summary>
-    /// IAP判定用フラグの取得
+    /// 新着リソース（DLが必要）判定フラグの取得
     /// </summary>
     /// <returns>The new resources flag.</returns>
     public static int getNewResourcesFlag() {
@@ -622,7 +623,7 @@ public class Utiles
 	}
 
     /// <summary>
-    /// IAP判定用フラグのセット
+    /// 新着リソース（DLが必要）判定フラグのセット
     /// </summary>
     /// <param name="flag">If set to <c>true</c> flag.</param>
     public static void setNewResourcesFlag( int flag ) {
@@ -777,7 +778,7 @@ public class Utiles
 
     public static void updateMasterDataBase()
     {
-        SqlDBInstance.closeMsterDB();
+        SqlDBInstance.closeMasterDB();
         string dbPath = StartCore.main.dataPath + "master.db";
         if (System.IO.File.Exists(dbPath))
         {
@@ -846,7 +847,7 @@ public class Utiles
         return string.Format("{0}_{1}", dir, name);
     }
 
-    static public string GetApiTerget() {
+    static public string GetApiTarget() {
         return (testMode) ? "/test" : "/api";
     }
 
@@ -866,7 +867,7 @@ public class Utiles
 
         CIMstConfig config = null;
         string key = string.Empty;
-        string load = string.Empty;
+        string storeUrl = string.Empty;
         switch (getPlatformType()) {
             case platform.RAKUTEN:
                 key = CONFIG.STORE_URL_RAKUTEN.ToString();
@@ -892,11 +893,11 @@ public class Utiles
         }
 
         config = configs[0];
-        load = config.value;
-        load = decode(load);
-        if (string.IsNullOrEmpty(load) == false) // ストアに遷移
+        storeUrl = config.value;
+        storeUrl = decode(storeUrl);
+        if (string.IsNullOrEmpty(storeUrl) == false) // ストアに遷移
         {
-            Application.OpenURL(load);
+            Application.OpenURL(storeUrl);
         }
     }
 
