@@ -99,7 +99,7 @@ public class NetworkManager : MonoSingleton<NetworkManager>
 		{
 			SaveUserData(res["user"]);
 		}
-		if (code != 0)
+		if (code != (int)API_RESPONSE_CODE.SUCCESS)
 		{
 			Debug.Log("API " + api + " result_code : " + code);
 			popup.OnNetworkError("エラーが発生しました。（" + code + "）");
@@ -129,7 +129,7 @@ public class NetworkManager : MonoSingleton<NetworkManager>
 	/// </summary>
 	public static bool IsSuccess(JsonData res)
 	{
-		return res != null && (int)res["result_code"] == 0;
+		return res != null && (int)res["result_code"] == (int)API_RESPONSE_CODE.SUCCESS;
 	}
 
 	/// <summary>
