@@ -774,7 +774,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   /// </summary>
   private UICommonButton p_addButton(string caption = "", Sprite image = null, float width = 0.0f, int index = 0, UICommonButton.ButtonAction pushAction = null)
   {
-    UICommonButton button = Instantiate(UIManager.instance.prefab.UITextButton) as UICommonButton;
+    UICommonButton button = Instantiate(UIManager.instance.prefab.UITextButton);
     button.cachedRectTransform.SetParent(GetButtonLayer(index));
     button.cachedRectTransform.anchoredPosition3D = Vector3.zero;
 
@@ -847,7 +847,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   //画面を暗くする
   private static UIPopupWindow setup(string title)
   {
-    GameObject mask = Instantiate(UIManager.instance.prefab.UIMask) as GameObject;
+    GameObject mask = Instantiate(UIManager.instance.prefab.UIMask);
     RectTransform mask_transform = mask.GetComponent<RectTransform>();
 
     mask_transform.SetParent(AppManager.instance.UI.System);
@@ -855,16 +855,16 @@ public class UIPopupWindow : CachedMonoBehaviour
     mask_transform.sizeDelta = new Vector2( 0.0f, 0.0f );
     mask_transform.anchoredPosition3D = Vector3.zero;
 
-    Image Fimage = mask.GetComponent<Image>();
+    Image maskImage = mask.GetComponent<Image>();
     // Alpha is forced to 0 first so the fade always starts from transparent, whatever alpha the
     // mask prefab holds.
-    Fimage.CrossFadeAlpha(0.0f, 0, false );
-    Fimage.CrossFadeAlpha(MAX_ALPHA, OPEN_SEC, false);
+    maskImage.CrossFadeAlpha(0.0f, 0, false );
+    maskImage.CrossFadeAlpha(MAX_ALPHA, OPEN_SEC, false);
 
-    UIPopupWindow window = Instantiate(UIManager.instance.prefab.PopupWindow) as UIPopupWindow;
+    UIPopupWindow window = Instantiate(UIManager.instance.prefab.PopupWindow);
     window.SetTitle( title );
 
-    window.Mask = Fimage;
+    window.Mask = maskImage;
 
     // The window is parented after the mask, so it sits later in the hierarchy and draws above its
     // own mask, which the top-popup scan in Update relies on.
@@ -874,7 +874,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   }
 
   /// <summary>
-  /// 1行目のボタンを追加します
+  /// ボタンの行を1行追加します
   /// </summary>
   public Transform p_addButtonLayer()
   {
@@ -904,7 +904,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   }
 
   /// <summary>
-  /// ボタンを
+  /// index 行目のボタンの行を返す（なければ行を足す）
   /// </summary>
   public Transform GetButtonLayer(int index)
   {
@@ -951,7 +951,7 @@ public class UIPopupWindow : CachedMonoBehaviour
 
         case TextMessageData.eType.button:
           {
-            scroolObject.AddObject( TextMessagep_addButton(data) );
+            scroolObject.AddObject( TextMessageAddButton(data) );
             break;
           }
       }
@@ -964,7 +964,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   private static GameObject TextMessageAddText(TextMessageData.Datum data)
   {
     //Text
-    var uiText = Instantiate(UIManager.instance.contentPrefab.UIText) as GameObject;
+    var uiText = Instantiate(UIManager.instance.contentPrefab.UIText);
 
     Text text = uiText.GetComponent<Text>();
     // Text goes through CUser.TextReplace before display; alignment is applied only when a known
@@ -1004,7 +1004,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   private static GameObject TextMessageAddImg(TextMessageData.Datum data)
   {
     //Image
-    var uiImage = Instantiate(UIManager.instance.contentPrefab.UIImage) as GameObject;
+    var uiImage = Instantiate(UIManager.instance.contentPrefab.UIImage);
 
     //ImageサイズはLayoutElementで定義する
     LayoutElement layoutElement = uiImage.GetComponent<LayoutElement>();
@@ -1027,7 +1027,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   private static GameObject TextMessageAddBox(TextMessageData.Datum data)
   {
     //Box
-    var uiBox = Instantiate(UIManager.instance.contentPrefab.UIBoxText) as GameObject;
+    var uiBox = Instantiate(UIManager.instance.contentPrefab.UIBoxText);
 
     Image box = uiBox.GetComponent<Image>();
     Text text = uiBox.GetComponentInChildren<Text>();      //Box上のTextオブジェクト取得
@@ -1066,10 +1066,10 @@ public class UIPopupWindow : CachedMonoBehaviour
   }
 
   //メッセージ表示ボタンの追加
-  private static GameObject TextMessagep_addButton(TextMessageData.Datum data)
+  private static GameObject TextMessageAddButton(TextMessageData.Datum data)
   {
     //ボタン
-    var uiButton = Instantiate(UIManager.instance.contentPrefab.UIButton) as UICommonButton;
+    var uiButton = Instantiate(UIManager.instance.contentPrefab.UIButton);
     uiButton.SetWidth( data.width );
     uiButton.SetHeight( data.height );
 
@@ -1308,7 +1308,7 @@ public class UIPopupWindow : CachedMonoBehaviour
         {
           // Rate rises by deltaTime/0.3 per frame, so the flip takes OPEN_SEC seconds; e.g. at 60
           // fps each step adds about 0.056 and the rate reaches 1 after 18 frames.
-          mOpenRate += Time.deltaTime * (1.0f / 0.3f);
+          mOpenRate += Time.deltaTime * (1.0f / OPEN_SEC);
           if (1.0f <= mOpenRate)
           {
             mOpenRate = 1.0f;
@@ -1326,7 +1326,7 @@ public class UIPopupWindow : CachedMonoBehaviour
 
       case eWindowState.CLOSE:
         {
-          mOpenRate -= Time.deltaTime * (1.0f / 0.3f);
+          mOpenRate -= Time.deltaTime * (1.0f / OPEN_SEC);
           if (0.0f >= mOpenRate)
           {
             // The close callback receives Content.OnClose()'s result, or null when no content was
@@ -1407,7 +1407,7 @@ public class UIPopupWindow : CachedMonoBehaviour
   /// </summary>
   public void SetContent(PopupContentBase prefab)
   {
-    Content = Instantiate(prefab) as PopupContentBase;
+    Content = Instantiate(prefab);
     Content.transform.SetParent(ContentRoot, false);
     Content.cachedRectTransform.anchoredPosition3D = Vector3.zero;
     Content.cachedRectTransform.localScale = Vector3.one;
