@@ -45,7 +45,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <summary>
 	/// デフォルト品質
 	/// </summary>
-	private const OptionGraphicQuality.eGraphicQuality DEFAULT_QUALITIY = OptionGraphicQuality.eGraphicQuality.Medium;
+	private const OptionGraphicQuality.eGraphicQuality DEFAULT_QUALITY = OptionGraphicQuality.eGraphicQuality.Medium;
 
 	/// <summary>
 	/// BGMのゲーム内ボリューム.
@@ -249,8 +249,8 @@ public class AppManager : CachedMonoSingleton<AppManager>
 		// GetUserOption completes through a callback, so the coroutine spins on this flag until
 		// the options have been applied to the sound manager.
 		bool loop = true;
-		CUser profile = new CUser();
-		profile.GetUserOption(this, (CIUserOption result)=> {
+		CUser api = new CUser();
+		api.GetUserOption(this, (CIUserOption result)=> {
 			// A missing or non-1 registration flag is treated as first launch and defaults are
 			// written; an already registered user keeps the saved options.
 			if (!CHash.isExistKey(chash_key.USER_REGIST_FLAG) || CHash.Get<int>(chash_key.USER_REGIST_FLAG) != 1)
@@ -264,7 +264,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 				result.vibration = true;
 				result.my_page_menu = 1;
 				result.my_page_menu_type = 0;
-				profile.SetUserOption(this, result, null);
+				api.SetUserOption(this, result, null);
 			}
 
 			// ゲーム内ボリュームを展開
@@ -318,7 +318,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	public void SetResolution()
 	{
 		Debug.Log("SetResolution");
-		float standard_height = OptionGraphicQuality.GraphicQualityData[(int) DEFAULT_QUALITIY];	 // 基準の縦解像度
+		float standard_height = OptionGraphicQuality.GraphicQualityData[(int) DEFAULT_QUALITY];	 // 基準の縦解像度
 		// The ratio is clamped to 1 so the resolution is only ever lowered, never raised. For
 		// example, with a base of 720 on a 1920-tall screen the ratio is 0.375 and a 1080×1920
 		// screen becomes 405×720.
@@ -397,11 +397,11 @@ public class AppManager : CachedMonoSingleton<AppManager>
 		ScrollObject content = popup.GetContent() as ScrollObject;
 
 		int sceneNum = EnumExtension.GetEnumNum<SceneList.eScene>();
-		VerticalLayoutGroup vVertical = content.transform.FindChild("Scroll/Content").GetComponent<VerticalLayoutGroup>();
-		vVertical.spacing = 5;
+		VerticalLayoutGroup layout = content.transform.FindChild("Scroll/Content").GetComponent<VerticalLayoutGroup>();
+		layout.spacing = 5;
 		for(int i = 0;i < sceneNum;i++)
 		{
-			UICommonButton uiButton = GameObject.Instantiate(UIManager.instance.contentPrefab.UIButton) as UICommonButton;
+			UICommonButton uiButton = GameObject.Instantiate(UIManager.instance.contentPrefab.UIButton);
 			uiButton.SetWidth(400);
 			uiButton.SetHeight(75);
 			// The i-th entry of ScenePathTable is paired with the i-th eScene value, so the table
@@ -544,13 +544,13 @@ public class AppManager : CachedMonoSingleton<AppManager>
 					return;
 				}
 				
-				CUser profile = new CUser();
-				profile.registSerialCode(this, serialCode, (CIRegistSerialCode result) =>
+				CUser api = new CUser();
+				api.registSerialCode(this, serialCode, (CIRegistSerialCode result) =>
 				                         {
 					if( result != null )
 					{
 						// 情報登録済み
-						if ((int)result.result_code == 0)
+						if (result.result_code == 0)
 						{
 							UIPopupWindow popup2 = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, "シリアルコード", string.Format("{0}のシリアルコードを確認しました。\nプレゼントBOXを確認してください。", result.name));
 							popup2.addButton("OK", AtlasTable._Common.eui_common.common_btn_red, 0, 0, ()=>{
@@ -587,7 +587,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			return;
 		}
 
-		UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CLOSE, "友達招待", string.Empty, Objs.InviteBasePrefab);
+		UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CLOSE, "友達招待", string.Empty, Objs.InviteBasePrefab);
 	}
 
 	/// <summary>
@@ -625,8 +625,8 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// </summary>
 	public void menu_btn_info(System.Action act = null)
 	{
-		CUser userProfile = new CUser();
-		userProfile.getUserProfile(this, (CIUserProfile profile) => 
+		CUser api = new CUser();
+		api.getUserProfile(this, (CIUserProfile profile) => 
 		{
 			// The OK callback runs before the close handler, and the flag passes that choice on to
 			// it.
@@ -706,8 +706,8 @@ public class AppManager : CachedMonoSingleton<AppManager>
 				{
 					// The header is reloaded so the heart count reflects the reset before
 					// ResetAction runs; without a header, ResetAction runs immediately.
-					UIHeader UIBase = UIPartsManager.instance.LoadUIParts(UIPartsList.eUIParts.UIHeader, UIPartsManager.GrobalType.Normal) as UIHeader;
-					UIBase.Reload(()=>
+					UIHeader header = UIPartsManager.instance.LoadUIParts(UIPartsList.eUIParts.UIHeader, UIPartsManager.GrobalType.Normal) as UIHeader;
+					header.Reload(()=>
 					{
 						if (ResetAction != null)
 						{
@@ -754,15 +754,15 @@ public class AppManager : CachedMonoSingleton<AppManager>
 
 	private void OpenMigrationCodePopUp()
 	{
-		CUser profile = new CUser();
-		profile.getUserProfile(this, (CIUserProfile userProfile) => 
+		CUser api = new CUser();
+		api.getUserProfile(this, (CIUserProfile userProfile) => 
 		                       {
 			if( userProfile == null )
 			{ 
 				Debug.Log("userProfile : " + userProfile);
 				return;
 			}
-			profile.publishMigrationCode(this, (string Code)=>  
+			api.publishMigrationCode(this, (string Code)=>  
 			{
 				// A null code stops the flow with only a log entry, and no popup is shown.
 				if (Code == null)
@@ -800,18 +800,15 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// </summary>
 	public void MakeMail()
 	{
-		CUser profile = new CUser();
-		profile.getUserProfile(this, (CIUserProfile result) => 
+		CUser api = new CUser();
+		api.getUserProfile(this, (CIUserProfile userProfile) => 
 		{
-			if (result == null)
+			if (userProfile == null)
 			{
 				return;
 			}
 
-			CIUserProfile userProfile = result;
-
 			TextAsset inquiryData = Resources.Load<TextAsset>("text/inquiry");
-			string inquiryText = inquiryData.text;
 			string[] inquiryArray = inquiryData.text.Split('\n');
 			string mailtoFormat = "＜mailto＞";
 			string subjectFormat = "＜subject＞";
@@ -921,7 +918,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <summary>
 	/// 全キャラクターの数を取得
 	/// </summary>
-	/// <returns>The character list.</returns>
+	/// <returns>The character count.</returns>
 	public int GetCharacterNum()
 	{
 		// The first call starts the request and returns 0; the count is filled in by the callback,
@@ -1141,7 +1138,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <returns>The content.</returns>
 	private PopupContentBase SetContentPrefab(PopupContentBase prefab)
 	{
-		PopupContentBase content = GameObject.Instantiate(prefab) as PopupContentBase;
+		PopupContentBase content = GameObject.Instantiate(prefab);
 		content.transform.SetParent(CachedMonoSingleton<AppManager>.instance.UI.System, false);
 		content.transform.GetComponent<RectTransform>().localScale = Vector3.one;
 		content.gameObject.SetActive(true);
@@ -1155,19 +1152,19 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <returns>The mask.</returns>
 	private Image SetMask()
 	{
-		GameObject Mask = GameObject.Instantiate(UIManager.instance.prefab.UIMask) as GameObject;
-		RectTransform obj = Mask.GetComponent<RectTransform>();
-		obj.SetParent(CachedMonoSingleton<AppManager>.instance.UI.System);
-		obj.localScale = Vector3.one;
-		obj.sizeDelta = new Vector2(0,0);
-		obj.anchoredPosition3D = Vector3.zero;
-		Image mask_col = Mask.GetComponent<Image>();
+		GameObject Mask = GameObject.Instantiate(UIManager.instance.prefab.UIMask);
+		RectTransform mask_transform = Mask.GetComponent<RectTransform>();
+		mask_transform.SetParent(CachedMonoSingleton<AppManager>.instance.UI.System);
+		mask_transform.localScale = Vector3.one;
+		mask_transform.sizeDelta = new Vector2(0,0);
+		mask_transform.anchoredPosition3D = Vector3.zero;
+		Image maskImage = Mask.GetComponent<Image>();
 		// The first call snaps the mask to transparent so the second call fades it in from 0 over
 		// 0.3 s.
-		mask_col.CrossFadeAlpha(0, 0, false);
-		mask_col.CrossFadeAlpha(1.5f, open_sec_rate, false);
+		maskImage.CrossFadeAlpha(0, 0, false);
+		maskImage.CrossFadeAlpha(1.5f, open_sec_rate, false);
 		
-		return mask_col;
+		return maskImage;
 	}
 
 	/// 汎用ポップアップパブリック
@@ -1255,8 +1252,8 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <summary>
 	/// レビューポップアップリソースを取得する
 	/// </summary>
-	/// <param name="obj">取得後の動作</param>
-    private void CheckSeverResource(System.Action<GameObject> obj)
+	/// <param name="callback">取得後の動作</param>
+    private void CheckSeverResource(System.Action<GameObject> callback)
     {	
         string strurl = Utiles.findImgEnv((Utiles.EnvType)Utiles.getCurrentEnvId()).url;
         Debug.Log("接続先URL : " + strurl);
@@ -1268,7 +1265,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 
         StartCoroutine(CheckResource(strurl + url, (GameObject result) =>
 		{
-			obj(result);
+			callback(result);
 		}));
     }
 
@@ -1277,7 +1274,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
     /// </summary>
     /// <returns>The resource.</returns>
     /// <param name="url">URL.</param>
-    private IEnumerator CheckResource(string url, System.Action<GameObject> obj)
+    private IEnumerator CheckResource(string url, System.Action<GameObject> callback)
     {
 		//キャッシュの設定.
 		Caching.CleanCache();
@@ -1301,12 +1298,12 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			// If the bundle has no main asset, the prefab is loaded by name instead.
 			if (bundle.mainAsset == null)
 			{
-				obj(GameObject.Instantiate(bundle.Load(_prefab_name)) as GameObject);
+				callback(GameObject.Instantiate(bundle.Load(_prefab_name)) as GameObject);
 			}
 			else
 			{
 				//アセットの取得.
-				obj(GameObject.Instantiate(bundle.mainAsset) as GameObject);
+				callback(GameObject.Instantiate(bundle.mainAsset) as GameObject);
 			}
 
 			//アセットバンドルの解放.
@@ -1315,7 +1312,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 		else
 		{
 			Debug.Log("エラー : " + error);
-			obj(null);
+			callback(null);
 		}
 		www.Dispose();
     }
@@ -1355,7 +1352,6 @@ public class AppManager : CachedMonoSingleton<AppManager>
 
 		#region 時間のチェック
 		hash = string.Empty;
-		CIMstConfig config = new CIMstConfig();
 		// hash値の取得
 		hash = CHash.Get<string>(chash_key.USER_REVIEW_INTERVAL);
 		// The interval text from the review prefab is parsed as a whole number of hours.
@@ -1457,7 +1453,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// </summary>
 	public void CreateBanner()
 	{
-		this.m_Banner = GameObject.Instantiate(_banner) as AppliBannerManager;
+		this.m_Banner = GameObject.Instantiate(_banner);
 		this.m_Banner.transform.SetParent(UI.System.transform);
 		this.m_Banner.transform.localScale = Vector3.one;
 		this.m_Banner.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -1531,7 +1527,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <returns>The open.</returns>
 	private IEnumerator WaitOpen()
 	{
-		StatusPopup popup = GameObject.Instantiate(_status_pop) as StatusPopup;
+		StatusPopup popup = GameObject.Instantiate(_status_pop);
 		popup.Create();
 
 		// ロード待ち
@@ -1582,7 +1578,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	/// <param name="act">ロード後の動作</param>
 	public void StartTutorial(int type, System.Action act)
 	{
-		MyPageTutorialManager tutorial = GameObject.Instantiate(_tuto_manager) as MyPageTutorialManager;
+		MyPageTutorialManager tutorial = GameObject.Instantiate(_tuto_manager);
 		tutorial.Create(type);
 		StartCoroutine(TutorialLoadWait(tutorial, act));
 	}
@@ -1705,7 +1701,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			};
 			return true;};
 
-		UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CANCEL_OK, "DBの修復", "壊れたデータベースを修復します\nプレイデータは削除されません。", null, action);
+		UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CANCEL_OK, "DBの修復", "壊れたデータベースを修復します\nプレイデータは削除されません。", null, action);
 	}
 
 	/// <summary>
