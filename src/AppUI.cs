@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AppUI
 {
-	public AppUI()
-	{
-	}
-
 	private RectTransform _app;
 	/// <summary>
 	/// Appリソース

@@ -64,7 +64,7 @@ public class ReviewManager : DefaultPopupBase {
 
 		if (_text_asset != null) {
 			m_TextList = new List<ParamText> ();
-			m_TextList = GetEventText (_text_asset);
+			m_TextList = LoadReviewText (_text_asset);
 			if (m_TextList == null || m_TextList.Count <= 0) {
 				return false;
 			} else {
@@ -158,16 +158,16 @@ public class ReviewManager : DefaultPopupBase {
 	}
 
 	//レビューテキスト読み込み
-	private List<ParamText> GetEventText(TextAsset asset) {
+	private List<ParamText> LoadReviewText(TextAsset asset) {
 
-		ReviewData obj = JsonMapper.ToObject<ReviewData>(asset.text);
+		ReviewData review = JsonMapper.ToObject<ReviewData>(asset.text);
 
-		List<ReviewData.TextList> gamedata = obj.review_text;
+		List<ReviewData.TextList> entries = review.review_text;
 		List<ParamText> text_list = new List<ParamText>();
-		gamedata.ForEach(delegate(ReviewData.TextList obj2){
+		entries.ForEach(delegate(ReviewData.TextList entry){
 			ParamText data =new ParamText();
-			data.text = obj2.text;
-			data.text_id = obj2.text_id;
+			data.text = entry.text;
+			data.text_id = entry.text_id;
 			text_list.Add(data);
 		});
 		return text_list;

@@ -49,12 +49,12 @@ public class Support : PopupContentBase
         List<Sprite> ListSprite = new List<Sprite>(Atlas);
         for (int i = 0; i < SupportList.Length; i++)
         {
-            var suppotButton = GameObject.Instantiate(SupportButtonObj.gameObject) as GameObject;
+            var suppotButton = GameObject.Instantiate(SupportButtonObj.gameObject);
             suppotButton.transform.SetParent(this.transform);
             suppotButton.GetComponentInChildren<Text>().text = SupportList[i];
-            var Button = suppotButton.GetComponent<Button>();
+            var button = suppotButton.GetComponent<Button>();
             var SupportTexture = ListSprite.Find(a => a.name == SupportTextureName[i]);
-            Button.image.sprite = SupportTexture;
+            button.image.sprite = SupportTexture;
             var texa = Resources.Load<TextAsset>(TextName[i]);
             SupportDescriptionList[i] = texa;
             // Copied into a local so each listener captures its own title rather than the shared
@@ -92,12 +92,12 @@ public class Support : PopupContentBase
 
     private void MakeSupportPopup(TextAsset texa, string Title)
     {
-        var TextAsset = texa.text;
+        var text = texa.text;
         if(Title == "資金決済法に基づく表示")
-        TextAsset = SetUserPayment(TextAsset);
+        text = SetUserPayment(text);
         // Template placeholders are substituted into the raw resource text before JSON parsing, so
         // the ticket counts end up inside the parsed message data.
-        var Textobj = JsonMapper.ToObject<TextMessageData>(TextAsset);
+        var Textobj = JsonMapper.ToObject<TextMessageData>(text);
         UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, Title, Textobj, null, null, false);
     }
 
@@ -135,7 +135,7 @@ public class Support : PopupContentBase
         var Content = ButtonHelpObj.transform.parent.gameObject;
         for (int i = 0; i < count; i++)
         {
-            var HelpButton = GameObject.Instantiate(ButtonHelpObj) as GameObject;
+            var HelpButton = GameObject.Instantiate(ButtonHelpObj);
             HelpButton.transform.SetParent(Content.transform);
             HelpButton.SetActive(true);
             HelpButton.transform.FindChild("HelpMassage").GetComponent<Text>().text = parentList[i].title;
@@ -183,7 +183,7 @@ public class Support : PopupContentBase
         var Content = ButtonHelpObj.transform.parent.gameObject;
         for (int i = 0; i < HelpList2.Count; i++)
         {
-            var HelpButton = GameObject.Instantiate(ButtonHelpObj) as GameObject;
+            var HelpButton = GameObject.Instantiate(ButtonHelpObj);
             HelpButton.transform.SetParent(Content.transform);
             HelpButton.SetActive(true);
             HelpButton.transform.FindChild("HelpMassage").GetComponent<Text>().text = HelpList2[i].title;

@@ -51,7 +51,7 @@ public class UIPartsManager : CachedMonoSingleton<UIPartsManager>
 			m_Prefabs[parts] = prefab;
 		}
 
-		GameObject obj = Instantiate(prefab) as GameObject;
+		GameObject obj = Instantiate(prefab);
 		obj.transform.SetParent(parent != null ? parent : CachedMonoSingleton<AppManager>.instance.UI.App, false);
 		MonoBehaviour part = obj.GetComponent<MonoBehaviour>();
 
