@@ -1192,7 +1192,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 	private readonly string _prefab_name = "ReviewPopup";
 	public void OpenReviewPopup()
 	{
-		CheckSeverResource((GameObject obj) =>
+		CheckServerResource((GameObject obj) =>
 		{
 			// ポップアップがあれば
 			if (obj != null)
@@ -1236,7 +1236,7 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			yield return null;
 		}
 
-		System.Action<GameObject> save = delegate(GameObject res) {
+		System.Action<GameObject> initialize = delegate(GameObject res) {
 			if (res != null)
 			{
 				// The window creates its own instance of the downloaded prefab; once that instance
@@ -1246,14 +1246,14 @@ public class AppManager : CachedMonoSingleton<AppManager>
 			}
 		};
 
-		OpenTemplateWindow(review_pop, null, null, save);
+		OpenTemplateWindow(review_pop, null, null, initialize);
 	}
     
 	/// <summary>
 	/// レビューポップアップリソースを取得する
 	/// </summary>
 	/// <param name="callback">取得後の動作</param>
-    private void CheckSeverResource(System.Action<GameObject> callback)
+    private void CheckServerResource(System.Action<GameObject> callback)
     {	
         string strurl = Utiles.findImgEnv((Utiles.EnvType)Utiles.getCurrentEnvId()).url;
         Debug.Log("接続先URL : " + strurl);

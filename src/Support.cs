@@ -127,7 +127,7 @@ public class Support : PopupContentBase
         var ButtonHelpObj = Popup.transform.FindChild("ContentRoot/PopupHelp(Clone)/ScrollContent/BtnHelp").gameObject;
         var ScrollbarObj = Popup.transform.FindChild("ContentRoot/PopupHelp(Clone)/Scrollbar").gameObject;
         // Below 700 the buttons fit without scrolling, so the scrollbar is hidden.
-        if (HelpPopupPrefab.Height < 700f)
+        if (HelpPopupPrefab.Height < UIPopupWindow._CONTENT_HEIGHT_MAX)
         {
             ScrollbarObj.SetActive(false);
         }
@@ -175,7 +175,7 @@ public class Support : PopupContentBase
         Popup2.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, () => true);
         var ButtonHelpObj = Popup2.transform.FindChild("ContentRoot/PopupHelp(Clone)/ScrollContent/BtnHelp").gameObject;
         var ScrollbarObj = Popup2.transform.FindChild("ContentRoot/PopupHelp(Clone)/Scrollbar").gameObject;
-        if (HelpPopupPrefab.Height < 700f)
+        if (HelpPopupPrefab.Height < UIPopupWindow._CONTENT_HEIGHT_MAX)
         {
             ScrollbarObj.SetActive(false);
         }
