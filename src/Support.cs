@@ -49,12 +49,12 @@ public class Support : PopupContentBase
         List<Sprite> ListSprite = new List<Sprite>(Atlas);
         for (int i = 0; i < SupportList.Length; i++)
         {
-            var suppotButton = GameObject.Instantiate(SupportButtonObj.gameObject) as GameObject;
+            var suppotButton = GameObject.Instantiate(SupportButtonObj.gameObject);
             suppotButton.transform.SetParent(this.transform);
             suppotButton.GetComponentInChildren<Text>().text = SupportList[i];
-            var Button = suppotButton.GetComponent<Button>();
+            var button = suppotButton.GetComponent<Button>();
             var SupportTexture = ListSprite.Find(a => a.name == SupportTextureName[i]);
-            Button.image.sprite = SupportTexture;
+            button.image.sprite = SupportTexture;
             var texa = Resources.Load<TextAsset>(TextName[i]);
             SupportDescriptionList[i] = texa;
             // Copied into a local so each listener captures its own title rather than the shared
@@ -92,12 +92,12 @@ public class Support : PopupContentBase
 
     private void MakeSupportPopup(TextAsset texa, string Title)
     {
-        var TextAsset = texa.text;
+        var text = texa.text;
         if(Title == "資金決済法に基づく表示")
-        TextAsset = SetUserPayment(TextAsset);
+        text = SetUserPayment(text);
         // Template placeholders are substituted into the raw resource text before JSON parsing, so
         // the ticket counts end up inside the parsed message data.
-        var Textobj = JsonMapper.ToObject<TextMessageData>(TextAsset);
+        var Textobj = JsonMapper.ToObject<TextMessageData>(text);
         UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, Title, Textobj, null, null, false);
     }
 
@@ -127,7 +127,7 @@ public class Support : PopupContentBase
         var ButtonHelpObj = Popup.transform.FindChild("ContentRoot/PopupHelp(Clone)/ScrollContent/BtnHelp").gameObject;
         var ScrollbarObj = Popup.transform.FindChild("ContentRoot/PopupHelp(Clone)/Scrollbar").gameObject;
         // Below 700 the buttons fit without scrolling, so the scrollbar is hidden.
-        if (HelpPopupPrefab.Height < 700f)
+        if (HelpPopupPrefab.Height < UIPopupWindow._CONTENT_HEIGHT_MAX)
         {
             ScrollbarObj.SetActive(false);
         }
@@ -135,7 +135,7 @@ public class Support : PopupContentBase
         var Content = ButtonHelpObj.transform.parent.gameObject;
         for (int i = 0; i < count; i++)
         {
-            var HelpButton = GameObject.Instantiate(ButtonHelpObj) as GameObject;
+            var HelpButton = GameObject.Instantiate(ButtonHelpObj);
             HelpButton.transform.SetParent(Content.transform);
             HelpButton.SetActive(true);
             HelpButton.transform.FindChild("HelpMassage").GetComponent<Text>().text = parentList[i].title;
@@ -175,7 +175,7 @@ public class Support : PopupContentBase
         Popup2.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, () => true);
         var ButtonHelpObj = Popup2.transform.FindChild("ContentRoot/PopupHelp(Clone)/ScrollContent/BtnHelp").gameObject;
         var ScrollbarObj = Popup2.transform.FindChild("ContentRoot/PopupHelp(Clone)/Scrollbar").gameObject;
-        if (HelpPopupPrefab.Height < 700f)
+        if (HelpPopupPrefab.Height < UIPopupWindow._CONTENT_HEIGHT_MAX)
         {
             ScrollbarObj.SetActive(false);
         }
@@ -183,7 +183,7 @@ public class Support : PopupContentBase
         var Content = ButtonHelpObj.transform.parent.gameObject;
         for (int i = 0; i < HelpList2.Count; i++)
         {
-            var HelpButton = GameObject.Instantiate(ButtonHelpObj) as GameObject;
+            var HelpButton = GameObject.Instantiate(ButtonHelpObj);
             HelpButton.transform.SetParent(Content.transform);
             HelpButton.SetActive(true);
             HelpButton.transform.FindChild("HelpMassage").GetComponent<Text>().text = HelpList2[i].title;
