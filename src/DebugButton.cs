@@ -33,7 +33,7 @@ public class DebugButton : MonoBehaviour, IEventSystemHandler, IDragHandler, IEn
 		Button button = GetComponent<Button> ();
 		if (button != null)
 		{
-			GetComponent<Button> ().onClick.AddListener (delegate ()
+			button.onClick.AddListener (delegate ()
 			{
 				// ドラッグ中は処理を行わない
 				if (isDrag)
@@ -41,7 +41,7 @@ public class DebugButton : MonoBehaviour, IEventSystemHandler, IDragHandler, IEn
 					return;
 				}
 				
-				GameObject panel = Instantiate (PanelPrefab) as GameObject;
+				GameObject panel = Instantiate (PanelPrefab);
 				panel.transform.SetParent (AppManager.instance.UI.System, false);	
 				// Hides this button while the panel is open.
 				gameObject.SetActive (false);
@@ -53,8 +53,7 @@ public class DebugButton : MonoBehaviour, IEventSystemHandler, IDragHandler, IEn
 	public void OnDrag (PointerEventData eventData)
 	{
 		isDrag = true;
-		RectTransform rt = nowRect;
-		rt.position += new Vector3 (eventData.delta.x, eventData.delta.y, 0);
+		nowRect.position += new Vector3 (eventData.delta.x, eventData.delta.y, 0);
 		
 		Vector3 globalMousePos;
 		// When the pointer maps onto the canvas plane, this overrides the delta move so the button

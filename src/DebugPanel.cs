@@ -154,7 +154,7 @@ public partial class DebugPanel : MonoBehaviour
                 ResetMyPageTutorial(chash_key.MYPAGE_TUTORIAL_2);
             }),
         };
-		FpsObject = ((AppManager)AppManager.instance).transform.FindChild("UI/Core/FPS").gameObject;
+		FpsObject = AppManager.instance.transform.FindChild("UI/Core/FPS").gameObject;
     }
 
     IDisposable sceneRx;
@@ -191,7 +191,7 @@ public partial class DebugPanel : MonoBehaviour
 
         for (int cnt = 0; cnt < DebugButtons.Length; cnt++)
         {
-            GameObject g = Instantiate(BaseButton) as GameObject;
+            GameObject g = Instantiate(BaseButton);
             g.SetActive(true);
             // Passing false keeps the clone's local layout values, so the layout group under
             // element positions it instead of its old world position.
@@ -252,7 +252,7 @@ public partial class DebugPanel : MonoBehaviour
 			return;
 		}
 
-		((AppManager)AppManager.instance).transform.FindChild("UI/Core/DebugButton").gameObject.SetActive(true);
+		AppManager.instance.transform.FindChild("UI/Core/DebugButton").gameObject.SetActive(true);
     }
 
     void DeviceInfo()
@@ -500,12 +500,12 @@ public partial class DebugPanel : MonoBehaviour
         IDisposable selectRx = null;
         var selectValue = new ReactiveProperty<OBJECT_TYPE>();
 
-        GameObject typeText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(typeText.gameObject);
+        GameObject typeText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(typeText);
         typeText.GetComponent<Text>().text = "オブジェクトタイプ";
 
-        GameObject typeObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(typeObj.gameObject);
+        GameObject typeObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(typeObj);
 
         List<PullDown.PullDownContent> typePd = new List<PullDown.PullDownContent>();
         typePd.Add(new PullDown.PullDownContent("ボイス", ((int)OBJECT_TYPE.VOICE).ToString()));
@@ -532,12 +532,12 @@ public partial class DebugPanel : MonoBehaviour
                     selectValue.Value = EnumExtension.IndexToEnum<OBJECT_TYPE>(Convert.ToInt32(objType.SelectContent.Value));
                 });
         
-        GameObject idText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(idText.gameObject);
+        GameObject idText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(idText);
         idText.GetComponent<Text>().text = "ID";
         
-        GameObject idObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(idObj.gameObject);
+        GameObject idObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(idObj);
 
         objId = idObj.GetComponent<PullDown>();
         
@@ -592,12 +592,12 @@ public partial class DebugPanel : MonoBehaviour
                     }
                 });
         
-        GameObject valueText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(valueText.gameObject);
+        GameObject valueText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(valueText);
         valueText.GetComponent<Text>().text = "Value";
         
-        GameObject valueObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(valueObj.gameObject);
+        GameObject valueObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(valueObj);
 
         List<PullDown.PullDownContent> valuePd = new List<PullDown.PullDownContent>();
         // The amount offered runs from 1 to 99. 0 and 100 or more cannot be chosen.
@@ -963,12 +963,12 @@ public partial class DebugPanel : MonoBehaviour
         popup.SetContent(popup.UIContentParts.UIScrollObject);
         ScrollObject scrollObject = popup.GetContent() as ScrollObject;
         
-        GameObject eventText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(eventText.gameObject);
+        GameObject eventText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(eventText);
         eventText.GetComponent<Text>().text = "EventType";
         
-        GameObject eventObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(eventObj.gameObject);
+        GameObject eventObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(eventObj);
         
         List<PullDown.PullDownContent> eventPd = new List<PullDown.PullDownContent>();
         // Entries are built in enum order, so a pulldown index is the same number as the enum
@@ -981,12 +981,12 @@ public partial class DebugPanel : MonoBehaviour
         PullDown EventType = eventObj.GetComponent<PullDown>();
         EventType.SetContent(eventPd.ToArray());
         
-        GameObject tagText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(tagText.gameObject);
+        GameObject tagText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(tagText);
         tagText.GetComponent<Text>().text = "CustumTag";
         
-        GameObject tagObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(tagObj.gameObject);
+        GameObject tagObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(tagObj);
         
         List<PullDown.PullDownContent> tagPd = new List<PullDown.PullDownContent>();
         for(int cnt = 0; cnt <  EnumExtension.GetEnumNum<PartyTrackData.eCustumTagName>(); cnt++)
@@ -997,7 +997,7 @@ public partial class DebugPanel : MonoBehaviour
         PullDown CustumTag = tagObj.GetComponent<PullDown>();
         CustumTag.SetContent(tagPd.ToArray());
         
-        UIInput CustumValue = Instantiate(popup.UIContentParts.UIInput) as UIInput;
+        UIInput CustumValue = Instantiate(popup.UIContentParts.UIInput);
         scrollObject.AddObject(CustumValue.gameObject);
         CustumValue.SetInputType(InputField.ContentType.Standard);
         CustumValue.SetMessage("CustomValue");
@@ -1025,12 +1025,12 @@ public partial class DebugPanel : MonoBehaviour
         popup.SetContent(popup.UIContentParts.UIScrollObject);
         ScrollObject scrollObject = popup.GetContent() as ScrollObject;
         
-        GameObject eventText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(eventText.gameObject);
+        GameObject eventText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(eventText);
         eventText.GetComponent<Text>().text = "EventType";
         
-        GameObject eventObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(eventObj.gameObject);
+        GameObject eventObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(eventObj);
         
         // Only stores with platform 2 are listed, but the OK handler looks the chosen id up among
         // all stores.
@@ -1075,7 +1075,7 @@ public partial class DebugPanel : MonoBehaviour
         popup.SetContent(popup.UIContentParts.UIScrollObject);
         ScrollObject scrollObject = popup.GetContent() as ScrollObject;
 
-        UIInput valueInput = Instantiate(popup.UIContentParts.UIInput) as UIInput;
+        UIInput valueInput = Instantiate(popup.UIContentParts.UIInput);
         scrollObject.AddObject(valueInput.gameObject);
         valueInput.SetInputType(InputField.ContentType.IntegerNumber);
         valueInput.SetMessage("Value");
@@ -1146,12 +1146,12 @@ public partial class DebugPanel : MonoBehaviour
         PullDown CharaType = null;
         PullDown Storys = null;
         
-        GameObject charaText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(charaText.gameObject);
+        GameObject charaText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(charaText);
         charaText.GetComponent<Text>().text = "キャラクター";
         
-        GameObject charaObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(charaObj.gameObject);
+        GameObject charaObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(charaObj);
         
         List<PullDown.PullDownContent> charaPd = new List<PullDown.PullDownContent>();
         
@@ -1178,12 +1178,12 @@ public partial class DebugPanel : MonoBehaviour
                     selectValue.Value = CharaType.SelectContent.Value;
                 });
 
-        GameObject storyText = Instantiate(popup.UIScroolObjectParts.UIText) as GameObject;
-        scrollObject.AddObject(storyText.gameObject);
+        GameObject storyText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(storyText);
         storyText.GetComponent<Text>().text = "ストーリ";
         
-        GameObject storyObj = Instantiate(popup.UIScroolObjectParts.UIPullDown) as GameObject;
-        scrollObject.AddObject(storyObj.gameObject);
+        GameObject storyObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(storyObj);
 
         Storys = storyObj.GetComponent<PullDown>();
         

@@ -405,7 +405,7 @@ public class LogoScene : SceneBase
 		}
 
 		//テンプレートを読み込み対象に当てはめてコールバックする
-		NewsWindow popup = _news_content.GetComponent<NewsWindow>();
+		NewsWindow popup = _news_content;
 		popup.SetInformation(message.message);
 		popup = (NewsWindow)UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "お知らせ", string.Empty, popup,
 			()=>{
@@ -420,7 +420,7 @@ public class LogoScene : SceneBase
 
 			end(true);
 			return true;
-		}).GetContent() as NewsWindow;
+		}).GetContent();
 	}
 }
 

@@ -142,12 +142,12 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
 		// Marked as shown before the async loads, so it stays set even if the sprite load or the
 		// popup never completes.
 		CHash.Add(chash_key.TUTORIAL_POPUP_FLAG, 1);
-		new CUser().getMainCharacter((MonoBehaviour)this, delegate(CIUserCharacter mainChara) {
+		new CUser().getMainCharacter(this, delegate(CIUserCharacter mainChara) {
 			// The reward image name depends on the main character's id, e.g. id 3 gives
 			// "img_tutorial_clear_3".
 			string name = string.Format("img_tutorial_clear_{0}", mainChara.id);
 			CachedMonoSingleton<LoadAssetBundle>.instance.LoadSprite(name, delegate(Sprite sprite) {
-				UIPopupWindow uIPopupWindow = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CLOSE, "チュートリアルクリア報酬", string.Empty, (PopupContentBase)null, (UICommonButton.ButtonAction)null, (UICommonButton.ButtonAction)null, false);
+				UIPopupWindow uIPopupWindow = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CLOSE, "チュートリアルクリア報酬", string.Empty, (PopupContentBase)null, null, null, false);
 				uIPopupWindow.SetContent(uIPopupWindow.UIContentParts.UIPopImage);
 				UIPopupImage uIPopupImage = uIPopupWindow.GetContent() as UIPopupImage;
 				uIPopupImage.SetImage(sprite);
