@@ -300,7 +300,7 @@ public partial class DebugPanel : MonoBehaviour
         CHash.Del(chash_key.USER_REVIEW_INTERVAL);
     }
 
-    public void AddJewel(int paydeType)
+    public void AddJewel(int paidType)
     {
         UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, "ジュエル付与", string.Empty);
 
@@ -318,7 +318,7 @@ public partial class DebugPanel : MonoBehaviour
             if (!int.TryParse(inputObject.InputValue, out value)) return false;
             HidePanel();
             CDebug debug = new CDebug();
-            debug.addJewel(this, paydeType, value, (result) =>
+            debug.addJewel(this, paidType, value, (result) =>
                 {
                     // The panel is shown again whatever the result, so a failed grant does not
                     // leave the menu hidden.
@@ -344,7 +344,7 @@ public partial class DebugPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Chain of four server steps: send present type 6, id 1, value 20; fetch the whole present
+    /// Chain of four server steps: send an ITEM present, id 1, value 20; fetch the whole present
     /// list; receive every present in it; then use item 1 with UP_FAVORABILITY 20 on the main
     /// character. Each step runs only if the one before it succeeded.
     /// </summary>
@@ -352,7 +352,7 @@ public partial class DebugPanel : MonoBehaviour
     {
         // ラブ度アップアイテムを付与する
         CDebug debug = new CDebug();
-        debug.SendPresent(this, 6, 1, 20, (result) =>
+        debug.SendPresent(this, (int)OBJECT_TYPE.ITEM, 1, 20, (result) =>
         {
             if (result)
             {
@@ -407,10 +407,10 @@ public partial class DebugPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// paydeType is passed through to the server. The menu uses 1 for paid tickets and 2 for free
+    /// paidType is passed through to the server. The menu uses 1 for paid tickets and 2 for free
     /// tickets.
     /// </summary>
-    public void AddTicket(int paydeType)
+    public void AddTicket(int paidType)
     {
         UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, "チケット付与", string.Empty);
         
@@ -427,7 +427,7 @@ public partial class DebugPanel : MonoBehaviour
             if (!int.TryParse(inputObject.InputValue, out value)) return false;
             HidePanel();
             CDebug debug = new CDebug();
-            debug.addTicket(this, paydeType, value, (result) =>
+            debug.addTicket(this, paidType, value, (result) =>
             {
                 ShowPanel();
                 if (result)
@@ -766,7 +766,7 @@ public partial class DebugPanel : MonoBehaviour
         StartCoroutine(createClosetPopup());
     }
 
-    IEnumerator CreateCloset(int maxCount, int pageCount, List<CIMstClothing> closings, List<CIMstShop> shops, List<CIUserClothing> closets, Dictionary<int, Sprite> sprites, List<int> buyIds, Action<List<GameObject>> action)
+    IEnumerator CreateCloset(int maxCount, int pageCount, List<CIMstClothing> clothings, List<CIMstShop> shops, List<CIUserClothing> userClothings, Dictionary<int, Sprite> sprites, List<int> buyIds, Action<List<GameObject>> action)
     {
         List<GameObject> objects = new List<GameObject>();
         // Works out the slice for one page: with maxCount 10 and pageCount 2, targets run from 20
@@ -775,7 +775,7 @@ public partial class DebugPanel : MonoBehaviour
         {
             // 最大数を超えたら終了
             int target = cnt + pageCount * maxCount;
-            if (closings.Count <= target)
+            if (clothings.Count <= target)
             {
                 break;
             }
@@ -840,14 +840,14 @@ public partial class DebugPanel : MonoBehaviour
         StartCoroutine(createFurniturePopup());
     }
 
-    IEnumerator CreateFurniture(int maxCount, int pageCount, List<CIMstFurniture> closings, List<CIMstShop> shops, List<CIUserFurniture> closets, Dictionary<int, Sprite> sprites, List<int> buyIds, Action<List<GameObject>> action)
+    IEnumerator CreateFurniture(int maxCount, int pageCount, List<CIMstFurniture> furnitures, List<CIMstShop> shops, List<CIUserFurniture> userFurnitures, Dictionary<int, Sprite> sprites, List<int> buyIds, Action<List<GameObject>> action)
     {
         List<GameObject> objects = new List<GameObject>();
         for (int cnt = 0; cnt < maxCount; cnt++)
         {
             // 最大数を超えたら終了
             int target = cnt + pageCount * maxCount;
-            if (closings.Count <= target)
+            if (furnitures.Count <= target)
             {
                 break;
             }
@@ -978,8 +978,8 @@ public partial class DebugPanel : MonoBehaviour
             eventPd.Add(new PullDown.PullDownContent(((PartyTrackData.eSendEvent)cnt).ToString(), cnt.ToString()));
         }
 
-        PullDown EventType = eventObj.GetComponent<PullDown>();
-        EventType.SetContent(eventPd.ToArray());
+        PullDown eventPullDown = eventObj.GetComponent<PullDown>();
+        eventPullDown.SetContent(eventPd.ToArray());
         
         GameObject tagText = Instantiate(popup.UIScroolObjectParts.UIText);
         scrollObject.AddObject(tagText);
@@ -994,13 +994,13 @@ public partial class DebugPanel : MonoBehaviour
             tagPd.Add(new PullDown.PullDownContent(((PartyTrackData.eCustumTagName)cnt).ToString(), cnt.ToString()));
         }
 
-        PullDown CustumTag = tagObj.GetComponent<PullDown>();
-        CustumTag.SetContent(tagPd.ToArray());
+        PullDown tagPullDown = tagObj.GetComponent<PullDown>();
+        tagPullDown.SetContent(tagPd.ToArray());
         
-        UIInput CustumValue = Instantiate(popup.UIContentParts.UIInput);
-        scrollObject.AddObject(CustumValue.gameObject);
-        CustumValue.SetInputType(InputField.ContentType.Standard);
-        CustumValue.SetMessage("CustomValue");
+        UIInput valueInput = Instantiate(popup.UIContentParts.UIInput);
+        scrollObject.AddObject(valueInput.gameObject);
+        valueInput.SetInputType(InputField.ContentType.Standard);
+        valueInput.SetMessage("CustomValue");
 
         popup.addCancelButton(null, 0, 0, () => 
         {
@@ -1009,9 +1009,9 @@ public partial class DebugPanel : MonoBehaviour
         
         popup.addOKButton(null, 0, 0, () => 
         {
-            int eventType = EventType.selectIndex;
-            int custmTag = CustumTag.selectIndex;
-            string custmVal = CustumValue.InputValue;
+            int eventType = eventPullDown.selectIndex;
+            int custmTag = tagPullDown.selectIndex;
+            string custmVal = valueInput.InputValue;
 
             PartyTrackData.SendEvent((PartyTrackData.eSendEvent)eventType,(PartyTrackData.eCustumTagName)custmTag,custmVal);
             return true;
@@ -1032,9 +1032,9 @@ public partial class DebugPanel : MonoBehaviour
         GameObject eventObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
         scrollObject.AddObject(eventObj);
         
-        // Only stores with platform 2 are listed, but the OK handler looks the chosen id up among
+        // Only Google stores are listed, but the OK handler looks the chosen id up among
         // all stores.
-        List<CIMstStore> stores = DataControllerBase.GetMasterStore(this,"platform = "+2);
+        List<CIMstStore> stores = DataControllerBase.GetMasterStore(this,"platform = "+(int)platform.GOOGLE);
         
         List<PullDown.PullDownContent> eventPd = new List<PullDown.PullDownContent>();
         for(int cnt = 0; cnt <  stores.Count; cnt++)
@@ -1043,8 +1043,8 @@ public partial class DebugPanel : MonoBehaviour
             eventPd.Add(new PullDown.PullDownContent(items.name , items.id.ToString()));
         }
         
-        PullDown EventType = eventObj.GetComponent<PullDown>();
-        EventType.SetContent(eventPd.ToArray());
+        PullDown storePullDown = eventObj.GetComponent<PullDown>();
+        storePullDown.SetContent(eventPd.ToArray());
         
         popup.addCancelButton(null, 0, 0, () => 
                               {
@@ -1053,7 +1053,7 @@ public partial class DebugPanel : MonoBehaviour
         
         popup.addOKButton(null, 0, 0, () => 
                           {
-            PullDown.PullDownContent content = EventType.SelectContent;
+            PullDown.PullDownContent content = storePullDown.SelectContent;
             // Nothing is sent when no entry is selected, or when the id is no longer in master
             // data.
             if(content != null)
@@ -1143,8 +1143,8 @@ public partial class DebugPanel : MonoBehaviour
         popup.SetContent(popup.UIContentParts.UIScrollObject);
         ScrollObject scrollObject = popup.GetContent() as ScrollObject;
 
-        PullDown CharaType = null;
-        PullDown Storys = null;
+        PullDown charaPullDown = null;
+        PullDown storyPullDown = null;
         
         GameObject charaText = Instantiate(popup.UIScroolObjectParts.UIText);
         scrollObject.AddObject(charaText);
@@ -1159,15 +1159,15 @@ public partial class DebugPanel : MonoBehaviour
         foreach (CIMstCharacter chara in charas)
         {
             string charaName = chara.last_name + chara.first_name;
-            string charaVlaue = chara.id.ToString();
-            charaPd.Add(new PullDown.PullDownContent(charaName, charaVlaue));
+            string charaValue = chara.id.ToString();
+            charaPd.Add(new PullDown.PullDownContent(charaName, charaValue));
         }
 
         // 他の人
         charaPd.Add(new PullDown.PullDownContent("その他", "0"));
         
-        CharaType = charaObj.GetComponent<PullDown>();
-        CharaType.SetContent(charaPd.ToArray());
+        charaPullDown = charaObj.GetComponent<PullDown>();
+        charaPullDown.SetContent(charaPd.ToArray());
 
         IDisposable selectRx = null;
         var selectValue = new ReactiveProperty<string>();
@@ -1175,7 +1175,7 @@ public partial class DebugPanel : MonoBehaviour
         selectRx = Observable.EveryUpdate()
             .Subscribe(_ =>
                 {
-                    selectValue.Value = CharaType.SelectContent.Value;
+                    selectValue.Value = charaPullDown.SelectContent.Value;
                 });
 
         GameObject storyText = Instantiate(popup.UIScroolObjectParts.UIText);
@@ -1185,7 +1185,7 @@ public partial class DebugPanel : MonoBehaviour
         GameObject storyObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
         scrollObject.AddObject(storyObj);
 
-        Storys = storyObj.GetComponent<PullDown>();
+        storyPullDown = storyObj.GetComponent<PullDown>();
         
         // Rebuilds the story list when the character changes. The value is parsed with
         // Convert.ToInt32, so every character pulldown value must be numeric.
@@ -1195,14 +1195,14 @@ public partial class DebugPanel : MonoBehaviour
             {
                 List<CIMstEpisode> episodes = DataControllerBase.GetMasterEpisode("character_id = " + a);
 
-                List<PullDown.PullDownContent> charaPullDowns = new List<PullDown.PullDownContent>();
+                List<PullDown.PullDownContent> storyPd = new List<PullDown.PullDownContent>();
 
                 foreach(CIMstEpisode episode in episodes)
                 {
-                    charaPullDowns.Add(new PullDown.PullDownContent(episode.name, episode.id.ToString()));
+                    storyPd.Add(new PullDown.PullDownContent(episode.name, episode.id.ToString()));
                 }
 
-                Storys.SetContent(charaPullDowns.ToArray());
+                storyPullDown.SetContent(storyPd.ToArray());
             });
 
         popup.addCancelButton(null, 0, 0, () => 
