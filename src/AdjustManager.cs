@@ -131,7 +131,7 @@ public static class AdjustManager
         int event_id = (int)eventID;
         // In debug mode every callback event is redirected to index 14 (banner_dev) regardless of
         // eventID.
-        if (DEBUG) { event_id = 14; }
+        if (DEBUG) { event_id = (int)eSendEvent.banner_dev; }
         Debug.Log("adjust SendEvent : " + AdjustGoogleEventID[event_id]);
         com.adjust.sdk.AdjustEvent adjustEvent = new com.adjust.sdk.AdjustEvent(AdjustGoogleEventID[event_id]);
         for (int i = 0; i < key_list.Count; i++)
@@ -156,7 +156,7 @@ public static class AdjustManager
     /// Revenue is reported as store.price in JPY with the store transaction id attached; unlike the
     /// other sends this one ignores tool mode.
     /// </summary>
-    public static void SendAdjustBuyEvent(CIMstStore store, string tranceaction_id)
+    public static void SendAdjustBuyEvent(CIMstStore store, string transaction_id)
     {
         if(!ADJUST_FLAG){return;}
         StoreInfo info = _google_store_info.Find(x => x.id == store.id);
@@ -170,7 +170,7 @@ public static class AdjustManager
         Debug.Log("adjust StoreProductID : " + store.product_id);
         com.adjust.sdk.AdjustEvent adjustEvent = new com.adjust.sdk.AdjustEvent(info.event_id);
         adjustEvent.setRevenue(store.price, ePaymentCode.JPY.ToString());
-        adjustEvent.setTransactionId(tranceaction_id);
+        adjustEvent.setTransactionId(transaction_id);
         com.adjust.sdk.Adjust.trackEvent(adjustEvent);
     }
 
