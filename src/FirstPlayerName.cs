@@ -103,14 +103,14 @@ public class FirstPlayerName : PopupContentBase
 	void RandomName()
 	{
 		// Random.Range with ints excludes the upper bound, so the index is always within the list.
-		int Lastenum = Random.Range(0,LastNames.Count);
-		var LastName = LastNames[Lastenum];
+		int lastIndex = Random.Range(0,LastNames.Count);
+		var LastName = LastNames[lastIndex];
 		LastNameInput.text = LastName;
 		// The displayed Text is written too so the new name shows at once.
 		LastNameInput.transform.FindChild("Text").GetComponent<Text>().text = LastName;
 
-		int Firstenum = Random.Range(0,FirstNames.Count);
-		var FirstName = FirstNames[Firstenum];
+		int firstIndex = Random.Range(0,FirstNames.Count);
+		var FirstName = FirstNames[firstIndex];
 		FirstNameInput.text = FirstName;
 		FirstNameInput.transform.FindChild("Text").GetComponent<Text>().text = FirstName;
 	}

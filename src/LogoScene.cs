@@ -93,7 +93,7 @@ public class LogoScene : SceneBase
 	{
 		// Starts the popup-message download at the same point that UpdateStart_Action starts
 		// system init; CheckInformation later waits on m_Connect, which this callback sets.
-		CheckDeleteHash ();
+		LoadPopMessages ();
 
 		yield return 0;
 	}
@@ -101,7 +101,7 @@ public class LogoScene : SceneBase
 	/// <summary>
 	/// もういらない特殊ハッシュの削除
 	/// </summary>
-	void CheckDeleteHash()
+	void LoadPopMessages()
 	{
 		m_ConnectTime = 0.0f;
 		NetworkTemplate.NonBasePopUp nonBasePopUp = new NetworkTemplate.NonBasePopUp ();

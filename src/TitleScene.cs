@@ -160,10 +160,10 @@ public class TitleScene : SceneBase {
 			CachedMonoSingleton<SceneAccessoryManager>.instance.ShowConnecting();
 			Debug.Log("User Regist");
 			CUser userData = new CUser ();
-			userData.getUserRegistKey (this, (string regestKey) => {
-				if (string.IsNullOrEmpty (regestKey) == false) {
-					userData.userRegist (this, regestKey, (bool regstResult) => {
-						if (regstResult) {
+			userData.getUserRegistKey (this, (string registKey) => {
+				if (string.IsNullOrEmpty (registKey) == false) {
+					userData.userRegist (this, registKey, (bool registResult) => {
+						if (registResult) {
 							CHash.Add (chash_key.USER_REGIST_FLAG, 1);
 							CUser profile = new CUser ();
 
@@ -215,7 +215,7 @@ public class TitleScene : SceneBase {
 				//チュートリアル
 				CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
 				MonoSingleton<TutorialManager>.instance.StartTutorial( chashStory );
-			} else if (chashStory != 4) {
+			} else if (chashStory != (int)TutorialManager.TutorialType.TUTORIALTYPE_FINISH_TUTORIAL) {
 				//TOPへ
 				AdjustManager.SendAdjustEvent ( AdjustManager.eSendEvent.title_end );
 				CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
@@ -290,19 +290,19 @@ public class TitleScene : SceneBase {
 				// a second popup that shows the account holder's name.
 				if(migrationInfo != null && migrationInfo.result_code == 0)
 				{
-					bool IsConvet = false;
+					bool isConfirmOk = false;
 
-					UIPopupWindow mUIPopupWindow1 = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CANCEL_OK, "引き継ぎ", string.Empty, DataConvertPrefab ,()=>{
-						IsConvet = true;
+					UIPopupWindow confirmPopup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CANCEL_OK, "引き継ぎ", string.Empty, DataConvertPrefab ,()=>{
+						isConfirmOk = true;
 						return true;
 					});
 
-					DataConvert userName = (DataConvert)mUIPopupWindow1.GetContent();
-					userName.Set(migrationInfo.last_name + " " + migrationInfo.first_name);
+					DataConvert convertView = (DataConvert)confirmPopup.GetContent();
+					convertView.Set(migrationInfo.last_name + " " + migrationInfo.first_name);
 
 
-					 mUIPopupWindow1.OnCloseAction += ( object convertPopData )=>{
-						if(IsConvet == true)
+					 confirmPopup.OnCloseAction += ( object convertPopData )=>{
+						if(isConfirmOk == true)
 						{
 							userData.confirmMigration(this, migrationInfo.user_id, migrationInfo.regist_key, (bool result) => {
 								if(result == true)
@@ -311,15 +311,15 @@ public class TitleScene : SceneBase {
 									// player who is registered and past the prologue, and local
 									// data is cleared before the restart.
 									CHash.Add( chash_key.USER_REGIST_FLAG, 1 );
-									CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, 4);
+									CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, (int)TutorialManager.TutorialType.TUTORIALTYPE_FINISH_TUTORIAL);
 									CHash.Add( chash_key.TUTORIAL_POPUP_FLAG, 1 );
 									Utiles.setReadInfoId(0);
 									MonoSingleton<UseGuidManager>.instance.AllOpenFlag();
 
 									Utiles.dataResourceClear();
 
-									ScenarioSaveData scenariSaveData = new ScenarioSaveData();
-									scenariSaveData.AllClear();
+									ScenarioSaveData scenarioSaveData = new ScenarioSaveData();
+									scenarioSaveData.AllClear();
 
 									userData.GetUserOption(this, (CIUserOption optionData) =>{
 										optionData.vibration = true;
@@ -333,8 +333,8 @@ public class TitleScene : SceneBase {
 												// The app resets on both success and failure here,
 												// because the migration has already been confirmed
 												// on the server.
-												UIPopupWindow succesPop = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "引き継ぎ", "引き継ぎが完了しました。\n再起動します。", null, null, null);
-												succesPop.OnCloseAction += ( object _ ) =>
+												UIPopupWindow resultPop = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "引き継ぎ", "引き継ぎが完了しました。\n再起動します。", null, null, null);
+												resultPop.OnCloseAction += ( object _ ) =>
 												{
 													NextFlag = false;
 													CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();
@@ -343,8 +343,8 @@ public class TitleScene : SceneBase {
 											}
 											else
 											{
-												UIPopupWindow succesPop = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "引き継ぎ", "引き継ぎに失敗しました。", null, null, null);
-												succesPop.OnCloseAction += ( object _ ) =>
+												UIPopupWindow resultPop = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "引き継ぎ", "引き継ぎに失敗しました。", null, null, null);
+												resultPop.OnCloseAction += ( object _ ) =>
 												{
 													NextFlag = false;
 													CachedMonoSingleton<SceneAccessoryManager>.instance.HideConnecting();

@@ -79,15 +79,15 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
 	/// must come first because the started scene may read NowState.
 	/// </summary>
 	public void NextTutorial() {
-		int num = (int)NowState();
-		int num2 = num + 1;
+		int now = (int)NowState();
+		int next = now + 1;
 		// Clamps to End (4), so calling this again at End restarts nothing but still rewrites the
 		// flag.
-		if (num2 > 4) {
-			num2 = 4;
+		if (next > (int)eTutorialState.End) {
+			next = (int)eTutorialState.End;
 		}
 		// SCENARIO and End send no end event here; tutorial_end is sent when SCENARIO starts.
-		switch ((eTutorialState)num) {
+		switch ((eTutorialState)now) {
 		case eTutorialState.PROLOGUE_01:
 			AdjustManager.SendAdjustEvent(AdjustManager.eSendEvent.prologue_end);
 			break;
@@ -98,19 +98,19 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
 			AdjustManager.SendAdjustEvent(AdjustManager.eSendEvent.character_select_end);
 			break;
 		}
-		CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, num2);
-		StartTutorial(num2);
+		CHash.Add(chash_key.PROLOGUE_CLEAR_FLAG, next);
+		StartTutorial(next);
 	}
 
 	/// <summary>
 	/// A missing key means the player has not started, so this returns PROLOGUE_01 (0).
 	/// </summary>
 	public eTutorialState NowState() {
-		int State = 0;
+		int step = 0;
 		if (CHash.isExistKey(chash_key.PROLOGUE_CLEAR_FLAG)) {
-			State = CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG);
+			step = CHash.Get<int>(chash_key.PROLOGUE_CLEAR_FLAG);
 		}
-		return (eTutorialState)State;
+		return (eTutorialState)step;
 	}
 
 	/// <summary>
@@ -147,12 +147,12 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
 			// "img_tutorial_clear_3".
 			string name = string.Format("img_tutorial_clear_{0}", mainChara.id);
 			CachedMonoSingleton<LoadAssetBundle>.instance.LoadSprite(name, delegate(Sprite sprite) {
-				UIPopupWindow uIPopupWindow = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CLOSE, "チュートリアルクリア報酬", string.Empty, (PopupContentBase)null, null, null, false);
-				uIPopupWindow.SetContent(uIPopupWindow.UIContentParts.UIPopImage);
-				UIPopupImage uIPopupImage = uIPopupWindow.GetContent() as UIPopupImage;
-				uIPopupImage.SetImage(sprite);
+				UIPopupWindow popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.CLOSE, "チュートリアルクリア報酬", string.Empty, (PopupContentBase)null, null, null, false);
+				popup.SetContent(popup.UIContentParts.UIPopImage);
+				UIPopupImage popupImage = popup.GetContent() as UIPopupImage;
+				popupImage.SetImage(sprite);
 				// The caller's action runs only when the popup closes, not when it opens.
-				uIPopupWindow.OnCloseAction += delegate(object obj) {
+				popup.OnCloseAction += delegate(object obj) {
 					if (onCloseAction != null) {
 						onCloseAction();
 					}
