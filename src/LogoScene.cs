@@ -99,7 +99,7 @@ public class LogoScene : SceneBase
 	}
 
 	/// <summary>
-	/// もういらない特殊ハッシュの削除
+	/// お知らせ一覧の取得（一覧が空なら表示済みIDを消す）
 	/// </summary>
 	void LoadPopMessages()
 	{

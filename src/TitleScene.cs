@@ -147,7 +147,7 @@ public class TitleScene : SceneBase {
 	}
 
 	/// <summary>
-	/// デバック用,他のシーンに飛べる
+	/// 次のシーンへ（未登録ならユーザー登録から）
 	/// </summary>
 	private void NextScene()
 	{

@@ -27,18 +27,15 @@ public class UserRegisterScene : SceneBase
         yield return 0;
     }
 
-    /// <summary>
-    /// Returns 0.01 although the comment says 0.
-    /// </summary>
     public override float GameMainSize_W
     {
-        // 依存関係を考えないシーンは0を返す
+        // 依存関係を考えないシーンは0.01を返す
         get { return 0.01f; }
     }
 
     public override float GameMainSize_H
     {
-        // 依存関係を考えないシーンは0を返す
+        // 依存関係を考えないシーンは0.01を返す
         get { return 0.01f; }
     }
 }
