@@ -1025,26 +1025,26 @@ public partial class DebugPanel : MonoBehaviour
         popup.SetContent(popup.UIContentParts.UIScrollObject);
         ScrollObject scrollObject = popup.GetContent() as ScrollObject;
         
-        GameObject eventText = Instantiate(popup.UIScroolObjectParts.UIText);
-        scrollObject.AddObject(eventText);
-        eventText.GetComponent<Text>().text = "EventType";
+        GameObject storeText = Instantiate(popup.UIScroolObjectParts.UIText);
+        scrollObject.AddObject(storeText);
+        storeText.GetComponent<Text>().text = "EventType";
         
-        GameObject eventObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
-        scrollObject.AddObject(eventObj);
+        GameObject storeObj = Instantiate(popup.UIScroolObjectParts.UIPullDown);
+        scrollObject.AddObject(storeObj);
         
         // Only Google stores are listed, but the OK handler looks the chosen id up among
         // all stores.
         List<CIMstStore> stores = DataControllerBase.GetMasterStore(this,"platform = "+(int)platform.GOOGLE);
         
-        List<PullDown.PullDownContent> eventPd = new List<PullDown.PullDownContent>();
+        List<PullDown.PullDownContent> storePd = new List<PullDown.PullDownContent>();
         for(int cnt = 0; cnt <  stores.Count; cnt++)
         {
-            CIMstStore items = stores[cnt];
-            eventPd.Add(new PullDown.PullDownContent(items.name , items.id.ToString()));
+            CIMstStore store = stores[cnt];
+            storePd.Add(new PullDown.PullDownContent(store.name , store.id.ToString()));
         }
         
-        PullDown storePullDown = eventObj.GetComponent<PullDown>();
-        storePullDown.SetContent(eventPd.ToArray());
+        PullDown storePullDown = storeObj.GetComponent<PullDown>();
+        storePullDown.SetContent(storePd.ToArray());
         
         popup.addCancelButton(null, 0, 0, () => 
                               {
