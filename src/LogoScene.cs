@@ -13,7 +13,7 @@ using Mathe;
 public class LogoScene : SceneBase
 {
 	//通信待ち時間秒数
-	const float m_limmit_connect = 25.0f;
+	const float m_limit_connect = 25.0f;
 
 
 	/// <summary>
@@ -91,7 +91,7 @@ public class LogoScene : SceneBase
 	/// </summary>
 	public override IEnumerator Wait_Action()
 	{
-		// Starts the popup-message download at the same point that UpdateStart_Action starts
+		// Starts the popup-message download before UpdateStart_Action starts
 		// system init; CheckInformation later waits on m_Connect, which this callback sets.
 		LoadPopMessages ();
 
@@ -302,9 +302,9 @@ public class LogoScene : SceneBase
 			// Time is counted only while this coroutine runs, starting from zero; after 25 seconds
 			// with no reply the news step is skipped.
 			m_ConnectTime += Time.deltaTime;
-			if(m_limmit_connect < m_ConnectTime)
+			if(m_limit_connect < m_ConnectTime)
 			{
-				Debug.LogError("通信時間が" + m_limmit_connect.ToString() + "秒を超えました");
+				Debug.LogError("通信時間が" + m_limit_connect.ToString() + "秒を超えました");
 				ChangeSceneTitle();
 				yield break;
 			}
