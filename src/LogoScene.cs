@@ -13,7 +13,7 @@ using Mathe;
 public class LogoScene : SceneBase
 {
 	//通信待ち時間秒数
-	const float m_limmit_connect = 25.0f;
+	const float m_limit_connect = 25.0f;
 
 
 	/// <summary>
@@ -91,17 +91,17 @@ public class LogoScene : SceneBase
 	/// </summary>
 	public override IEnumerator Wait_Action()
 	{
-		// Starts the popup-message download at the same point that UpdateStart_Action starts
+		// Starts the popup-message download before UpdateStart_Action starts
 		// system init; CheckInformation later waits on m_Connect, which this callback sets.
-		CheckDeleteHash ();
+		LoadPopMessages ();
 
 		yield return 0;
 	}
 
 	/// <summary>
-	/// もういらない特殊ハッシュの削除
+	/// お知らせ一覧の取得（一覧が空なら表示済みIDを消す）
 	/// </summary>
-	void CheckDeleteHash()
+	void LoadPopMessages()
 	{
 		m_ConnectTime = 0.0f;
 		NetworkTemplate.NonBasePopUp nonBasePopUp = new NetworkTemplate.NonBasePopUp ();
@@ -302,9 +302,9 @@ public class LogoScene : SceneBase
 			// Time is counted only while this coroutine runs, starting from zero; after 25 seconds
 			// with no reply the news step is skipped.
 			m_ConnectTime += Time.deltaTime;
-			if(m_limmit_connect < m_ConnectTime)
+			if(m_limit_connect < m_ConnectTime)
 			{
-				Debug.LogError("通信時間が" + m_limmit_connect.ToString() + "秒を超えました");
+				Debug.LogError("通信時間が" + m_limit_connect.ToString() + "秒を超えました");
 				ChangeSceneTitle();
 				yield break;
 			}
@@ -405,7 +405,7 @@ public class LogoScene : SceneBase
 		}
 
 		//テンプレートを読み込み対象に当てはめてコールバックする
-		NewsWindow popup = _news_content.GetComponent<NewsWindow>();
+		NewsWindow popup = _news_content;
 		popup.SetInformation(message.message);
 		popup = (NewsWindow)UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK, "お知らせ", string.Empty, popup,
 			()=>{
@@ -420,7 +420,7 @@ public class LogoScene : SceneBase
 
 			end(true);
 			return true;
-		}).GetContent() as NewsWindow;
+		}).GetContent();
 	}
 }
 
