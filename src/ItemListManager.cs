@@ -77,7 +77,6 @@ public class ItemListManager : MonoBehaviour
 	/// </summary>
 	private void MakeItemList()
 	{
-		int count = 0;
 		UserItemCount = 0;
 		if(UserItemList.Count == 0)
 		{
@@ -96,7 +95,7 @@ public class ItemListManager : MonoBehaviour
 					// UserItemCount counts only rows actually shown. SetScrollBar and the check
 					// below depend on it.
 					UserItemCount++;
-					var objct = Instantiate(ItemListPrefab) as GameObject;
+					var objct = Instantiate(ItemListPrefab);
 					objct.transform.SetParent(Content.transform);
 					objct.transform.localScale = new Vector3(1,1,1);
 					objct.transform.localPosition = new Vector3(0,0,0);
@@ -108,7 +107,6 @@ public class ItemListManager : MonoBehaviour
 					// StatusWordList and DoWordList are filled for the same keys as
 					// UserProfileDic, so the TryGetValue above makes these lookups valid.
 					objct.transform.FindChild ("Btn_Use").GetComponent<item_btn_select>().SetStatus(obj, outValue, StatusWordList[obj.effect_type], DoWordList[obj.effect_type], StoryVitality, GameVitality, TalkVitality, DummyBase);
-			        count++;
 				}
 	            return;
 			});
@@ -218,9 +216,9 @@ public class ItemListManager : MonoBehaviour
 			if(result != null)
 			{
 				
-				int MinIndex = result.FindIndex(chara => chara.id == MainCharacter);
+				int MainIndex = result.FindIndex(chara => chara.id == MainCharacter);
 				
-				UserProfileDic[3] = result[MinIndex].favorability;
+				UserProfileDic[3] = result[MainIndex].favorability;
 				StatusWordList[3] = "現在のラブ度";
 				DoWordList[3] = "カレとのラブ度が上昇しました";
 				ItemEffectType[3] = Constants.ITEM_EFECT_TYPE.UP_FAVORABILITY;
@@ -237,7 +235,7 @@ public class ItemListManager : MonoBehaviour
 		        {
 			        CharacterNameList[obj.id]= obj.last_name + obj.first_name;
 				});
-				LimitLovePoint = result[MinIndex].happy_favorability;
+				LimitLovePoint = result[MainIndex].happy_favorability;
 			}
 		}
 		);
@@ -319,10 +317,8 @@ public class ItemListManager : MonoBehaviour
 		CIUserItem useItem = UserItemList.Find(item => item.effect_type == EffectType);
 		if(useItem != null && !ItemIconDic.ContainsKey(EffectType))
 		{
-			string ThumbUrl = null;
-			int id = useItem.id;
 			bool WaitFlg = false;
-			ItemIconDic[EffectType] = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[29];
+			ItemIconDic[EffectType] = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[(int)Core.Atlas.AtlasTable._Common.eui_common.common_ticket_icon];
 			WaitFlg = true;
 			
 			while(!WaitFlg)
@@ -356,8 +352,7 @@ public class ItemListManager : MonoBehaviour
 	public void GetSprite(Image img, int Id, int EffectType, int Count  = 0)
 	{
 		Sprite icon;
-        string Obj = null;
-		icon = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[29];
+		icon = Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[(int)Core.Atlas.AtlasTable._Common.eui_common.common_ticket_icon];
 		
 		SetSpriteCount++;
 		ItemIconDic[EffectType] = icon;

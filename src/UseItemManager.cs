@@ -33,7 +33,7 @@ public class UseItemManager : MonoSingleton<UseItemManager>
 		case Constants.ITEM_EFECT_TYPE.RECOVER_STORY_VITALITY:
 			// At most 5 minus the current tickets can be used, capped by the number owned. For
 			// example, 2 current with 10 owned allows 3.
-			itemUseLimitNum = 5 - currentVital;
+			itemUseLimitNum = DataCommon.STORY_VITALITY_MAX - currentVital;
 			strLabelStatus = "現在のストーリーチケット数";
 			break;
 
@@ -54,7 +54,7 @@ public class UseItemManager : MonoSingleton<UseItemManager>
 		UIPopupWindow obj = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, title, string.Empty,
 		                                               mPrefabUseItemUI);
 
-		obj.addOriginalButton("キャンセル", Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, actionCancel);
+		obj.addOriginalButton("キャンセル", Core.Atlas.AtlasTable.LoadAtlas(Core.Atlas.AtlasTable.eAtlasTable._Common_ui_common)[(int)Core.Atlas.AtlasTable._Common.eui_common.common_btn_blue], 0f, 0, actionCancel);
 
 		UseItemUI popup = obj.GetContent().GetComponent<UseItemUI>();
 		popup.SetUseItem(string.Empty, itemNum, currentVital,(int)itemType, strLabelStatus, string.Empty);
@@ -64,8 +64,8 @@ public class UseItemManager : MonoSingleton<UseItemManager>
 		int selectNum = 1;
 
 		//ダイヤル生成
-		Transform diallTrans = popup.transform.FindChild("Dial/Dial");
-		DialRect dial  = diallTrans.GetComponent<DialRect>();
+		Transform dialTrans = popup.transform.FindChild("Dial/Dial");
+		DialRect dial  = dialTrans.GetComponent<DialRect>();
 		dial.OnHorizontalChange += () =>
 		{
 			Core.Base.MonoSingleton <Core.Sound.SoundManager>.instance.sePlay(SEID.touch_move, false, 0, 1f);
@@ -77,12 +77,12 @@ public class UseItemManager : MonoSingleton<UseItemManager>
 				selectNum = num;
 			}
 		};
-		GameObject obj_BaseDial = diallTrans.FindChild("Content/Txt_Dial").gameObject;
+		GameObject obj_BaseDial = dialTrans.FindChild("Content/Txt_Dial").gameObject;
 
 		//表示上限に合わせて生成
 		for(int i = 2; i <= itemUseLimitNum; i++)
 		{
-			GameObject Dial = Instantiate(obj_BaseDial) as GameObject;
+			GameObject Dial = Instantiate(obj_BaseDial);
 			Dial.GetComponent<Text>().text = i.ToString();
 			Dial.transform.SetParent(obj_BaseDial.transform.parent);
 			Dial.transform.localScale = Vector2.one;

@@ -91,7 +91,7 @@ public class UseItemUI : PopupContentBase
 
 		for(int i = 0; i < m_ParamList.Count;i++)
 		{
-			obj = Instantiate(_list_object) as UseItemDetailObject;
+			obj = Instantiate(_list_object);
 			
 			obj.transform.SetParent(_list.transform);
 			obj.transform.localScale = Vector3.one;
@@ -146,8 +146,7 @@ public class UseItemUI : PopupContentBase
 	{
 		if (m_ParamList != null)
 		{
-			// Rows are destroyed in the same order as their params so the two lists stay the same
-			// length.
+			// The params are cleared first, then every row below is destroyed.
 			while (m_ParamList.Count >0)
 			{
 				m_ParamList.Remove(m_ParamList[0]);

@@ -46,7 +46,7 @@ public class UseTicketPopup : PopupContentBase {
 			m_DatilList = new List<TicketDatilList>();
 		}
 		
-		TicketDatilList obj = Instantiate(_list_object) as TicketDatilList;
+		TicketDatilList obj = Instantiate(_list_object);
         obj.SetUIText(title,num);
 		obj.transform.SetParent(_list.transform);
 		obj.transform.localScale = Vector3.one;

@@ -54,7 +54,7 @@ public class item_btn_select : MonoBehaviour ,
 		if (ItemList != null) {
 			ItemListM = ItemList;
 		}
-		int Limit = 5 - StoryVitality;
+		int Limit = DataCommon.STORY_VITALITY_MAX - StoryVitality;
 		DialPopMake (ItemListM,Limit);
 	}
 	public void DialPopMake(ItemListManager ItemList,int Limit, int Id = 0){
@@ -66,7 +66,7 @@ public class item_btn_select : MonoBehaviour ,
 			Limit = UseItemCountLimit;
 		}
         // アイテム使用確認のポップアップを出す
-		UseTicketPopup SelectItemUI = Instantiate(SelectItemUIPrefab) as UseTicketPopup;
+		UseTicketPopup SelectItemUI = Instantiate(SelectItemUIPrefab);
 		int i = 2;
 		int TextCount = Limit - 1;
 		if(TextCount >= 0){
@@ -103,14 +103,14 @@ public class item_btn_select : MonoBehaviour ,
 				ItemListM.GetSprite (ContentParts._item_icon, ItemStatus.id, ItemStatus.effect_type);
 			item_btn_use UseItemAdd = DummyBase.gameObject.GetComponent<item_btn_use>();
 			UseItemAdd.SetStatus(ItemStatus,Doword,SelectItemUIPrefab,ItemListM);	
-			var DIalText = Content.transform.FindChild ("ContentRoot/"+Preffab+"/Content/Dial/Dial/Content/Txt_Dial").gameObject;
-			var DIalContent = DIalText.transform.parent.gameObject;
+			var DialText = Content.transform.FindChild ("ContentRoot/"+Preffab+"/Content/Dial/Dial/Content/Txt_Dial").gameObject;
+			var DialContent = DialText.transform.parent.gameObject;
 			for (int j = 0; j < TextCount; j++) {
-				var Dialog = Instantiate (DIalText) as GameObject;
-				Dialog.transform.SetParent (DIalContent.transform);
-				Dialog.transform.GetComponent<Text> ().text = i.ToString();
-				Dialog.transform.localScale = Vector2.one;
-				Dialog.transform.localPosition = Vector2.zero;
+				var NumberText = Instantiate (DialText);
+				NumberText.transform.SetParent (DialContent.transform);
+				NumberText.transform.GetComponent<Text> ().text = i.ToString();
+				NumberText.transform.localScale = Vector2.one;
+				NumberText.transform.localPosition = Vector2.zero;
 				i++;
 			}
            

@@ -29,9 +29,8 @@ public class item_btn_use : MonoBehaviour
 		win.Close();
 		this.UseCount = UseCount;
 		this.Statusword = Statusword;
-		item_btn_use ItemParams = transform.GetComponent<item_btn_use>();
-		ItemListM.UseItem(ItemStatus.id , ItemStatus.effect_type ,UseCount ,Id , ItemParams ,
-			delegate() { ResultMeth();});
+		ItemListM.UseItem(ItemStatus.id , ItemStatus.effect_type ,UseCount ,Id , this ,
+			delegate() { ShowResult();});
 	}
 	/// <summary>
 	/// アイテムステータスのセット
@@ -54,7 +53,7 @@ public class item_btn_use : MonoBehaviour
 		ResultItemCount = ItemCount;
 		this.BeforeStatus = BeforeStatus;
 	}
-	private void ResultMeth(){
+	private void ShowResult(){
 		int LastCount = ItemStatus.value - ResultItemCount;
 		Debug.Log (UseCount +" != " +LastCount + " = " + ItemStatus.value + " - " + ResultItemCount);
 		if(UseCount != LastCount){
@@ -63,10 +62,10 @@ public class item_btn_use : MonoBehaviour
 			UseItemUIPrefab.CheckResult (false);
 		}
 		if (!ItemListM.ActionOtherSceneFlg) {
-			if (ItemStatus.effect_type == 8) {
+			if (ItemStatus.effect_type == (int)Constants.ITEM_EFECT_TYPE.RECOVER_STORY_VITALITY) {
 				UIPopupWindow Content = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, "アイテム使用結果", string.Empty, UseItemUIPrefab, null);
 
-				Content.addOriginalButton("閉じる", AtlasTable.LoadAtlas (AtlasTable.eAtlasTable._Common_ui_common)[2], 0, 0, delegate () {
+				Content.addOriginalButton("閉じる", AtlasTable.LoadAtlas (AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_blue], 0, 0, delegate () {
 					Content.Close();
 					return true;
 				});
