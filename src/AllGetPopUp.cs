@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class AllGetPopUp : PopupContentBase
 {
     /// <summary>
-    /// The popup height is clamped between these bounds; each item beyond the first adds m_size.
+    /// The popup height starts at m_min_size and stops at m_max_size; each item beyond the first adds m_size.
     /// </summary>
     const float m_max_size = 700;
 
@@ -37,15 +37,15 @@ public class AllGetPopUp : PopupContentBase
 		_message_text.text = message;
 
         bool show_scroll  = false;
-        bool scroll_enble = false;
+        bool scroll_enable = false;
 		// From four items up the list scrolls and shows its bar; below that both are off.
 		if(num >= m_show_scroll_num)
 		{
 			show_scroll = true;
-			scroll_enble = true;
+			scroll_enable = true;
         }
 
-		_scroll_view.GetComponent<ScrollRect>().enabled = scroll_enble;
+		_scroll_view.GetComponent<ScrollRect>().enabled = scroll_enable;
 		_scroll_bar.gameObject.SetActive(show_scroll);
 
 		this.Height = m_min_size;

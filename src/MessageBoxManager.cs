@@ -65,7 +65,7 @@ public class MessageBoxManager : MonoBehaviour {
 	private int[]			m_ListCount;					//リストアイテム数
 	private bool 			m_StartLoad 	= false;		//リスト生成開始フラグ
 	private bool 			m_PushFlag 		= false;		//プレゼント受け取り後のウィンドウが開いている状態かのフラグ。
-	private OBJECT			m_State 		= 0;			//現在いるページ番号
+	private OBJECT			m_State 		= OBJECT.READ;			//現在いるページ番号
 	private bool			m_ScrollFlag	= false;		//スクロール中チェックフラグ
 	private float[]			m_ListTotalHeight;				//リストアイテム合計高さ
 	private int				m_EndLoadCount;					//読み込み終了カウント
@@ -214,7 +214,7 @@ public class MessageBoxManager : MonoBehaviour {
 	public void CreatePresentItem(int status,int number){
 		ListItem instance = null;
 		//プレゼント1個ぶんのアイテム生成
-		instance = Instantiate (presentListItem) as ListItem;
+		instance = Instantiate (presentListItem);
 
 		Transform trans = null;
 
@@ -361,7 +361,7 @@ public class MessageBoxManager : MonoBehaviour {
 		
 		_page_object[(int)id].gameObject.SetActive (true);
 		
-		// m_State is set before the count text and empty notice, which both read it.
+		// m_State is set before the empty notice below, which reads it.
 		m_State = id;
 		//アイテム数を更新
 		SetItemNumtext(m_ListCount[(int)id]);
@@ -553,13 +553,13 @@ public class MessageBoxManager : MonoBehaviour {
 	private void ChangeColor(OBJECT id)
 	{
 		Sprite active_sp = new Sprite();
-		Sprite no_ative_sp = new Sprite();
+		Sprite no_active_sp = new Sprite();
 
 		switch(id)
 		{
 		case OBJECT.READ:
 			active_sp = ActiveButton;
-			no_ative_sp = NoActiveButton;
+			no_active_sp = NoActiveButton;
 			
 			_read_page_object.SetActive(true);
 			_no_read_page_object.SetActive(false);
@@ -571,7 +571,7 @@ public class MessageBoxManager : MonoBehaviour {
 			
 		case OBJECT.NO_READ:
 			active_sp = NoActiveButton;
-			no_ative_sp = ActiveButton;
+			no_active_sp = ActiveButton;
 			
 			_read_page_object.SetActive(false);
 			_no_read_page_object.SetActive(true);
@@ -580,7 +580,7 @@ public class MessageBoxManager : MonoBehaviour {
 		
 		TagKidokuButton.sprite = _tag_text_kidoku_spr[(int)id];
 		TagMidokuButton.sprite = _tag_text_midoku_spr[(int)id];
-		_button[(int)OBJECT.NO_READ].GetComponent<Image>().sprite = no_ative_sp;
+		_button[(int)OBJECT.NO_READ].GetComponent<Image>().sprite = no_active_sp;
 		_button[(int)OBJECT.READ].GetComponent<Image>().sprite = active_sp;
 	}
 	
@@ -600,14 +600,14 @@ public class MessageBoxManager : MonoBehaviour {
 			
 			//アクティブページがなければ処理しない
 		}else{
-			switch((int)id)
+			switch(id)
 			{
-				case (int)OBJECT.NO_READ:
-				_all_get_button.gameObject.gameObject.SetActive(true);
+				case OBJECT.NO_READ:
+				_all_get_button.gameObject.SetActive(true);
 				rect.content = _no_read_page_object.GetComponent<RectTransform>();
 				break;
 				
-				case (int)OBJECT.READ:
+				case OBJECT.READ:
 				rect.content = _read_page_object.GetComponent<RectTransform>();
 				break;
 			}
@@ -673,13 +673,13 @@ public class MessageBoxManager : MonoBehaviour {
 
 		_allGetPop.gameObject.SetActive(true);
 		_allGetItem.gameObject.SetActive (true);
-		int false_num = 0;
+		int got_num = 0;
 		bool all_flag = true;
 		string message = "プレゼントを受け取りました。";
 		// Assumes result[i] answers item_list[i], matching them by position.
 		for (int i = 0; i < result.Count; i ++) {
 			if (result [i].status == 0) {
-				AllGetItem instance = Instantiate(_allGetItem) as AllGetItem;
+				AllGetItem instance = Instantiate(_allGetItem);
 				instance.SetIconParam(item_list[i].PRESENT_INFO.title, result[i].type,item_list[i].PRESENT_INFO.name);
 				instance.transform.SetParent(_allGetPop.PARENTS_TRANSFORM);
 				instance.transform.localPosition = Vector3.zero;
@@ -692,7 +692,7 @@ public class MessageBoxManager : MonoBehaviour {
 				//受け取り済みリストアイテムを登録
 				m_GetPresentList.Add(instance);
 				
-				false_num ++;
+				got_num ++;
 			}else{
 				all_flag = false;
 			}
@@ -700,7 +700,7 @@ public class MessageBoxManager : MonoBehaviour {
 
 		// With nothing claimed, the box-full line replaces the success text, but only if claimable
 		// items were sent.
-		if(false_num <= 0){
+		if(got_num <= 0){
 			if(item_list.Count > 0){
 				message = "\n※BOXが一杯のため、プレゼントが\n　受け取れませんでした。";
 			}
@@ -716,7 +716,7 @@ public class MessageBoxManager : MonoBehaviour {
 			}
 		}
 
-		_allGetPop.SetPopUpUI(message,false_num);
+		_allGetPop.SetPopUpUI(message,got_num);
 		//ポップアップにメッセージを表示する
 		UIPopupWindow content = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.OK_PINK,"プレゼント受け取り",message,_allGetPop,
 															()=>{
@@ -724,7 +724,7 @@ public class MessageBoxManager : MonoBehaviour {
 																_allGetPop.gameObject.SetActive(false);
 																// The list reloads only if at least one present was
 																// claimed.
-																if(false_num > 0){
+																if(got_num > 0){
 																	DataCommon.GetPresentCount(true,(int chk)=>{
 																														ResetPresentList();
 																	});

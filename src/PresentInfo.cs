@@ -98,9 +98,9 @@ public class PresentInfo : PopupContentBase
 	/// <summary>
 	/// CheckTextNum must run first because the final Height uses the m_Line it computes.
 	/// </summary>
-	public void SetPresentItem( string name, string contetnt_text, bool icon, string date, string status, string present_name )
+	public void SetPresentItem( string name, string content_text, bool icon, string date, string status, string present_name )
 	{
-		CheckTextNum( contetnt_text );
+		CheckTextNum( content_text );
 
 		// Re-enabled on every call because the no-icon path hides it and this component may be
 		// reused.
@@ -109,7 +109,7 @@ public class PresentInfo : PopupContentBase
 		_pop_up_text[(int)TEXT.NAME].text = name;
 		_pop_up_text[(int)TEXT.DATE].text = date;
 		_pop_up_text[(int)TEXT.STATUS].text = status;
-		_pop_up_text[(int)TEXT.MESSAGE].text = contetnt_text;
+		_pop_up_text[(int)TEXT.MESSAGE].text = content_text;
 		_pop_up_text[(int)TEXT.PRESENT_NAME].text = present_name;
 
 		float height = 0;
