@@ -90,11 +90,11 @@ public class CharacterSelectManager : MonoBehaviour
         m_Adjust = false;
 		m_SelectNumber = 0;
 		m_MaxNum = Core.Base.CachedMonoSingleton<AppManager>.instance.GetCharacterNum ();
-		// State 2 marks the first-run flow, where choosing also registers a name and clears the
+		// CHARACTER_SELECT marks the first-run flow, where choosing also registers a name and clears the
 		// tutorial instead of changing partner.
 		m_State = CHash.Get<int> (chash_key.PROLOGUE_CLEAR_FLAG);
 
-		if (m_State != 2) {
+		if (m_State != (int)TutorialManager.eTutorialState.CHARACTER_SELECT) {
 			CUser user = new CUser ();
 			// Async; m_NowSelectCharacterID stays 0 until the reply arrives, so early button
 			// checks compare against 0.
@@ -129,7 +129,7 @@ public class CharacterSelectManager : MonoBehaviour
 			// rows.
 			for (int i = 0; i < m_MaxNum; i++)
 			{
-				obj = Instantiate (_CharacterImg) as SelectCharacter;
+				obj = Instantiate (_CharacterImg);
 				obj.transform.SetParent (_character_obj.transform);
 
 				obj.Create (character_data[i], m_start_angle [i], m_character_scale [i], i, m_chara_rgb [i]);
@@ -202,7 +202,7 @@ public class CharacterSelectManager : MonoBehaviour
 		if (_decide_popup == null)
 			return;
 		MonoSingleton<SoundManager>.instance.sePlay(SEID.BUTTON_OK);
-		if (m_State == 2)
+		if (m_State == (int)TutorialManager.eTutorialState.CHARACTER_SELECT)
 		{
 			CUser user = new CUser ();
 			user.getUserProfile (this, (profile) =>
@@ -210,7 +210,7 @@ public class CharacterSelectManager : MonoBehaviour
 				var window = UIPopupWindow.OpenTemplate (UIPopupWindow.Type.NOBUTTON,  "登録情報",  string.Empty, _decide_popup, null, null, true);
 				var component = window.GetContent() as FirstPlayerName; 
 				component.SetName (profile.last_name, profile.first_name);
-				window.addOriginalButton ("さっそく恋をする", AtlasTable.LoadAtlas (AtlasTable.eAtlasTable._Common_ui_common) [3], 250f, 0, () => {
+				window.addOriginalButton ("さっそく恋をする", AtlasTable.LoadAtlas (AtlasTable.eAtlasTable._Common_ui_common) [(int)AtlasTable._Common.eui_common.common_btn_red], 250f, 0, () => {
 					// 名前を取得
 					var names = component.GetNames ();
 					if (names == null)
@@ -221,13 +221,12 @@ public class CharacterSelectManager : MonoBehaviour
 					else
 					{
 						// 名前を登録
-						var _name = names;
 						var user2 = new CUser ();
 						// GetNames returns the first name first; setUserName takes the last name
 						// before it.
-						user2.setUserName (this, _name [1], _name [0], (flag) => {
+						user2.setUserName (this, names [1], names [0], (flag) => {
 							if (flag) {
-								SerServerData ();
+								SetServerData ();
 							}
 						});
 					}
@@ -251,10 +250,10 @@ public class CharacterSelectManager : MonoBehaviour
 						// switching; otherwise the choice is saved directly.
 						if (mainChara != null && mainChara.story_status != 0) {
 							ResetCharacter (mainChara.id, () => {
-								SerServerData();
+								SetServerData();
 							});
 						} else {
-							SerServerData();
+							SetServerData();
 						}
 						return true;
 					},
@@ -284,10 +283,10 @@ public class CharacterSelectManager : MonoBehaviour
 		});
 	}
 
-    private void SerServerData()
+    private void SetServerData()
     {
 		Core.Base.CachedMonoSingleton<SceneAccessoryManager>.instance.ShowConnecting (-1f);
-		CCharacter character = (new CCharacter ());
+		CCharacter character = new CCharacter ();
 		// Server character IDs are one-based, so slot index 0 maps to ID 1.
 		character.setMainCharacter (this, m_SelectNumber + 1, (result) =>
 		{
@@ -296,7 +295,7 @@ public class CharacterSelectManager : MonoBehaviour
 				// and nothing navigates.
 				if(CHash.isExistKey(chash_key.PROLOGUE_CLEAR_FLAG))
 				{
-					if (m_State == 2)
+					if (m_State == (int)TutorialManager.eTutorialState.CHARACTER_SELECT)
 					{
 						// チュートリアルクリア情報を送らねば遷移しない
 						var user = new CUser();
@@ -382,12 +381,12 @@ public class CharacterSelectManager : MonoBehaviour
 		StartCoroutine (MoveAnimation (false, pre_number));
 	}
 
-	IEnumerator MoveAnimation (bool flag, int prev)
+	IEnumerator MoveAnimation (bool right, int prev)
 	{
 		m_MoveAnimation = true;
 		int id = 0;
 
-		if (flag) {
+		if (right) {
 			for (int i = 0; i < m_CharacterList.Count; i++) {
 				id = ChangeNumber (m_CharacterList [i].NUMBER, 1);
 				m_CharacterList [i].NUMBER = id;
@@ -599,7 +598,7 @@ public class CharacterSelectManager : MonoBehaviour
 
 	private void CheckButtonColor ()
 	{
-		if (m_State != 2) {
+		if (m_State != (int)TutorialManager.eTutorialState.CHARACTER_SELECT) {
 			CUser user = new CUser ();
 			user.getMainCharacter (this, (res) =>
 			{

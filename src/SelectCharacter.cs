@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 ///
@@ -257,8 +256,6 @@ public class SelectCharacter : MonoBehaviour
         iTween.ValueTo(this.gameObject, iTween.Hash("from", m_CharaImage.color.r,
             "to", rgb, "time", frame, "onupdate", "SetRGB")); 
 
-        float nowY = transform.localPosition.y;
-
         // The front character is moved last among its siblings so it draws above the others.
         if (m_SelectNumber <= 0)
             transform.SetSiblingIndex(transform.root.gameObject.transform.childCount);
@@ -345,8 +342,7 @@ public class SelectCharacter : MonoBehaviour
 
         tpos.y = add_y;
 
-        // The alpha passed in is unused; the ratio is read from the current m_Angle, so both only
-        // agree when they are equal.
+        // The ratio is read from m_Angle, which every caller passes as angle.
         tpos += m_offset_pos[m_CharaInfo.id - 1] * alpha;
 
         return tpos;

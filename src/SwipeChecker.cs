@@ -100,9 +100,6 @@ public class SwipeChecker : MonoBehaviour, IEventSystemHandler, IDragHandler, IB
     {
         if (m_Frick) { return; }
 
-        // val is not used below.
-        float val = Mathf.Abs(m_Move);
-
         // 急速に段々値を減らす処理(左に移動中)
         if (!IsDrag && IsRight)
         {
