@@ -86,26 +86,23 @@ public class ShopTicketMenu : MonoBehaviour {
 
 		string title = string.Empty;
 		int price = 0;
-		int count = 0;
 
-		// count always equals i here, so each button is bound to the item at its own index.
 		for (int i = 0; i < ShopItemList.Count; i++) {
-			shop_btn_buyticket button = Instantiate (button_obj) as shop_btn_buyticket;
+			shop_btn_buyticket button = Instantiate (button_obj);
 			button.transform.SetParent (_shop_list.transform);
 			button.transform.localScale = new Vector3 (1, 1, 1);
 			button.transform.localPosition = new Vector3 (button.transform.localPosition.x, button.transform.localPosition.y, 0);
-			title = ShopItemList[count].name;
-			price = ShopItemList[count].price;
+			title = ShopItemList[i].name;
+			price = ShopItemList[i].price;
 			string button_text = string.Empty;
 			// The bonus text is added only when the pack has free tickets; otherwise the
 			// description stays empty.
-			if(ShopItemList[count].free_value > 0)
+			if(ShopItemList[i].free_value > 0)
 			{
-				button_text = string.Format("({0}枚＋おまけ{1}枚)",ShopItemList[count].paid_value,ShopItemList[count].free_value);
+				button_text = string.Format("({0}枚＋おまけ{1}枚)",ShopItemList[i].paid_value,ShopItemList[i].free_value);
 			}
 			button.SetUI(title,button_text, price);
-			button.SetStatus(ShopItemList[count],gameObject.GetComponent<ShopTicketMenu>());
-			count++;
+			button.SetStatus(ShopItemList[i],this);
 		}
 		// With more than max_button items the list scrolls, and value 1 puts a vertical bar at the
 		// top; with five or fewer the bar is hidden and Clamped stops the list from being dragged
