@@ -1559,12 +1559,12 @@ public class AppManager : CachedMonoSingleton<AppManager>
 		result.AddDetail("所持数", string.Format("{0}→{1}", before_have, before_have - use_num));
 		result.AddDetail("現在のストーリーチケット数", string.Format("{0}→{1}", before_vital, before_vital + use_num));
 
-		popup.addOriginalButton("マイページ", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0, 0, ()=>
+		popup.addOriginalButton("マイページ", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_blue], 0, 0, ()=>
 		{
 			SceneManager.instance.ChangeScene(SceneList.eScene._MyPage, ChangeSceneManager.eChangeType.Fade);
 			return true;
 		});
-		popup.addOriginalButton("ストーリーを読む", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[3], 230, 0, ()=>
+		popup.addOriginalButton("ストーリーを読む", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_red], 230, 0, ()=>
 		{
 			act();
 			return true;

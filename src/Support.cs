@@ -121,7 +121,7 @@ public class Support : PopupContentBase
         HelpPopupPrefab.Height = count * HelpPopupPrefab.ButtonSize + (count * HelpPopupPrefab.Space);
         var Popup = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, "ヘルプ", string.Empty, HelpPopupPrefab, null, null, false);
 
-        Popup.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, () => true);
+        Popup.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_blue], 0f, 0, () => true);
         // The template button inside the help prefab is cloned for each topic and destroyed
         // afterwards; this path has to match the prefab hierarchy.
         var ButtonHelpObj = Popup.transform.FindChild("ContentRoot/PopupHelp(Clone)/ScrollContent/BtnHelp").gameObject;
@@ -172,7 +172,7 @@ public class Support : PopupContentBase
         HelpPopupPrefab.Height = HelpList2.Count * HelpPopupPrefab.ButtonSize + (HelpList2.Count * HelpPopupPrefab.Space);
         var Popup2 = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, HelpParent.title, string.Empty, HelpPopupPrefab, null, null, false);
 
-        Popup2.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, () => true);
+        Popup2.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_blue], 0f, 0, () => true);
         var ButtonHelpObj = Popup2.transform.FindChild("ContentRoot/PopupHelp(Clone)/ScrollContent/BtnHelp").gameObject;
         var ScrollbarObj = Popup2.transform.FindChild("ContentRoot/PopupHelp(Clone)/Scrollbar").gameObject;
         if (HelpPopupPrefab.Height < UIPopupWindow._CONTENT_HEIGHT_MAX)
@@ -195,7 +195,7 @@ public class Support : PopupContentBase
         }
         GameObject.DestroyImmediate(ButtonHelpObj);
         // Added after the close button, so back appears second; it reopens the top-level list.
-        Popup2.addOriginalButton("戻る", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[3], 0f, 0, () => {
+        Popup2.addOriginalButton("戻る", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_red], 0f, 0, () => {
             MakePopup(HelpList);
             return true;
         });
@@ -210,8 +210,8 @@ public class Support : PopupContentBase
         Popup2.Close();
         var Popup3 = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, Helptext.title, TextMake(Helptext.description), null, null, null, false);
 
-        Popup3.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, () => true);
-        Popup3.addOriginalButton("戻る", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[3], 0f, 0, () => {
+        Popup3.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_blue], 0f, 0, () => true);
+        Popup3.addOriginalButton("戻る", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_red], 0f, 0, () => {
             MakePopDeatil2(Popup, HelpList2, HelpParent, HelpList);
             return true;
         });
@@ -222,8 +222,8 @@ public class Support : PopupContentBase
         Popup.Close();
         var Popup2 = UIPopupWindow.OpenTemplate(UIPopupWindow.Type.NOBUTTON, Helptext.title, TextMake(Helptext.description), null, null, null, false);
 
-        Popup2.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[2], 0f, 0, () => true);
-        Popup2.addOriginalButton("戻る", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[3], 0f, 0, () => {
+        Popup2.addOriginalButton("閉じる", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_blue], 0f, 0, () => true);
+        Popup2.addOriginalButton("戻る", AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_red], 0f, 0, () => {
             MakePopup(HelpList);
             return true;
         });

@@ -825,7 +825,7 @@ public class UIPopupWindow : CachedMonoBehaviour
     }
 
     if (sprite == null) {
-      sprite = AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[3]; // 赤いボタンを表示
+      sprite = AtlasTable.LoadAtlas(AtlasTable.eAtlasTable._Common_ui_common)[(int)AtlasTable._Common.eui_common.common_btn_red]; // 赤いボタンを表示
     }
 
 
